@@ -1,0 +1,124 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.SignalR.Client;
+using NLog;
+using Calvelix.Communication.Internal.Client.SignalR.Connections;
+using Calvelix.Communication.Internal.Client.SignalR.EventArguments;
+using Calvelix.Utilities;
+
+namespace Calvelix.Communication.Internal.Client.SignalR.HubProxies;
+
+/// <summary>
+/// Wraps a hub proxy so calls never throw. Failures and timeouts are logged instead, and
+/// Invoke&lt;T&gt; then returns default(T).
+/// </summary>
+public class TolerantHubProxy : IHubProxy, IDisposable
+{
+    private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
+    private readonly IHubProxy _innerProxy;
+    private readonly ManualResetEventSlim _availabilityEvent = new(false);
+
+    private readonly bool _isAvailable = true;
+
+    public TolerantHubProxy(IHubProxy innerProxy, IServiceHubConnection antivirusConnection)
+    {
+        _innerProxy = innerProxy;
+        // The handler stays attached to the connection; Dispose does not detach it.
+        antivirusConnection.ConnectionChanged += OnConnectionChanged;
+    }
+
+    public async Task Invoke(string method, params object[] args)
+    {
+        try
+        {
+            if (await WaitUntilAvailable())
+            {
+                await _innerProxy.Invoke(method, args);
+            }
+            else
+            {
+                LogMethodCallTimedOut(method);
+            }
+        }
+        catch (Exception ex)
+        {
+            // Exceptions are swallowed here, so callers cannot tell a failed call from a completed
+            // one.
+            _logger.Error(ex, "Exception on method: " + method);
+        }
+    }
+
+    public async Task<T> Invoke<T>(string method, params object[] args)
+    {
+        try
+        {
+            if (await WaitUntilAvailable())
+            {
+                return await _innerProxy.Invoke<T>(method, args);
+            }
+
+            LogMethodCallTimedOut(method);
+        }
+        catch (Exception ex)
+        {
+            _logger.Error(ex, "Exception on method: " + method);
+        }
+
+        // Reached on timeout or exception. For reference types this is null, so callers must
+        // handle that result.
+        return default;
+    }
+
+    public IDisposable Subscribe(string eventName, Func<Task> handler)
+    {
+        return _innerProxy.Subscribe(eventName, handler);
+    }
+
+    public IDisposable Subscribe<T1>(string eventName, Func<T1, Task> handler)
+    {
+        return _innerProxy.Subscribe(eventName, handler);
+    }
+
+    public IDisposable Subscribe<T1, T2>(string eventName, Func<T1, T2, Task> handler)
+    {
+        return _innerProxy.Subscribe(eventName, handler);
+    }
+
+    private async Task<bool> WaitUntilAvailable()
+    {
+        // The event wait is bounded at 5000 ms, so a call waits at most about 5 seconds before
+        // being logged as timed out.
+        var result = _isAvailable || await _availabilityEvent.WaitAsync(5000);
+        return result;
+    }
+
+    /// <summary>
+    /// The event is set on connect and reset on disconnect, so a wait made while disconnected lasts
+    /// until reconnect or timeout.
+    /// </summary>
+    private void OnConnectionChanged(ConnectionChangedArgs connectionChanged)
+    {
+        if (connectionChanged.IsConnected)
+        {
+            _availabilityEvent.Set();
+        }
+        else
+        {
+            _availabilityEvent.Reset();
+        }
+    }
+
+    private static void LogMethodCallTimedOut(string method)
+    {
+        _logger.Info("Hub method call timed out: " + (method ?? "NULL"));
+    }
+
+    /// <summary>
+    /// Only the event is released here; the inner proxy is not disposed.
+    /// </summary>
+    public void Dispose()
+    {
+        _availabilityEvent.Dispose();
+    }
+}

@@ -1,0 +1,11 @@
+namespace TelleRen.Core.Contracts.Setup.Models;
+
+/// <summary>
+/// NotInstalled is zero, so an unset status reads as not installed.
+/// </summary>
+public enum InstallationStatus
+{
+    NotInstalled,
+    Installed,
+    RepairRequired
+}

@@ -1,0 +1,11 @@
+namespace TelleRen.Core.Contracts.Update.Models;
+
+public enum UpdateResult
+{
+    /// <summary>
+    /// NothingToUpdate is distinct from Success and is the zero default.
+    /// </summary>
+    NothingToUpdate,
+    Success,
+    Error
+}

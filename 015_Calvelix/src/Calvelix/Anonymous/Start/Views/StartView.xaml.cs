@@ -1,0 +1,6 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Anonymous.Start.Views;
+
+public partial class StartView : UserControl
+{ }

@@ -1,0 +1,9 @@
+using System.Windows.Controls;
+
+namespace Calvelix.AntivirusReminder.Views;
+
+/// <summary>
+/// View for the reminder screen; it carries no code of its own.
+/// </summary>
+public class AntivirusReminderView : UserControl
+{ }

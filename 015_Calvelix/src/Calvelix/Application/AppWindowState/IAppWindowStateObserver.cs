@@ -1,0 +1,6 @@
+namespace Calvelix.Application.AppWindowState;
+
+public interface IAppWindowStateObserver
+{
+    bool IsAppInForeground();
+}

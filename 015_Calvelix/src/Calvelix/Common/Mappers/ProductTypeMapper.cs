@@ -1,0 +1,29 @@
+using System;
+using Calvelix.Common.Models;
+using Calvelix.Domain.Features.FeaturesAvailability;
+
+namespace Calvelix.Common.Mappers
+{
+    public static class ProductTypeMapper
+    {
+        /// <summary>
+        /// General, Vpn and Settings need no particular feature and map to None.
+        /// </summary>
+        public static AvailableFeature ToAvailableFeature(this ProductType productType)
+        {
+            // Any value not listed, including a new enum member or a cast integer, throws
+            // ArgumentOutOfRangeException, so each new ProductType must be added here.
+            return productType switch
+            {
+                ProductType.General     => AvailableFeature.None,
+                ProductType.Vpn         => AvailableFeature.None,
+                ProductType.Antivirus   => AvailableFeature.Antivirus,
+                ProductType.Alert       => AvailableFeature.Alert,
+                ProductType.AlternativeId => AvailableFeature.AlternativeId,
+                ProductType.Search      => AvailableFeature.Search,
+                ProductType.Settings    => AvailableFeature.None,
+                _ => throw new ArgumentOutOfRangeException(nameof(productType), productType, null)
+            };
+        }
+    }
+}

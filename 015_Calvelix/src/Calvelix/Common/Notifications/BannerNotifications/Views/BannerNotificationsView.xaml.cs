@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Common.Notifications.BannerNotifications.Views
+{
+    /// <summary>
+    /// Interaction logic for BannerNotificationsView.xaml
+    /// </summary>
+    public partial class BannerNotificationsView : UserControl
+    {
+        public BannerNotificationsView()
+        {
+            // Loads the XAML, which declares no child elements for this control.
+            InitializeComponent();
+        }
+    }
+}

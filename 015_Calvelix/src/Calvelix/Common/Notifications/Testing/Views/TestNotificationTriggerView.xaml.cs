@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Common.Notifications.Testing.Views
+{
+    public partial class TestNotificationTriggerView : UserControl
+    {
+    }
+}

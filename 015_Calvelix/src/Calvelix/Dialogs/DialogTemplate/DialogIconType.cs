@@ -1,0 +1,13 @@
+namespace Calvelix.Dialogs.DialogTemplate;
+
+/// <summary>
+/// Icon shown in the template dialog.
+/// </summary>
+public enum DialogIconType
+{
+    Success,
+    Warning,
+    Info,
+    Upload,
+    Resume
+}

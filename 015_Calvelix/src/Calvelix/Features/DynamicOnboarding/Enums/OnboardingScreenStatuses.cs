@@ -1,0 +1,11 @@
+namespace Calvelix.Features.DynamicOnboarding.Enums;
+
+/// <summary>
+/// Progress of one onboarding screen.
+/// </summary>
+public enum OnboardingScreenStatuses
+{
+    NotStarted,
+    Skipped,
+    Completed
+}

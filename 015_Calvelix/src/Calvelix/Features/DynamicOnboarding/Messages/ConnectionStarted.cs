@@ -1,0 +1,6 @@
+namespace Calvelix.Features.DynamicOnboarding.Messages;
+
+/// <summary>
+/// Connection started.
+/// </summary>
+public record ConnectionStarted;

@@ -1,0 +1,13 @@
+namespace Calvelix.Features.DynamicOnboarding.Views.Vpn.UsabilityFixes;
+
+public partial class VpnDescriptionUsabilityFixesView
+{
+    /// <summary>
+    /// With no base type declared here, the base class comes from the root element of the paired
+    /// XAML.
+    /// </summary>
+    public VpnDescriptionUsabilityFixesView()
+    {
+        InitializeComponent();
+    }
+}

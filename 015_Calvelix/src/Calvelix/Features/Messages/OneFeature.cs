@@ -1,0 +1,9 @@
+namespace Calvelix.Features.Messages;
+
+public enum OneFeature
+{
+    Antivirus,
+    Search,
+    Alert,
+    AlternativeId
+}

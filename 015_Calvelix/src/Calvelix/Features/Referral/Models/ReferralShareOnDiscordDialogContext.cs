@@ -1,0 +1,17 @@
+using Calvelix.Domain.Community.Models;
+using Calvelix.Features.Referral.Analytics.Discord;
+
+namespace Calvelix.Features.Referral.Models;
+
+/// <summary>
+/// Carries the reward type already worked out from ReferralInfo, plus the entry point for
+/// analytics.
+/// </summary>
+public record ReferralShareOnDiscordDialogContext
+{
+	public required string Link { get; init; }
+
+	public required RewardType Reward { get; init; }
+
+	public required ReferralOpenedVia OpenedVia { get; init; }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Features.Referral.Views
+{
+    public partial class LegacyReferralView : UserControl
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Features.SplitTunneling.Views;
+
+public partial class SplitTunnelingWebsitesView : UserControl
+{
+}

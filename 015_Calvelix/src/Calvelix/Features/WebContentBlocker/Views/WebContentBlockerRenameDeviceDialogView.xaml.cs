@@ -1,0 +1,11 @@
+using System.Windows;
+using Calvelix.Common.Notifications.Dialogs.Views;
+
+namespace Calvelix.Features.WebContentBlocker.Views;
+
+public partial class WebContentBlockerRenameDeviceDialogView : DialogBase
+{
+    public WebContentBlockerRenameDeviceDialogView()
+    {
+    }
+}

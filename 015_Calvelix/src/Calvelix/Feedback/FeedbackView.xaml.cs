@@ -1,0 +1,7 @@
+using Calvelix.Controls.DesignSystem.Dialogs;
+
+namespace Calvelix.Feedback;
+
+public partial class FeedbackView : BaseDialog
+{
+}

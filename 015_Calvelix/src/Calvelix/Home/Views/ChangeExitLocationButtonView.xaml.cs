@@ -1,0 +1,6 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Home.Views;
+public partial class ChangeExitLocationButtonView : UserControl
+{
+}

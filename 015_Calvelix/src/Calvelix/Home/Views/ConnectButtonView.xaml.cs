@@ -1,0 +1,10 @@
+using System.Windows;
+using System.Windows.Controls;
+using Caliburn.Micro;
+using Calvelix.Home.ViewModels;
+
+namespace Calvelix.Home.Views;
+
+public partial class ConnectButtonView : UserControl
+{
+}

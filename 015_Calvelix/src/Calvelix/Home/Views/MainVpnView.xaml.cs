@@ -1,0 +1,10 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Home.Views;
+
+public partial class MainVpnView : UserControl
+{
+    public MainVpnView()
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Caliburn.Micro;
+
+namespace Calvelix.Messaging.Reactive;
+
+public interface IEventsObserver
+{
+    IObservable<T> Observe<T>()
+        where T : class;
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Calvelix.ModalDialogs
+{
+    public partial class ModalDialogView : Window
+    {
+    }
+}

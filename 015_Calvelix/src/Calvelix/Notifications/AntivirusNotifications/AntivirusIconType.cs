@@ -1,0 +1,9 @@
+namespace Calvelix.Notifications.AntivirusNotifications;
+
+public enum AntivirusIconType
+{
+    None,
+    Alert,
+    Safe,
+    Info
+}

@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Notifications.DesktopNotifications.KillSwitchOnNotification;
+
+public partial class KillSwitchReconnectingNotificationView : ContentControl
+{
+}

@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using Caliburn.Micro;
+using Calvelix.Notifications.HomeNotifications.TimeoutNotificationHeader.ViewModels;
+using Calvelix.Notifications.HomeNotifications.UpdateStatusHeader.Models;
+using Calvelix.Routing.ViewModels;
+
+namespace Calvelix.Notifications.HomeNotifications.Views
+{
+    public partial class NotificationsHeaderView : UserControl
+    {
+        /// <summary>
+        /// Caliburn.Micro binds the ContentControls ActiveItem and TimeoutNotification by name to
+        /// view model properties of the same names.
+        /// </summary>
+        public NotificationsHeaderView()
+        {
+        }
+    }
+}

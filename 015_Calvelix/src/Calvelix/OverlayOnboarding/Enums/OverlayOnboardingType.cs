@@ -1,0 +1,9 @@
+namespace Calvelix.OverlayOnboarding.Enums;
+
+/// <summary>
+/// Onboarding flows that can be triggered, shown and completed.
+/// </summary>
+public enum OverlayOnboardingType
+{
+    WebcamProtection
+}

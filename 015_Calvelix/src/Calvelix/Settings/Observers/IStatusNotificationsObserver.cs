@@ -1,0 +1,6 @@
+namespace Calvelix.Settings.Observers;
+
+public interface IStatusNotificationsObserver
+{
+    bool IsEnabled { get; }
+}

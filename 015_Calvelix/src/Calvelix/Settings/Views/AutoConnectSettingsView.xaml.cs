@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Settings.Views
+{
+    public partial class AutoConnectSettingsView : UserControl
+    {
+    }
+}

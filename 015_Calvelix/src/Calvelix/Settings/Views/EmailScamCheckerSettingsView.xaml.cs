@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Settings.Views;
+
+public partial class EmailScamCheckerSettingsView : UserControl
+{
+	public EmailScamCheckerSettingsView()
+	{
+		// Builds the control from its XAML, which declares no content.
+		InitializeComponent();
+	}
+}

@@ -1,0 +1,10 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Settings.Views;
+
+public partial class SettingsView : UserControl
+{
+    public SettingsView()
+    {
+    }
+}

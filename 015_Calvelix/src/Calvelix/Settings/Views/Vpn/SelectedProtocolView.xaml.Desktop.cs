@@ -1,0 +1,11 @@
+#region
+using Calvelix.Controls.Input;
+#endregion
+namespace Calvelix.Settings.Views.Vpn;
+
+public partial class SelectedProtocolView
+{
+  public SelectedProtocolView()
+  {
+  }
+}

@@ -1,0 +1,6 @@
+using Calvelix.Controls.Menu;
+
+namespace Calvelix.Sidebar;
+public partial class SidebarView : ExpandableSidebar
+{
+}

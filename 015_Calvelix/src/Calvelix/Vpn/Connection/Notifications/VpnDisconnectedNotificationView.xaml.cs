@@ -1,0 +1,12 @@
+using Calvelix.Common.Notifications.CustomNotifications.Views;
+
+namespace Calvelix.VPN.Connection.Notifications;
+
+public partial class VpnDisconnectedNotificationView : CustomNotificationBase
+{
+    public VpnDisconnectedNotificationView()
+    {
+        // Loads the XAML markup; without this call the view renders empty.
+        InitializeComponent();
+    }
+}

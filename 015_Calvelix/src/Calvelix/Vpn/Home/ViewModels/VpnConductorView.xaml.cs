@@ -1,0 +1,10 @@
+using System.Windows.Controls;
+
+namespace Calvelix.VPN.Home.ViewModels;
+
+public partial class VpnConductorView : UserControl
+{
+    public VpnConductorView()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+namespace TelleRen.ExternalDevices.Views;
+
+public partial class ExternalDeviceScanSettingsArrowView : UserControl
+{
+}

@@ -1,0 +1,14 @@
+namespace TelleRen.NetProtection.Managers;
+
+public interface INetProtectionDialogManager
+{
+    Task ShowPauseNetProtection();
+    Task ShowApproveRootCertificate();
+    /// <summary>
+    /// tryAgain and contactSupport are callbacks the dialog can invoke. The three failure variants
+    /// differ by cause and by how many times setup has failed.
+    /// </summary>
+    Task ShowNetProtectionInitializationFailedDueToInternetConnection(Func<Task> tryAgain);
+    Task ShowNetProtectionInitializationFailed(Func<Task> tryAgain);
+    Task ShowNetProtectionInitializationFailedMultipleTimes(Func<Task> tryAgain, Func<Task> contactSupport);
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Controls;
+using Calvelix.Application.Languages;
+using Calvelix.Application.Resources;
+using Calvelix.Application.Resources.Extensions;
+using Calvelix.Application.Resources.Images.Source;
+using Calvelix.Common.Extensions;
+using Calvelix.Common.Stores.Services;
+using Calvelix.Controls.Controls;
+
+namespace TelleRen.ProtectionHistory.Views
+{
+    /// <summary>
+    ///     Interaction logic for WebcamAccessBlockedForAppHistoryItemDetailsView.xaml
+    /// </summary>
+    public partial class WebcamAccessBlockedForAppHistoryItemDetailsView
+    {
+        /// <summary>
+        /// The view only loads its XAML; the blocked webcam access details come from its bound view
+        /// model.
+        /// </summary>
+        public WebcamAccessBlockedForAppHistoryItemDetailsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

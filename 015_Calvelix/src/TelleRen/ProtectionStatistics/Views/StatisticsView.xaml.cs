@@ -1,0 +1,16 @@
+using Calvelix.Controls.DesignSystem;
+using Calvelix.Controls.DesignSystem.Animations;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Animation;
+
+namespace TelleRen.ProtectionStatistics.Views;
+
+public partial class StatisticsView : UserControl
+{
+    public StatisticsView()
+    {
+        // Loads the paired XAML; named elements stay null until this runs.
+        InitializeComponent();
+    }
+}

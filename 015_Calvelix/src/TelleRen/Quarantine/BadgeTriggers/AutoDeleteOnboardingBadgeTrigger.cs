@@ -1,0 +1,58 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Caliburn.Micro;
+using TelleRen.Common.Badge.Triggers;
+using TelleRen.Quarantine.Messages;
+using Calvelix.Domain.Authentication.Events;
+using Calvelix.Infrastructure.Antivirus.Clients;
+using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
+using Calvelix.Infrastructure.Onboarding;
+
+namespace TelleRen.Quarantine.BadgeTriggers;
+
+/// <summary>
+/// Shows a badge while onboarding is pending for an existing antivirus user, and recomputes it at
+/// login and when onboarding completes.
+/// </summary>
+public class AutoDeleteOnboardingBadgeTrigger :
+    AntivirusRequiredBadgeTriggerBase,
+    IHandle<UserLoggedIn>,
+    IHandle<QuarantineAutoDeleteOnboardingCompleted>
+{
+    private readonly IAntivirusSettingsClient _antivirusSettingsClient;
+    private readonly IOnboardingRepository _onboardingRepository;
+
+    public AutoDeleteOnboardingBadgeTrigger(IAntivirusSettingsClient antivirusSettingsClient,
+        IOnboardingRepository onboardingRepository,
+        IAntivirusHubConnectionManager antivirusHubConnectionManager)
+        : base(antivirusHubConnectionManager)
+    {
+        _antivirusSettingsClient = antivirusSettingsClient;
+        _onboardingRepository = onboardingRepository;
+    }
+
+    public async Task HandleAsync(UserLoggedIn message, CancellationToken cancellationToken)
+    {
+        await UpdateStatusIfAntivirusAvailable();
+    }
+
+    public async Task HandleAsync(QuarantineAutoDeleteOnboardingCompleted message, CancellationToken cancellationToken)
+    {
+        await UpdateStatusIfAntivirusAvailable();
+    }
+
+    protected override async Task<bool> GetStatus()
+    {
+        var isOnboardingCompleted = await _onboardingRepository.IsQuarantineAutoDeleteOnboardingCompleted();
+
+        if (isOnboardingCompleted)
+        {
+            return false;
+        }
+
+        var isNewAntivirusServiceResult = await _antivirusSettingsClient.IsNewAntivirusService();
+
+        // A failed lookup hides the badge, and so does a new-user result.
+        return isNewAntivirusServiceResult.IsSuccess && !isNewAntivirusServiceResult.Value;
+    }
+}

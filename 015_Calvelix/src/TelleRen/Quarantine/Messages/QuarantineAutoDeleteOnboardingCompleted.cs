@@ -1,0 +1,3 @@
+namespace TelleRen.Quarantine.Messages;
+
+public record QuarantineAutoDeleteOnboardingCompleted;

@@ -1,0 +1,6 @@
+namespace TelleRen.Quarantine.Views
+{
+    public partial class QuarantineView : System.Windows.Controls.UserControl
+    {
+    }
+}

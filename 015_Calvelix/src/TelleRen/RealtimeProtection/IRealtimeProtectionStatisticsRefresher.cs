@@ -1,0 +1,8 @@
+namespace TelleRen.RealtimeProtection;
+
+public interface IRealtimeProtectionStatisticsRefresher
+{
+    Task Enable();
+
+    Task Disable();
+}

@@ -1,0 +1,11 @@
+using Calvelix.Controls.DesignSystem.Dialogs;
+using Calvelix.Controls.DesignSystem.Dialogs.Models;
+
+namespace TelleRen.RealtimeProtection.Views;
+
+public partial class RealtimeOffConfirmView : BaseDialog
+{
+    public RealtimeOffConfirmView()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+namespace TelleRen.RealtimeProtection.Views;
+
+public partial class RealtimeProtectionToggleView: UserControl
+{
+}

@@ -1,0 +1,6 @@
+namespace TelleRen.Restart.Messages;
+
+/// <summary>
+/// Carries no data; the message type alone reports the failure.
+/// </summary>
+public record AntivirusServiceRestartFailed;

@@ -1,0 +1,6 @@
+namespace TelleRen.Restart.Messages;
+
+/// <summary>
+/// Empty record, so any two instances compare equal by value.
+/// </summary>
+public record AntivirusServiceRestartStarted;

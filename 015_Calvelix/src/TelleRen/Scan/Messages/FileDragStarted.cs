@@ -1,0 +1,8 @@
+namespace TelleRen.Scan.Messages;
+
+/// <summary>
+/// Carries no data; the message type alone signals that a drag began.
+/// </summary>
+public class FileDragStarted
+{
+}

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace TelleRen.Settings.Views
+{
+    public partial class RealtimeProtectionToggleView : UserControl
+    {
+    }
+}

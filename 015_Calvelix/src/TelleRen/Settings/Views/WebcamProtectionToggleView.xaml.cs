@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+namespace TelleRen.Settings.Views;
+
+public partial class WebcamProtectionToggleView : UserControl
+{
+}

@@ -1,0 +1,12 @@
+namespace TelleRen.Setup.Views;
+
+public partial class OtherAntivirusView
+{
+    /// <summary>
+    /// Loads the XAML layout for the other antivirus screen.
+    /// </summary>
+    public OtherAntivirusView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace TelleRen.Support.Views;
+
+public partial class UnsupportedAcsAntivirusView : UserControl
+{
+    /// <summary>
+    /// Code-behind only loads the XAML; all the screen's behaviour is in its view model.
+    /// </summary>
+    public UnsupportedAcsAntivirusView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace TelleRen.ThreatReporting;
+
+/// <summary>
+/// Reports a threat found by realtime protection, keyed by the date it was scanned.
+/// </summary>
+public interface IScanResultReporter
+{
+    void ReportRealtimeProtectionThreat(DateTime scanDate);
+}

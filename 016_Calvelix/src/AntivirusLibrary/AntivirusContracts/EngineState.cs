@@ -1,0 +1,9 @@
+namespace Calvelix.AntivirusLibrary.AntivirusContracts
+{
+    public enum EngineState
+    {
+        NotInitialized,
+        Initializing,
+        Initialized
+    }
+}

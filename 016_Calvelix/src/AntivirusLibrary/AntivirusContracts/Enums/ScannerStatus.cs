@@ -1,0 +1,9 @@
+namespace Calvelix.AntivirusLibrary.AntivirusContracts.Enums
+{
+    public enum ScannerStatus
+    {
+        NotScanning,
+        Scanning,
+        Paused,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Calvelix.AntivirusLibrary.AntivirusContracts.Updater
+{
+    public enum UpdaterState
+    {
+        NotUpdating,
+        Updating
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace Calvelix.AntivirusLibrary.FileSystem.Sources
+{
+    public interface IFileSource
+    {
+        string Root { get; }
+        
+        IEnumerable<string> EnumerateFiles();
+        
+        IEnumerable<string> EnumerateDirectories();
+    }
+}

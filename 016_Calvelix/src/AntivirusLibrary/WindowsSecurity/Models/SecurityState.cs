@@ -1,0 +1,13 @@
+namespace Calvelix.AntivirusLibrary.WindowsSecurity.Models
+{
+    /// <summary>
+    /// Values are passed to native code as ints, so do not reorder them.
+    /// </summary>
+    public enum SecurityState
+    {
+        On,
+        Off,
+        Snoozed,
+        Expired
+    }
+}

@@ -1,0 +1,24 @@
+using Calvelix.AntivirusService.Contracts.Common.Models;
+using Calvelix.Utilities;
+
+namespace Calvelix.AntivirusService.Common.Mappers;
+
+public static class ProtectionStatusChangeReasonModelMapper
+{
+    /// <summary>
+    /// Maps the core reason to the contract enum by name. A value with no case here throws, so a
+    /// new core member needs a line of its own.
+    /// </summary>
+    public static ProtectionStatusChangeReason ToExternal(
+        this Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason reason)
+    {
+        return reason switch
+        {
+            Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason.RealtimeProtection => ProtectionStatusChangeReason.RealtimeProtection,
+            Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Scanning => ProtectionStatusChangeReason.Scanning,
+            Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Update => ProtectionStatusChangeReason.Update,
+            Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Operation => ProtectionStatusChangeReason.Operation,
+            _ => throw reason.InvalidEnumException(),
+        };
+    }
+}

@@ -1,0 +1,11 @@
+namespace Calvelix.AntivirusService.Features.Diagnostics.Constants;
+
+/// <summary>
+/// These strings are display names, so changing one changes the diagnostics output.
+/// </summary>
+public static class FeatureNames
+{
+    public const string RealtimeProtection = "Realtime protection";
+    public const string NetProtection = "Webcam protection";
+    public const string ScanInProgress = "Scan in progress";
+}

@@ -1,0 +1,22 @@
+using Calvelix.AntivirusService.Contracts.Exclusions.Models;
+
+namespace Calvelix.AntivirusService.Features.Exclusions.Mappers {
+  /// <summary>
+  /// Copies only FileName and FilePath between the client and persistence models.
+  /// </summary>
+  public static class ScanExclusionModelMapper {
+    public static Antivirus.Persistence.Contracts.Exclusions.Exclusion ToPersistence(this ScanExclusion scanExclusion) {
+      return new Antivirus.Persistence.Contracts.Exclusions.Exclusion {
+        FileName = scanExclusion.FileName,
+        FilePath = scanExclusion.FilePath
+      };
+    }
+
+    public static ScanExclusion ToExternal(this Antivirus.Persistence.Contracts.Exclusions.Exclusion exclusion) {
+      return new ScanExclusion {
+        FileName = exclusion.FileName,
+        FilePath = exclusion.FilePath
+      };
+    }
+  }
+}

@@ -1,0 +1,6 @@
+using MediatR;
+
+namespace Calvelix.AntivirusService.Features.NetProtection.Commands
+{
+    public record StartNetProtectionNotifierCommand : IRequest;
+}

@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace Calvelix.AntivirusService.Features.NetProtection.Commands;
+
+public record TurnOffNetProtectionCommand : IRequest;

@@ -1,0 +1,25 @@
+using System.Linq;
+
+using Calvelix.AntivirusService.Contracts.ProtectionHistory.Events;
+using Calvelix.AntivirusService.Contracts.ProtectionHistory.Models;
+using Calvelix.AntivirusService.Features.ProtectionHistory.Shared;
+using Calvelix.AntivirusService.Messaging;
+
+namespace Calvelix.AntivirusService.Features.ProtectionHistory.Events.Mappers;
+
+/// <summary>
+/// Turns the storage event into the client contract event. Each stored item goes through
+/// ProtectionHistoryItemFactory.Create so the client sees the same item shape the hub queries
+/// return.
+/// </summary>
+public class ProtectionHistoryItemAddedMapper : EventMapper<Antivirus.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded, ProtectionHistoryItemsAdded>
+{
+    protected override ProtectionHistoryItemsAdded MapInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded @event)
+    {
+        // ToList runs the mapping here, once, rather than on each later enumeration.
+        return new ProtectionHistoryItemsAdded
+        {
+            Items = @event.Items.Select(ProtectionHistoryItemFactory.Create).ToList(),
+        };
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using MediatR;
+using TelleRen.Core.Contracts.RealtimeProtection;
+using TelleRen.Persistence.Contracts.Scanning;
+using Calvelix.AntivirusService.Features.ProtectionStatus.Models;
+using Calvelix.AntivirusService.Features.ProtectionStatus.Updaters;
+using Calvelix.Utilities.Timing;
+
+namespace Calvelix.AntivirusService.Features.ProtectionStatus.Queries.Handlers;
+
+/// <summary>
+/// Copies the current status from the updater into a response; no data is read from the scan
+/// repository or the scanner here.
+/// </summary>
+public class ProtectionStatusQueryHandler : IRequestHandler<ProtectionStatusQuery, ProtectionStatusQueryResponse>
+{
+    private static readonly TimeSpan _scanNeededThreshold = TimeSpan.FromDays(7);
+    private readonly IRealtimeProtectionScanner _realtimeProtectionScanner;
+    private readonly ITimeProvider _timeProvider;
+    private readonly IScanRepository _scanRepository;
+    private readonly IProtectionStatusUpdater _protectionStatusManager;
+
+    public ProtectionStatusQueryHandler(
+        IRealtimeProtectionScanner realtimeProtectionScanner,
+        ITimeProvider timeProvider,
+        IScanRepository scanRepository,
+        IProtectionStatusUpdater protectionStatusManager)
+    {
+        _realtimeProtectionScanner = realtimeProtectionScanner;
+        _timeProvider = timeProvider;
+        _scanRepository = scanRepository;
+        _protectionStatusManager = protectionStatusManager;
+    }
+
+    public async Task<ProtectionStatusQueryResponse> Handle(ProtectionStatusQuery request, CancellationToken token)
+    {
+        // The response fields are taken one by one from this status, so a new status field needs a
+        // matching response property.
+        var status = await _protectionStatusManager.GetProtectionStatus();
+
+        return new ProtectionStatusQueryResponse
+        {
+            IsRealtimeProtectionOn = status.IsRealtimeProtectionOn,
+            IsWebProtectionOn = status.IsWebProtectionOn,
+            IsScheduledFullScanOn = status.IsScheduledFullScanOn,
+            IsScheduledQuickScanOn = status.IsScheduledQuickScanOn,
+            ProtectionState = status.ProtectionState
+        };
+    }
+
+    /// <summary>
+    /// Returns null when no completed scan exists, otherwise that scan's end date.
+    /// </summary>
+    private async Task<DateTime?> GetLastCompletedScanEndTime()
+    {
+        var scan = await _scanRepository.GetLastCompletedScan();
+        return scan?.EndDate;
+    }
+}

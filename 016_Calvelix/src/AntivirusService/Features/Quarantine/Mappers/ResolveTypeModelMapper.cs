@@ -1,0 +1,21 @@
+using Calvelix.AntivirusService.Contracts.Quarantine.Models;
+
+namespace Calvelix.AntivirusService.Features.Quarantine.Mappers;
+
+/// <summary>
+/// Translates a requested resolve type into the action recorded on the threat.
+/// </summary>
+public static class ResolveTypeModelMapper
+{
+    public static ThreatResolveAction ToThreatResolveAction(this ResolveType resolveType)
+    {
+        // Only Quarantine and Ignore are matched explicitly; every other value, including unknown
+        // ones, becomes Deleted rather than throwing.
+        return resolveType switch
+        {
+            ResolveType.Quarantine => ThreatResolveAction.Quarantined,
+            ResolveType.Ignore => ThreatResolveAction.Ignored,
+            _ => ThreatResolveAction.Deleted
+        };
+    }
+}

@@ -1,0 +1,55 @@
+using System.ComponentModel;
+
+namespace Calvelix.AntivirusService.Features.RealtimeProtection.Mappers;
+
+/// <summary>
+/// Converts between the scanner core, persistence and service contract status enums by matching
+/// member names, not numeric values. An unmapped member throws InvalidEnumArgumentException, so
+/// adding a member to any of these enums needs a new arm here.
+/// </summary>
+public static class RealtimeProtectionModelMapper
+{
+    /// <summary>
+    /// Core status to contract status; all three known states pass through unchanged.
+    /// </summary>
+    public static AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus ToExternal(this Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus status)
+    {
+        return status switch
+        {
+            Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn,
+            Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff,
+            Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted,
+            _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
+        };
+    }
+
+    /// <summary>
+    /// Persistence status to contract status. A nullable saved status has to be checked before this
+    /// is called.
+    /// </summary>
+    public static AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus ToExternal(this Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus status)
+    {
+        return status switch
+        {
+            Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOn => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn,
+            Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOff => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff,
+            Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.PauseSequenceStarted => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted,
+            _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
+        };
+    }
+
+    /// <summary>
+    /// Contract status to persistence status. Because a pause state can be saved, the startup
+    /// manager later treats it as "on".
+    /// </summary>
+    public static Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus ToPersistence(this AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus status)
+    {
+        return status switch
+        {
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff => Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOff,
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn => Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOn,
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted => Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.PauseSequenceStarted,
+            _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
+        };
+    }
+}

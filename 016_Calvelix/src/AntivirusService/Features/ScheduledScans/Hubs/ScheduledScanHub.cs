@@ -1,0 +1,135 @@
+using System;
+using System.Threading.Tasks;
+using MediatR;
+using Calvelix.AntivirusService.Contracts.ScheduledScans.Enums;
+using Calvelix.AntivirusService.Contracts.ScheduledScans.Hubs;
+using Calvelix.AntivirusService.Contracts.ScheduledScans.Models;
+using Calvelix.AntivirusService.Contracts.ScheduledScans.Requests;
+using Calvelix.AntivirusService.Contracts.ScheduledScans.Responses;
+using ScheduledScanReq = Calvelix.AntivirusService.Features.ScheduledScans.Commands;
+using ScheduledScanResp = Calvelix.AntivirusService.Features.ScheduledScans.Queries;
+
+namespace Calvelix.AntivirusService.Features.ScheduledScans.Hubs;
+
+/// <summary>
+/// SignalR hub that turns each client call into a MediatR request and returns the result unchanged.
+/// It holds no state of its own, so every rule lives in the handlers.
+/// </summary>
+public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
+{
+    private readonly IMediator _mediator = mediator;
+
+    public async Task<bool> AreAllScheduledScansDisabled()
+    {
+        var request = new ScheduledScanResp.AreAllScheduledScansDisabledQuery();
+        var response = await _mediator.Send(request);
+
+        return response;
+    }
+
+    /// <summary>
+    /// ScheduledScanId is passed so the handler can exclude that scan when checking for a clash at
+    /// the same hour, minute and days, for example while it is being edited.
+    /// </summary>
+    public async Task<bool> HasOtherScheduledScansAtTime(HasOtherScheduledScansAtTimeRequest request)
+    {
+        var query = new ScheduledScanResp.HasOtherScheduledScanAtTimeQuery
+        {
+            ScheduledScanId = request.ScheduledScanId,
+            Hour = request.Hour,
+            Minute = request.Minute,
+            Days = request.Days
+        };
+        var response = await _mediator.Send(query);
+
+        return response;
+    }
+
+    public async Task<ScheduledScanModel> GetScheduledScan(int scheduledScanId)
+    {
+        var request = new ScheduledScanResp.GetScheduledScanQuery() { Id = scheduledScanId };
+        var response = await _mediator.Send(request);
+
+        return response;
+    }
+
+    public async Task<GetScheduledScansResponse> GetScheduledScans()
+    {
+        var request = new ScheduledScanResp.GetScheduledScansQuery();
+        var response = await _mediator.Send(request);
+
+        return response;
+    }
+
+    public async Task CreateScheduledScan(CreateScheduledScanRequest request)
+    {
+        var command = new ScheduledScanReq.CreateScheduledScanCommand
+        {
+            Type = request.Type,
+            Days = request.Days,
+            Hour = request.Hour,
+            Minute = request.Minute,
+        };
+        await _mediator.Send(command);
+    }
+
+    public async Task UpdateScheduledScan(UpdateScheduledScanRequest request)
+    {
+        var command = new ScheduledScanReq.UpdateScheduledScanCommand
+        {
+            Id = request.ScheduledScanId,
+            Type = request.Type,
+            Days = request.Days,
+            Hour = request.Hour,
+            Minute = request.Minute
+        };
+        await _mediator.Send(command);
+    }
+
+    public async Task EnableScheduledScan(int scheduleId)
+    {
+        var command = new ScheduledScanReq.TurnOnScheduledScanCommand() { Id = scheduleId };
+        await _mediator.Send(command);
+    }
+
+    public async Task DisableScheduledScan(int scheduleId)
+    {
+        var command = new ScheduledScanReq.TurnOffScheduledScanCommand() { Id = scheduleId };
+        await _mediator.Send(command);
+    }
+
+    /// <summary>
+    /// Returns the Send task directly instead of awaiting it, so a failure reaches the caller
+    /// through that task with no extra async frame.
+    /// </summary>
+    public Task ConfigureStartup(bool shouldStartOnStartup)
+    {
+        var command = new ScheduledScanReq.ConfigureScheduledScansStartupCommand()
+        {
+            ShouldStartScheduledScansOnStartup = shouldStartOnStartup
+        };
+
+        return _mediator.Send(command);
+    }
+
+    /// <summary>
+    /// Delay is a relative span, not an absolute time; the job skips the scan while its
+    /// DelayedUntil is later than UTC now.
+    /// </summary>
+    public async Task DelayScheduledScan(int scheduleId, TimeSpan delay)
+    {
+        var command = new ScheduledScanReq.DelayScheduledScanCommand() { Id = scheduleId, Delay = delay };
+        await _mediator.Send(command);
+    }
+
+    /// <summary>
+    /// Returns null when the handler finds no next run time.
+    /// </summary>
+    public async Task<DateTimeOffset?> GetNextScheduleTime(int scheduledScanId)
+    {
+        var request = new ScheduledScanResp.NextScheduleTimeQuery() { ScheduledScanId = scheduledScanId };
+        var response = await _mediator.Send(request);
+
+        return response;
+    }
+}

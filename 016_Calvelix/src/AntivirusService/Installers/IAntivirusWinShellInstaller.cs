@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Calvelix.AntivirusService.Installers
+{
+    public interface IAntivirusWinShellInstaller
+    {
+        Task Install();
+    }
+}

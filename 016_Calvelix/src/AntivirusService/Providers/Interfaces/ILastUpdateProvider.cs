@@ -1,0 +1,10 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Calvelix.AntivirusService.Providers.Interfaces
+{
+    public interface ILastUpdateProvider
+    {
+        Task<DateTime> GetLastUpdateTime();
+    }
+}

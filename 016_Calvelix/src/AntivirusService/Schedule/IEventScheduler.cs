@@ -1,0 +1,9 @@
+namespace Calvelix.AntivirusService.Schedule
+{
+    public interface IEventScheduler
+    {
+        void Start();
+
+        void Stop();
+    }
+}

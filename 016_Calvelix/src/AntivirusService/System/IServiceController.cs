@@ -1,0 +1,7 @@
+namespace Calvelix.AntivirusService.System
+{
+    public interface IServiceController
+    {
+        bool IsServiceRunning(string serviceName);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Calvelix.AntivirusService.System
+{
+    public enum MachineState
+    {
+        Active,
+        Inactive
+    }
+}

@@ -1,0 +1,9 @@
+using Calvelix.Utilities.SystemProcesses;
+
+namespace Calvelix.AntivirusService.WebcamProtection.Detectors
+{
+    public interface IWebcamInUseDetector
+    {
+        ProcessDetails[] GetProcessesCurrentlyUsingWebcam();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Calvelix.AntivirusService.WebcamProtection.Logging
+{
+    public interface IWebcamProtectionDriverLogListener
+    {
+        void TryStart();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Calvelix.Utilities.Security
+{
+    public interface IConnectionCertificateProvider
+    {
+        byte[] GetCertificate();
+    }
+}

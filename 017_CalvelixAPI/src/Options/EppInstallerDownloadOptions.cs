@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Calvelix.API.Options;
+
+public record EppInstallerDownloadOptions
+{
+    /// <summary>
+    /// Must be set at construction and is used for both the HEAD and GET requests.
+    /// </summary>
+    public required string DownloadUrl { get; init; }
+}

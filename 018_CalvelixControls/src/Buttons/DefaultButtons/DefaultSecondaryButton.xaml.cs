@@ -1,0 +1,9 @@
+namespace Calvelix.Controls.Buttons.DefaultButtons;
+
+public partial class DefaultSecondaryButton : DefaultButton
+{
+    /// <summary>
+    /// Keeps DefaultButton's properties and style key, and adds its own XAML.
+    /// </summary>
+    public DefaultSecondaryButton() => InitializeComponent();
+}

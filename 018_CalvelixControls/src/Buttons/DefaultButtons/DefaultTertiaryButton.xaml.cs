@@ -1,0 +1,9 @@
+namespace Calvelix.Controls.Buttons.DefaultButtons;
+
+public partial class DefaultTertiaryButton : TertiaryButton
+{
+    /// <summary>
+    /// Uses TertiaryButton's style key and HoverForegroundBrush, and adds its own XAML.
+    /// </summary>
+    public DefaultTertiaryButton() => InitializeComponent();
+}

@@ -1,0 +1,13 @@
+namespace Calvelix.Controls.Buttons.IconButtons
+{
+    public partial class PrimarySmall : IconButton
+    {
+        /// <summary>
+        /// InitializeComponent loads the companion XAML; without it the button has no visuals.
+        /// </summary>
+        public PrimarySmall()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Calvelix.Controls.CustomComponents.StatusIcon
+{
+    public enum IconType
+    {
+        Shield,
+        Bug,
+        Person
+    }
+}

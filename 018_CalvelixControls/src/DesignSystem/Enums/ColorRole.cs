@@ -1,0 +1,8 @@
+namespace Calvelix.Controls.DesignSystem.Enums
+{
+    public enum ColorRole
+    {
+        Primary,
+        Secondary
+    }
+}

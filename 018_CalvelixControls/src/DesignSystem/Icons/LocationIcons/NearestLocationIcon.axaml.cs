@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Controls.DesignSystem.Icons.LocationIcons;
+
+public partial class NearestLocationIcon : UserControl
+{
+    /// <summary>
+    /// Loads the icon's look from markup; without this call nothing is drawn.
+    /// </summary>
+    public NearestLocationIcon()
+    {
+        InitializeComponent();
+    }
+}

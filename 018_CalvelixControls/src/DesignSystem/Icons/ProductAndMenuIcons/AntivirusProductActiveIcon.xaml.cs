@@ -1,0 +1,12 @@
+namespace Calvelix.Controls.DesignSystem.Icons.ProductAndMenuIcons;
+
+public partial class AntivirusProductActiveIcon : IconBase
+{
+    /// <summary>
+    /// InitializeComponent loads the icon's XAML shapes before it is used.
+    /// </summary>
+    public AntivirusProductActiveIcon()
+    {
+        InitializeComponent();
+    }
+}

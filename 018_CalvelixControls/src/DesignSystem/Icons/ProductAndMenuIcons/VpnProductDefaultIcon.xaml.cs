@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Controls.DesignSystem.Icons.ProductAndMenuIcons;
+
+public partial class VpnProductDefaultIcon : IconBase
+{
+    /// <summary>
+    /// Base constructor runs before this body, then the XAML is loaded.
+    /// </summary>
+    public VpnProductDefaultIcon()
+    {
+        // Loads this control's XAML; named elements exist only after this.
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Calvelix.Controls.DesignSystem.Icons.ProductStateIcons.Enums
+{
+    public enum ProductIconSize
+    {
+        Small,
+        Large
+    }
+}

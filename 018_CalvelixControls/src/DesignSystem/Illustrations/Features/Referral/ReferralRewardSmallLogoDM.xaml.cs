@@ -1,0 +1,15 @@
+#nullable disable
+using System.Windows.Controls;
+
+namespace Calvelix.Controls.DesignSystem.Illustrations.Features.Referral;
+
+public partial class ReferralRewardSmallLogoDM : UserControl
+{
+    /// <summary>
+    /// Builds the illustration from its XAML; without this call it renders nothing.
+    /// </summary>
+    public ReferralRewardSmallLogoDM()
+    {
+        this.InitializeComponent();
+    }
+}

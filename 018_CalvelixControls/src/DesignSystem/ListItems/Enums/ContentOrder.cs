@@ -1,0 +1,8 @@
+namespace Calvelix.Controls.DesignSystem.ListItems.Enums
+{
+    public enum ContentOrder
+    {
+        Default,
+        InvertedTitleAndDescription
+    }
+}

@@ -1,0 +1,20 @@
+using System.Windows;
+using System.Windows.Controls;
+using Calvelix.Controls.DesignSystem.ListItems.Properties;
+
+namespace Calvelix.Controls.DesignSystem.ListItems.ListItemSmall;
+
+public class ListItemSmallButton : Button
+{
+    public ListItemSmallButton()
+    {
+        // Hover is on for this row as a local value, so a style setter for HasHover cannot turn it
+        // off.
+        ListItemSmallProperties.SetHasHover(this, true);
+    }
+
+    static ListItemSmallButton()
+    {
+        DefaultStyleKeyProperty.OverrideMetadata(typeof(ListItemSmallButton), new FrameworkPropertyMetadata(typeof(ListItemSmallButton)));
+    }
+}

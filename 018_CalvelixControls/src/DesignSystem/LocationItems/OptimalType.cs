@@ -1,0 +1,7 @@
+namespace Calvelix.Controls.DesignSystem.LocationItems;
+
+public enum OptimalType
+{
+    Fastest,
+    Nearest
+}

@@ -1,0 +1,8 @@
+namespace Calvelix.Controls.DesignSystem.Notifications
+{
+    public enum BannerType
+    {
+        Info,
+        Attention
+    }
+}

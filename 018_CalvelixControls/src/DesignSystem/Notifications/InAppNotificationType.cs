@@ -1,0 +1,8 @@
+namespace Calvelix.Controls.DesignSystem.Notifications
+{
+    public enum InAppNotificationType
+    {
+        Info,
+        Warning
+    }
+}

@@ -1,0 +1,8 @@
+namespace Calvelix.Controls.DesignSystem.Ratings
+{
+    public enum RatingType
+    {
+        Default,
+        Attention
+    }
+}

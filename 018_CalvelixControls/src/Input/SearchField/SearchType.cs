@@ -1,0 +1,8 @@
+namespace Calvelix.Controls.Input.SearchField
+{
+    public enum SearchType
+    {
+        Default,
+        Product
+    }
+}

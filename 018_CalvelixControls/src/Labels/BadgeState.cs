@@ -1,0 +1,9 @@
+namespace Calvelix.Controls.Labels;
+
+public enum BadgeState
+{
+    Default,
+    Attention,
+    Success,
+    Discount
+}

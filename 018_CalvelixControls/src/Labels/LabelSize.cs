@@ -1,0 +1,7 @@
+namespace Calvelix.Controls.Labels;
+
+public enum LabelSize
+{
+    Regular,
+    Small
+}

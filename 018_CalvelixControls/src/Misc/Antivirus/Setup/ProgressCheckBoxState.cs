@@ -1,0 +1,9 @@
+namespace Calvelix.Controls.Misc.Antivirus.Setup;
+
+public enum ProgressCheckBoxState
+{
+    NotStarted,
+    InProgress,
+    Completed,
+    Failed
+}

@@ -1,0 +1,14 @@
+namespace Calvelix.Controls.Misc
+{
+    /// <summary>
+    /// Interaction logic for InfoRounded.xaml
+    /// </summary>
+    public partial class InfoRounded
+    {
+        public InfoRounded()
+        {
+            // Builds the visual tree declared in InfoRounded.xaml; it has no settable properties.
+            InitializeComponent();
+        }
+    }
+}

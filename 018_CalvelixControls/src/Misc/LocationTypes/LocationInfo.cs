@@ -1,0 +1,92 @@
+using Microsoft.Xaml.Behaviors;
+using Calvelix.Controls.Controls;
+using Calvelix.Controls.Converters;
+using Calvelix.Controls.Misc.Eula;
+using Calvelix.Controls.Misc.LocationTypes;
+using Calvelix.Controls.Styles;
+using Calvelix.Utilities.Themes;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Automation;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Effects;
+using System.Windows.Media.TextFormatting;
+
+namespace Calvelix.Controls.Misc.LocationTypes {
+    /// <summary>
+    /// LocationInfo
+    /// </summary>
+    public class LocationInfo : UserControl, IComponentConnector {
+        
+        #region Private Variables
+        
+        internal LocationInfo Root;
+        #endregion
+
+        #region Fields
+
+        private bool _contentLoaded;
+
+        public static readonly DependencyProperty LocationTypeProperty = 
+                    DependencyProperty.Register(
+                        name: nameof(LocationType),
+                        propertyType: typeof(string),
+                        ownerType: (typeof(LocationInfo)),
+                        typeMetadata: new PropertyMetadata(defaultValue: "Static")
+                        ); 
+
+        #endregion
+
+        public string LocationType {
+            get => (string)GetValue(LocationTypeProperty);
+            set => this.SetValue(LocationTypeProperty, value);
+        }
+
+        /// <summary>
+        /// LocationInfo
+        /// </summary>
+        public LocationInfo() {
+            this.InitializeComponent();
+        }
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [DebuggerNonUserCode()]
+        [GeneratedCode("PresentationBuildTasks", "9.0.11.0")]
+        public void InitializeComponent() {
+            if (this._contentLoaded) {
+                return;
+            }
+            this._contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/Calvelix.Controls;V6.4.0.999;component/misc/locationtypes/locationinfo.xaml", System.UriKind.Relative);
+            
+            #line 1 "..\..\..\Misc\LocationTypes\LocationInfo.xaml"
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+            
+            #line default
+            #line hidden
+        }
+        
+        /// <summary>
+        /// Connect
+        /// </summary>
+        [DebuggerNonUserCode()]
+        [GeneratedCode("PresentationBuildTasks", "9.0.11.0")]
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        void IComponentConnector.Connect(int connectionId, object target) {
+            if ((connectionId == 1)) {
+                this.Root = ((LocationInfo)(target));
+            }
+            else {
+                this._contentLoaded = true;
+            }
+        }
+    }
+}

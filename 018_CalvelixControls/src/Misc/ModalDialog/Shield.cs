@@ -1,0 +1,69 @@
+using Microsoft.Xaml.Behaviors;
+using Calvelix.Controls.Controls;
+using Calvelix.Controls.Converters;
+using Calvelix.Controls.Misc.Eula;
+using Calvelix.Controls.Misc.ModalDialog;
+using Calvelix.Controls.Styles;
+using Calvelix.Utilities.Themes;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Automation;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Effects;
+using System.Windows.Media.TextFormatting;
+
+namespace Calvelix.Controls.Misc.ModalDialog {
+    /// <summary>
+    /// Shield
+    /// </summary>
+    public class Shield : UserControl, IComponentConnector {
+
+        #region Private Fields
+
+        private bool _contentLoaded;
+
+        #endregion
+
+        /// <summary>
+        /// Shield
+        /// </summary>
+        public Shield() {
+            this.InitializeComponent();
+        }
+        
+        /// <summary>
+        /// InitializeComponent
+        /// </summary>
+        [DebuggerNonUserCode()]
+        [GeneratedCode("PresentationBuildTasks", "9.0.11.0")]
+        public void InitializeComponent() {
+            if (this._contentLoaded) {
+                return;
+            }
+            this._contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/Calvelix.Controls;V6.4.0.999;component/misc/modaldialog/shield.xaml", System.UriKind.Relative);
+            
+            #line 1 "..\..\..\Misc\ModalDialog\Shield.xaml"
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+            
+            #line default
+            #line hidden
+        }
+        
+        /// <summary>
+        /// Connect
+        /// </summary>
+        [DebuggerNonUserCode()]
+        [GeneratedCode("PresentationBuildTasks", "9.0.11.0")]
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        void IComponentConnector.Connect(int connectionId, object target) {
+            this._contentLoaded = true;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Calvelix.Controls.Tips
+{
+    public enum ToolTipDirection
+    {
+        Down,
+        Up
+    }
+}

@@ -1,0 +1,7 @@
+namespace Calvelix.Domain.Antivirus.Events.Setup
+{
+    /// <summary>
+    /// Marker event with no data, sent when antivirus setup begins.
+    /// </summary>
+    public class AntivirusSetupStarted { }
+}

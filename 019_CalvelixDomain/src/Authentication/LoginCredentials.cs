@@ -1,0 +1,20 @@
+using Calvelix.Utilities;
+
+namespace Calvelix.Domain.Authentication;
+
+public record LoginCredentials
+{
+    public LoginCredentials(string username, string password)
+    {
+        Guard.NotNull(username);
+        Guard.NotNull(password);
+        
+        Username = username;
+        Password = password;
+    }
+    /// <summary>
+    /// Get-only, so both values stay fixed once the constructor has run.
+    /// </summary>
+    public string Username { get; }
+    public string Password { get; }
+}

@@ -1,0 +1,10 @@
+namespace Calvelix.Domain.DnsService
+{
+    /// <summary>
+    /// Clears the DNS resolver cache.
+    /// </summary>
+    public interface IDnsService
+    {
+        Task FlushDns();
+    }
+}

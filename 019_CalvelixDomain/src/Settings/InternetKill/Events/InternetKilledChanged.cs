@@ -1,0 +1,9 @@
+namespace Calvelix.Domain.Settings.InternetKill.Events;
+
+/// <summary>
+/// Mutable record raised when the internet-blocked state changes.
+/// </summary>
+public record InternetKilledChanged
+{
+    public bool IsKilled { get; set; }
+}

@@ -1,0 +1,14 @@
+namespace Calvelix.Domain.Settings.InternetKill.Events;
+
+/// <summary>
+/// Raised when the kill switch is turned on or off.
+/// </summary>
+public class KillSwitchToggled
+{
+    public KillSwitchToggled(bool isOn)
+    {
+        IsOn = isOn;
+    }
+
+    public bool IsOn { get; }
+}

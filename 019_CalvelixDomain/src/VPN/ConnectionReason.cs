@@ -1,0 +1,13 @@
+namespace Calvelix.Domain.VPN;
+
+/// <summary>
+/// Why a connection is made; passed along with each connect request.
+/// </summary>
+public enum ConnectionReason
+{
+    Regular,
+    ReconnectAfterDrop,
+    AutoConnect,
+    UnsecureNetwork,
+    ProtocolChange
+}

@@ -1,0 +1,10 @@
+namespace Calvelix.Domain.VPN
+{
+    /// <summary>
+    /// Receives VPN errors.
+    /// </summary>
+    public interface IListenVpnErrorOccured
+    {
+        void OnVpnErrorOccured(VpnErrorOccuredEventArgs args);
+    }
+}

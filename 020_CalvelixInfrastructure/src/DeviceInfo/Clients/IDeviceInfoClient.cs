@@ -1,0 +1,15 @@
+using System.Threading.Tasks;
+using FluentResults;
+using Calvelix.Communication.Internal.Client.SignalR.Exceptions;
+
+namespace Calvelix.Infrastructure.DeviceInfo.Clients;
+
+/// <exception cref="HubMethodCallException">May throw if underlying structure was not able execute operation for unrecognized reason</exception>
+public interface IDeviceInfoClient
+{
+    /// <summary>
+    /// Follows get-or-add, so the returned id may differ from deviceIdToAdd. Always use the
+    /// returned value.
+    /// </summary>
+    Task<Result<string>> GetOrAddDeviceId(string deviceIdToAdd);
+}

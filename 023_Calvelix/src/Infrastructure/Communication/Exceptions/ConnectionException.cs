@@ -1,0 +1,14 @@
+using System;
+
+namespace Calvelix.Infrastructure.Communication.Exceptions
+{
+    /// <summary>
+    /// Carries only a message and no inner exception.
+    /// </summary>
+    public class ConnectionException : Exception
+    {
+        public ConnectionException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using FluentResults;
+using Calvelix.SplitTunnel.Utilities;
+
+namespace Calvelix.Service.Features.Bypasser.Errors;
+
+public class DriverError : Error
+{
+    /// <summary>
+    /// The split-tunnel result code kept alongside the error message.
+    /// </summary>
+    public Calvelix.SplitTunnel.Utilities.ResultCode ErrorCode { get;  }
+}

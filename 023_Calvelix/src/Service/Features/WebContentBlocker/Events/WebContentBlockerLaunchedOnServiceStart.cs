@@ -1,0 +1,5 @@
+using Calvelix.Messaging;
+
+namespace Calvelix.Service.Features.WebContentBlocker.Events;
+
+public record WebContentBlockerLaunchedOnServiceStart : IEvent;

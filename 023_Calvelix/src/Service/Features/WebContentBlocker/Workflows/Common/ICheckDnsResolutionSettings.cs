@@ -1,0 +1,11 @@
+using Calvelix.Infrastructure.Networking.NetworkAdapters.Models;
+
+namespace Calvelix.Service.Features.WebContentBlocker.Workflows.Common;
+
+public interface ICheckDnsResolutionSettings
+{
+    /// <summary>
+    /// The local listener address that test queries are sent to.
+    /// </summary>
+    IpEndpoint ListenerEndpointIpv4 { get; }
+}

@@ -1,0 +1,13 @@
+using Calvelix.Utilities.Network.Adapters;
+
+namespace Calvelix.Utilities.Network;
+
+public interface INetworkAdapterProvider
+{
+    bool IsCalvelixWireguardAdapterUp();
+
+    /// <summary>
+    /// Reports the adapter state instead of a plain up or down flag.
+    /// </summary>
+    public NetworkAdapterState TryToGetCalvelixWireguardAdapterState();
+}

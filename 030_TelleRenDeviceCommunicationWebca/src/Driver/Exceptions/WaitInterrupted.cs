@@ -1,0 +1,6 @@
+namespace TelleRen.DeviceCommunication.Webcam.Driver.Exceptions;
+
+/// <summary>
+/// Thrown when the signal wait ends unsuccessfully, including after Cancel.
+/// </summary>
+public class WaitInterrupted : Exception;

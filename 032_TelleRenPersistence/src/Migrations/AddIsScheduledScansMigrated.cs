@@ -1,0 +1,24 @@
+using FluentMigrator;
+using Migrator = FluentMigrator.Migration;
+
+namespace TelleRen.Persistence.Migrations;
+
+/// <summary>
+/// Existing AntivirusSettings rows read false after Up, so the flag starts as not completed.
+/// </summary>
+[Migration(15)] // 2025_02_06_001
+public class AddIsScheduledScansMigrated : Migrator
+{
+    public override void Up()
+    {
+        Alter.Table("AntivirusSettings")
+            .AddColumn("IsScheduledScansMigrationCompleted")
+            .AsBoolean()
+            .WithDefaultValue(false);
+    }
+
+    public override void Down()
+    {
+        Delete.Column("IsScheduledScansMigrationCompleted").FromTable("AntivirusSettings");
+    }
+}

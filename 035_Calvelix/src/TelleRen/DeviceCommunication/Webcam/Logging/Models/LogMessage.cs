@@ -1,0 +1,28 @@
+using System;
+using NLog;
+
+namespace TelleRen.DeviceCommunication.Webcam.Logging.Models
+{
+    /// <summary>
+    /// Immutable record of one trace event. Its level is already mapped to an NLog level.
+    /// </summary>
+    public class LogMessage
+    {
+        private readonly LogLevel _level;
+        private readonly DateTime _timeStamp;
+        private readonly string _formatterMassage;
+
+        public LogMessage(LogLevel level, DateTime timeStamp, string formatterMassage)
+        {
+            _timeStamp = timeStamp;
+            _formatterMassage = formatterMassage;
+            _level = level;
+        }
+
+        public LogLevel Level => _level;
+
+        public DateTime TimeStamp => _timeStamp;
+
+        public string FormatterMassage => _formatterMassage;
+    }
+}

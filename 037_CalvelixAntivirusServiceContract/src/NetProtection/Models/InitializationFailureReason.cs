@@ -1,0 +1,10 @@
+namespace Calvelix.AntivirusService.Contracts.NetProtection.Models;
+
+/// <summary>
+/// Numbering follows declaration order, so reordering changes the values exchanged.
+/// </summary>
+public enum InitializationFailureReason {
+    RootCertificateRejected,
+    LicenseUpdateFailed,
+    StartFailed
+}

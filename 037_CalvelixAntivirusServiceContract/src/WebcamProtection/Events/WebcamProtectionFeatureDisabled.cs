@@ -1,0 +1,6 @@
+namespace Calvelix.AntivirusService.Contracts.WebcamProtection.Events;
+
+/// <summary>
+/// Define event that is Publish when the Webcam Protection feature is disabled
+/// </summary>
+public class WebcamProtectionFeatureDisabled { }

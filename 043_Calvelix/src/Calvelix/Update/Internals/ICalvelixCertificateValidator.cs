@@ -1,0 +1,7 @@
+namespace Calvelix.Update.Internals
+{
+    internal interface ICalvelixCertificateValidator
+    {
+        bool IsValidCalvelixCodeSigningEvCertificate(string setupFile);
+    }
+}

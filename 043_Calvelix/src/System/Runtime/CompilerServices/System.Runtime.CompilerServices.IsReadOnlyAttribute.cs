@@ -1,0 +1,6 @@
+namespace System.Runtime.CompilerServices
+{
+	internal sealed class IsReadOnlyAttribute : Attribute
+	{
+	}
+}

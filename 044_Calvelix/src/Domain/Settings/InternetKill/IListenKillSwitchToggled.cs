@@ -1,0 +1,7 @@
+namespace Calvelix.Domain.Settings.InternetKill
+{
+    public interface IListenKillSwitchToggled
+    {
+        void OnKillSwitchToggled(bool isOn);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Calvelix.Domain.Window.Events
+{
+    /// <summary>
+    /// Marker event with no data; the type alone is the message.
+    /// </summary>
+    public class WindowClosed { }
+}

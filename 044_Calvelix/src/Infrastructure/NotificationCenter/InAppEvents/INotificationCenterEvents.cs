@@ -1,0 +1,20 @@
+using Calvelix.Domain.NotificationCenter.EventMetadata;
+
+namespace Calvelix.Infrastructure.NotificationCenter.InAppEvents
+{
+    public interface INotificationCenterEvents
+    {
+        /// <summary>
+        /// Delivery, open, close and click return only Task. The other methods report success as
+        /// bool.
+        /// </summary>
+        Task TrackDelivery(string messageId);
+        Task TrackInAppOpen(string messageId);
+        Task TrackInAppClose(string messageId);
+        Task TrackInAppClick(string messageId, string url);
+        Task<bool> TrackInAppEvent(InAppEventType eventType, string messageId, long creationDate, string url);
+        Task<bool> TrackLogIn();
+        Task<bool> TrackAppStart();
+        Task<bool> TrackConnected();
+    }
+}

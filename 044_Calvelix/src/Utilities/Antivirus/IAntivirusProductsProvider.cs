@@ -1,0 +1,11 @@
+namespace Calvelix.Utilities.Antivirus;
+
+public interface IAntivirusProductsProvider
+{
+    ICollection<AntivirusProduct> GetAntivirusProducts();
+
+    /// <summary>
+    /// A separate listing from GetAntivirusProducts. Both return ICollection.
+    /// </summary>
+    ICollection<AntivirusProduct> GetLeftoverAntivirusProducts();
+}

@@ -1,0 +1,19 @@
+using static Calvelix.Utilities.Release;
+
+namespace Calvelix.Utilities;
+
+public interface IRelease
+{
+    string GetVersion();
+
+    string GetStageName();
+
+    AppBuildStage GetStage();
+
+    bool IsDotNetVersionSufficient();
+
+    /// <summary>
+    /// Nullable, unlike IsDotNetVersionSufficient, when no version is found.
+    /// </summary>
+    string? TryGetDotNetFrameworkVersion();
+}

@@ -1,0 +1,18 @@
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Calvelix.Utilities
+{
+    public static class WaitEventExtensions
+    {
+        public static Task<bool> WaitAsync(this ManualResetEventSlim manualEvent, int millisecondsTimeout = -1)
+        {
+            return Task.Run(() => manualEvent.Wait(millisecondsTimeout));
+        }
+
+        public static Task<bool> WaitAsync(this AutoResetEvent autoEvent, int millisecondsTimeout = -1)
+        {
+            return Task.Run(() => autoEvent.WaitOne(millisecondsTimeout));
+        }
+    }
+}

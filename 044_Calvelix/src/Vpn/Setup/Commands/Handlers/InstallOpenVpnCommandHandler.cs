@@ -1,0 +1,49 @@
+using MediatR;
+using NLog;
+using Calvelix.Utilities.SystemProcesses;
+using Calvelix.Vpn.Setup.Options;
+
+namespace Calvelix.Vpn.Setup.Commands.Handlers;
+
+/// <summary>
+/// Runs the tunnel adapter driver installer through PowerShell and fails setup on any non-zero exit
+/// code.
+/// </summary>
+public class InstallOpenVpnCommandHandler : IRequestHandler<InstallOpenVpnCommand>
+{
+    private static readonly ILogger _logger = LogManager.GetCurrentClassLogger();
+
+    private readonly IProcessHelper                _processHelper;
+    private readonly VpnServiceInstallationOptions _options;
+
+    public InstallOpenVpnCommandHandler(IProcessHelper processHelper, VpnServiceInstallationOptions options)
+    {
+        _processHelper = processHelper;
+        _options = options;
+    }
+
+    public async Task Handle(InstallOpenVpnCommand request, CancellationToken cancellationToken)
+    {
+        string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _options.OpenVpnInstallationRelativePath);
+        // The call operator "&" runs the path as a command; the path is not quoted, so a base
+        // directory with spaces would split it.
+        string arguments = $"& {path} {_options.OpenVpnTapDriverInstallationArguments}";
+        string output = string.Empty;
+        // Gathers every output line so the whole log can be written at once, at Error on failure
+        // or Debug on success.
+        void AdditionalOutput(string o)
+        {
+            output += o + Environment.NewLine;
+        };
+        _logger.Debug(path);
+        var result = await _processHelper.ExecuteProcess("powershell.exe", arguments, AdditionalOutput);
+
+        if (result != 0)
+        {
+            _logger.Error(output);
+            throw new InvalidOperationException($"Command powershell.exe {arguments} returned non-zero exit code {result}");
+        }
+
+        _logger.Debug(output);
+    }
+}

@@ -1,0 +1,7 @@
+using System.Windows.Controls;
+
+namespace BrivaRia.Diagnostics;
+
+public partial class DiagnosticsView : UserControl
+{
+}
