@@ -25,14 +25,14 @@ namespace Calvelix.ServiceContracts.VPN.IKEv2
     [OperationContract(IsOneWay = true)]
     Task RegisterCallback();
     [OperationContract(IsOneWay = false)]
-    Task<VpnConnection> GetCurrentConnection();
+    Task<VPN.Models.VpnConnection> GetCurrentConnection();
   }
 
   [ServiceContract]
   public interface IIkev2EventsCallback
   {
     [OperationContract(IsOneWay = true)]
-    void OnStateChanged(VpnConnection args);
+    void OnStateChanged(VPN.Models.VpnConnection args);
     [OperationContract(IsOneWay = true)]
     void OnErrorOccured(Ikev2ErrorOccuredArgs args);
   }

@@ -12,7 +12,7 @@ namespace Calvelix.ServiceContracts.VPN.OpenVPN
     public interface IOpenVpnEventsCallback
     {
         [OperationContract(IsOneWay = true)]
-        void OnStateChanged(VpnConnection args);
+        void OnStateChanged(VPN.Models.VpnConnection args);
         [OperationContract(IsOneWay = true)]
         void OnErrorOccured(OpenVpnErrorOccuredArgs args);
     }

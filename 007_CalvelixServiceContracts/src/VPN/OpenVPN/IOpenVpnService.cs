@@ -16,6 +16,6 @@ namespace Calvelix.ServiceContracts.VPN.OpenVPN
         /// </summary>
         Task Disconnect(bool isReconnectAfterDrop = false);
 
-        Task<VpnConnection> GetCurrentConnectionAsync();
+        Task<VPN.Models.VpnConnection> GetCurrentConnectionAsync();
     }
 }

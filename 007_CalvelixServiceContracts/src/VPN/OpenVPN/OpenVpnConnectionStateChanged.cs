@@ -5,7 +5,7 @@ namespace Calvelix.ServiceContracts.VPN.OpenVPN
     /// <summary>
     /// Published as a message event when the OpenVPN connection state changes.
     /// </summary>
-    public class OpenVpnConnectionStateChanged : VpnConnection, IEvent
+    public class OpenVpnConnectionStateChanged : VPN.Models.VpnConnection, IEvent
     {
         /// <summary>
         /// ReconnectAfterDrop is always false for this event.

@@ -27,14 +27,14 @@ namespace Calvelix.ServiceContracts.VPN.ShadowSocks
         [OperationContract(IsOneWay = true)]
         Task RegisterCallback();
         [OperationContract(IsOneWay = false)]
-        Task<VpnConnection> GetCurrentConnection();
+        Task<VPN.Models.VpnConnection> GetCurrentConnection();
     }
 
     [ServiceContract]
     public interface IShadowSocksEventsCallback
     {
         [OperationContract(IsOneWay = true)]
-        void OnStateChanged(VpnConnection args);
+        void OnStateChanged(VPN.Models.VpnConnection args);
         [OperationContract(IsOneWay = true)]
         void OnErrorOccured(ShadowSocksErrorOccuredArgs args);
     }

@@ -13,6 +13,6 @@ namespace Calvelix.ServiceContracts.VPN.Wireguard
         /// Passing true marks the disconnect as part of a reconnect after a drop.
         /// </summary>
         Task Disconnect(bool isReconnectAfterDrop = false);
-        Task<VpnConnection> GetCurrentConnection();
+        Task<VPN.Models.VpnConnection> GetCurrentConnection();
     }
 }

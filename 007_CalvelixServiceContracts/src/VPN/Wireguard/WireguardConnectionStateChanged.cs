@@ -6,7 +6,7 @@ namespace Calvelix.ServiceContracts.VPN.Wireguard
     /// Published as a message event; the Wireguard state is reported with the shared detailed state
     /// enum.
     /// </summary>
-    public class WireguardConnectionStateChanged : VpnConnection, IEvent
+    public class WireguardConnectionStateChanged : VPN.Models.VpnConnection, IEvent
     {
         /// <summary>
         /// Unlike the OpenVPN event, this one lets the caller flag a reconnect after a drop.

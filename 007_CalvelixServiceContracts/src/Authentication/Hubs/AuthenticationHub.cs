@@ -1,0 +1,9 @@
+namespace Calvelix.ServiceContracts.Authentication.Hubs;
+
+/// <summary>
+/// The name under which the service registers this hub.
+/// </summary>
+public static class AuthenticationHub
+{
+    public const string EndpointName = HubNames.AuthenticationHub;
+}

@@ -1,0 +1,3 @@
+namespace Calvelix.ServiceContracts.WebContentBlocker.Events;
+
+public record TwoFactorAuthenticationInvalidCode;

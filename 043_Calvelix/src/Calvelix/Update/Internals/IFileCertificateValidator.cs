@@ -1,0 +1,7 @@
+namespace Calvelix.Update.Internals
+{
+    public interface IFileCertificateValidator
+    {
+        bool IsFileSignedWithValidCertificate(string setupFile);
+    }
+}

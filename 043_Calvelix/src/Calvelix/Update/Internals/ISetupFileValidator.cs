@@ -1,0 +1,7 @@
+namespace Calvelix.Update.Internals
+{
+    public interface ISetupFileValidator
+    {
+        bool IsValid(string setupFile, int expectedLength, string expectedHash);
+    }
+}

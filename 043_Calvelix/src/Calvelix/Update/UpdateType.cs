@@ -1,0 +1,9 @@
+namespace Calvelix.Update
+{
+    public enum UpdateType
+    {
+        None,
+        Normal,
+        Required
+    }
+}

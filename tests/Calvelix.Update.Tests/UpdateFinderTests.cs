@@ -1,0 +1,45 @@
+using Calvelix.Update;
+using Calvelix.Update.Internals;
+using Calvelix.Update.Internals.Feed.Models;
+using Calvelix.Update.Internals.Utility;
+using Xunit;
+
+namespace Calvelix.Update.Tests;
+
+public class UpdateFinderTests
+{
+    private static Release Release(string version, int percentage = 100) => new()
+    {
+        Version = new Version(version),
+        Title = version,
+        UserPercentageAllowed = percentage,
+        MinimumOsVersion = new Version(6, 1),
+        Update = new ReleaseSetup { Url = new Uri($"https://updates.invalid/{version}.exe") }
+    };
+
+    private static IList<Channel> Feed(string minimumReleaseVersion = "1.0") =>
+    [
+        new Channel
+        {
+            Name = "Stable",
+            MinimumReleaseVersion = new Version(minimumReleaseVersion),
+            Releases = [Release("1.0"), Release("1.1"), Release("1.2", percentage: 10)]
+        }
+    ];
+
+    private static Option<Internals.Update> Find(IList<Channel> feed, string userVersion) =>
+        UpdateFinder.Find(feed, "stable", 50, new Version(userVersion), new Version(10, 0), isArm64: false);
+
+    [Fact]
+    public void Offers_the_newest_release_open_to_the_users_level_and_marks_it_required_below_the_minimum()
+    {
+        var normal = Find(Feed(), "1.0");
+        Assert.Equal(new Version("1.1"), normal.Value.Version);
+        Assert.Equal(UpdateType.Normal, normal.Value.Type);
+
+        var required = Find(Feed(minimumReleaseVersion: "1.1"), "1.0");
+        Assert.Equal(UpdateType.Required, required.Value.Type);
+
+        Assert.False(Find(Feed(), "1.1").HasValue);
+    }
+}
