@@ -1,4 +1,4 @@
-using Calvelix.Utilities.Release;
+using static Calvelix.Utilities.Release;
 
 namespace Calvelix.Utilities;
 

@@ -5,10 +5,10 @@ namespace Calvelix.Utilities;
 
 public class RetrySync: Retry<Void>
 {
-    public RetrySync(int timesToRetry, int msToSleepInBetween, Func<Exception, bool> onWhichToRetry, Action<Exception, string> logAction, Action task) : base(timesToRetry, msToSleepInBetween, onWhichToRetry, logAction,
+    public RetrySync(int maxRetries, int msDelayBetweenRetries, Func<Exception, bool> retryOnCondition, Action<Exception, string> onRetryAfterMakingConditon, Action actionToPerform) : base(maxRetries, msDelayBetweenRetries, retryOnCondition, onRetryAfterMakingConditon,
         () =>
         {
-            task();
+            actionToPerform();
             return Task.FromResult(new Void());
         })
     {

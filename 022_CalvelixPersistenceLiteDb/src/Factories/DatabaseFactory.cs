@@ -93,7 +93,16 @@ public class DatabaseFactory(IFileSystemService fileSystemService) : IDatabaseFa
         // Opened without a password. Rebuild rewrites the file encrypted with pass, and disposal
         // closes it before it is reopened.
         using var decryptedDatabase = new LiteDatabase(ConnectionStringFactory.CreateConnectionString(dbFileFullName, isShared));
-        decryptedDatabase.Rebuild(new RebuildOptions { Password = pass });
+        try
+        {
+            decryptedDatabase.Rebuild(new RebuildOptions { Password = pass });
+        }
+        catch (LiteException ex)
+        {
+            // LiteDB 5.0.18 and later write the encrypted file, then fail to reopen it without the
+            // password. Only logged: the reopen with the password that follows reports any real fault.
+            _logger.Warn("Message after db rebuild: " + ex.Message);
+        }
     }
 
     private static bool ShouldHandleException(Exception ex)

@@ -4,6 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using NLog;
 using Calvelix.Utilities.Logging;
 using Calvelix.Utilities.Security.Exceptions;
+using Calvelix.Utilities.Security.WinTrust.Enums;
 
 namespace Calvelix.Utilities.Security;
 
@@ -53,7 +54,7 @@ public class CalvelixCertificateValidatorObsolete : ICalvelixCertificateValidato
 
 			// Only a VALID signature status proceeds; every other status is rejected before
 			// certificates are read.
-			if (signatureStatus != SignatureVerificationStatus.VALID)
+			if (signatureStatus != SignatureVerificationResult.Success)
 			{
 				_logger.Info($"Failed to verify file: {filePath}.");
 				return false;

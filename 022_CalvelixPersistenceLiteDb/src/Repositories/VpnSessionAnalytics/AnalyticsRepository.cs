@@ -92,14 +92,14 @@ public abstract class AnalyticsRepository<T> : RepositoryBase<VpnStatisticsModel
                 .ToList());
 
     /// <summary>
-    /// Only records already moved to ReadyForDeletion are removed, so records still being processed
+    /// Only records already moved to MarkedForDeletion are removed, so records still being processed
     /// survive.
     /// </summary>
     public async Task DeleteStatisticsMarkedForDeletion()
     {
         await Execute(collection =>
         {
-            collection.DeleteMany(s => s.State == VpnStatisticsState.ReadyForDeletion);
+            collection.DeleteMany(s => s.State == VpnStatisticsState.MarkedForDeletion);
         });
     }
 

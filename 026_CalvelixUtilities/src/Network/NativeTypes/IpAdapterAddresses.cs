@@ -2,6 +2,7 @@ namespace Calvelix.Utilities.Network.NativeTypes;
 
 using System;
 using System.Runtime.InteropServices;
+using Calvelix.Utilities.Network.Adapters;
 
 /// <summary>
 /// https://docs.microsoft.com/en-us/windows/desktop/api/iptypes/ns-iptypes-ip_adapter_addresses_lh

@@ -9,5 +9,5 @@ namespace Calvelix.Utilities.Scheduling.QuartzScheduler;
 /// </summary>
 public interface ISchedulerProvider
 {
-    Task<IScheduler> GetScheduler();
+    Task<Quartz.IScheduler> GetScheduler();
 }

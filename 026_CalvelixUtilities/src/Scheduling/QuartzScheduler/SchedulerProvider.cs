@@ -16,7 +16,7 @@ namespace Calvelix.Utilities.Scheduling.QuartzScheduler
     {
         private readonly NLog.Logger _logger = LogManager.GetCurrentClassLogger();
         private readonly Quartz.Spi.IJobFactory _jobFactory;
-        private readonly ISchedulerFactory _schedulerFactory;
+        private readonly Quartz.ISchedulerFactory _schedulerFactory;
         private Quartz.IScheduler _scheduler;
         private readonly AsyncLock _scheduleCreateLock = new AsyncLock();
 

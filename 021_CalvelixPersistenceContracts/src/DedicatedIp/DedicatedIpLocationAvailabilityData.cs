@@ -1,0 +1,6 @@
+namespace Calvelix.Persistence.Contracts.DedicatedIp;
+
+public record DedicatedIpLocationAvailabilityData
+{
+    public bool IsAvailable { get; init; }
+}

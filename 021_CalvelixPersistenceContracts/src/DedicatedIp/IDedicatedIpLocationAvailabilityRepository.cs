@@ -1,0 +1,7 @@
+namespace Calvelix.Persistence.Contracts.DedicatedIp;
+
+public interface IDedicatedIpLocationAvailabilityRepository
+{
+    Task<bool> GetIsDedicatedIpAvailable();
+    Task SetIsDedicatedIpLocationAvailable(bool isAvailable);
+}

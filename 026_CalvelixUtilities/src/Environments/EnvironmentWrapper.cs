@@ -1,0 +1,27 @@
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+namespace Calvelix.Utilities.Environments;
+
+/// <summary>
+/// Reads the values from System.Environment and the runtime.
+/// </summary>
+public class EnvironmentWrapper : IEnvironment
+{
+    public bool Is64BitOperatingSystem() => Environment.Is64BitOperatingSystem;
+
+    public bool IsArm64BitOperatingSystem() => RuntimeInformation.OSArchitecture == Architecture.Arm64;
+
+    public Version GetWindowsVersion() => Environment.OSVersion.Version;
+
+    public int GetProcessorCount() => Environment.ProcessorCount;
+
+    public int GetCurrentProcessId() => Environment.ProcessId;
+
+    public string GetUserName() => Environment.UserName;
+
+    public string[] GetCommandLineArgs() => Environment.GetCommandLineArgs();
+
+    public string[] GetCommandLineArgsWithoutExecutable() => GetCommandLineArgs().Skip(1).ToArray();
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Linq;
+
+namespace Calvelix.Utilities;
+
+public static class StringExtensions
+{
+    public static bool StartsWithIgnoreCase(this string value, string prefix) =>
+        value.StartsWith(prefix, StringComparison.OrdinalIgnoreCase);
+
+    public static bool EndsWithIgnoreCase(this string value, string suffix) =>
+        value.EndsWith(suffix, StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>
+    /// Ordinal and case-sensitive, as string.StartsWith with StringComparison.Ordinal.
+    /// </summary>
+    public static bool StartsWithAny(this string value, params string[] prefixes) =>
+        prefixes.Any(prefix => value.StartsWith(prefix, StringComparison.Ordinal));
+
+    /// <summary>
+    /// Removes prefix once from the start of value; a value that does not start with it comes back
+    /// unchanged.
+    /// </summary>
+    public static string TrimStart(this string value, string prefix, StringComparison comparison = StringComparison.Ordinal) =>
+        !string.IsNullOrEmpty(prefix) && value.StartsWith(prefix, comparison) ? value.Substring(prefix.Length) : value;
+}

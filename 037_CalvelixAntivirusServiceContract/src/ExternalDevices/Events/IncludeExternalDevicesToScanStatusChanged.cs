@@ -1,0 +1,6 @@
+namespace Calvelix.AntivirusService.Contracts.ExternalDevices.Events;
+
+public record IncludeExternalDevicesToScanStatusChanged
+{
+    public required bool IsOn { get; init; }
+}

@@ -1,0 +1,7 @@
+namespace Calvelix.AntivirusService.Contracts.Messaging.Hubs;
+
+/// <summary>
+/// Server side of the message bridge: the client only listens, so it calls nothing here.
+/// </summary>
+public interface IMessageBridgeHubServer {
+}

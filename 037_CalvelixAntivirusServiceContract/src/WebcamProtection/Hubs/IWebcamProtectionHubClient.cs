@@ -1,0 +1,8 @@
+namespace Calvelix.AntivirusService.Contracts.WebcamProtection.Hubs;
+
+/// <summary>
+/// Client side of the hub proxy; the service calls nothing on it, its events come through the
+/// message bridge.
+/// </summary>
+public interface IWebcamProtectionHubClient {
+}
