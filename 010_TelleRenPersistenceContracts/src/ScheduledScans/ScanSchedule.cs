@@ -22,4 +22,14 @@ public record ScanSchedule
     public DateTime? LastTimeScheduled { get; set; }
 
     public DateTime? DelayedUntil { get; set; }
+
+    /// <summary>
+    /// Set while a delay has moved Hour and Minute; the user's own time is then kept in
+    /// OriginalHour and OriginalMinute.
+    /// </summary>
+    public int? DelayHours { get; set; }
+
+    public int? OriginalHour { get; set; }
+
+    public int? OriginalMinute { get; set; }
 }

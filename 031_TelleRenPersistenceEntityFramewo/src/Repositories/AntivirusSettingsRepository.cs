@@ -54,7 +54,7 @@ public class AntivirusSettingsRepository(PersistenceOptions persistenceOptions) 
         {
             var antivirusSettings = await settings.FirstOrDefaultAsync() ?? new AntivirusSettings();
 
-            antivirusSettings.RealTimeProtectionState = status;
+            antivirusSettings.RealtimeProtectionStatus = status;
 
             if (antivirusSettings.Id == 0)
             {

@@ -15,7 +15,7 @@ public class EppEngineInstallationDetailsRepository(PersistenceOptions persisten
     }
 
     /// <summary>
-    /// Only LastStatus and LastTime are copied from the argument. Its Id is ignored, so the stored
+    /// Only InstallationExitCode and FinishedAt are copied from the argument. Its Id is ignored, so the stored
     /// row keeps its own key and the argument is never attached.
     /// </summary>
     public async Task SetEngineInstallationDetails(EppEngineInstallationDetails eppEngineInstallationDetails)
@@ -24,8 +24,8 @@ public class EppEngineInstallationDetailsRepository(PersistenceOptions persisten
         {
             var eppEngineDetails = await settings.FirstOrDefaultAsync() ?? new EppEngineInstallationDetails();
 
-            eppEngineDetails.LastStatus = eppEngineInstallationDetails.LastStatus;
-            eppEngineDetails.LastTime = eppEngineInstallationDetails.LastTime;
+            eppEngineDetails.InstallationExitCode = eppEngineInstallationDetails.InstallationExitCode;
+            eppEngineDetails.FinishedAt = eppEngineInstallationDetails.FinishedAt;
 
             // Id 0 marks the freshly created row, which must be added rather than updated.
             if (eppEngineDetails.Id == 0)

@@ -20,7 +20,7 @@ public class EppEngineVersionDetailsRepository(PersistenceOptions persistenceOpt
     }
 
     /// <summary>
-    /// Copies five fields onto the stored row and never its Id. Passing an object with another Id
+    /// Copies four fields onto the stored row and never its Id. Passing an object with another Id
     /// still overwrites the single existing row.
     /// </summary>
     public async Task SetEppEngineVersionDetails(EppEngineVersionDetails eppEngineVersionDetails)
@@ -29,13 +29,12 @@ public class EppEngineVersionDetailsRepository(PersistenceOptions persistenceOpt
         {
             var eppEngineDetails = await settings.FirstOrDefaultAsync() ?? new EppEngineVersionDetails();
 
-            eppEngineDetails.LastStatus = eppEngineVersionDetails.LastStatus;
-            eppEngineDetails.LatestVersion = eppEngineVersionDetails.LatestVersion;
+            eppEngineDetails.EngineVersion = eppEngineVersionDetails.EngineVersion;
+            eppEngineDetails.EppVersion = eppEngineVersionDetails.EppVersion;
             // A null report time in the argument overwrites any stored time, because every field
             // is copied unconditionally.
             eppEngineDetails.LastReportTime = eppEngineVersionDetails.LastReportTime;
-            eppEngineDetails.LastVersion = eppEngineVersionDetails.LastVersion;
-            eppEngineDetails.LastSubFolderPath = eppEngineVersionDetails.LastSubFolderPath;
+            eppEngineDetails.VdfVersion = eppEngineVersionDetails.VdfVersion;
 
             // A new row (Id 0) is added. An existing one is updated in place.
             if (eppEngineDetails.Id == 0)

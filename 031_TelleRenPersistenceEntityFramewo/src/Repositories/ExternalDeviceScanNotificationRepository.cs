@@ -15,4 +15,14 @@ public class ExternalDeviceScanNotificationRepository(PersistenceOptions persist
         // the query returns is used.
         return await QueryAsync(async db => await db.Where(e => e.DeviceId == deviceId).FirstOrDefaultAsync());
     }
+
+    /// <summary>
+    /// Updates the device's row, or adds one when the device has none yet.
+    /// </summary>
+    public async Task UpdateNotificationTime(string deviceId, DateTime notificationTime)
+    {
+        await UpdateOrAdd(e => e.DeviceId == deviceId,
+            s => s.SetProperty(e => e.LastNotificationTime, notificationTime),
+            () => new ExternalDeviceScanNotification { DeviceId = deviceId, LastNotificationTime = notificationTime });
+    }
 }

@@ -4,7 +4,7 @@ using TelleRen.Persistence.Contracts.WebcamProtection;
 namespace TelleRen.Persistence.EntityFramework.Repositories;
 
 /// <summary>
-/// Read-only view of the stored webcam privacy settings; nothing here writes them.
+/// Reads and writes the single row of webcam privacy settings.
 /// </summary>
 public class PrivacySettingsRepository : SettingsRepositoryBase<PrivacySettings>, IPrivacySettingsRepository
 {
@@ -18,6 +18,11 @@ public class PrivacySettingsRepository : SettingsRepositoryBase<PrivacySettings>
          return settings!.ShouldStartWebcamProtectionOnStartup;
     }
 
+    public async Task SetShouldEnableWebcamProtectionOnStartup(bool value)
+    {
+        await UpdateSettings(s => s.SetProperty(p => p.ShouldStartWebcamProtectionOnStartup, value));
+    }
+
     /// <summary>
     /// Null when no install time has been stored.
     /// </summary>
@@ -25,6 +30,11 @@ public class PrivacySettingsRepository : SettingsRepositoryBase<PrivacySettings>
     {
         var settings = await GetSettings().ConfigureAwait(continueOnCapturedContext: false);
         return settings!.LastWebcamProtectionInstallTime;
+    }
+
+    public async Task SetLastWebcamProtectionInstallTime(DateTime? value)
+    {
+        await UpdateSettings(s => s.SetProperty(p => p.LastWebcamProtectionInstallTime, value));
     }
 
     /// <summary>
@@ -35,5 +45,10 @@ public class PrivacySettingsRepository : SettingsRepositoryBase<PrivacySettings>
     {
         var settings = await GetSettings().ConfigureAwait(continueOnCapturedContext: false);
         return !settings!.IsWebcamProtectionFeatureDisabled;
+    }
+
+    public async Task SetIsWebcamProtectionFeatureEnabled(bool value)
+    {
+        await UpdateSettings(s => s.SetProperty(p => p.IsWebcamProtectionFeatureDisabled, !value));
     }
 }

@@ -65,7 +65,7 @@ public abstract class RepositoryBase<TEntity>(PersistenceOptions options) : Repo
         return result;
     }
 
-    protected async Task UpdateOrAdd(Expression<Func<TEntity, bool>> filterEntities, Expression<Func<SetPropertyCalls<TEntity>, SetPropertyCalls<TEntity>>> setProperty, Func<TEntity> createEntityToAdd)
+    protected async Task UpdateOrAdd(Expression<Func<TEntity, bool>> filterEntities, Action<UpdateSettersBuilder<TEntity>> setProperty, Func<TEntity> createEntityToAdd)
     {
         using var _ = await GlobalLock.LockAsync();
 
@@ -84,7 +84,7 @@ public abstract class RepositoryBase<TEntity>(PersistenceOptions options) : Repo
         }
     }
 
-    protected async Task UpdateProperty(Expression<Func<SetPropertyCalls<TEntity>, SetPropertyCalls<TEntity>>> setProperty)
+    protected async Task UpdateProperty(Action<UpdateSettersBuilder<TEntity>> setProperty)
     {
         using var _ = await GlobalLock.LockAsync();
 
@@ -93,7 +93,7 @@ public abstract class RepositoryBase<TEntity>(PersistenceOptions options) : Repo
         await context.GetDbSet<TEntity>().ExecuteUpdateAsync(setProperty);
     }
 
-    protected async Task UpdateProperty(Expression<Func<TEntity, bool>> filterEntities, Expression<Func<SetPropertyCalls<TEntity>, SetPropertyCalls<TEntity>>> setProperty)
+    protected async Task UpdateProperty(Expression<Func<TEntity, bool>> filterEntities, Action<UpdateSettersBuilder<TEntity>> setProperty)
     {
         using var _ = await GlobalLock.LockAsync();
 

@@ -20,7 +20,7 @@ namespace TelleRen.Persistence.EntityFramework.Repositories
         {
             // Ordering by Id treats the highest Id as the latest; StartDate is not consulted. The
             // RealTime record is excluded because it never represents a discrete scan.
-            return await QueryAsync(db => db.OrderBy(s => s.Id).LastOrDefaultAsync(s => s.Type != ScanType.RealTime));
+            return await QueryAsync(db => db.OrderBy(s => s.Id).LastOrDefaultAsync(s => s.Type != ScanType.RealtimeProtection));
         }
 
         public async Task<Scan> GetLastCompletedScan(ScanType scanType)
@@ -32,7 +32,7 @@ namespace TelleRen.Persistence.EntityFramework.Repositories
 
         public async Task<Scan> GetLastCompletedScan()
         {
-            return await QueryAsync(db => db.OrderBy(s => s.Id).LastOrDefaultAsync(s => !s.WasAborted && s.EndDate != null && s.Type != ScanType.RealTime));
+            return await QueryAsync(db => db.OrderBy(s => s.Id).LastOrDefaultAsync(s => !s.WasAborted && s.EndDate != null && s.Type != ScanType.RealtimeProtection));
         }
 
         public async Task<ScanStatistics> GetScanStatistics(int scanId)
@@ -95,7 +95,7 @@ namespace TelleRen.Persistence.EntityFramework.Repositories
             var scan = await Execute(async (db) =>
             {
                 var existingRealTimeScan = await db.AsNoTracking()
-                    .Where(s => s.Type == ScanType.RealTime).FirstOrDefaultAsync();
+                    .Where(s => s.Type == ScanType.RealtimeProtection).FirstOrDefaultAsync();
 
                 if (existingRealTimeScan != default)
                 {
@@ -105,7 +105,7 @@ namespace TelleRen.Persistence.EntityFramework.Repositories
                 var newScan = new Scan
                 {
                     StartDate = _timeProvider.NowUtc(),
-                    Type = ScanType.RealTime
+                    Type = ScanType.RealtimeProtection
                 };
                 await db.AddAsync(newScan);
                 return newScan;
@@ -123,7 +123,7 @@ namespace TelleRen.Persistence.EntityFramework.Repositories
         public async Task<bool> HasCompletedScan()
         {
             // Unlike GetLastCompletedScan, aborted scans that have an EndDate still count here.
-            return await Execute(async c => await c.AnyAsync(s => s.EndDate != null && s.Type != ScanType.RealTime));
+            return await Execute(async c => await c.AnyAsync(s => s.EndDate != null && s.Type != ScanType.RealtimeProtection));
         }
     }
 }

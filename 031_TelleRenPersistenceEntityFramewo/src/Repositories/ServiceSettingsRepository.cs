@@ -12,5 +12,13 @@ namespace TelleRen.Persistence.EntityFramework.Repositories
         {
             return GetSettings();
         }
+
+        public Task UpdateServiceSettings(ServiceSettings settingModel)
+        {
+            return UpdateSettings(s => s
+                .SetProperty(p => p.IsNewService, settingModel.IsNewService)
+                .SetProperty(p => p.InitialServiceVersion, settingModel.InitialServiceVersion)
+                .SetProperty(p => p.CurrentVersionFirstStartTime, settingModel.CurrentVersionFirstStartTime));
+        }
     }
 }

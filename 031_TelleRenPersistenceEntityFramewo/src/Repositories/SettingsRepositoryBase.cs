@@ -11,7 +11,7 @@ namespace TelleRen.Persistence.EntityFramework.Repositories
     /// </summary>
     public abstract class SettingsRepositoryBase<TSettings>(PersistenceOptions persistenceOptions) : RepositoryBase<TSettings>(persistenceOptions) where TSettings : class, new()
     {
-        protected async Task UpdateSettings(Expression<Func<SetPropertyCalls<TSettings>, SetPropertyCalls<TSettings>>> setProperty)
+        protected async Task UpdateSettings(Action<UpdateSettersBuilder<TSettings>> setProperty)
         {
             // ExecuteUpdate would change zero rows if the row did not exist yet, so the row is
             // created before updating.
@@ -27,6 +27,18 @@ namespace TelleRen.Persistence.EntityFramework.Repositories
             // Reads the first row. Only one row is expected, because rows are only inserted when
             // the table is empty.
             return await QueryAsync(db => db.FirstOrDefaultAsync());
+        }
+
+        /// <summary>
+        /// Writes every property of a row read through GetSettings back to its stored row.
+        /// </summary>
+        protected async Task SaveUpdated(TSettings settings)
+        {
+            await Execute(db =>
+            {
+                db.Update(settings);
+                return Task.CompletedTask;
+            });
         }
 
         private async Task EnsureSettingsExist()

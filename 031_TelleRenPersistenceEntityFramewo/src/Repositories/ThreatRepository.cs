@@ -23,7 +23,7 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
     public async Task<Threat> GetThreat(string path)
     {
         // Ignores removed threats. Returns null when the path has no other threat.
-        return await QueryAsync(s => s.LastOrDefaultAsync(x => x.Path == path && x.Status != ThreatStatus.removed));
+        return await QueryAsync(s => s.LastOrDefaultAsync(x => x.Path == path && x.Status != ThreatStatus.Resolved));
     }
 
     public async Task<List<Threat>> GetThreats(IEnumerable<int> threatIds)
@@ -39,14 +39,14 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
 
     public async Task<List<Threat>> GetThreatsToResolve()
     {
-        return await QueryAsync(s => s.Where(t => t.IsMarkedForDeletion && t.Status != ThreatStatus.removed).ToListAsync());
+        return await QueryAsync(s => s.Where(t => t.IsMarkedForDeletion && t.Status != ThreatStatus.Resolved).ToListAsync());
     }
     
     public async Task<List<Threat>> GetAllUnresolvedThreatsFoundEarlierThan(DateTime time)
     {
         // The cutoff is strict: a threat found exactly at the given time is excluded.
         return await QueryAsync(s =>
-            s.Where(t => t.Status != ThreatStatus.removed && t.FoundDate < time).ToListAsync());
+            s.Where(t => t.Status != ThreatStatus.Resolved && t.FoundDate < time).ToListAsync());
     }
     
     public async Task<List<ThreatDetailsModel>> GetAllUnresolvedThreatsWithDetails()
@@ -54,9 +54,9 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
         return await QueryAsync<Scan, List<ThreatDetailsModel>>(
             async (threats, scans) =>
             {
-                var db = threats.Where(t => t.Status != ThreatStatus.removed);
+                var db = threats.Where(t => t.Status != ThreatStatus.Resolved);
                 // Each threat keeps only its own scan, or none. A threat with no matching scan
-                // gets ScanType.none and is not counted as scheduled.
+                // gets ScanType.None and is not counted as scheduled.
                 return await db.GroupJoin(scans, t => t.ScanId, s => s.Id, (t, s) => new ThreatDetailsModel
                 {
                     ThreatId = t.Id,
@@ -65,7 +65,7 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
                     Path = t.Path,
                     FoundDate = t.FoundDate,
                     Name = t.Name,
-                    ScanType = s.FirstOrDefault() != null ? s.First().Type : ScanType.none,
+                    ScanType = s.FirstOrDefault() != null ? s.First().Type : ScanType.None,
                     IsScanScheduled = s.FirstOrDefault() != null && s.First().ScheduleId != null,
                     Type = t.Type,
                     SizeInBytes = t.SizeInBytes,
@@ -90,7 +90,7 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
 
     public async Task<bool> HasUnresolvedThreats()
     {
-        return await QueryAsync(s => s.AnyAsync(t => t.Status != ThreatStatus.removed));
+        return await QueryAsync(s => s.AnyAsync(t => t.Status != ThreatStatus.Resolved));
     }
 
     public async Task UpdateMultiple(Threat[] items)
@@ -130,7 +130,7 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
     {
         // Selects only threats not yet reviewed, so rows that are already reviewed are not
         // rewritten.
-        var unresolvedThreats = await QueryAsync(x => x.Where(t => t.Status != ThreatStatus.removed && !t.WasReviewed).ToListAsync());
+        var unresolvedThreats = await QueryAsync(x => x.Where(t => t.Status != ThreatStatus.Resolved && !t.WasReviewed).ToListAsync());
 
         foreach (var unresolvedThreat in unresolvedThreats)
         {
@@ -148,7 +148,7 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
         {
             return await QueryAsync(x =>
                 x.CountAsync(t =>
-                    t.ScanId == realtimeProtectionScanId && t.Status != ThreatStatus.removed));
+                    t.ScanId == realtimeProtectionScanId && t.Status != ThreatStatus.Resolved));
         }
     }
 

@@ -17,5 +17,10 @@ public enum ProtectionHistoryItemType
     WebcamAccessBlocked,
     AntivirusInstalled,
     AntivirusRepaired,
-    UpdateCompleted
+    UpdateCompleted,
+    ScanCancelled,
+    UpdateFailed,
+    MaliciousAddressBlocked,
+    MaliciousDownloadBlocked,
+    MaliciousConnectionBlocked
 }

@@ -1,4 +1,4 @@
-namespace TelleRen.Persistence.Options
+namespace TelleRen.Persistence.Contracts.Options
 {
     public class PersistenceOptions
     {
