@@ -39,7 +39,7 @@ namespace TelleRen.Uninstaller.Uninstallers
                 IWscService service = new WscService();
                 WscStartup popRegistration = new WscStartup(service, popOptions);
                 // The licence passed here is the one read from the command line.
-                popRegistration.Register(license, RealtimeProtectionStatus.Disabled);
+                popRegistration.Register(license, RealtimeProtectionStatus.Off);
 
                 EnsureNoPopUpRemediation(service);
                 EnsureServiceIsStopped();
