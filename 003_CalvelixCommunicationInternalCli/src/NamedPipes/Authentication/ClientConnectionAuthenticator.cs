@@ -120,20 +120,23 @@ public class ClientConnectionAuthenticator : IClientConnectionAuthenticator
     }
 
     /// <summary>
-    /// WaitForPipeDrain is Windows-only and blocks until the server has read the key.
+    /// WaitForPipeDrain is Windows-only and blocks until the server has read the key. Elsewhere the
+    /// pipe is a Unix domain socket where it throws; the handshake's turn-taking needs no drain there.
     /// </summary>
     [System.Runtime.Versioning.SupportedOSPlatform("windows")]
     private static void WriteMessage(PipeStream client, byte[] publicKey)
     {
         client.Write(publicKey, 0, publicKey.Length);
-        client.WaitForPipeDrain();
+        if (OperatingSystem.IsWindows())
+            client.WaitForPipeDrain();
     }
 
     [System.Runtime.Versioning.SupportedOSPlatform("windows")]
     private static async Task WriteMessageAsync(PipeStream client, byte[] publicKey)
     {
         await client.WriteAsync(publicKey.AsMemory(0, publicKey.Length));
-        client.WaitForPipeDrain();
+        if (OperatingSystem.IsWindows())
+            client.WaitForPipeDrain();
     }
 
     /// <summary>

@@ -24,12 +24,12 @@ public class ResultHubProxy<TServer, TClient> : IResultHubProxy<TServer, TClient
     {
         // Result.Try catches every exception, including cancellation. A cancelled call therefore
         // returns a failed Result instead of throwing.
-        return await Result.Try(async () => await _hubProxy.Get(invoke, token), ToExceptionalError);
+        return await Result.Try(() => _hubProxy.Get(invoke, token), ToExceptionalError);
     }
 
     public async Task<Result> Invoke(Expression<Func<TServer, Task>> invoke, CancellationToken token = new())
     {
-        return await Result.Try(async () => await _hubProxy.Invoke(invoke, token), ToExceptionalError);
+        return await Result.Try(() => _hubProxy.Invoke(invoke, token), ToExceptionalError);
     }
 
     public void Subscribe(Expression<Func<TClient, Func<Task>>> method, Func<Task> handler)

@@ -28,13 +28,13 @@ public class TolerantHubProxy : IHubProxy, IDisposable
         antivirusConnection.ConnectionChanged += OnConnectionChanged;
     }
 
-    public async Task Invoke(string method, params object[] args)
+    public async Task Invoke(string method, object?[]? args, CancellationToken token)
     {
         try
         {
             if (await WaitUntilAvailable())
             {
-                await _innerProxy.Invoke(method, args);
+                await _innerProxy.Invoke(method, args, token);
             }
             else
             {
@@ -49,13 +49,13 @@ public class TolerantHubProxy : IHubProxy, IDisposable
         }
     }
 
-    public async Task<T> Invoke<T>(string method, params object[] args)
+    public async Task<T> Invoke<T>(string method, object?[]? args, CancellationToken token)
     {
         try
         {
             if (await WaitUntilAvailable())
             {
-                return await _innerProxy.Invoke<T>(method, args);
+                return await _innerProxy.Invoke<T>(method, args, token);
             }
 
             LogMethodCallTimedOut(method);

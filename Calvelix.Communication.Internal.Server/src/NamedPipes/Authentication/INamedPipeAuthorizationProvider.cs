@@ -1,7 +1,7 @@
 using System.IO.Pipes;
-using Calvelix.Infrastructure.Communication.SignalR.Auhtorization;
+using Calvelix.Communication.Internal.Server.Authorization;
 
-namespace Calvelix.Infrastructure.Communication.NamedPipes.Authentication;
+namespace Calvelix.Communication.Internal.Server.NamedPipes.Authentication;
 
 public interface INamedPipeAuthorizationProvider
 {

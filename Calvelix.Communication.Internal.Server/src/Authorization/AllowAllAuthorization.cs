@@ -1,7 +1,4 @@
-using Microsoft.AspNet.SignalR.Hubs;
-using Calvelix.Infrastructure.Communication.SignalR.Auhtorization;
-
-namespace Calvelix.Infrastructure.Communication.SignalR.Authorization
+namespace Calvelix.Communication.Internal.Server.Authorization
 {
     /// <summary>
     /// Stateless grant of every hub method. One shared instance serves all callers.

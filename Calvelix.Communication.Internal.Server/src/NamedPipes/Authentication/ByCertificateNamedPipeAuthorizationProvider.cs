@@ -2,12 +2,11 @@ using System;
 using System.IO.Pipes;
 using System.Runtime.InteropServices;
 using NLog;
-using Calvelix.Infrastructure.Communication.SignalR.Auhtorization;
-using Calvelix.Infrastructure.Communication.SignalR.Authorization;
+using Calvelix.Communication.Internal.Server.Authorization;
 using Calvelix.Utilities.Security;
 using Calvelix.Utilities.SystemProcesses;
 
-namespace Calvelix.Infrastructure.Communication.NamedPipes.Authentication
+namespace Calvelix.Communication.Internal.Server.NamedPipes.Authentication
 {
     /// <summary>
     /// Grants full rights only when the pipe client's executable passes the certificate check.
@@ -58,6 +57,21 @@ namespace Calvelix.Infrastructure.Communication.NamedPipes.Authentication
         }
 
         private static int? GetProcessId(PipeStream pipeStream)
+        {
+            try
+            {
+                return GetClientProcessId(pipeStream);
+            }
+            catch (Exception e)
+            {
+                // Where kernel32 is missing (any system but Windows) the call throws; that is a
+                // failure too and leads to anonymous-only rights.
+                _logger.Warn(e, "failed to get named pipes client process id");
+                return null;
+            }
+        }
+
+        private static int? GetClientProcessId(PipeStream pipeStream)
         {
             // A null default covers a handle whose reference could not be taken, which leads to
             // anonymous-only rights.

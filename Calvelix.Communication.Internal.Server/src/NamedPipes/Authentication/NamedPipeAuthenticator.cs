@@ -8,28 +8,31 @@ using System.Threading.Tasks;
 using NLog;
 using Polly;
 using Polly.Wrap;
-using Calvelix.Infrastructure.Communication.Authentication;
-using Calvelix.Infrastructure.Communication.NamedPipes.Options;
-using Calvelix.Utilities.Extensions;
+using Calvelix.Communication.Internal.Server.Authentication;
+using Calvelix.Communication.Internal.Server.NamedPipes.Authentication.Exceptions;
+using Calvelix.Communication.Internal.Server.NamedPipes.Options;
 using Calvelix.Utilities.Security.InterprocessSecurity;
 
-namespace Calvelix.Infrastructure.Communication.NamedPipes.Authentication
+namespace Calvelix.Communication.Internal.Server.NamedPipes.Authentication
 {
-    public class NamedPipeAuthenticator : IDisposable
+    public class NamedPipeAuthenticator : INamedPipeAuthenticator, IDisposable
     {
         private readonly NamedPipeAuthenticationOptions _options;
         private readonly IAuthenticationService _authenticationService;
         private readonly INamedPipeAuthorizationProvider _namedPipeAuthorizationProvider;
+        private readonly IAuthenticationNotifier _authenticationNotifier;
         private readonly AsyncPolicy<bool> _retryPolicy;
         private static readonly ILogger Logger = LogManager.GetCurrentClassLogger();
         private CancellationTokenSource _cancellationTokenSource;
 
         public NamedPipeAuthenticator(NamedPipeAuthenticationOptions options,
-            IAuthenticationService authenticationService, INamedPipeAuthorizationProvider namedPipeAuthorizationProvider)
+            IAuthenticationService authenticationService, INamedPipeAuthorizationProvider namedPipeAuthorizationProvider,
+            IAuthenticationNotifier authenticationNotifier)
         {
             _options = options;
             _authenticationService = authenticationService;
             _namedPipeAuthorizationProvider = namedPipeAuthorizationProvider;
+            _authenticationNotifier = authenticationNotifier;
             _retryPolicy = CreateRetryPolicy();
         }
 
@@ -56,6 +59,23 @@ namespace Calvelix.Infrastructure.Communication.NamedPipes.Authentication
 
         private NamedPipeServerStream CreateNamedPipe()
         {
+            try
+            {
+                return OperatingSystem.IsWindows()
+                    ? CreateSecuredNamedPipe()
+                    // Elsewhere the pipe is a Unix domain socket, which has no access rules of this kind.
+                    : new NamedPipeServerStream(_options.PipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte,
+                        PipeOptions.Asynchronous, 1024, 1024);
+            }
+            catch (Exception e)
+            {
+                throw new PipeCreationException("Failed to create pipe " + _options.PipeName, e);
+            }
+        }
+
+        [System.Runtime.Versioning.SupportedOSPlatform("windows")]
+        private NamedPipeServerStream CreateSecuredNamedPipe()
+        {
             var pipeSecurity = new PipeSecurity();
             // Only authenticated users get read/write access to the pipe.
             var writeAllowedIdentity = new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null);
@@ -63,7 +83,7 @@ namespace Calvelix.Infrastructure.Communication.NamedPipes.Authentication
                 new PipeAccessRule(writeAllowedIdentity, PipeAccessRights.ReadWrite, AccessControlType.Allow));
             // At most one server instance exists at a time, so clients are handled one after
             // another, each on a freshly created pipe.
-            var pipe = new NamedPipeServerStream(_options.PipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte,
+            var pipe = NamedPipeServerStreamAcl.Create(_options.PipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte,
                 PipeOptions.Asynchronous, 1024, 1024, pipeSecurity);
             return pipe;
         }
@@ -86,6 +106,18 @@ namespace Calvelix.Infrastructure.Communication.NamedPipes.Authentication
                 // instead of retrying.
                 Logger.Warn(e, "Pipe authentication cancelled");
                 return false;
+            }
+            catch (PipeCreationException e)
+            {
+                await _authenticationNotifier.OnPipeCreationFailed(_options.PipeName, e);
+                throw;
+            }
+            catch (Exception e)
+            {
+                // Rethrown, so that the retry policy logs it and serves the next client after its wait.
+                var authenticationException = new AuthenticationException("Pipe client failed to authenticate", e);
+                await _authenticationNotifier.OnAuthenticationFailed(_options.PipeName, authenticationException);
+                throw authenticationException;
             }
         }
 
@@ -119,8 +151,9 @@ namespace Calvelix.Infrastructure.Communication.NamedPipes.Authentication
         {
             await pipe.WriteAsync(publicKey, 0, publicKey.Length, token);
             // Blocks until the client has read everything, so each message is consumed before the
-            // next step.
-            pipe.WaitForPipeDrain();
+            // next step. Only Windows has it; a Unix domain socket keeps what is written for the reader.
+            if (OperatingSystem.IsWindows())
+                pipe.WaitForPipeDrain();
         }
 
         private static async Task<byte[]> ReceiveKey(PipeStream pipe, CancellationToken token)

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Calvelix.Infrastructure.Communication.NamedPipes
+namespace Calvelix.Communication.Internal.Server.NamedPipes
 {
     public static class SafeHandleExtensions
     {

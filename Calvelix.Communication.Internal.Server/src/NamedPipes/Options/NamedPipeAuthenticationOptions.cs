@@ -1,0 +1,11 @@
+namespace Calvelix.Communication.Internal.Server.NamedPipes.Options;
+
+public class NamedPipeAuthenticationOptions
+{
+    public NamedPipeAuthenticationOptions(string pipeName)
+    {
+        PipeName = pipeName;
+    }
+
+    public string PipeName { get; }
+}
