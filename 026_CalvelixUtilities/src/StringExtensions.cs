@@ -5,6 +5,18 @@ namespace Calvelix.Utilities;
 
 public static class StringExtensions
 {
+    /// <summary>
+    /// Splits at the first separator only: one part when there is none, else two.
+    /// </summary>
+    public static string[] SplitOnFirst(this string value, char separator) =>
+        value.Split(separator, 2);
+
+    /// <summary>
+    /// The first two characters, so that a logged host or domain name is not written out whole.
+    /// </summary>
+    public static string GetFirstTwoSymbols(this string value) =>
+        value.Length <= 2 ? value : value[..2];
+
     public static bool StartsWithIgnoreCase(this string value, string prefix) =>
         value.StartsWith(prefix, StringComparison.OrdinalIgnoreCase);
 

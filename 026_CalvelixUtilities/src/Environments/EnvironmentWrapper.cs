@@ -9,6 +9,12 @@ namespace Calvelix.Utilities.Environments;
 /// </summary>
 public class EnvironmentWrapper : IEnvironment
 {
+    /// <summary>
+    /// The folder the products are installed under: Program Files (the 64-bit one in a 64-bit
+    /// process).
+    /// </summary>
+    public static Environment.SpecialFolder GetApplicationSpecialFolder => Environment.SpecialFolder.ProgramFiles;
+
     public bool Is64BitOperatingSystem() => Environment.Is64BitOperatingSystem;
 
     public bool IsArm64BitOperatingSystem() => RuntimeInformation.OSArchitecture == Architecture.Arm64;

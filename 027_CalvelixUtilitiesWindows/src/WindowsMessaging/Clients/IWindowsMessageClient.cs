@@ -1,5 +1,4 @@
 using Calvelix.Utilities.Windows.WindowsMessaging.Constants;
-using Calvelix.Utilities.Windows.WindowsMessaging.Wrappers;
 using FluentResults;
 
 namespace Calvelix.Utilities.Windows.WindowsMessaging.Clients

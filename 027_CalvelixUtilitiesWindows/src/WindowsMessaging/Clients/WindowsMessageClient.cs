@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Text;
+using Calvelix.Utilities.Windows.WindowsMessaging.Constants;
 using Calvelix.Utilities.Windows.WindowsMessaging.NativeMethods;
 
 namespace Calvelix.Utilities.Windows.WindowsMessaging.Clients;
@@ -21,7 +22,7 @@ public class WindowsMessageClient : IWindowsMessageClient
     /// </summary>
     public Result<string> ParseCopyDataMessage(int messageType, IntPtr pointerToMessage)
     {
-        if (messageType != WindowsMessagingNativeMethods.Wm_CopyData)
+        if (messageType != WindowsMessagingConstants.MessageTypes.WM_COPYDATA)
         {
             return Result.Fail("Not valid message type");
         }
@@ -56,7 +57,7 @@ public class WindowsMessageClient : IWindowsMessageClient
         };
 
         var status = WindowsMessagingNativeMethods.SendMessage(handle, 
-            WindowsMessagingNativeMethods.Wm_CopyData, 
+            WindowsMessagingConstants.MessageTypes.WM_COPYDATA, 
             IntPtr.Zero, 
             ref dataCopyStruct);
 

@@ -1,0 +1,30 @@
+using NLog;
+using NLog.Config;
+using NLog.Targets;
+
+namespace Calvelix.Utilities.Logging;
+
+/// <summary>
+/// The setup programs' default logging (011, 006, 044): every logger, Trace and above, goes to one
+/// file, archived past 1 MiB with at most maxArchiveFiles archives kept.
+/// </summary>
+public static class LoggingConfigurator
+{
+    public static LoggingConfiguration ConfigureDefault(string logFilePath, int maxArchiveFiles)
+    {
+        var configuration = new LoggingConfiguration();
+
+        var fileTarget = new FileTarget
+        {
+            FileName = logFilePath,
+            Layout = "${longdate}|${uppercase:${level}}|${logger}|${message}|${exception:format=tostring}",
+            ArchiveAboveSize = 1024 * 1024,
+            ArchiveNumbering = ArchiveNumberingMode.DateAndSequence,
+            MaxArchiveFiles = maxArchiveFiles,
+        };
+
+        configuration.LoggingRules.Add(new LoggingRule("*", LogLevel.Trace, fileTarget));
+
+        return configuration;
+    }
+}
