@@ -40,7 +40,7 @@ public class DiagnosticsManager : IDiagnosticsManager
     private readonly CalvelixInfoManager _calvelixInfoManager = new();
     private readonly InstalledAppsManager _installedAppsManager = new();
     private readonly DotNetManager _dotNetManager = new(ProcessOutputLogsProviderFactory);
-    private readonly SharkDivertDriverManager _sharkDivertDriverManager = new();
+    private readonly SplitTunnelDriverManager _sharkDivertDriverManager = new();
 
     private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
 

@@ -53,7 +53,8 @@ namespace TelleRen.Core.RealtimeProtection
                 ThreatName = threatName,
                 ThreatType = ThreatTypeParser.Parse(threatName),
                 FoundByRealtimeProtection = true,
-                FoundTimeUtc = timestamp.DateTime
+                FoundTimeUtc = timestamp.DateTime,
+                ScanId = null
             });
         }
     }

@@ -162,7 +162,7 @@ namespace TelleRen.Core.Registration
             // This is a named registration without AsImplementedInterfaces. A plain resolve of the
             // interface does not return this validator; it is reachable only through
             // DalrotiaCertificateValidatorKey.
-            builder.RegisterType<DalrotiaCertificateValidator>().Named(DalrotiaCertificateValidatorKey, typeof(ICertificateValidator));
+            builder.RegisterType<DalrotiaCertificateValidator>().Named(DalrotiaCertificateValidatorKey, typeof(IDalrotiaCertificateValidator));
             builder.RegisterType<ExtendedValidationCertificateValidator>().AsImplementedInterfaces();
             builder.RegisterType<EppServiceDetector>().AsImplementedInterfaces();
             builder.RegisterType<ProductInformationProvider>().AsImplementedInterfaces();

@@ -17,6 +17,11 @@ public class DirectoryLogsProvider
                 .Select(s => s.FullName);
     }
 
+    public IEnumerable<string> GetLogs(string logsFolder, int logFilesCount, string pattern)
+    {
+        return GetLogs(new FileSearchInfo(logsFolder, pattern, logFilesCount));
+    }
+
     private static IEnumerable<FileInfo> GetLogFileInfos(string logsFolder, string pattern)
     {
         var fileInfos = new List<FileInfo>();

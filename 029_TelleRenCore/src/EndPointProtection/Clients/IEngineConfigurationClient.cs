@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+using Dalrotia.EndpointProtection;
+
+namespace TelleRen.Core.EndPointProtection.Clients;
+
+public interface IEngineConfigurationClient
+{
+    Task<ProxySettings> GetProxySettings();
+}
