@@ -25,7 +25,7 @@ public class Program
 
         // Service name, recovery settings and start timeout all come from the "Service" config
         // section.
-        var serviceOptions = configuration.CreateOptions<ServiceOptions>(nameof(ServiceOptions.Service));
+        var serviceOptions = configuration.CreateOptions<ServiceOptions>(ServiceOptions.ConfigurationSection);
         // Logging is set up before Topshelf runs, so errors reported through OnException are
         // written.
         Log.Configure(environment);

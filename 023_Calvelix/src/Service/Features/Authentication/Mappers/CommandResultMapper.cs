@@ -34,7 +34,7 @@ public static class CommandResultMapper
             ExternalAuthentication2FaRequiredException ex => CreateFailedResult(ex),
             ExternalAuthenticationRegistrationRequiredException ex => CreateFailedResult(ex),
             ExternalAuthenticationException ex => CreateFailedResult(ex.Error),
-            OperationCanceledException => CreateFailedResult(ExternalLoginError.AuthenticationCancelled),
+            OperationCanceledException => CreateFailedResult(ExternalLoginError.Cancelled),
             _ => CreateFailedResult(ExternalLoginError.Unknown)
         };
     }

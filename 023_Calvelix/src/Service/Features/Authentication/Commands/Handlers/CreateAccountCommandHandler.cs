@@ -38,7 +38,7 @@ namespace Calvelix.Service.Features.Authentication.Commands.Handlers
 			{
 				string? errorMessage = errors.FirstOrDefault()?.Message;
 				_logger.Error("Failed to create account. " + errorMessage);
-				throw new ExternalAuthenticationException(ExternalLoginError.UnknownError, errorMessage);
+				throw new ExternalAuthenticationException(ExternalLoginError.Unknown, errorMessage);
 			});
 		}
 
