@@ -144,7 +144,7 @@ public class ApiClient : ApiClientBase, ILocationsClient, IFeedbackClient, IExpe
                 clientId,
                 dimensions = useCachedDimensions
                     ? _dimensionsProvider.GetDisconnectState()
-                    : await _dimensionsProvider.GetCustomDimensions(viewState: true)
+                    : await _dimensionsProvider.GetCustomDimensions()
             }),
             cancellationToken);
 
@@ -191,7 +191,7 @@ public class ApiClient : ApiClientBase, ILocationsClient, IFeedbackClient, IExpe
             JsonConvert.SerializeObject(new
             {
                 clientId,
-                dimensions = await _dimensionsProvider.GetCustomDimensions(feedbackResponded: true),
+                dimensions = await _dimensionsProvider.GetCustomDimensions(),
             }));
 
         // A 409 Conflict is taken as the feedback already being handled, so it returns quietly;
@@ -230,7 +230,7 @@ public class ApiClient : ApiClientBase, ILocationsClient, IFeedbackClient, IExpe
             JsonConvert.SerializeObject(new
             {
                 clientId,
-                dimensions = await _dimensionsProvider.GetCustomDimensions(feedbackResponded: true)
+                dimensions = await _dimensionsProvider.GetCustomDimensions()
             }));
 
         if (response.StatusCode == System.Net.HttpStatusCode.Conflict)
@@ -341,6 +341,13 @@ public class ApiClient : ApiClientBase, ILocationsClient, IFeedbackClient, IExpe
         return responseData != null
             ? Option<AntivirusReminder>.Some(responseData)
             : Option<AntivirusReminder>.None;
+    }
+
+    public async Task DeleteAntivirusReminder(CancellationToken cancellationToken = default)
+    {
+        using var response = await _client.DeleteAsync("/v1/settings/antivirus", cancellationToken);
+
+        response.EnsureSuccessStatusCode();
     }
 
     public async Task<Option<AntivirusReminder>> UpdateAntivirusReminder(Guid reminderId,

@@ -44,7 +44,7 @@ namespace TelleRen.Setup.Commands
 
                 // The request has no response, so success means the handler completed without
                 // throwing.
-                _ = await _sender.Send(command);
+                await _sender.Send(command);
                 return Result.Ok();
             }
             catch (Exception ex)

@@ -31,7 +31,7 @@ namespace TelleRen.Setup.Configuration
         {
             var serviceCollection = new ServiceCollection();
             var environmentProvider = new EnvironmentNameProvider();
-            var configuration = AppConfigurationBuilder.BuildByConfigurationFiles(environmentProvider, "calvelix.antivirus.setup");
+            var configuration = AppConfigurationBuilder.BuildByConfigurationFiles(environmentProvider, "telleren.setup");
 
             _ = serviceCollection.AddSingleton<IEnvironmentNameProvider>(environmentProvider);
             _ = serviceCollection.AddSingleton(CreateAntivirusServiceInstallationOptions(environmentProvider));

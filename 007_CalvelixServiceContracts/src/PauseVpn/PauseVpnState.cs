@@ -19,5 +19,8 @@ public enum PauseStates
     ///     Only possible value for State property before any VPN events are published.
     ///     Do not use any other value for anything.
     /// </summary>
-    NoStateAvailable
+    NoStateAvailable,
+    Disabling,
+    PreResuming,
+    Resuming
 }

@@ -32,7 +32,7 @@ namespace Calvelix.Domain.Analytics
         public void TriggerVpnConnectIntentEvent(ConnectionChangeIntent analyticsLabel)
         {
             _analyticsController.TriggerVpnStateEvent("VpnConnectIntent", analyticsLabel).Forget();
-            _analyticsController.TriggerVpnStateEvent("VpnConnectIntentLocation", analyticsLabel, sendLocation: true, shouldSendIfFirstStep: false).Forget();
+            _analyticsController.TriggerVpnStateEvent("VpnConnectIntentLocation", analyticsLabel, isWithAddressInformation: true, isWithUserInfo: false).Forget();
             _vpnConnectionChangeEventLabel = analyticsLabel;
         }
 
@@ -57,7 +57,7 @@ namespace Calvelix.Domain.Analytics
                         // running, so this figure can be a little higher than the first one.
                         _analyticsController.TriggerVpnStateEvent("VpnConnectedLocation", _vpnConnectionChangeEventLabel,
                                 _stopwatch.Elapsed.TotalSeconds.RoundDuration(),
-                                sendLocation: true, shouldSendIfFirstStep: false)
+                                isWithAddressInformation: true, isWithUserInfo: false)
                             .Forget();
                         _stopwatch.Stop();
                     }
@@ -75,7 +75,7 @@ namespace Calvelix.Domain.Analytics
                             .Forget();
                         _analyticsController.TriggerVpnStateEvent("VpnConnectCancelLocation", _vpnConnectionChangeEventLabel,
                                 _stopwatch.Elapsed.TotalSeconds.RoundDuration(),
-                                sendLocation: true, shouldSendIfFirstStep: false)
+                                isWithAddressInformation: true, isWithUserInfo: false)
                             .Forget();
                         _stopwatch.Stop();
                     }

@@ -6,8 +6,8 @@ public record LoginCredentials
 {
     public LoginCredentials(string username, string password)
     {
-        Guard.NotNull(username);
-        Guard.NotNull(password);
+        Guard.NotNull(username, nameof(username));
+        Guard.NotNull(password, nameof(password));
         
         Username = username;
         Password = password;

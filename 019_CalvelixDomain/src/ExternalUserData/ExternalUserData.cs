@@ -70,8 +70,8 @@ namespace Calvelix.Domain.ExternalUserData
         {
             for (int numberOfRetries = 0; numberOfRetries < retries; numberOfRetries++)
             {
-                Functional.Result<ExternalUserDataInfo> result = await _externalUser.GetExternalUserData();
-                if (!result.Success)
+                FluentResults.Result<ExternalUserDataInfo> result = await _externalUser.GetExternalUserData(0);
+                if (!result.IsSuccess)
                 {
                     // The delay is skipped only when a single attempt was requested. It still
                     // follows the last failed attempt when retries is more than 1.

@@ -11,7 +11,7 @@ public class CustomLocation : Location
         : base(
             id, name, connectionName, [], CustomLocationLabel,
             CustomLocationLabel, CustomLocationLabel, -1,
-            true, [], LocationType.Custom, isStatic: false, wireguardPublicKey: publicKey)
+            true, [], LocationType.Custom, isStatic: false, wireguardPublicKey: publicKey, exitLocationId: Guid.Empty)
     {
     }
 }

@@ -1,10 +1,6 @@
-using Calvelix.Domain.Checkers;
-using Calvelix.Domain.Features.MultiHop;
 using Calvelix.Domain.Network.Events;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.Settings.Locations;
-using Calvelix.Domain.Shared;
-using Calvelix.Domain.Shared.EventArgs;
 using Calvelix.Utilities.Extensions;
 using Calvelix.Utilities.Functional;
 using System;

@@ -2,7 +2,6 @@ using Calvelix.Utilities.Functional;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Calvelix.ServiceContracts.Locations.Models;
 
 namespace Calvelix.Domain.Locations
 {

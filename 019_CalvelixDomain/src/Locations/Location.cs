@@ -163,7 +163,7 @@ namespace Calvelix.Domain.Locations
 			}
 			set
 			{
-				_ = Set(ref _displayText, value, "DisplayText");
+				Set(ref _displayText, value, "DisplayText");
 			}
 		}
 
@@ -275,7 +275,7 @@ namespace Calvelix.Domain.Locations
 				return new DoubleLocation(id, name, connectionName, connectionIps, code, country, isCountryUnique, region, load, transitLocation.Value, wireguardPublicKey, exitLocationId, isFavorite: !IsFavorite);
 			}
 			// GeneralLocation keeps its expanded and city state through the toggle.
-			if (Type.IsAnyOf(LocationType.Default, LocationType.Static) && this is GeneralLocation generalLocation)
+			if ((Type == LocationType.Generic || Type == LocationType.Static) && this is GeneralLocation generalLocation)
 			{
 				return new GeneralLocation(generalLocation, !IsFavorite, generalLocation.IsExpanded, generalLocation.IsCity);
 			}

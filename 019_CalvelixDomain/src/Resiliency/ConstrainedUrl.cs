@@ -1,7 +1,7 @@
 using Caliburn.Micro;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
-using Calvelix.Infrastructure.Networking.VPN;
+using IComputerVpnStatusProvider = Calvelix.Infrastructure.Networking.VPN.IComputerVpnStatusProvider;
 using Calvelix.Utilities;
 using NLog;
 

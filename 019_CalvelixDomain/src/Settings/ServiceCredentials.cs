@@ -11,8 +11,8 @@ public record ServiceCredentials
 {
     public ServiceCredentials(string username, string password)
     {
-        Guard.NotEmpty(username);
-        Guard.NotEmpty(password);
+        Guard.NotEmpty(username, nameof(username));
+        Guard.NotEmpty(password, nameof(password));
 
         Username = username;
         Password = password;

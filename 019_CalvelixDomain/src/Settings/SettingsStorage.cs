@@ -11,7 +11,6 @@ using Calvelix.Domain.Features.SplitTunneling;
 using Calvelix.Domain.Feedback;
 using Calvelix.Domain.Locations;
 using Calvelix.Domain.Payment;
-using Calvelix.Domain.Payment.Model;
 using Calvelix.Domain.Resiliency;
 using Calvelix.Domain.Settings.Events.EventArguments;
 using Calvelix.Domain.Settings.Interfaces;
@@ -863,7 +862,7 @@ namespace Calvelix.Domain.Settings
         {
             var settings = await _settingsStorage.GetUserSettings();
             // A null stored location becomes Option.None rather than Some(null).
-            return settings.PreferredLocation ?? Option.None;
+            return settings.PreferredLocation ?? Option<Location>.None;
         }
 
         public async Task<bool> GetAutoConnectEnabled()
@@ -881,7 +880,7 @@ namespace Calvelix.Domain.Settings
         public async Task<Option<User>> GetUser()
         {
             var settings = await _settingsStorage.GetUserSettings();
-            return settings.User ?? Option.None;
+            return settings.User ?? Option<User>.None;
         }
 
         public async Task<List<string>> GetTrustedNetworks()
@@ -936,6 +935,17 @@ namespace Calvelix.Domain.Settings
         {
             var settings = await _settingsStorage.GetUserSettings();
             return settings.CultureName ?? string.Empty;
+        }
+
+        public async Task<string> GetUsersCountryIsoCode()
+        {
+            var settings = await _settingsStorage.GetUserSettings();
+            return settings.UserCountryIsoCode ?? string.Empty;
+        }
+
+        public async Task SaveUserCountryIsoCode(string countryIsoCode)
+        {
+            await Save(settings => settings.UserCountryIsoCode = countryIsoCode);
         }
 
         public async Task<bool> GetUpdateAvailable()
@@ -1025,7 +1035,7 @@ namespace Calvelix.Domain.Settings
         public async Task<Option<AntivirusReminder>> GetAntivirusReminder()
         {
             var settings = await _settingsStorage.GetUserSettings();
-            return settings.AntivirusReminder ?? Option.None;
+            return settings.AntivirusReminder ?? Option<AntivirusReminder>.None;
         }
 
         public async Task<bool> GetWasNotifiedAboutRemainingAntivirusProductLeftovers()
@@ -1157,7 +1167,7 @@ namespace Calvelix.Domain.Settings
             var currentAutoConnectLocation = await GetAutoConnectLocation();
             // Converts the nullable auto-connect location into an Option so a missing value is
             // left untouched by SaveLocations.
-            Option<Location> autoConnectLocation = currentAutoConnectLocation ?? Option.None;
+            Option<Location> autoConnectLocation = currentAutoConnectLocation ?? Option<Location>.None;
             return IsDedicatedIpLocation(autoConnectLocation, existingDedicatedIpId) ? updatedLocation : autoConnectLocation;
         }
 

@@ -115,6 +115,8 @@ namespace Calvelix.Domain.Settings
 
         public string CultureName { get; set; } = string.Empty;
 
+        public string UserCountryIsoCode { get; set; } = string.Empty;
+
         public bool IsFirstScanDone { get; set; } = false;
 
         public bool WasKillSwitchExplained { get; set; } = false;
@@ -147,7 +149,7 @@ namespace Calvelix.Domain.Settings
 
         public AntivirusReminder AntivirusReminder { get; set; }
 
-        public KillSwitchOptions KillSwitchOption { get; set; } = KillSwitchOptions.Off;
+        public KillSwitchOptions KillSwitchOption { get; set; } = KillSwitchOptions.Soft;
 
         public TrayPopUpSettings TrayPopUpSettings { get; set; } = new TrayPopUpSettings();
 

@@ -9,5 +9,6 @@ public enum VpnState
     Connecting,
     Reconnecting,
     Disconnected,
-    Disconnecting
+    Disconnecting,
+    Disabled
 }

@@ -55,8 +55,9 @@ public class AntivirusSetupCommandsHandler : IRequestHandler<InstallAntivirusSer
     {
         var output = "";
 
-        var exitCode = await _processHelper.RunAndGetExitCode(executablePath, arguments,
-            onOutputDataCallback: o => output += o + Environment.NewLine);
+        var exitCode = await _processHelper.RunProcess(executablePath, arguments,
+            outputLogger: o => output += o + Environment.NewLine,
+            errorLogger: (e, message) => output += message + Environment.NewLine);
 
 
         if (exitCode != 0)

@@ -59,7 +59,7 @@ public class PauseVpnResumingDurationAnalytics : IHandle<PauseVpnState>, IHandle
                     _analyticsController.TriggerVpnStateEvent("VpnConnectedLocation", _eventLabel, duration, true, false).Forget();
 
                     _analyticsController.TriggerVpnStateEvent("VpnConnectIntent", _eventLabel).Forget();
-                    _analyticsController.TriggerVpnStateEvent("VpnConnectIntentLocation", _eventLabel, location: true, success: false).Forget();
+                    _analyticsController.TriggerVpnStateEvent("VpnConnectIntentLocation", _eventLabel, isWithAddressInformation: true, isWithUserInfo: false).Forget();
                     _stopWatch.Stop();
                     // Resetting the label after stopping keeps a stale intent from attaching to a
                     // later event if the timer is started without a label.

@@ -9,6 +9,6 @@ public static class ExperimentMappers
     {
         // Only the B variant counts as enabled; any other variant yields IsEnabled false.
         IsEnabled = experiment.IsBVariant(),
-        Config = experiment.GetConfigValueOrDefault<T>()
+        Config = experiment.GetConfigValueOrDefault<T>(default)
     };
 }

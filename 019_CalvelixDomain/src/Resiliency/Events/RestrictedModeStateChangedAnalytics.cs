@@ -1,5 +1,3 @@
-using Calvelix.ServiceContracts.Resiliency;
-
 namespace Calvelix.Domain.Resiliency.Events;
 
 /// <summary>

@@ -6,7 +6,6 @@ using NLog;
 using Calvelix.Domain.Analytics.EventsParameters;
 using Calvelix.Domain.Authentication.Events;
 using Calvelix.Domain.Errors;
-using Calvelix.Domain.Experiments.ExperimentLabel;
 using Calvelix.Domain.Network;
 using Calvelix.Domain.Network.Events;
 using Calvelix.Domain.Locations;
@@ -358,7 +357,7 @@ namespace Calvelix.Domain.Settings.Locations
         {
             return isCurrentWifiTrusted &&
                    hasNetworkChanged &&
-                   networkDetails.NetworkType == Utilities.Network.NetworkTypeValue.Wifi;
+                   networkDetails.NetworkType == Utilities.Network.NetworkTypeValue.WiFi;
         }
 
         private static void LogAutoConnectSkip(string reason)

@@ -97,5 +97,6 @@ public enum ConnectionChangeIntent
     /// Members are numbered implicitly by position, so add new ones at the end if numeric values
     /// are ever stored.
     /// </summary>
-    [Description("location_list_expand_country")] ConnectFromExpandedCountry
+    [Description("location_list_expand_country")] ConnectFromExpandedCountry,
+    [Description("service_running")] ServiceRunning
 }

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using NLog;
 using Calvelix.Domain.Errors;
-using Calvelix.Domain.Experiments.ExperimentLabel;
 using Calvelix.Domain.Locations;
 using Calvelix.Domain.Resiliency;
 using Calvelix.Domain.Settings.Locations.LocationValidation;

@@ -3,7 +3,6 @@ using TelleRen.DeviceCommunication.Webcam.Management;
 using TelleRen.DeviceCommunication.Webcam.Setup;
 using Calvelix.Utilities.FileSystem;
 using Calvelix.Utilities.OperatingSystem;
-using Calvelix.Utilities.RawDevice;
 using Calvelix.Utilities.Registries;
 using System;
 using System.IO;

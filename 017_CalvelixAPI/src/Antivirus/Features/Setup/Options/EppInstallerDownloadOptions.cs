@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 
-namespace Calvelix.API.Options;
+namespace Calvelix.API.Antivirus.Features.Setup.Options;
 
 public record EppInstallerDownloadOptions
 {

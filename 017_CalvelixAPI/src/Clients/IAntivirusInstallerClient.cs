@@ -1,0 +1,8 @@
+namespace Calvelix.API.Clients;
+
+public interface IAntivirusInstallerClient
+{
+    Task GetInstallerTo(string path);
+
+    Task<long> GetInstallerSize();
+}

@@ -1,0 +1,6 @@
+namespace Calvelix.API.Clients;
+
+public interface IAntivirusProxyHealthCheckClient
+{
+    Task<bool> IsProxyHealthy();
+}

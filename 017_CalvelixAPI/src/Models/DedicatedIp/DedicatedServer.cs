@@ -1,0 +1,9 @@
+using Newtonsoft.Json;
+
+namespace Calvelix.API.Models.DedicatedIp;
+
+public class DedicatedServer
+{
+    [JsonProperty("ip")]
+    public string? Ip { get; set; }
+}
