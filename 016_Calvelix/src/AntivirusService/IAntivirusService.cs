@@ -1,10 +1,11 @@
-using Calvelix.AntivirusService.System;
+using System.Threading.Tasks;
+using Calvelix.AntivirusService.HostingEnvironment.System;
 
 namespace Calvelix.AntivirusService
 {
     public interface IAntivirusService
     {
-        void Start();
+        Task Start();
 
         void Stop();
 

@@ -484,7 +484,7 @@ public static class ContainerConfig
         builder.RegisterType<FeaturesUpdater>()
             .AsImplementedInterfaces();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.FeatureRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.FeatureRepository>()
             .AsImplementedInterfaces();
     }
 
@@ -595,67 +595,67 @@ public static class ContainerConfig
 
     private static void RegisterPersistence(this ContainerBuilder builder)
     {
-        builder.RegisterType<Antivirus.Persistence.FluentMigrator.Migrating.SqliteDbMigrator>()
+        builder.RegisterType<TelleRen.Persistence.FluentMigrator.Migrating.SqliteDbMigrator>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.ScanExclusionRepository>()
-            .As<Antivirus.Persistence.Contracts.Exclusions.IScanExclusionRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.ScanExclusionRepository>()
+            .As<TelleRen.Persistence.Contracts.Exclusions.IScanExclusionRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.ScanRepository>()
-            .As<Antivirus.Persistence.Contracts.Scanning.IScanRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.ScanRepository>()
+            .As<TelleRen.Persistence.Contracts.Scanning.IScanRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.ThreatRepository>()
-            .As<Antivirus.Persistence.Contracts.Quarantine.IThreatRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.ThreatRepository>()
+            .As<TelleRen.Persistence.Contracts.Quarantine.IThreatRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.AntivirusSettingsRepository>()
-            .As<Antivirus.Persistence.Contracts.Settings.IAntivirusSettingsRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.AntivirusSettingsRepository>()
+            .As<TelleRen.Persistence.Contracts.Settings.IAntivirusSettingsRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.TrustedAppRepository>()
-            .As<Antivirus.Persistence.Contracts.WebcamProtection.ITrustedAppRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.TrustedAppRepository>()
+            .As<TelleRen.Persistence.Contracts.WebcamProtection.ITrustedAppRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.WebExclusionRepository>()
-            .As<Antivirus.Persistence.Contracts.Exclusions.IWebExclusionRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.WebExclusionRepository>()
+            .As<TelleRen.Persistence.Contracts.Exclusions.IWebExclusionRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.PrivacySettingsRepository>()
-            .As<Antivirus.Persistence.Contracts.WebcamProtection.IPrivacySettingsRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.PrivacySettingsRepository>()
+            .As<TelleRen.Persistence.Contracts.WebcamProtection.IPrivacySettingsRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.ServiceSettingsRepository>()
-            .As<Antivirus.Persistence.Contracts.Settings.IServiceSettingsRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.ServiceSettingsRepository>()
+            .As<TelleRen.Persistence.Contracts.Settings.IServiceSettingsRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.ReportRepository>()
-            .As<Antivirus.Persistence.Contracts.Reporting.IReportRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.ReportRepository>()
+            .As<TelleRen.Persistence.Contracts.Reporting.IReportRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.ExternalDeviceScanNotificationRepository>()
-            .As<Antivirus.Persistence.Contracts.Scanning.IExternalDeviceScanNotificationRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.ExternalDeviceScanNotificationRepository>()
+            .As<TelleRen.Persistence.Contracts.Scanning.IExternalDeviceScanNotificationRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.ExternalDeviceScanSettingsRepository>()
-            .As<Antivirus.Persistence.Contracts.ExternalDevices.IExternalDeviceScanSettingsRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.ExternalDeviceScanSettingsRepository>()
+            .As<TelleRen.Persistence.Contracts.ExternalDevices.IExternalDeviceScanSettingsRepository>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.EppEngineVersionDetailsRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.EppEngineVersionDetailsRepository>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.EppEngineInstallationDetailsRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.EppEngineInstallationDetailsRepository>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.ProtectionHistoryRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.ProtectionHistoryRepository>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.Persistence.EntityFramework.Repositories.AnalyticsDetailsRepository>()
+        builder.RegisterType<TelleRen.Persistence.EntityFramework.Repositories.AnalyticsDetailsRepository>()
             .AsImplementedInterfaces()
             .SingleInstance();
     }
@@ -723,7 +723,7 @@ public static class ContainerConfig
             .AsSelf()
             .SingleInstance();
 
-        builder.RegisterType<HostingEnvironment.Notifiers.AntivirusEventLogNotifier>()
+        builder.RegisterType<HostingEnvironment.Notifiers.EventLogNotifier>()
             .AsImplementedInterfaces();
 
         builder.RegisterType<HostingEnvironment.ProcessManagers.TimeZoneResetManager>()
@@ -794,11 +794,11 @@ public static class ContainerConfig
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Setup.DriverSetupControl>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Setup.DriverSetupControl>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Management.DeviceControl>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Management.DeviceControl>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
@@ -806,7 +806,7 @@ public static class ContainerConfig
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Setup.WebcamDriverSetup>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Setup.WebcamDriverSetup>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
@@ -817,15 +817,15 @@ public static class ContainerConfig
         builder.RegisterType<Features.WebcamProtection.ProcessManagers.WebcamProtectionStartupManager>()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Management.WebcamDeviceManager>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Management.WebcamDeviceManager>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Authentication.CurrentProcessTokenGenerator>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Authentication.CurrentProcessTokenGenerator>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Authentication.RegistryAuthenticator>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Authentication.RegistryAuthenticator>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
@@ -849,15 +849,15 @@ public static class ContainerConfig
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Clients.WebcamDeviceClient>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Clients.WebcamDeviceClient>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Driver.WebcamDriverControl>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Driver.WebcamDriverControl>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
-        builder.RegisterType<Antivirus.DeviceCommunication.Webcam.Logging.TraceLogSession>()
+        builder.RegisterType<TelleRen.DeviceCommunication.Webcam.Logging.TraceLogSession>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
@@ -882,7 +882,7 @@ public static class ContainerConfig
 
         builder.RegisterWebcamProtection();
 
-        builder.RegisterType<Antivirus.Core.WebcamProtection.WebcamActivityReporting.WebcamActivityDetector>()
+        builder.RegisterType<TelleRen.Core.WebcamProtection.WebcamActivityReporting.WebcamActivityDetector>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
@@ -1039,10 +1039,10 @@ public static class ContainerConfig
         };
     }
 
-    private static Antivirus.Persistence.Contracts.Options.PersistenceOptions CreatePersistenceOptions(
+    private static TelleRen.Persistence.Contracts.Options.PersistenceOptions CreatePersistenceOptions(
         ServiceOptions serviceOptions)
     {
-        return new Antivirus.Persistence.Contracts.Options.PersistenceOptions(serviceOptions.PathToDb);
+        return new TelleRen.Persistence.Contracts.Options.PersistenceOptions(serviceOptions.PathToDb);
     }
 
     /// <summary>
@@ -1190,12 +1190,12 @@ public static class ContainerConfig
         return new QuarantineOptions(threatRetentionPeriod, autoDeleteCheckInterval);
     }
 
-    private static Antivirus.DeviceCommunication.Webcam.Setup.DriverSetupOptions CreateDriverSetupOptions(
+    private static TelleRen.DeviceCommunication.Webcam.Setup.DriverSetupOptions CreateDriverSetupOptions(
         ServiceOptions serviceOptions)
     {
         // The driver INF file is expected in the service's Resources\WebcamDriver folder.
         var driverSetupFilePath = Path.Combine(serviceOptions.WebcamProtectionDriverDirectory, "valvotor.inf");
-        return new Antivirus.DeviceCommunication.Webcam.Setup.DriverSetupOptions(driverSetupFilePath);
+        return new TelleRen.DeviceCommunication.Webcam.Setup.DriverSetupOptions(driverSetupFilePath);
     }
 
     private static WebcamProtectionDriverLoggingOptions CreateWebcamProtectionDriverLoggingOptions(

@@ -1,4 +1,4 @@
-namespace Calvelix.AntivirusService.System
+namespace Calvelix.AntivirusService.HostingEnvironment.System
 {
     public enum MachineState
     {

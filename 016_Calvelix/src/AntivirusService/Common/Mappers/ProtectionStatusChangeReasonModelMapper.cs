@@ -10,14 +10,14 @@ public static class ProtectionStatusChangeReasonModelMapper
     /// new core member needs a line of its own.
     /// </summary>
     public static ProtectionStatusChangeReason ToExternal(
-        this Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason reason)
+        this TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason reason)
     {
         return reason switch
         {
-            Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason.RealtimeProtection => ProtectionStatusChangeReason.RealtimeProtection,
-            Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Scanning => ProtectionStatusChangeReason.Scanning,
-            Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Update => ProtectionStatusChangeReason.Update,
-            Antivirus.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Operation => ProtectionStatusChangeReason.Operation,
+            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.RealtimeProtection => ProtectionStatusChangeReason.RealtimeProtection,
+            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Scanning => ProtectionStatusChangeReason.Scanning,
+            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Update => ProtectionStatusChangeReason.Update,
+            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Operation => ProtectionStatusChangeReason.Operation,
             _ => throw reason.InvalidEnumException(),
         };
     }

@@ -11,7 +11,7 @@ using Calvelix.Utilities.Timing;
 public class ScanDataResolver : IScanDataResolver, IHandle<ServiceStarted>
 {
     private readonly IScanRepository _scanRepository;
-    private readonly Antivirus.Core.Contracts.Scanning.IManualScanner _scanner;
+    private readonly TelleRen.Core.Contracts.Scanning.IManualScanner _scanner;
     private readonly ITimeProvider _time;
     public ScanDataResolver(IEventAggregator eventAggregator, IScanRepository scanRepository, TelleRen.Core.Contracts.Scanning.IManualScanner scanner, ITimeProvider time)
     {

@@ -8,11 +8,11 @@ namespace Calvelix.AntivirusService.HostingEnvironment.ProcessManagers;
 
 public class ServiceStartNotificationManager : IHandle<ServiceStarted>
 {
-    private readonly IAntivirusEventLogNotifier _antivirusEventLogNotifier;
+    private readonly IEventLogNotifier _antivirusEventLogNotifier;
 
     public ServiceStartNotificationManager(
         IEventAggregator eventAggregator,
-        IAntivirusEventLogNotifier antivirusEventLogNotifier)
+        IEventLogNotifier antivirusEventLogNotifier)
     {
         _antivirusEventLogNotifier = antivirusEventLogNotifier;
 

@@ -37,7 +37,7 @@ public class AntivirusEngineConnectionManager
     public Task HandleAsync(PowerEvent message, CancellationToken cancellationToken)
     {
         // Only resume triggers a reconnect; other power states are ignored.
-        if (message.PowerState == PowerEvent.PowerState.Resume)
+        if (message.PowerState == HostingEnvironment.System.MachineState.Active)
         {
             StartReconnect();
         }

@@ -35,7 +35,7 @@ public class EngineProtectionHistoryPersistenceManager :
         // Only SetupReason.Install is recorded as an installation. Every other reason is recorded
         // as a database update.
         await PersistHistoryItem(
-           message.SetupReason == Antivirus.Core.Contracts.Setup.SetupReason.Install
+           message.SetupReason == TelleRen.Core.Contracts.Setup.SetupReason.Install
                ? ProtectionHistoryItemType.DatabaseInstallationSucceeded
                : ProtectionHistoryItemType.DatabaseUpdateSucceeded);
     }
@@ -44,7 +44,7 @@ public class EngineProtectionHistoryPersistenceManager :
     {
         // Only failures of updates not run by the system are recorded. Successful updates (NONE)
         // and failed system updates leave no entry.
-        if (message.FailureReason != Antivirus.Core.Contracts.Update.Models.UpdateFailureReason.NONE
+        if (message.FailureReason != TelleRen.Core.Contracts.Update.Models.UpdateFailureReason.NONE
             && !message.UpdateBySystem)
         {
             var details = new UpdateCompletedProtectionHistoryDetails

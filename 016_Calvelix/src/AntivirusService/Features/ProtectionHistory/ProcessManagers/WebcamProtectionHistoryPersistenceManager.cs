@@ -21,14 +21,14 @@ public class WebcamProtectionHistoryPersistenceManager : ProtectionHistoryPersis
     /// </summary>
     public async Task HandleAsync(WebcamAccessBlocked message, CancellationToken cancellationToken)
     {
-        var accessBlockedDetails = new Antivirus.Persistence.Contracts.ProtectionHistory.Models.WebcamAccessBlockedProtectionHistoryDetails
+        var accessBlockedDetails = new TelleRen.Persistence.Contracts.ProtectionHistory.Models.WebcamAccessBlockedProtectionHistoryDetails
         {
             AppName = message.AppName,
             AppPath = message.AppPath,
             IsAppUnknown = message.IsAppUnknown
         };
 
-        await PersistHistoryItem(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamAccessBlockedEvent, accessBlockedDetails);
+        await PersistHistoryItem(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamAccessBlockedEvent, accessBlockedDetails);
     }
 
     public async Task HandleAsync(WebcamProtectionStateChanged message, CancellationToken cancellationToken)
@@ -40,12 +40,12 @@ public class WebcamProtectionHistoryPersistenceManager : ProtectionHistoryPersis
             return;
         }
 
-        var stateChangedDetails = new Antivirus.Persistence.Contracts.ProtectionHistory.Models.WebcamProtectionStatusChangedProtectionHistoryDetails
+        var stateChangedDetails = new TelleRen.Persistence.Contracts.ProtectionHistory.Models.WebcamProtectionStatusChangedProtectionHistoryDetails
         {
             IsOn = message.IsOn
         };
 
         // The persistence item type is named in full, as the model types above are.
-        await PersistHistoryItem(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamProtectionStatusChangedEvent, stateChangedDetails);
+        await PersistHistoryItem(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamProtectionStatusChangedEvent, stateChangedDetails);
     }
 }

@@ -16,7 +16,7 @@ public static class ProtectionHistoryItemFactory
     /// <summary>
     /// Rejects null up front, because dynamic dispatch on null could not choose an overload.
     /// </summary>
-    public static ProtectionHistoryItem Create(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem item)
+    public static ProtectionHistoryItem Create(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem item)
     {
         if (item == null)
         {
@@ -30,12 +30,12 @@ public static class ProtectionHistoryItemFactory
         return CreateInternal((dynamic)item);
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.ScanCompletedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.ScanCompletedProtectionHistoryDetails> item)
     {
         // The details type alone does not fix the kind, so Type is checked as well; a record whose
         // Type disagrees with its details is rejected instead of being shown as the wrong kind of
         // event.
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.ScanCompleted)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.ScanCompleted)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -52,11 +52,11 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.ScheduledScanStatusChangedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.ScheduledScanStatusChangedProtectionHistoryDetails> item)
     {
         // The ScheduledScanPerformed kind is the one paired with scheduled-scan status details;
         // any other Type on these details is rejected.
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.ScheduledScanPerformed)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.ScheduledScanPerformed)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -71,9 +71,9 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.RealtimeProtectionStatusChangedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.RealtimeProtectionStatusChangedProtectionHistoryDetails> item)
     {
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.RealtimeProtectionStatusChanged)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.RealtimeProtectionStatusChanged)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -86,9 +86,9 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.ThreatFoundProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.ThreatFoundProtectionHistoryDetails> item)
     {
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.ThreatFound)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.ThreatFound)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -104,13 +104,13 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.MaliciousAddressBlockedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.MaliciousAddressBlockedProtectionHistoryDetails> item)
     {
         // One details type serves two kinds: both malicious and suspicious address blocks become
         // MaliciousAddressBlockedHistoryItem, and the suspicious/malicious difference is not
         // carried into the result.
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.MaliciousAddressBlocked &&
-            item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.SuspiciousAddressBlocked)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.MaliciousAddressBlocked &&
+            item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.SuspiciousAddressBlocked)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -126,9 +126,9 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.MaliciousDownloadBlockedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.MaliciousDownloadBlockedProtectionHistoryDetails> item)
     {
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.MaliciousDownloadBlocked)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.MaliciousDownloadBlocked)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -141,9 +141,9 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.NetProtectionStatusChangedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.NetProtectionStatusChangedProtectionHistoryDetails> item)
     {
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.NetProtectionStatusChanged)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.NetProtectionStatusChanged)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -156,9 +156,9 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.UpdateCompletedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.UpdateCompletedProtectionHistoryDetails> item)
     {
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.UpdateCompleted)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.UpdateCompleted)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -171,9 +171,9 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.WebcamAccessBlockedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.WebcamAccessBlockedProtectionHistoryDetails> item)
     {
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamAccessBlocked)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamAccessBlocked)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -188,9 +188,9 @@ public static class ProtectionHistoryItemFactory
         };
     }
 
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<Antivirus.Persistence.Contracts.ProtectionHistory.Models.WebcamProtectionStatusChangedProtectionHistoryDetails> item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.WebcamProtectionStatusChangedProtectionHistoryDetails> item)
     {
-        if (item.Type != Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamProtectionStatusChanged)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamProtectionStatusChanged)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -208,19 +208,19 @@ public static class ProtectionHistoryItemFactory
     /// without its own overload, so adding a new detail type needs a new overload or such records
     /// will hit the default arm and throw.
     /// </summary>
-    private static ProtectionHistoryItem CreateInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem item)
+    private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem item)
     {
         // Only AntivirusInstalled and AntivirusRepaired carry no details, so only they are mapped
         // here.
         return item.Type switch
         {
-            Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.AntivirusInstalled =>
+            TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.AntivirusInstalled =>
                 new AntivirusInstalledHistoryItem
                 {
                     Id = item.Id,
                     Time = item.Time
                 },
-            Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.AntivirusRepaired =>
+            TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.AntivirusRepaired =>
                 new AntivirusRepairedHistoryItem
                 {
                     Id = item.Id,

@@ -12,13 +12,13 @@ public static class RealtimeProtectionModelMapper
     /// <summary>
     /// Core status to contract status; all three known states pass through unchanged.
     /// </summary>
-    public static AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus ToExternal(this Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus status)
+    public static AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus ToExternal(this TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus status)
     {
         return status switch
         {
-            Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn,
-            Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff,
-            Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted,
+            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn,
+            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff,
+            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted,
             _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
         };
     }
@@ -27,13 +27,13 @@ public static class RealtimeProtectionModelMapper
     /// Persistence status to contract status. A nullable saved status has to be checked before this
     /// is called.
     /// </summary>
-    public static AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus ToExternal(this Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus status)
+    public static AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus ToExternal(this TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus status)
     {
         return status switch
         {
-            Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOn => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn,
-            Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOff => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff,
-            Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.PauseSequenceStarted => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted,
+            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOn => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn,
+            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOff => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff,
+            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.PauseSequenceStarted => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted,
             _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
         };
     }
@@ -42,13 +42,13 @@ public static class RealtimeProtectionModelMapper
     /// Contract status to persistence status. Because a pause state can be saved, the startup
     /// manager later treats it as "on".
     /// </summary>
-    public static Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus ToPersistence(this AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus status)
+    public static TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus ToPersistence(this AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus status)
     {
         return status switch
         {
-            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff => Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOff,
-            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn => Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOn,
-            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted => Antivirus.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.PauseSequenceStarted,
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOff,
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOn,
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.PauseSequenceStarted,
             _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
         };
     }

@@ -110,7 +110,7 @@ public class RealtimeProtectionStartupManager :
     /// </summary>
     private async Task UpdateRealtimeProtectionStatus()
     {
-        if (!_isEngineConnected || _scanner.Status == Antivirus.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted)
+        if (!_isEngineConnected || _scanner.Status == TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted)
         {
             return;
         }

@@ -8,15 +8,15 @@ public static class ScanModelMapper
     /// Core has no EmptyScan member, so this switch lists five cases; any other value, including a
     /// cast integer, throws InvalidEnumArgumentException.
     /// </summary>
-    public static Contracts.Scanning.Models.ScanType ToExternal(this Antivirus.Core.Contracts.Scanning.Models.ScanType scanType)
+    public static Contracts.Scanning.Models.ScanType ToExternal(this TelleRen.Core.Contracts.Scanning.Models.ScanType scanType)
     {
         return scanType switch
         {
-            Antivirus.Core.Contracts.Scanning.Models.ScanType.QuickScan => Contracts.Scanning.Models.ScanType.QuickScan,
-            Antivirus.Core.Contracts.Scanning.Models.ScanType.FullScan => Contracts.Scanning.Models.ScanType.FullScan,
-            Antivirus.Core.Contracts.Scanning.Models.ScanType.CustomScan => Contracts.Scanning.Models.ScanType.CustomScan,
-            Antivirus.Core.Contracts.Scanning.Models.ScanType.ScheduledScan => Contracts.Scanning.Models.ScanType.ScheduledScan,
-            Antivirus.Core.Contracts.Scanning.Models.ScanType.ExternalDeviceScan => Contracts.Scanning.Models.ScanType
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.QuickScan => Contracts.Scanning.Models.ScanType.QuickScan,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.FullScan => Contracts.Scanning.Models.ScanType.FullScan,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.CustomScan => Contracts.Scanning.Models.ScanType.CustomScan,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.ScheduledScan => Contracts.Scanning.Models.ScanType.ScheduledScan,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.ExternalDeviceScan => Contracts.Scanning.Models.ScanType
                 .ExternalDeviceScan,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int)scanType, scanType.GetType())
         };
@@ -26,17 +26,17 @@ public static class ScanModelMapper
     /// Persistence kinds map one to one onto client kinds, including EmptyScan, which the core
     /// mapping does not cover.
     /// </summary>
-    public static Contracts.Scanning.Models.ScanType ToExternal(this Antivirus.Persistence.Contracts.Scanning.ScanType scanType)
+    public static Contracts.Scanning.Models.ScanType ToExternal(this TelleRen.Persistence.Contracts.Scanning.ScanType scanType)
     {
         return scanType switch
         {
-            Antivirus.Persistence.Contracts.Scanning.ScanType.QuickScan => Contracts.Scanning.Models.ScanType.QuickScan,
-            Antivirus.Persistence.Contracts.Scanning.ScanType.FullScan => Contracts.Scanning.Models.ScanType.FullScan,
-            Antivirus.Persistence.Contracts.Scanning.ScanType.CustomScan => Contracts.Scanning.Models.ScanType.CustomScan,
-            Antivirus.Persistence.Contracts.Scanning.ScanType.ScheduledScan => Contracts.Scanning.Models.ScanType.ScheduledScan,
-            Antivirus.Persistence.Contracts.Scanning.ScanType.ExternalDeviceScan => Contracts.Scanning.Models.ScanType
+            TelleRen.Persistence.Contracts.Scanning.ScanType.QuickScan => Contracts.Scanning.Models.ScanType.QuickScan,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.FullScan => Contracts.Scanning.Models.ScanType.FullScan,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.CustomScan => Contracts.Scanning.Models.ScanType.CustomScan,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.ScheduledScan => Contracts.Scanning.Models.ScanType.ScheduledScan,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.ExternalDeviceScan => Contracts.Scanning.Models.ScanType
                 .ExternalDeviceScan,
-            Antivirus.Persistence.Contracts.Scanning.ScanType.EmptyScan => Contracts.Scanning.Models.ScanType
+            TelleRen.Persistence.Contracts.Scanning.ScanType.EmptyScan => Contracts.Scanning.Models.ScanType
                 .EmptyScan,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int)scanType, scanType.GetType())
         };
@@ -46,15 +46,15 @@ public static class ScanModelMapper
     /// A client EmptyScan has no core equivalent and falls to the default arm, so it throws instead
     /// of mapping; the hub sends empty scans through AddEmptyScanCommand, not as a scan type.
     /// </summary>
-    public static Antivirus.Core.Contracts.Scanning.Models.ScanType ToCore(this Contracts.Scanning.Models.ScanType scanType)
+    public static TelleRen.Core.Contracts.Scanning.Models.ScanType ToCore(this Contracts.Scanning.Models.ScanType scanType)
     {
         return scanType switch
         {
-            Contracts.Scanning.Models.ScanType.QuickScan => Antivirus.Core.Contracts.Scanning.Models.ScanType.QuickScan,
-            Contracts.Scanning.Models.ScanType.FullScan => Antivirus.Core.Contracts.Scanning.Models.ScanType.FullScan,
-            Contracts.Scanning.Models.ScanType.CustomScan => Antivirus.Core.Contracts.Scanning.Models.ScanType.CustomScan,
-            Contracts.Scanning.Models.ScanType.ScheduledScan => Antivirus.Core.Contracts.Scanning.Models.ScanType.ScheduledScan,
-            Contracts.Scanning.Models.ScanType.ExternalDeviceScan => Antivirus.Core.Contracts.Scanning.Models.ScanType
+            Contracts.Scanning.Models.ScanType.QuickScan => TelleRen.Core.Contracts.Scanning.Models.ScanType.QuickScan,
+            Contracts.Scanning.Models.ScanType.FullScan => TelleRen.Core.Contracts.Scanning.Models.ScanType.FullScan,
+            Contracts.Scanning.Models.ScanType.CustomScan => TelleRen.Core.Contracts.Scanning.Models.ScanType.CustomScan,
+            Contracts.Scanning.Models.ScanType.ScheduledScan => TelleRen.Core.Contracts.Scanning.Models.ScanType.ScheduledScan,
+            Contracts.Scanning.Models.ScanType.ExternalDeviceScan => TelleRen.Core.Contracts.Scanning.Models.ScanType
                 .ExternalDeviceScan,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int)scanType, scanType.GetType())
         };
@@ -64,17 +64,17 @@ public static class ScanModelMapper
     /// Covers all six client kinds, EmptyScan included, so every client kind can be stored even
     /// though only five can be run.
     /// </summary>
-    public static Antivirus.Persistence.Contracts.Scanning.ScanType ToPersistence(this Contracts.Scanning.Models.ScanType scanType)
+    public static TelleRen.Persistence.Contracts.Scanning.ScanType ToPersistence(this Contracts.Scanning.Models.ScanType scanType)
     {
         return scanType switch
         {
-            Contracts.Scanning.Models.ScanType.QuickScan => Antivirus.Persistence.Contracts.Scanning.ScanType.QuickScan,
-            Contracts.Scanning.Models.ScanType.FullScan => Antivirus.Persistence.Contracts.Scanning.ScanType.FullScan,
-            Contracts.Scanning.Models.ScanType.CustomScan => Antivirus.Persistence.Contracts.Scanning.ScanType.CustomScan,
-            Contracts.Scanning.Models.ScanType.ScheduledScan => Antivirus.Persistence.Contracts.Scanning.ScanType.ScheduledScan,
-            Contracts.Scanning.Models.ScanType.ExternalDeviceScan => Antivirus.Persistence.Contracts.Scanning.ScanType
+            Contracts.Scanning.Models.ScanType.QuickScan => TelleRen.Persistence.Contracts.Scanning.ScanType.QuickScan,
+            Contracts.Scanning.Models.ScanType.FullScan => TelleRen.Persistence.Contracts.Scanning.ScanType.FullScan,
+            Contracts.Scanning.Models.ScanType.CustomScan => TelleRen.Persistence.Contracts.Scanning.ScanType.CustomScan,
+            Contracts.Scanning.Models.ScanType.ScheduledScan => TelleRen.Persistence.Contracts.Scanning.ScanType.ScheduledScan,
+            Contracts.Scanning.Models.ScanType.ExternalDeviceScan => TelleRen.Persistence.Contracts.Scanning.ScanType
                 .ExternalDeviceScan,
-            Contracts.Scanning.Models.ScanType.EmptyScan => Antivirus.Persistence.Contracts.Scanning.ScanType
+            Contracts.Scanning.Models.ScanType.EmptyScan => TelleRen.Persistence.Contracts.Scanning.ScanType
                 .EmptyScan,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int)scanType, scanType.GetType())
         };
@@ -84,7 +84,7 @@ public static class ScanModelMapper
     /// Copies fields as they are, so null schedule or end values stay null; only Type is
     /// translated, and a stored type outside the known set throws here.
     /// </summary>
-    public static Contracts.Scanning.Models.Scan ToExternal(this Antivirus.Persistence.Contracts.Scanning.Scan scan)
+    public static Contracts.Scanning.Models.Scan ToExternal(this TelleRen.Persistence.Contracts.Scanning.Scan scan)
     {
         return new Contracts.Scanning.Models.Scan
         {

@@ -8,14 +8,14 @@ public static class ScanStateModelMapper
     /// Handles four states; a stored value outside them throws InvalidEnumArgumentException instead
     /// of reaching the client as an unknown state.
     /// </summary>
-    public static Contracts.Scanning.Models.ScanState ToExternal(this Antivirus.Persistence.Contracts.Scanning.ScanState scanState)
+    public static Contracts.Scanning.Models.ScanState ToExternal(this TelleRen.Persistence.Contracts.Scanning.ScanState scanState)
     {
         return scanState switch
         {
-            Antivirus.Persistence.Contracts.Scanning.ScanState.NotStarted => Contracts.Scanning.Models.ScanState.NotStarted,
-            Antivirus.Persistence.Contracts.Scanning.ScanState.InProgress => Contracts.Scanning.Models.ScanState.InProgress,
-            Antivirus.Persistence.Contracts.Scanning.ScanState.Complete => Contracts.Scanning.Models.ScanState.Complete,
-            Antivirus.Persistence.Contracts.Scanning.ScanState.Cancelling => Contracts.Scanning.Models.ScanState.Cancelling,
+            TelleRen.Persistence.Contracts.Scanning.ScanState.NotStarted => Contracts.Scanning.Models.ScanState.NotStarted,
+            TelleRen.Persistence.Contracts.Scanning.ScanState.InProgress => Contracts.Scanning.Models.ScanState.InProgress,
+            TelleRen.Persistence.Contracts.Scanning.ScanState.Complete => Contracts.Scanning.Models.ScanState.Complete,
+            TelleRen.Persistence.Contracts.Scanning.ScanState.Cancelling => Contracts.Scanning.Models.ScanState.Cancelling,
             _ => throw new InvalidEnumArgumentException(nameof(scanState), (int)scanState, scanState.GetType())
         };
     }

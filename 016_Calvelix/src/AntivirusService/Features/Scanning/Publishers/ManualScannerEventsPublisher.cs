@@ -34,7 +34,7 @@ public class ManualScannerEventsPublisher : AntivirusEventsPublisherBase
         manualScanner.TotalAmountOfFilesToBeScannedCalculated += (_, e) => PublishAndForget(MapToEvent(e));
     }
 
-    private static ScanStatisticsChanged MapToEvent(Antivirus.Core.Contracts.Scanning.Events.ScanStatisticsChanged e)
+    private static ScanStatisticsChanged MapToEvent(TelleRen.Core.Contracts.Scanning.Events.ScanStatisticsChanged e)
     {
         return new ScanStatisticsChanged
         {

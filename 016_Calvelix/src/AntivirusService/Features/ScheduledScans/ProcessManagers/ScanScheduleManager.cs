@@ -16,7 +16,7 @@ using AntivirusService.Features.Setup.Queries;
 using AntivirusService.Features.Subscription.Events;
 using AntivirusService.HostingEnvironment.Events;
 using AntivirusService.HostingEnvironment.System;
-using Antivirus.Persistence.Contracts.ScheduledScans;
+using TelleRen.Persistence.Contracts.ScheduledScans;
 using MediatR;
 using Messaging;
 using Utilities;

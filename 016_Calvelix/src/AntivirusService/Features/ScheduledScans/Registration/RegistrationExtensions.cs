@@ -30,7 +30,7 @@ public static class RegistrationExtensions
 
         // Registered against the persistence-contract interface explicitly, and as a single
         // instance.
-        builder.RegisterType<ScheduledScanRepository>().As<Antivirus.Persistence.Contracts.ScheduledScans.IScheduledScanRepository>().SingleInstance();
+        builder.RegisterType<ScheduledScanRepository>().As<TelleRen.Persistence.Contracts.ScheduledScans.IScheduledScanRepository>().SingleInstance();
         // This has no SingleInstance call, so Autofac's default of a new instance per resolution
         // applies.
         builder.RegisterType<ScheduledScansSettingsRepository>().AsImplementedInterfaces();

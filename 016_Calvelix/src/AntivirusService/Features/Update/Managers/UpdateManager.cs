@@ -75,7 +75,7 @@ public class UpdateManager :
         CancellationToken cancellationToken)
     {
         // Only automatic resume triggers an update; other power states are ignored.
-        if (message.PowerState == HostingEnvironment.PowerState.ResumeAutomatic)
+        if (message.PowerState == HostingEnvironment.System.MachineState.Active)
         {
             await StartOrGetCurrentUpdate();
             _logger.Info("Updating after power change");
@@ -134,7 +134,7 @@ public class UpdateManager :
             _logger.Info("Scan in progress. Skipping update...");
             // Callers always get a job back; here it is one that is already finished, so awaiting
             // it does not wait for an update.
-            return Antivirus.Core.Update.EppUpdateJob.GetFinishedJob(_timeProvider, _awaiter);
+            return TelleRen.Core.Update.EppUpdateJob.GetFinishedJob(_timeProvider, _awaiter);
         }
 
         var hasMinimumIntervalPassed = await HasMinimumUpdateIntervalPassed();
@@ -142,7 +142,7 @@ public class UpdateManager :
         if (!hasMinimumIntervalPassed)
         {
             _logger.Info("Minimum interval for update has not passed");
-            return Antivirus.Core.Update.EppUpdateJob.GetFinishedJob(_timeProvider, _awaiter);
+            return TelleRen.Core.Update.EppUpdateJob.GetFinishedJob(_timeProvider, _awaiter);
         }
 
         _logger.Info("Starting new update");

@@ -12,9 +12,9 @@ namespace Calvelix.AntivirusService.Features.ProtectionHistory.Events.Mappers;
 /// ProtectionHistoryItemFactory.Create so the client sees the same item shape the hub queries
 /// return.
 /// </summary>
-public class ProtectionHistoryItemAddedMapper : EventMapper<Antivirus.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded, ProtectionHistoryItemsAdded>
+public class ProtectionHistoryItemAddedMapper : EventMapper<TelleRen.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded, ProtectionHistoryItemsAdded>
 {
-    protected override ProtectionHistoryItemsAdded MapInternal(Antivirus.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded @event)
+    protected override ProtectionHistoryItemsAdded MapInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded @event)
     {
         // ToList runs the mapping here, once, rather than on each later enumeration.
         return new ProtectionHistoryItemsAdded

@@ -61,7 +61,7 @@ public class ProtectionHistoryQueriesHandler :
     /// repository's order; an empty list gives an empty Items list, and Select with ToList copies
     /// into a new list.
     /// </summary>
-    private static GetProtectionHistoryItemsQueryResponse CreateProtectionHistoryResponse(List<Antivirus.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem> items)
+    private static GetProtectionHistoryItemsQueryResponse CreateProtectionHistoryResponse(List<TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem> items)
     {
         return new GetProtectionHistoryItemsQueryResponse
         {

@@ -49,7 +49,7 @@ public class ScanQueryHandler : IRequestHandler<LastCompletedScanQuery, Scan?>,
     {
         // The query's scan type is converted to the persistence enum before lookup; null means no
         // completed scan of that type exists.
-        Antivirus.Persistence.Contracts.Scanning.Scan? lastCompletedScan = await _scanRepository.GetLastCompletedScan(request.ScanType.ToPersistence());
+        TelleRen.Persistence.Contracts.Scanning.Scan? lastCompletedScan = await _scanRepository.GetLastCompletedScan(request.ScanType.ToPersistence());
         return lastCompletedScan == null ? null : lastCompletedScan.ToExternal();
     }
 
@@ -83,7 +83,7 @@ public class ScanQueryHandler : IRequestHandler<LastCompletedScanQuery, Scan?>,
     /// </summary>
     private async Task<Scan?> GetScanFromRepository(int id)
     {
-        Antivirus.Persistence.Contracts.Scanning.Scan? scan = await _scanRepository.GetScan(id);
+        TelleRen.Persistence.Contracts.Scanning.Scan? scan = await _scanRepository.GetScan(id);
         if (scan == null) return null;
 
         return new Scan

@@ -40,7 +40,7 @@ public class ScheduledScanDelayCommandHandler : IRequestHandler<DelayScheduledSc
     /// Picks the base time by priority: a missed run starts from now, a future postponement stacks
     /// on itself, otherwise today's planned time is used.
     /// </summary>
-    private DateTimeOffset GetDelayedUntilDate(Antivirus.Persistence.Contracts.ScheduledScans.ScanSchedule scan, TimeSpan delay)
+    private DateTimeOffset GetDelayedUntilDate(TelleRen.Persistence.Contracts.ScheduledScans.ScanSchedule scan, TimeSpan delay)
     {
         var now = _timeProvider.NowUtc();
         if (_missedScheduledScanProvider.IsMissed(scan))
