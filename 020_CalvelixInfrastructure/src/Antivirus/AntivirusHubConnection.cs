@@ -1,8 +1,9 @@
 using NLog;
 using Calvelix.AntivirusService.Contracts.Diagnostics.Hubs;
+using IProtectionStatusHubClient = Calvelix.AntivirusService.Contracts.Hubs.IProtectionStatusHubClient;
+using IRealtimeProtectionHubClient = Calvelix.AntivirusService.Contracts.Hubs.IRealtimeProtectionHubClient;
 using Calvelix.AntivirusService.Contracts.ExternalDevices.Hubs;
 using Calvelix.AntivirusService.Contracts.FeaturesAvailability.Hubs;
-using Calvelix.AntivirusService.Contracts.Hubs;
 using Calvelix.AntivirusService.Contracts.Localization.Hubs;
 using Calvelix.AntivirusService.Contracts.License.Hubs;
 using Calvelix.AntivirusService.Contracts.Messaging.Hubs;

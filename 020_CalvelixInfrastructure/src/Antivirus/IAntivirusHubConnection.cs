@@ -7,7 +7,6 @@ using Calvelix.AntivirusService.Contracts.ProtectionStatus.Hubs;
 using Calvelix.AntivirusService.Contracts.Setup.Hubs;
 using Calvelix.AntivirusService.Contracts.Settings.Hubs;
 using Calvelix.AntivirusService.Contracts.Exclusions.Hubs;
-using Calvelix.AntivirusService.Contracts.Hubs;
 using Calvelix.AntivirusService.Contracts.RealtimeProtection.Hubs;
 using Calvelix.AntivirusService.Contracts.License.Hubs;
 using Calvelix.AntivirusService.Contracts.Localization.Hubs;
@@ -20,6 +19,8 @@ using Calvelix.AntivirusService.Contracts.WebcamProtection.Hubs;
 using Calvelix.Communication.Internal.Client.SignalR.HubProxies;
 using Calvelix.AntivirusService.Contracts.ProtectionHistory.Hubs;
 using Calvelix.AntivirusService.Contracts.Diagnostics.Hubs;
+using IProtectionStatusHubClient = Calvelix.AntivirusService.Contracts.Hubs.IProtectionStatusHubClient;
+using IRealtimeProtectionHubClient = Calvelix.AntivirusService.Contracts.Hubs.IRealtimeProtectionHubClient;
 
 namespace Calvelix.Infrastructure.Antivirus;
 

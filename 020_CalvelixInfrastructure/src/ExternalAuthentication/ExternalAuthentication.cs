@@ -169,7 +169,7 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
         /// Returns the query parameters for the provider's authorization URL; the challenge may be
         /// ignored by providers that do not use it.
         /// </summary>
-        protected abstract System.Collections.Generic.Dictionary<string, string> GetAuthParameters(string state, string codeChallenge);
+        protected abstract global::System.Collections.Generic.Dictionary<string, string> GetAuthParameters(string state, string codeChallenge);
 
         private async Task SaveTokens(Tokens tokens)
         {

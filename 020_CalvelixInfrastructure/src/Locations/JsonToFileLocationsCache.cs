@@ -3,6 +3,7 @@ using Calvelix.API.Models;
 using Calvelix.Domain.Locations;
 using System.Collections.Generic;
 using System.IO;
+using Location = Calvelix.API.Models.Location;
 
 namespace Calvelix.Infrastructure.Locations;
 

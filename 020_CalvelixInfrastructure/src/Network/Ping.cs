@@ -11,7 +11,7 @@ namespace Calvelix.Infrastructure.Network
     /// </summary>
     public class Ping : IPing, IDisposable
     {
-        private readonly System.Net.NetworkInformation.Ping _ping = new System.Net.NetworkInformation.Ping();
+        private readonly global::System.Net.NetworkInformation.Ping _ping = new global::System.Net.NetworkInformation.Ping();
 
         public async Task<IPStatus> GetPingResultStatus(string address, int timeout)
         {

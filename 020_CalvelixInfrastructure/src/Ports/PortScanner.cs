@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using Port = Calvelix.Domain.Ports.Port;
 
 namespace Calvelix.Infrastructure.Ports
 {

@@ -7,7 +7,7 @@ using Calvelix.Utilities.Functional;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using ReferralApiModel = Calvelix.API.Models.Referral;
+using ReferralApiModel = Calvelix.API.Models.Referral.ReferralResponse;
 
 namespace Calvelix.Infrastructure.Referral
 {

@@ -33,7 +33,7 @@ namespace Calvelix.Infrastructure.Resources
         /// Returns default(T), which is null for reference types, when the resource is missing,
         /// ambiguous or not valid JSON. The error is logged, not thrown.
         /// </summary>
-        public T GetDeserializedResource<T>(string resourceName, System.Reflection.Assembly assembly)
+        public T GetDeserializedResource<T>(string resourceName, global::System.Reflection.Assembly assembly)
         {
             try
             {

@@ -60,7 +60,7 @@ namespace Calvelix.Infrastructure.VPN
         /// Detection relies on the adapter description. "tun" is case-sensitive while the other
         /// words are not, and ISATAP adapters are dropped even when a word matches.
         /// </summary>
-        private async Task<System.Collections.Generic.IEnumerable<NetworkInterface>> GetAllActiveVpnNetworkInterfaces()
+        private async Task<global::System.Collections.Generic.IEnumerable<NetworkInterface>> GetAllActiveVpnNetworkInterfaces()
         {
             var allNetworkInterfaces = await _networkInterfaceProvider.GetAll();
             return allNetworkInterfaces
@@ -87,7 +87,7 @@ namespace Calvelix.Infrastructure.VPN
             return !IsCalvelixConnection(a);
         }
 
-        private static void LogOtherVpnDetected(System.Collections.Generic.IEnumerable<NetworkInterface> a, bool b)
+        private static void LogOtherVpnDetected(global::System.Collections.Generic.IEnumerable<NetworkInterface> a, bool b)
         {
             if (!b)
             {

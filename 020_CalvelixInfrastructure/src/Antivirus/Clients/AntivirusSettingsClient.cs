@@ -1,4 +1,5 @@
 using Calvelix.AntivirusService.Contracts.Settings.Hubs;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

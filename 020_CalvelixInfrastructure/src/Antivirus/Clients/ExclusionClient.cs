@@ -1,5 +1,6 @@
 using Calvelix.AntivirusService.Contracts.Exclusions.Hubs;
 using Calvelix.AntivirusService.Contracts.Exclusions.Models;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

@@ -1,5 +1,6 @@
 using Calvelix.AntivirusService.Contracts.ExternalDevices.Hubs;
 using Calvelix.AntivirusService.Contracts.ExternalDevices.Models;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

@@ -1,5 +1,6 @@
 using Calvelix.AntivirusService.Contracts.FeaturesAvailability.Hubs;
 using Calvelix.AntivirusService.Contracts.FeaturesAvailability.Models;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

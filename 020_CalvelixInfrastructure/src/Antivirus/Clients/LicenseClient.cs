@@ -1,6 +1,7 @@
 using Calvelix.AntivirusService.Contracts.License.Hubs;
 using Calvelix.AntivirusService.Contracts.License.Models;
 using Calvelix.AntivirusService.Contracts.License.Responses;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

@@ -1,4 +1,5 @@
 using Calvelix.AntivirusService.Contracts.Localization.Hubs;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

@@ -1,5 +1,6 @@
 using Calvelix.AntivirusService.Contracts.NetProtection.Hubs;
 using Calvelix.AntivirusService.Contracts.NetProtection.Models;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

@@ -1,5 +1,6 @@
 using Calvelix.AntivirusService.Contracts.ProtectionHistory.Hubs;
 using Calvelix.AntivirusService.Contracts.ProtectionHistory.Models;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

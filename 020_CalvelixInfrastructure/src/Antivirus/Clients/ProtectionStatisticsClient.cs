@@ -1,5 +1,6 @@
 using Calvelix.AntivirusService.Contracts.ProtectionStatistics.Hubs;
 using Calvelix.AntivirusService.Contracts.ProtectionStatistics.Models;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

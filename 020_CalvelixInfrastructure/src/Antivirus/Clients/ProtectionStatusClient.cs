@@ -1,5 +1,6 @@
 using Calvelix.AntivirusService.Contracts.ProtectionStatus.Hubs;
 using Calvelix.AntivirusService.Contracts.ProtectionStatus.Models;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

@@ -1,5 +1,6 @@
 using Calvelix.AntivirusService.Contracts.RealtimeProtection.Hubs;
 using Calvelix.AntivirusService.Contracts.RealtimeProtection.Models;
+using FluentResults;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;
 

@@ -16,7 +16,7 @@ public class AntivirusSubscriptionNotifier : IListenFeatureAvailabilityChanged, 
 {
     private readonly IAntivirusSettingsClient _antivirusSettingsClient;
     private bool _isAntivirusAvailable;
-    private System.DateTime? _expirationDate;
+    private global::System.DateTime? _expirationDate;
 
     public AntivirusSubscriptionNotifier(SubscriptionManager subscriptionManager,
         IAntivirusSettingsClient antivirusSettingsClient)

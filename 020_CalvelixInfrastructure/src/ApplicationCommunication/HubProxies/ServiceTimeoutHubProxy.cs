@@ -1,8 +1,8 @@
 namespace Calvelix.Infrastructure.ApplicationCommunication.HubProxies;
 
 using System;
-using System.Threading;
-using System.Threading.Tasks;
+using global::System.Threading;
+using global::System.Threading.Tasks;
 using Calvelix.Communication.Internal.Client.SignalR.Connections;
 using Calvelix.Communication.Internal.Client.SignalR.HubProxies;
 using Calvelix.Domain;

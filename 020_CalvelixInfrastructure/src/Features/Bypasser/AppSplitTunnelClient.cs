@@ -1,12 +1,11 @@
 namespace Calvelix.Infrastructure.Features.Bypasser
 {
     using System;
-    using System.Threading.Tasks;
+    using global::System.Threading.Tasks;
     using Caliburn.Micro;
     using Domain.Errors;
     using Domain.Features.SplitTunneling;
     using Domain.SplitTunneling;
-    using Logging.NLogConfiguration;
     using ServiceContracts.SplitTunneling;
 
     using IAppSplitTunnelClient = Domain.Features.SplitTunneling.IAppSplitTunnelClient;
@@ -33,19 +32,19 @@ namespace Calvelix.Infrastructure.Features.Bypasser
 
         public event EventHandler<SplitTunnelingChangedEventArgs> SplitTunnelingChanged;
 
-        public async System.Threading.Tasks.Task EnableAppSplitTunneling(string mainIp, string tunnelIp, string[] apps, bool isReverse)
+        public async global::System.Threading.Tasks.Task EnableAppSplitTunneling(string mainIp, string tunnelIp, string[] apps, bool isReverse)
         {
             _verbForException = "enable Split tunneling for applications";
             await _vpnHubConnection.AppSplitTunnelHub.Invoke(h => h.EnableAppSplitTunnel(mainIp, tunnelIp, apps, isReverse));
         }
 
-        public async System.Threading.Tasks.Task DisableAppSplitTunneling()
+        public async global::System.Threading.Tasks.Task DisableAppSplitTunneling()
         {
             _verbForException = "disable split tunneling for applications";
             await _vpnHubConnection.AppSplitTunnelHub.Invoke(h => h.DisableAppSplitTunnel());
         }
 
-        public System.Threading.Tasks.Task HandleAsync(AppSplitTunnelStatusChanged message, System.Threading.CancellationToken cancellationToken)
+        public global::System.Threading.Tasks.Task HandleAsync(AppSplitTunnelStatusChanged message, global::System.Threading.CancellationToken cancellationToken)
         {
             var resultCode = message.StatusCode;
             // Any non-zero status code counts as a failure and is carried in a DomainException.

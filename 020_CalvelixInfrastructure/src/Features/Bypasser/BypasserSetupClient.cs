@@ -1,6 +1,6 @@
 namespace Calvelix.Infrastructure.Features.Bypasser
 {
-    using System.Threading.Tasks;
+    using global::System.Threading.Tasks;
     using ApplicationCommunication;
 
     /// <summary>

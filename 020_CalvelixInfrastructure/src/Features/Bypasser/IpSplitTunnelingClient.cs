@@ -1,14 +1,13 @@
 namespace Calvelix.Infrastructure.Features.Bypasser
 {
     using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Threading.Tasks;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Threading.Tasks;
     using Calvelix.Infrastructure.ApplicationCommunication;
     using Domain.Errors;
     using Infrastructure.Networking.DnsService.Resolvers;
     using Domain.Features.SplitTunneling;
-    using Logging.NLogConfiguration;
 
     public class IpSplitTunnelingClient : IIpSplitTunnelingClient
     {
@@ -26,13 +25,13 @@ namespace Calvelix.Infrastructure.Features.Bypasser
         /// Domains are resolved to addresses in this process first, so the service receives only
         /// IPs. Domains that fail to resolve are dropped.
         /// </summary>
-        public async System.Threading.Tasks.Task EnableIpSplitTunneling(string[] domains, int ipv4InterfaceIndex, string gatewayAddress)
+        public async global::System.Threading.Tasks.Task EnableIpSplitTunneling(string[] domains, int ipv4InterfaceIndex, string gatewayAddress)
         {
             var domainsArray = await Map(domains);
             await HandleResult(() => _vpnHubConnection.IpSplitTunnelHub.Invoke(h => h.EnableIpSplitTunnel(domainsArray, ipv4InterfaceIndex, gatewayAddress)));
         }
 
-        public async System.Threading.Tasks.Task DisableIpSplitTunneling()
+        public async global::System.Threading.Tasks.Task DisableIpSplitTunneling()
         {
             await HandleResult(() => _vpnHubConnection.IpSplitTunnelHub.Invoke(h => h.DisableIpSplitTunnel()));
         }

@@ -1,9 +1,9 @@
 namespace Calvelix.Infrastructure.Features.Bypasser
 {
     using System;
-    using System.Collections.Generic;
-    using System.IO;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.IO;
+    using global::System.Linq;
     using Domain.Features.SplitTunneling;
     using Utilities;
 

@@ -33,6 +33,8 @@ using Calvelix.Utilities;
 using Calvelix.Utilities.Security;
 using Calvelix.Utilities.Timing;
 using Calvelix.Utilities.Windows.Analytics;
+using Location = Calvelix.Domain.Locations.Location;
+using User = Calvelix.Domain.Authentication.User;
 
 namespace Calvelix.Infrastructure.Features.DedicatedIp
 {
@@ -206,7 +208,7 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
         }
 
         /// <inheritdoc />
-        public Task HandleAsync(ExperimentsChanged message, System.Threading.CancellationToken cancellationToken)
+        public Task HandleAsync(ExperimentsChanged message, global::System.Threading.CancellationToken cancellationToken)
         {
             // The B variant means sync is disabled. The timer is only started again in SyncData.
             var isDisabled = message.Experiments.HasBVariantOf("feature_sync_dedicated_ip");
@@ -222,7 +224,7 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
         }
 
         /// <inheritdoc />
-        public Task HandleAsync(UserLoggedOut message, System.Threading.CancellationToken cancellationToken)
+        public Task HandleAsync(UserLoggedOut message, global::System.Threading.CancellationToken cancellationToken)
         {
             _timer.Stop();
             _logger.Info("Dedicated ip location synchronization stopped on logout");

@@ -1,10 +1,9 @@
 namespace Calvelix.Infrastructure.Features.Authentication.Providers
 {
-    using System.Threading.Tasks;
+    using global::System.Threading.Tasks;
     using Clients;
     using Domain.Settings;
     using FluentResults;
-    using Calvelix.Logging.NLogConfiguration;
     using API.Providers;
     using Utilities;
     using Utilities.Functional;

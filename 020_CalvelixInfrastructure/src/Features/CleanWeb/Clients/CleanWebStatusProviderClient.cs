@@ -1,6 +1,6 @@
 namespace Calvelix.Infrastructure.Features.CleanWeb.Clients
 {
-    using System.Threading.Tasks;
+    using global::System.Threading.Tasks;
     using Infrastructure.ApplicationCommunication;
 
     /// <summary>

@@ -1,11 +1,10 @@
 namespace Calvelix.Infrastructure.Features.DedicatedIp.Adapters
 {
     using System;
-    using System.Threading.Tasks;
+    using global::System.Threading.Tasks;
     using Domain.DedicatedIp;
     using Domain.Settings;
     using Domain.Settings.Interfaces;
-    using Calvelix.Logging.NLogConfiguration;
     using Utilities;
     using static Mappers.DipSensitiveDataMapper;
 

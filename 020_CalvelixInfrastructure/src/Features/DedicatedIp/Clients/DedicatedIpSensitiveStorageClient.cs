@@ -1,8 +1,8 @@
 namespace Calvelix.Infrastructure.Features.DedicatedIp.Clients
 {
     using System;
-    using System.Collections.Generic;
-    using System.Threading.Tasks;
+    using global::System.Collections.Generic;
+    using global::System.Threading.Tasks;
     using Infrastructure.ApplicationCommunication;
     using ServiceContracts.DedicatedIp.Models;
     using ServiceContracts.VPN.OpenVPN.Models;

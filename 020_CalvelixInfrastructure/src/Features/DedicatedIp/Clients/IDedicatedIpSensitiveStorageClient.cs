@@ -36,7 +36,7 @@ public interface IDedicatedIpSensitiveStorageClient
     /// </summary>
     /// <returns>Result with generated Id if successfully added.</returns>
     /// <exception cref="HubMethodCallException">May throw if underlying structure was not able execute operation for unrecognized reason</exception>   
-    Task<Result<int>> InsertDedicatedIpData(string userId, string token, bool isAnonymous, System.DateTime expirationDate);
+    Task<Result<int>> InsertDedicatedIpData(string userId, string token, bool isAnonymous, global::System.DateTime expirationDate);
 
     /// <summary>
     /// Update only wireguard key pair for exact dedicated ip sensitive data.
@@ -57,7 +57,7 @@ public interface IDedicatedIpSensitiveStorageClient
     /// Will throw an error if no data with such id were found.
     /// </summary>
     /// <exception cref="HubMethodCallException">May throw if underlying structure was not able execute operation for unrecognized reason</exception> 
-    Task UpdateExpirationDate(int id, System.DateTime expirationDate);
+    Task UpdateExpirationDate(int id, global::System.DateTime expirationDate);
 
     /// <summary>
     /// Update only is anonymous flag for exact dedicated ip sensitive data.

@@ -1,9 +1,7 @@
 using FluentResults;
 using Calvelix.Infrastructure.ApplicationCommunication;
-using Calvelix.Infrastructure.ApplicationCommunication.Exceptions;
 using Calvelix.ServiceContracts.RestrictedMode.Hubs;
 using Calvelix.ServiceContracts.RestrictedMode.Models;
-using Calvelix.ServiceContracts.RestrictedMode.Responses;
 using System.Threading.Tasks;
 
 namespace Calvelix.Infrastructure.Features.RestrictedMode.Clients;

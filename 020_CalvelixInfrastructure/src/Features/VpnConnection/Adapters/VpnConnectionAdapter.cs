@@ -16,6 +16,10 @@ using Calvelix.Infrastructure.Networking.CleanWeb;
 using Calvelix.Infrastructure.VPN.Resolvers;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.VpnConnection.Models;
+using ConnectionChangeIntent = Calvelix.Domain.Analytics.EventsParameters.VpnEvents.ConnectionChangeIntent;
+using ConnectionReason = Calvelix.Domain.VPN.ConnectionReason;
+using RestrictedModeState = Calvelix.ServiceContracts.VpnConnection.Models.RestrictedModeState;
+using VpnProtocol = Calvelix.Domain.VPN.VpnProtocol;
 
 namespace Calvelix.Infrastructure.Features.VpnConnection.Adapters;
 

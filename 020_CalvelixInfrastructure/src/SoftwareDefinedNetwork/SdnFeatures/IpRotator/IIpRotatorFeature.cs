@@ -1,0 +1,5 @@
+namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.SdnFeatures.IpRotator;
+
+public interface IIpRotatorFeature : ISdnFeature
+{
+}

@@ -1,0 +1,5 @@
+namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.SdnFeatures.MultiHop;
+
+public interface IMultiHopFeature : ISdnFeature
+{
+}
