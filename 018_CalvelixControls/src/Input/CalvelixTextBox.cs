@@ -117,7 +117,7 @@ public class CalvelixTextBox : TextBox
     /// replaces clearing, so the text stays unless that handler clears it. Focus returns to the box
     /// either way.
     /// </summary>
-    public ICommand DeleteCommand => new RelayCommand(() =>
+    public ICommand DeleteCommand => new CommunityToolkit.Mvvm.Input.RelayCommand(() =>
     {
         if (DeleteButtonClick != null)
         {
@@ -132,7 +132,7 @@ public class CalvelixTextBox : TextBox
         Focus();
     });
 
-    public ICommand EditCommand => new RelayCommand(() =>
+    public ICommand EditCommand => new CommunityToolkit.Mvvm.Input.RelayCommand(() =>
     {
         EditButtonClick?.Invoke(this, null);
     });

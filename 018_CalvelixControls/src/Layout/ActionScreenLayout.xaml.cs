@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using System.Windows;
 using Calvelix.Controls.CustomComponents;
+using StatusIcon = Calvelix.Controls.CustomComponents.StatusIcon;
 
 namespace Calvelix.Controls.Layout {
 	public partial class ActionScreenLayout : UserControl {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
-using Calvelix.Controls.ProgressBar.Animations;
 
 namespace Calvelix.Controls.ProgressBar;
 

@@ -1,5 +1,4 @@
 using System.Windows;
-using Calvelix.Controls.ToastNotifications.Animations;
 
 namespace Calvelix.Controls.ToastNotifications;
 

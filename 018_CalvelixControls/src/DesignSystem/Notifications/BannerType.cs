@@ -3,6 +3,7 @@ namespace Calvelix.Controls.DesignSystem.Notifications
     public enum BannerType
     {
         Info,
-        Attention
+        Attention,
+        Secondary
     }
 }

@@ -3,6 +3,8 @@ namespace Calvelix.Controls.DesignSystem.Notifications
     public enum InAppNotificationType
     {
         Info,
-        Warning
+        Warning,
+        InApp,
+        RedDot
     }
 }

@@ -4,7 +4,7 @@ using Calvelix.Controls.DesignSystem.TopNavigation.Models;
 
 namespace Calvelix.Controls.DesignSystem.TopNavigation
 {
-    public partial class TilesTopNavigation : Navigation.SteppableControl
+    public partial class TilesTopNavigation : Calvelix.Controls.Navigation.SteppableControl
     {
         /// <summary>
         /// No default, so Steps is null until set. Only assigning a new sequence changes the

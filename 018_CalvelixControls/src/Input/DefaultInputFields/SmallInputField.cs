@@ -31,7 +31,7 @@ namespace Calvelix.Controls.Input.DefaultInputFields
         {
             // Created once per instance and never replaced. Clear then Focus returns the caret to
             // the field after the button is clicked.
-            ClearButtonCommand = new RelayCommand(() =>
+            ClearButtonCommand = new CommunityToolkit.Mvvm.Input.RelayCommand(() =>
                                                   {
                                                       Clear();
                                                       Focus();

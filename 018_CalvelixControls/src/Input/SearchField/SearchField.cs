@@ -46,7 +46,7 @@ namespace Calvelix.Controls.Input.SearchField
             Loaded += OnLoaded;
             // Each instance gets its own command. The property has no public setter, so templates
             // can only read it.
-            SetValue(DeleteTextCommandProperty, new RelayCommand(() =>
+            SetValue(DeleteTextCommandProperty, new CommunityToolkit.Mvvm.Input.RelayCommand(() =>
                                                                  {
                                                                      Clear();
                                                                      // Focus after Clear so typing resumes in the field

@@ -1,10 +1,6 @@
 using Microsoft.Xaml.Behaviors;
-using Calvelix.Controls.Controls;
 using Calvelix.Controls.Converters;
-using Calvelix.Controls.Misc.Eula;
 using Calvelix.Controls.Misc.Onboarding;
-using Calvelix.Controls.Styles;
-using Calvelix.Utilities.Themes;
 using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Diagnostics;

@@ -28,7 +28,7 @@ public class ListItemRegularCopyButton : Button
 
     public ListItemRegularCopyButton()
     {
-        DefaultCopyCommand = new RelayCommand(CopyText);
+        DefaultCopyCommand = new CommunityToolkit.Mvvm.Input.RelayCommand(CopyText);
         // Checked on Loaded rather than here, so a Command set from XAML after construction is
         // kept and not replaced.
         Loaded += ListItemRegularCopyButton_Loaded;
