@@ -1,6 +1,6 @@
 using TelleRen.ContextMenu.Commands.CommandHandler;
 using TelleRen.ContextMenu.Commands.Notifications;
-using Calvelix.Notifications;
+using Hardcodet.Wpf.TaskbarNotification;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Controls;

@@ -37,10 +37,11 @@ public class AntivirusHubConnection : IAntivirusHubConnection
     public TypedHubProxy<IScanHubServer, IScanHubClient> ScanHub { get; }
 
     /// <summary>
-    /// Reconnection is turned off because this is a short-lived, single-command process.
+    /// Reconnection stays off (the connection is built without automatic reconnect) because this
+    /// is a short-lived, single-command process.
     /// </summary>
     public Task StartConnection()
-        => _antivirusConnection.Connect(tryReconnect: false);
+        => _antivirusConnection.Connect();
 
     private TypedHubProxy<IScanHubServer, IScanHubClient> CreateScanHubProxy()
         => CreateFileScannerHub<IScanHubServer, IScanHubClient>();

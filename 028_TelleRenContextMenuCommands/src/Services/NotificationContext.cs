@@ -1,5 +1,5 @@
 using TelleRen.ContextMenu.Commands.Notifications;
-using Calvelix.Notifications;
+using Hardcodet.Wpf.TaskbarNotification;
 using System;
 using System.Windows;
 

@@ -1,6 +1,6 @@
 using TelleRen.ContextMenu.Commands.Notifications;
 using TelleRen.ContextMenu.Commands.Resources.Translations;
-using Calvelix.Notifications;
+using Hardcodet.Wpf.TaskbarNotification;
 using System;
 using System.Resources;
 using System.Threading;

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using TelleRen.WinShell.Notifications;
 using TelleRen.WinShell.Repositories;
-using Calvelix.Notifications;
+using Hardcodet.Wpf.TaskbarNotification;
 
 namespace TelleRen.WinShell.Services
 {

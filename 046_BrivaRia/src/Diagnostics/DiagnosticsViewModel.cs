@@ -88,7 +88,7 @@ public class DiagnosticsViewModel : AppScreen
         set => Set(ref _errorMessage, value);
     }
 
-    public void Back() => _eventAggregator.PublishOnUIThreadAsync(new ShowHomeMessage(showLastTimeItSucceeded: false));
+    public void Back() => _eventAggregator.PublishOnUIThreadAsync(new ShowHomeMessage(showSuccessAnimation: false));
 
     public async Task Collect()
     {
@@ -100,10 +100,10 @@ public class DiagnosticsViewModel : AppScreen
         }
 
         // Within five minutes of a success the send is skipped and the home screen is shown with
-        // the last success time instead.
+        // the success animation instead.
         if (!CanDoCollection())
         {
-            await _eventAggregator.PublishOnUIThreadAsync(new ShowHomeMessage(showLastTimeItSucceeded: true));
+            await _eventAggregator.PublishOnUIThreadAsync(new ShowHomeMessage(showSuccessAnimation: true));
             return;
         }
 
@@ -162,5 +162,5 @@ public class DiagnosticsViewModel : AppScreen
         return true;
     }
 
-    private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+    private static readonly Logger Logger = NLog.LogManager.GetCurrentClassLogger();
 }

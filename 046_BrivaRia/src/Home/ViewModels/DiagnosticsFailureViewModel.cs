@@ -19,7 +19,7 @@ public class DiagnosticsFailureViewModel(DiagnosticsViewModel diagnosticsViewMod
         await TryCloseAsync();
 
         await browser.ShowLink("https://support.vpnapp.example/hc/en-us/articles/360013147119-Collecting-diagnostics-failed",
-            "utm_campaign=link", "utm_content=contact");
+            ["utm_campaign=link", "utm_content=contact"]);
 
     }
 

@@ -20,7 +20,7 @@ public class ResetWarningModalViewModel(
     IFirewallUninstaller firewallUninstaller,
     IDiagnosticsManager diagnosticsManager) : AppScreen
 {
-    private static readonly ILogger _logger = LogManager.GetCurrentClassLogger();
+    private static readonly ILogger _logger = NLog.LogManager.GetCurrentClassLogger();
 
     public Action CloseAction => async () => await CloseModal();
 
