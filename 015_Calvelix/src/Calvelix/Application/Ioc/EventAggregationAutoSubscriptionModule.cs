@@ -17,7 +17,7 @@ namespace Calvelix.Application.Ioc
     /// </summary>
     public sealed class EventAggregationAutoSubscriptionModule : Module
     {
-        private static readonly ILogger _logger = LogManager.GetLogger("EventHandler");
+        private static readonly ILogger _logger = NLog.LogManager.GetLogger("EventHandler");
 
         protected override void AttachToComponentRegistration(IComponentRegistryBuilder registry, IComponentRegistration registration)
         {

@@ -547,11 +547,11 @@ public sealed class AntivirusModule : ModuleBase
     private NamedPipeAuthenticationOptions CreateNamedPipeAuthenticationOptions()
     {
         // The "AntivirusNamedPipeAuthentication" section must exist, for the same reason as the
-        // service options. PipeName is always forced to "SN_AVPA", whatever the configuration
-        // says.
+        // service options. PipeName is always forced to the antivirus service's authentication
+        // pipe, whatever the configuration says.
         return Configuration.GetSection("AntivirusNamedPipeAuthentication").Get<NamedPipeAuthenticationOptions>() with
         {
-            PipeName = "SN_AVPA"
+            PipeName = "av-calvelix-authentication-pipe"
         };
     }
 }

@@ -139,9 +139,10 @@ namespace Calvelix.Application.Modules
             // Both come from the same constructor argument.
             builder.RegisterOptions<VpnHubConnectorOptions>(Configuration, "VpnHubConnectorOptions");
             // A factory lambda is used because the hub connection must be resolved by the name
-            // "VpnHubV2". Plain type registration would resolve the unnamed IServiceHubConnection.
+            // InfrastructureModule registers it under. Plain type registration would resolve the
+            // unnamed IServiceHubConnection.
             builder.Register(a => new VpnHubConnector(
-                    a.ResolveNamed<Communication.Internal.Client.SignalR.Connections.IServiceHubConnection>("VpnHubV2"),
+                    a.ResolveNamed<Communication.Internal.Client.SignalR.Connections.IServiceHubConnection>(nameof(Communication.Internal.Client.SignalR.Connections.IServiceHubConnection)),
                     a.Resolve<IWindowsServiceProvider>(),
                     a.Resolve<VpnHubConnectorOptions>()))
                 .As<IVpnHubConnector>()
