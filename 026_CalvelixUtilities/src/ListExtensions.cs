@@ -20,6 +20,21 @@ namespace Calvelix.Utilities
             return itemList[index];
         }
 
+        /// <summary>
+        /// False, with the default value, for an empty list.
+        /// </summary>
+        public static bool TryGetRandom<T>(this IList<T> itemList, out T item)
+        {
+            if (itemList.Count == 0)
+            {
+                item = default;
+                return false;
+            }
+
+            item = itemList.TakeRandom();
+            return true;
+        }
+
         public static Task ForEachAsync<T>(this IEnumerable<T> source, int degreeOfParallelism, Func<T, Task> body)
         {
             async Task AwaitPartition(IEnumerator<T> partition)

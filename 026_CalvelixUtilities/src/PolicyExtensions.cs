@@ -18,4 +18,10 @@ public static class PolicyExtensions
     /// </summary>
     public static IAsyncPolicy<T> WithFallbackAsync<T>(this IAsyncPolicy policy, T fallbackValue) =>
         Policy<T>.Handle<Exception>().FallbackAsync(fallbackValue).WrapAsync(policy);
+
+    /// <summary>
+    /// Synchronous form: any exception that leaves the policy gives the fallback value.
+    /// </summary>
+    public static ISyncPolicy<T> WithFallback<T>(this ISyncPolicy<T> policy, T fallbackValue) =>
+        Policy<T>.Handle<Exception>().Fallback(fallbackValue).Wrap(policy);
 }

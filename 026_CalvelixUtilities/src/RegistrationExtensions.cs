@@ -1,6 +1,7 @@
 using Autofac;
 using Microsoft.Extensions.Configuration;
 using System;
+using System.Reflection;
 
 namespace Calvelix.Utilities;
 
@@ -27,6 +28,17 @@ public static class RegistrationExtensions
         builder.RegisterInstance(options).AsSelf().SingleInstance();
 
         return options;
+    }
+
+    /// <summary>
+    /// Reads the section that the options type names in its public ConfigurationSection constant,
+    /// else the section named after the type.
+    /// </summary>
+    public static T RegisterOptions<T>(this ContainerBuilder builder, IConfiguration configuration) where T : class
+    {
+        var section = typeof(T).GetField("ConfigurationSection", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) as string;
+
+        return builder.RegisterOptions<T>(configuration, section ?? typeof(T).Name);
     }
 
     public static T CreateOptions<T>(this IConfiguration configuration, string configurationSection) where T : class

@@ -17,6 +17,12 @@ public static class ResultExtensions
     public static T GetValueOrDefault<T>(this Result<T> result, T defaultValue) =>
         result.IsSuccess ? result.Value : defaultValue;
 
+    /// <summary>
+    /// The value on success, default(T) on failure.
+    /// </summary>
+    public static T GetValueOrDefault<T>(this Result<T> result) =>
+        result.IsSuccess ? result.Value : default!;
+
     public static Result<T> OnSuccess<T>(this Result<T> result, Action<T> action)
     {
         if (result.IsSuccess)

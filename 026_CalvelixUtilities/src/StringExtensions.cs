@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Calvelix.Utilities.Parsing;
 
 namespace Calvelix.Utilities;
 
@@ -35,4 +38,22 @@ public static class StringExtensions
     /// </summary>
     public static string TrimStart(this string value, string prefix, StringComparison comparison = StringComparison.Ordinal) =>
         !string.IsNullOrEmpty(prefix) && value.StartsWith(prefix, comparison) ? value.Substring(prefix.Length) : value;
+
+    /// <summary>
+    /// True for a text that parses as an IPv4 or IPv6 address; null or empty gives false.
+    /// </summary>
+    public static bool IsIpAddress(this string? value) =>
+        !string.IsNullOrWhiteSpace(value) && IPAddress.TryParse(value, out _);
+
+    /// <summary>
+    /// Removes every whitespace character; null stays null.
+    /// </summary>
+    public static string? RemoveWhitespace(this string? value) =>
+        value is null ? null : Regex.Replace(value, RegexPatterns.WhiteSpacePattern, string.Empty);
+
+    /// <summary>
+    /// Compares ordinally, case-insensitively, after both sides lose their whitespace.
+    /// </summary>
+    public static bool EqualsIgnoringWhitespace(this string? value, string? other) =>
+        string.Equals(value.RemoveWhitespace(), other.RemoveWhitespace(), StringComparison.OrdinalIgnoreCase);
 }

@@ -6,5 +6,6 @@ namespace TelleRen.Core.Contracts.Setup;
 public enum SetupReason
 {
     Install,
-    Repair
+    Repair,
+    VoucherClaim
 }

@@ -15,6 +15,8 @@ public class EnvironmentWrapper : IEnvironment
     /// </summary>
     public static Environment.SpecialFolder GetApplicationSpecialFolder => Environment.SpecialFolder.ProgramFiles;
 
+    public static bool IsArm64 => RuntimeInformation.OSArchitecture == Architecture.Arm64;
+
     public bool Is64BitOperatingSystem() => Environment.Is64BitOperatingSystem;
 
     public bool IsArm64BitOperatingSystem() => RuntimeInformation.OSArchitecture == Architecture.Arm64;

@@ -230,6 +230,11 @@ public class FileSystemService : IFileSystemService
             .Sum(f => f.Length);
     }
 
+    public long GetFileSizeInBytes(string filePath)
+    {
+        return new FileInfo(filePath).Length;
+    }
+
     public void EnsureDirectoryExists(
         string directoryPath
     )

@@ -47,6 +47,8 @@ public interface IFileSystemService
     /// </summary>
     long GetDirectorySizeInBytes(string filePath, bool includeSubDirectories = true);
 
+    long GetFileSizeInBytes(string filePath);
+
     void EnsureDirectoryExists(string directoryPath);
 
     void DeleteDirectory(string directoryPath);

@@ -7,5 +7,7 @@ public enum InstallationStatus
 {
     NotInstalled,
     Installed,
-    RepairRequired
+    RepairRequired,
+    PreInstalled,
+    UpgradedWhilePreInstalled
 }

@@ -257,7 +257,7 @@ public static class ContainerConfig
 
         builder.RegisterReporting();
 
-        builder.RegisterType<CimProcessProvider>()
+        builder.RegisterType<WmiProcessProvider>()
             .AsImplementedInterfaces()
             .SingleInstance();
 
@@ -356,7 +356,7 @@ public static class ContainerConfig
         // once here, even though they are not singletons themselves.
         builder.Register(ctx =>
             {
-                var httpClientFactory = ctx.Resolve<IHttpClientFactory>();
+                var httpClientFactory = ctx.Resolve<Calvelix.API.Http.IHttpClientFactory>();
                 var httpClient = httpClientFactory.Create(ctx.Resolve<LoggingHandler>(),
                     ctx.Resolve<ExceptionHandler>());
                 httpClient.AddWindowsUserAgent();
@@ -1093,7 +1093,7 @@ public static class ContainerConfig
         else
         {
             builder.RegisterType<Utilities.Security.CalvelixCertificateValidator>()
-                .As<Utilities.Security.ICalvelixCertificateValidator>();
+                .AsImplementedInterfaces();
 
             builder.RegisterType<Utilities.Security.ExtendedValidationCertificateValidator>()
                 .AsImplementedInterfaces();

@@ -16,7 +16,7 @@ public static class HostConfig
     {
         builder.Host
             .UseServiceProviderFactory(new AutofacServiceProviderFactory())
-            .ConfigureContainer<ContainerBuilder>(c => ContainerConfig.ConfigureContainer(c, configuration));
+            .ConfigureContainer<ContainerBuilder>((_, c) => ContainerConfig.ConfigureContainer(c, configuration));
 
         return builder;
     }

@@ -1,5 +1,6 @@
 using Autofac;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.SignalR;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Calvelix.AntivirusService.Connection.Filters;

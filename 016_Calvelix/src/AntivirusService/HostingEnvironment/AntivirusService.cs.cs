@@ -142,7 +142,7 @@ public class AntivirusService : IAntivirusService, IDisposable
 
     private async Task StartInternal()
     {
-        _logger.Info($"Starting Calvelix Antivirus service (version {global::System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version})");
+        _logger.Info($"Starting Calvelix Antivirus service (version {(global::System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version)})");
 
         // Registered first so failures during the rest of startup are also reported; it is removed
         // in Dispose.

@@ -7,6 +7,7 @@ using Microsoft.Extensions.Hosting;
 using NLog;
 using Calvelix.AntivirusService.Common.Time;
 using Calvelix.AntivirusService.Connection.Hubs.Dispatchers;
+using Calvelix.AntivirusService.Features.EngineConnection;
 using Calvelix.AntivirusService.Features.EngineConnection.Events;
 using Calvelix.AntivirusService.Features.EngineConnection.Managers;
 using Calvelix.AntivirusService.Features.EngineConnection.Options;

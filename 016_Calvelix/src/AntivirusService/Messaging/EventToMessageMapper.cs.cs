@@ -1,5 +1,4 @@
 using Calvelix.Messaging;
-using Calvelix.Utilities.Serializers;
 
 using System;
 using System.Threading;

@@ -6,5 +6,6 @@ namespace Calvelix.AntivirusService.Contracts.License.Models;
 public enum LicenseType {
     None,
     Limited,
-    Full
+    Full,
+    LocalOnly
 }

@@ -14,10 +14,10 @@ public static class ProtectionStatusChangeReasonModelMapper
     {
         return reason switch
         {
-            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.RealtimeProtection => ProtectionStatusChangeReason.RealtimeProtection,
-            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Scanning => ProtectionStatusChangeReason.Scanning,
-            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Update => ProtectionStatusChangeReason.Update,
-            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Operation => ProtectionStatusChangeReason.Operation,
+            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.StatusChanged => ProtectionStatusChangeReason.StatusChanged,
+            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Synchronization => ProtectionStatusChangeReason.Synchronization,
+            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.UserIntent => ProtectionStatusChangeReason.UserIntent,
+            TelleRen.Core.Contracts.Common.Models.ProtectionStatusChangeReason.Subscription => ProtectionStatusChangeReason.Subscription,
             _ => throw reason.InvalidEnumException(),
         };
     }

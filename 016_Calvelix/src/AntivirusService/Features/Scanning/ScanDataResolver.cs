@@ -20,7 +20,7 @@ public class ScanDataResolver : IScanDataResolver, IHandle<ServiceStarted>
         _time = time;
 
         // A strong reference keeps this subscriber alive even when nothing else holds it.
-        eventAggregator.Subscribe(this, shouldKeepStrongReference: true);
+        eventAggregator.Subscribe(this, weakReference: false);
     }
 
     public async Task HandleAsync(ServiceStarted message, CancellationToken cancellationToken)

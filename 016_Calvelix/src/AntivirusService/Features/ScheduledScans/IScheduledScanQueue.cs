@@ -10,4 +10,5 @@ public interface IScheduledScanQueue
     void Enqueue(ScheduledScanQueueItem newScheduledScan);
     ScheduledScanQueueItem Dequeue();
     ScheduledScanQueueItem? Peek();
+    bool IsEmpty { get; }
 }

@@ -59,6 +59,6 @@ public class ScheduledScanQueuePriorityComparer : IComparer<ScheduledScanQueueIt
 
         // A Custom first item wins. A non-Custom first item loses, even when neither item is
         // Custom. Example: Quick against Full gives 1, so the queue keeps the item it holds.
-        return scheduledScan.ScanType != ScanType.Custom ? LowerPriority : HigherPriority;
+        return scheduledScan.ScanType != ScanType.SelectedFiles ? LowerPriority : HigherPriority;
     }
 }

@@ -31,7 +31,7 @@ namespace Calvelix.AntivirusService.Messaging.Notifiers
             return Task.CompletedTask;
         }
 
-        public Task AfterMessageHandled<TMessage>(Type handlerType)
+        public Task AfterMessageHandled<TMessage>(Type handlerType, TimeSpan duration)
         {
             return Task.CompletedTask;
         }

@@ -93,6 +93,23 @@ public partial class AntivirusEngineSizeDiagnosticsCollector : IHandle<Antivirus
         DeleteDirectory(diagnosticsDirectory);
     }
 
+    /// <summary>
+    /// Details of every file in the directory tree; files that cannot be read are left out, and a
+    /// missing directory gives none.
+    /// </summary>
+    private IEnumerable<FileDetails> GetFileInfo(string directory)
+    {
+        if (!Directory.Exists(directory))
+        {
+            return [];
+        }
+
+        return Directory.EnumerateFiles(directory, "*", SearchOption.AllDirectories)
+            .Select(_fileSystemService.TryGetFileDetails)
+            .Where(details => details.IsSuccess)
+            .Select(details => details.Value);
+    }
+
     private void SaveFileInfoToDirectory(IEnumerable<FileDetails> tempFileInfo, string directory)
     {
         var content = string.Join(

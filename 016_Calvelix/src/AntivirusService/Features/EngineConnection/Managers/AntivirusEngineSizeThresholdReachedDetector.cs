@@ -105,8 +105,8 @@ public class AntivirusEngineSizeThresholdReachedDetector
 
     private void SendEngineAnalyticsIfNeeded()
     {
-        long tempFolderSizeInBytes = _fileSystemService.GetDirectorySizeInBytes(Path.Combine(_antivirusOptions.AppDataDirectory, "temp"), lookInChildrenDirectories: true);
-        long logsFolderSizeInBytes = _fileSystemService.GetDirectorySizeInBytes(Path.Combine(_antivirusOptions.AppDataDirectory, "logs"), lookInChildrenDirectories: true);
+        long tempFolderSizeInBytes = _fileSystemService.GetDirectorySizeInBytes(Path.Combine(_antivirusOptions.AppDataDirectory, "temp"), includeSubDirectories: true);
+        long logsFolderSizeInBytes = _fileSystemService.GetDirectorySizeInBytes(Path.Combine(_antivirusOptions.AppDataDirectory, "logs"), includeSubDirectories: true);
         long totalSizeInBytes = tempFolderSizeInBytes + logsFolderSizeInBytes;
 
         // Below the threshold nothing is published; at or above it, every check publishes again.

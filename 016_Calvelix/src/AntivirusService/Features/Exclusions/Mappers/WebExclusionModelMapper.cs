@@ -30,22 +30,27 @@ namespace Calvelix.AntivirusService.Features.Exclusions.Mappers {
       // Each type maps to the same-named member; any unlisted value throws
       // ArgumentOutOfRangeException, so a new type must be added to both switches.
       return type switch {
-        WebExclusionType.Address => WebExclusionTypeContract.Address,
+        WebExclusionType.Url => WebExclusionTypeContract.Url,
         WebExclusionType.Domain => WebExclusionTypeContract.Domain,
-        WebExclusionType.AllSubdomains => WebExclusionTypeContract.AllSubdomains,
-        WebExclusionType.AddressWithWildcards => WebExclusionTypeContract.AddressWithWildcards,
+        WebExclusionType.SubDomain => WebExclusionTypeContract.Subdomain,
+        WebExclusionType.IPv4 => WebExclusionTypeContract.IPv4,
         _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
       };
     }
 
     public static WebExclusionType ToExternal(this WebExclusionTypeContract type) {
       return type switch {
-        WebExclusionTypeContract.Address => WebExclusionType.Address,
+        WebExclusionTypeContract.Url => WebExclusionType.Url,
         WebExclusionTypeContract.Domain => WebExclusionType.Domain,
-        WebExclusionTypeContract.AllSubdomains => WebExclusionType.AllSubdomains,
-        WebExclusionTypeContract.AddressWithWildcards => WebExclusionType.AddressWithWildcards,
+        WebExclusionTypeContract.Subdomain => WebExclusionType.SubDomain,
+        WebExclusionTypeContract.IPv4 => WebExclusionType.IPv4,
         _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
       };
     }
+
+    /// <summary>
+    /// Only a full URL is excluded as a URL in the engine; every other type is an address.
+    /// </summary>
+    public static bool IsUrlExclusion(this WebExclusionType type) => type == WebExclusionType.Url;
   }
 }

@@ -70,16 +70,16 @@ namespace Calvelix.AntivirusService.Features.Exclusions.ProcessManagers {
       // Entries whose type maps to a URL exclusion contribute their Url; everything else goes to
       // the domain pass.
       var urlExclusions = exclusions.Where(e => WebExclusionModelMapper.ToExternal(e.Type).IsUrlExclusion()).Select(e => e.Url).ToArray();
-      var currentUrlExclusions = await _exclusionConfigurator.GetUrlExclusionsAsync();
-      await Synchronize(urlExclusions, currentUrlExclusions, _exclusionConfigurator.RemoveUrlExclusion, _exclusionConfigurator.AddUrlExclusion);
+      var currentUrlExclusions = await _exclusionConfigurator.GetExcludedUrls();
+      await Synchronize(urlExclusions, currentUrlExclusions, _exclusionConfigurator.RemoveExcludedUrl, _exclusionConfigurator.AddExcludedUrl);
     }
 
     private async Task SynchronizeDomainExclusions(IEnumerable<WebExclusion> exclusions) {
-      // AllSubdomains entries are sent to the engine in their ToAllSubdomain form, so the engine's
+      // Subdomain entries are sent to the engine in their ToAllSubdomain form, so the engine's
       // list is compared against that form rather than the bare domain.
-      var domainExclusions = exclusions.Where(e => !WebExclusionModelMapper.ToExternal(e.Type).IsUrlExclusion()).Select(e => e.Type == WebExclusionType.AllSubdomains ? e.Domain.ToAllSubdomain() : e.Domain).ToArray();
-      var currentDomainExclusions = await _exclusionConfigurator.GetDomainExclusionsAsync();
-      await Synchronize(domainExclusions, currentDomainExclusions, _exclusionConfigurator.RemoveDomain, _exclusionConfigurator.AddDomain);
+      var domainExclusions = exclusions.Where(e => !WebExclusionModelMapper.ToExternal(e.Type).IsUrlExclusion()).Select(e => e.Type == WebExclusionType.Subdomain ? e.Domain.ToAllSubdomain() : e.Domain).ToArray();
+      var currentDomainExclusions = await _exclusionConfigurator.GetExcludedAddresses();
+      await Synchronize(domainExclusions, currentDomainExclusions, _exclusionConfigurator.RemoveExcludedAddress, _exclusionConfigurator.AddExcludedAddress);
     }
 
     /// <summary>

@@ -30,8 +30,8 @@ public static class WebExclusionBuilder
     /// </summary>
     private static S.WebExclusionType GetType(Uri uri, bool isAppliedToSubdomain) => isAppliedToSubdomain switch
     {
-        true => S.WebExclusionType.WebContent,
-        _ when !UriUtilities.HasAbsolutePath(uri) => S.WebExclusionType.Website,
-        _ => S.WebExclusionType.Webpage,
+        true => S.WebExclusionType.Subdomain,
+        _ when !UriUtilities.HasAbsolutePath(uri) => S.WebExclusionType.Domain,
+        _ => S.WebExclusionType.Url,
     };
 }

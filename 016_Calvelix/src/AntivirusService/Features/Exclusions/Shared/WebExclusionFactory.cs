@@ -10,9 +10,9 @@ public static class WebExclusionFactory
 {
   public static WebExclusion Create(string address, WebExclusionType exclusionType)
   {
-    // Program exclusions are not parsed as URIs; the address is used unchanged for both Domain and
+    // IPv4 exclusions are not parsed as URIs; the address is used unchanged for both Domain and
     // Url.
-    if (exclusionType is WebExclusionType.Program)
+    if (exclusionType is WebExclusionType.IPv4)
       return CreateWebExclusion(address, exclusionType);
 
     var uri = UriUtilities.Create(address);

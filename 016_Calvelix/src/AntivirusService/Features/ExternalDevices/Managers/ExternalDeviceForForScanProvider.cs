@@ -41,7 +41,7 @@ public class ExternalDeviceForForScanProvider : IExternalDeviceForScanProvider
     {
         // Every other scan type gets an empty list, and no drives are looked up or excluded for
         // it.
-        if (scanType is not ScanType.Quick and not ScanType.Custom)
+        if (scanType is not ScanType.Quick and not ScanType.SelectedFiles)
         {
             return Array.Empty<string>();
         }

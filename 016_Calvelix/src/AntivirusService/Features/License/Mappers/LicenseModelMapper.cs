@@ -15,9 +15,9 @@ public static class LicenseModelMapper
     {
         var mappedLincenceType = licenseType switch
         {
-            PersistenceLicenseType.Unlicensed => AntivirusLicenseType.Unlicensed,
-            PersistenceLicenseType.Trial => AntivirusLicenseType.Trial,
-            PersistenceLicenseType.Valid => AntivirusLicenseType.Valid,
+            PersistenceLicenseType.None => AntivirusLicenseType.None,
+            PersistenceLicenseType.Limited => AntivirusLicenseType.Limited,
+            PersistenceLicenseType.Full => AntivirusLicenseType.Full,
             _ => throw new InvalidEnumArgumentException(nameof(licenseType), (int)licenseType, licenseType.GetType())
         };
         return mappedLincenceType;
@@ -31,9 +31,9 @@ public static class LicenseModelMapper
     {
         var mappedLicenceType = licenseType switch
         {
-            ExternalLicenseType.Unlicensed => PersistenceLicenseType.Unlicensed,
-            ExternalLicenseType.Trial => PersistenceLicenseType.Trial,
-            ExternalLicenseType.Valid => PersistenceLicenseType.Valid,
+            ExternalLicenseType.None => PersistenceLicenseType.None,
+            ExternalLicenseType.Limited => PersistenceLicenseType.Limited,
+            ExternalLicenseType.Full => PersistenceLicenseType.Full,
             _ => throw new InvalidEnumArgumentException(nameof(licenseType), (int)licenseType, licenseType.GetType())
         };
         return mappedLicenceType;
@@ -47,9 +47,9 @@ public static class LicenseModelMapper
     {
         var mappedLicenceType = licenseType switch
         {
-            PersistenceLicenseType.Unlicensed => ExternalLicenseType.Unlicensed,
-            PersistenceLicenseType.Trial => ExternalLicenseType.Trial,
-            PersistenceLicenseType.Valid => ExternalLicenseType.Valid,
+            PersistenceLicenseType.None => ExternalLicenseType.None,
+            PersistenceLicenseType.Limited => ExternalLicenseType.Limited,
+            PersistenceLicenseType.Full => ExternalLicenseType.Full,
             _ => throw new InvalidEnumArgumentException(nameof(licenseType), (int)licenseType, licenseType.GetType())
         };
         return mappedLicenceType;

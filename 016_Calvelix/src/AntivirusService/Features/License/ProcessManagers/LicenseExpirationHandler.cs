@@ -27,7 +27,7 @@ public class LicenseExpirationHandler : IHandle<LicenseCheckIntervalPassed>, IHa
         _options = options;
         // Subscribes itself at construction, so it receives events only once resolved; asyncEvents
         // routes them to the HandleAsync methods.
-        _eventAggregator.Subscribe(this, asyncEvents: true);
+        _eventAggregator.Subscribe(this, true);
     }
 
     public async Task HandleAsync(AntivirusEngineConnected message, CancellationToken cancellationToken)

@@ -13,7 +13,7 @@ namespace Calvelix.AntivirusService.Features.License.ProcessManagers;
 /// </summary>
 public class LicenseSynchronizer : IHandle<ServiceStarted>
 {
-    private const LicenseType DefaultLicenseType = LicenseType.Trial;
+    private const LicenseType DefaultLicenseType = LicenseType.Limited;
     private readonly IAntivirusSettingsRepository _settingsRepository;
     private readonly IAntivirusInstaller _installer;
 
@@ -21,16 +21,16 @@ public class LicenseSynchronizer : IHandle<ServiceStarted>
     {
         _settingsRepository = settingsRepository;
         _installer = installer;
-        eventAggregator.Subscribe(this, asyncEvents: true);
+        eventAggregator.Subscribe(this, true);
     }
 
     public async Task HandleAsync(ServiceStarted message, CancellationToken cancellationToken)
     {
         var antivirusSettings = await _settingsRepository.GetAntivirusSettings();
         var currentLicenseType = antivirusSettings.CurrentLicenseType;
-        // Any stored type other than Unlicensed is kept, so an existing trial or valid licence is
+        // Any stored type other than None (unlicensed) is kept, so an existing trial or valid licence is
         // never downgraded to trial.
-        if (currentLicenseType != LicenseType.Unlicensed)
+        if (currentLicenseType != LicenseType.None)
         {
             return;
         }

@@ -23,7 +23,7 @@ namespace Calvelix.AntivirusService.Features.PerformanceMonitoring.ProcessManage
             _analyticsLogger = analyticsLogger;
             
             // Subscribes itself here, so it relies on being registered as a single instance.
-            eventAggregator.Subscribe(this, subscribeStaticEvents: true);
+            eventAggregator.Subscribe(this, true);
         }
 
         public Task HandleAsync(HighResourcesUsageDetected message, CancellationToken cancellationToken)

@@ -50,7 +50,7 @@ namespace Calvelix.AntivirusService.Features.PerformanceMonitoring.ProcessManage
             _requestSender = requestSender;
             
             // Subscribes itself here, so it relies on being registered as a single instance.
-            eventAggregator.Subscribe(this, subscribeStaticEvents: true);
+            eventAggregator.Subscribe(this, true);
         }
 
         public async Task HandleAsync(AntivirusEngineConnected message, CancellationToken cancellationToken)

@@ -76,8 +76,8 @@ namespace Calvelix.AntivirusService.Features.PerformanceMonitoring.Providers
 
             return new PerformanceCounters
             {
-                CpuCounter = _performanceCounterFactory.CreateReadOnly(categoryName, counterName: "% Processor Time", instanceName: processName),
-                RamCounter = _performanceCounterFactory.CreateReadOnly(categoryName, counterName: "Working Set", instanceName: processName)
+                CpuCounter = _performanceCounterFactory.CreateReadOnly(categoryName, counterName: "% Processor Time", processName: processName),
+                RamCounter = _performanceCounterFactory.CreateReadOnly(categoryName, counterName: "Working Set", processName: processName)
             };
         }
 

@@ -32,7 +32,7 @@ namespace Calvelix.AntivirusService.Features.PerformanceMonitoring.Registration
                    .AsImplementedInterfaces();
             
             // Options are bound from the "PerformanceMonitoring" configuration section.
-            builder.RegisterOptions<PerformanceMonitoringOptions>(configuration, sectionKey: "PerformanceMonitoring");
+            builder.RegisterOptions<PerformanceMonitoringOptions>(configuration, configurationSection: "PerformanceMonitoring");
             
             builder.RegisterType<PerformanceCounterFactory>()
                    .AsImplementedInterfaces();

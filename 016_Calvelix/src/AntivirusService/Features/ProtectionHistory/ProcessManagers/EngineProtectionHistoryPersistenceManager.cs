@@ -33,18 +33,18 @@ public class EngineProtectionHistoryPersistenceManager :
         }
 
         // Only SetupReason.Install is recorded as an installation. Every other reason is recorded
-        // as a database update.
+        // as a repair.
         await PersistHistoryItem(
            message.SetupReason == TelleRen.Core.Contracts.Setup.SetupReason.Install
-               ? ProtectionHistoryItemType.DatabaseInstallationSucceeded
-               : ProtectionHistoryItemType.DatabaseUpdateSucceeded);
+               ? ProtectionHistoryItemType.AntivirusInstalled
+               : ProtectionHistoryItemType.AntivirusRepaired);
     }
 
     public async Task HandleAsync(UpdateCompleted message, CancellationToken cancellationToken)
     {
         // Only failures of updates not run by the system are recorded. Successful updates (NONE)
         // and failed system updates leave no entry.
-        if (message.FailureReason != TelleRen.Core.Contracts.Update.Models.UpdateFailureReason.NONE
+        if (message.FailureReason != TelleRen.Core.Contracts.Update.Models.UpdateFailureReason.None
             && !message.UpdateBySystem)
         {
             var details = new UpdateCompletedProtectionHistoryDetails

@@ -24,9 +24,9 @@ public class RealtimeProtectionHistoryPersistenceManager : ProtectionHistoryPers
 
     public async Task HandleAsync(RealtimeProtectionChanged message, CancellationToken cancellationToken)
     {
-        // Status changes with the module state change reason are never recorded; every other
+        // Status changes reported by the engine module (StatusChanged) are never recorded; every other
         // reason produces a history item.
-        if (message.Reason is ProtectionStatusChangeReason.ModuleStateChange)
+        if (message.Reason is ProtectionStatusChangeReason.StatusChanged)
         {
             return;
         }
@@ -36,14 +36,14 @@ public class RealtimeProtectionHistoryPersistenceManager : ProtectionHistoryPers
             Status = RealtimeProtectionModelMapper.ToPersistence(message.Status)
         };
 
-        await PersistHistoryItem(ProtectionHistoryItemType.RealtimeProtectionStatusChangedEvent, changeDetails);
+        await PersistHistoryItem(ProtectionHistoryItemType.RealtimeProtectionStatusChanged, changeDetails);
     }
 
     public async Task HandleAsync(ThreatAdded message, CancellationToken cancellationToken)
     {
         // This handler records only threats from real-time scanning and ignores threats from every
         // other scan type.
-        if (message.ScanType is not ScanType.Realtime)
+        if (message.ScanType is not ScanType.RealtimeProtection)
         {
             return;
         }
@@ -56,6 +56,6 @@ public class RealtimeProtectionHistoryPersistenceManager : ProtectionHistoryPers
             ThreatType = message.Type
         };
 
-        await PersistHistoryItem(ProtectionHistoryItemType.ThreatFoundEvent, threatDetails);
+        await PersistHistoryItem(ProtectionHistoryItemType.ThreatFound, threatDetails);
     }
 }

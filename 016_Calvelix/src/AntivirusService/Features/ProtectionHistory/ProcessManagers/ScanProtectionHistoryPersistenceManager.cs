@@ -31,13 +31,13 @@ public class ScanProtectionHistoryPersistenceManager : ProtectionHistoryPersiste
         var scanCompletedDetails = new ScanCompletedProtectionHistoryDetails
         {
             ScanType = ScanModelMapper.ToPersistence(message.ScanType),
-            TotalThreatsFound = message.TotalThreatsFound,
+            TotalThreatsFound = (int)message.TotalThreatsFound,
             ScanId = message.ScanId,
             ScanState = DetermineScanState(message.WasCancelled, message.FailedToStart, message.FailedToCancel),
             ScanPaths = message.ScanPaths
         };
 
-        await PersistHistoryItem(ProtectionHistoryItemType.ScanCompletedEvent, scanCompletedDetails);
+        await PersistHistoryItem(ProtectionHistoryItemType.ScanCompleted, scanCompletedDetails);
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ public class ScanProtectionHistoryPersistenceManager : ProtectionHistoryPersiste
             IsEnabled = message.IsEnabled
         };
         
-        await PersistHistoryItem(ProtectionHistoryItemType.ScheduledScanStatusChangedEvent, statusChangeDetails);
+        await PersistHistoryItem(ProtectionHistoryItemType.ScheduledScanStatusChanged, statusChangeDetails);
     }
 
     /// <summary>

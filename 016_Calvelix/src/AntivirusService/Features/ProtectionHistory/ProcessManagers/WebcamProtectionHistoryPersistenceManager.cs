@@ -28,14 +28,14 @@ public class WebcamProtectionHistoryPersistenceManager : ProtectionHistoryPersis
             IsAppUnknown = message.IsAppUnknown
         };
 
-        await PersistHistoryItem(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamAccessBlockedEvent, accessBlockedDetails);
+        await PersistHistoryItem(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamAccessBlocked, accessBlockedDetails);
     }
 
     public async Task HandleAsync(WebcamProtectionStateChanged message, CancellationToken cancellationToken)
     {
         // Only changes made with the user's on/off switch are recorded; changes for any other
         // reason are ignored.
-        if (message.StatusChangeReason is not ProtectionStatusChangeReason.UserOnOffSwitch)
+        if (message.StatusChangeReason is not ProtectionStatusChangeReason.UserIntent)
         {
             return;
         }
@@ -46,6 +46,6 @@ public class WebcamProtectionHistoryPersistenceManager : ProtectionHistoryPersis
         };
 
         // The persistence item type is named in full, as the model types above are.
-        await PersistHistoryItem(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamProtectionStatusChangedEvent, stateChangedDetails);
+        await PersistHistoryItem(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebcamProtectionStatusChanged, stateChangedDetails);
     }
 }

@@ -20,11 +20,11 @@ public static class RegistrationExtensions
         {
             BufferedItemTypes = new HashSet<ProtectionHistoryItemType>
             {
-                ProtectionHistoryItemType.VirusAnalyzed,
-                ProtectionHistoryItemType.NetAnalyzed,
-                ProtectionHistoryItemType.WebcamAnalyzed,
-                ProtectionHistoryItemType.ThreatDetected,
-                ProtectionHistoryItemType.ThreatRestored
+                ProtectionHistoryItemType.ThreatFound,
+                ProtectionHistoryItemType.MaliciousAddressBlocked,
+                ProtectionHistoryItemType.WebcamAccessBlocked,
+                ProtectionHistoryItemType.MaliciousDownloadBlocked,
+                ProtectionHistoryItemType.WebsiteBlocked
             }
         });
 

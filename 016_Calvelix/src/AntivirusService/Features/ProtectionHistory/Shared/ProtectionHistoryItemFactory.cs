@@ -54,9 +54,9 @@ public static class ProtectionHistoryItemFactory
 
     private static ProtectionHistoryItem CreateInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItem<TelleRen.Persistence.Contracts.ProtectionHistory.Models.ScheduledScanStatusChangedProtectionHistoryDetails> item)
     {
-        // The ScheduledScanPerformed kind is the one paired with scheduled-scan status details;
+        // The ScheduledScanStatusChanged kind is the one paired with scheduled-scan status details;
         // any other Type on these details is rejected.
-        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.ScheduledScanPerformed)
+        if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.ScheduledScanStatusChanged)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }
@@ -110,7 +110,7 @@ public static class ProtectionHistoryItemFactory
         // MaliciousAddressBlockedHistoryItem, and the suspicious/malicious difference is not
         // carried into the result.
         if (item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.MaliciousAddressBlocked &&
-            item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.SuspiciousAddressBlocked)
+            item.Type != TelleRen.Persistence.Contracts.ProtectionHistory.Models.ProtectionHistoryItemType.WebsiteBlocked)
         {
             throw new ArgumentOutOfRangeException(nameof(item), $"Unhandled type: {item.Type}");
         }

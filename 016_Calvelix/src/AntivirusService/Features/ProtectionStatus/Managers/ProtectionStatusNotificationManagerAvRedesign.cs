@@ -61,7 +61,7 @@ public class ProtectionStatusNotificationManagerAvRedesign :
             IsWebProtectionOn = protectionStatusQueryResult.IsWebProtectionOn,
             IsScheduledQuickScanOn = protectionStatusQueryResult.IsScheduledQuickScanOn,
             IsScheduledFullScanOn = protectionStatusQueryResult.IsScheduledFullScanOn,
-            ProtectionState = protectionStatusQueryResult.ProtectionState
+            ProtectionState = (Contracts.ProtectionStatus.Models.ProtectionStateAvRedesign)protectionStatusQueryResult.ProtectionState
         };
 
         // Publishing to the aggregator lets the mapper turn this into the contract event for

@@ -175,15 +175,15 @@ public class ProtectionStatusUpdater : IProtectionStatusUpdater
 			return _activatingProtectionState.Value;
 		}
 
-		// Example: realtime on, web off, one scheduled scan enabled gives 2, reported as Some.
+		// Example: realtime on, web off, one scheduled scan enabled gives 2, reported as SomeProtectionsOff.
 		var protectionsOnCount = (isRealtimeProtectionOn ? 1 : 0) + (isWebProtectionOn ? 1 : 0) + (anyScheduledScansOn ? 1 : 0);
 
 		return protectionsOnCount switch
 		{
-			3 => Contracts.ProtectionStatus.Models.ProtectionState.All,
-			2 => Contracts.ProtectionStatus.Models.ProtectionState.Some,
-			1 => Contracts.ProtectionStatus.Models.ProtectionState.One,
-			_ => Contracts.ProtectionStatus.Models.ProtectionState.None,
+			3 => Contracts.ProtectionStatus.Models.ProtectionState.Safe,
+			2 => Contracts.ProtectionStatus.Models.ProtectionState.SomeProtectionsOff,
+			1 => Contracts.ProtectionStatus.Models.ProtectionState.ProtectionOff,
+			_ => Contracts.ProtectionStatus.Models.ProtectionState.AllProtectionsOff,
 		};
 	}
 

@@ -23,9 +23,9 @@ public class AntivirusProxyStatusReporter : IAntivirusProxyStatusReporter
     {
         var proxyStatus = await _proxyStatusCheck.GetProxyStatus();
 
-        // Active and Inactive are both normal states and produce no event; only the other statuses
+        // Connected and Unknown are both normal states and produce no event; only the other statuses
         // count as issues.
-        if (proxyStatus is ProxyStatus.Active or ProxyStatus.Inactive)
+        if (proxyStatus is ProxyStatus.Connected or ProxyStatus.Unknown)
         {
             return;
         }

@@ -1,5 +1,4 @@
 using TelleRen.Persistence.Contracts.Settings;
-using Calvelix.AntivirusService.Contracts.Quarantine.Commands;
 using Calvelix.AntivirusService.Features.Quarantine.Events;
 using Calvelix.AntivirusService.Features.Quarantine.Models;
 using Calvelix.AntivirusService.Features.Quarantine.Options;

@@ -38,7 +38,7 @@ public class QuarantineAutoDeleteManager :
         _threatsRemover = threatsRemover;
         _timeProvider = timeProvider;
         _autoDeleteController = autoDeleteController;
-        eventAggregator.Subscribe(this, subscribed: true);
+        eventAggregator.Subscribe(this, true);
     }
 
     public async Task HandleAsync(QuarantineAutoDeleteIntervalPassed message, CancellationToken cancellationToken)

@@ -36,7 +36,7 @@ public class QuarantinedThreatsSynchronizer :
         _quarantineClient = quarantineClient;
         _scanRepository = scanRepository;
         _eventAggregator = eventAggregator;
-        _eventAggregator.Subscribe(this, subscribed: true);
+        _eventAggregator.Subscribe(this, true);
     }
 
     public async Task HandleAsync(AntivirusEngineConnected message, CancellationToken cancellationToken)

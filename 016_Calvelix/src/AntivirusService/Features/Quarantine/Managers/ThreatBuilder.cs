@@ -48,7 +48,7 @@ public class ThreatBuilder :
         _threatRepository = threatRepository;
         _eventAggregator = eventAggregator;
         _quarantiner = quarantiner;
-        _eventAggregator.Subscribe(this, subscribed: true);
+        _eventAggregator.Subscribe(this, true);
     }
 
     public async Task HandleAsync(ThreatFileFound message, CancellationToken cancellationToken)
@@ -139,7 +139,7 @@ public class ThreatBuilder :
         if (threatFound.FoundByRealtimeProtection)
         {
             var realtimeScanId = await _scanRepository.EnsureRealtimeScanExists();
-            return (realtimeScanId, ScanType.Realtime);
+            return (realtimeScanId, ScanType.RealtimeProtection);
         }
 
         // This assumes a scan exists. GetLatestScan returning null would throw here.
@@ -179,7 +179,7 @@ public class ThreatBuilder :
             QuarantineItemId = threatMovedToQuarantine.Id,
             Sha256 = threatMovedToQuarantine.Sha256,
             SizeInBytes = 0,
-            Status = Persistence.Contracts.Quarantine.ThreatStatus.Active,
+            Status = TelleRen.Persistence.Contracts.Quarantine.ThreatStatus.New,
             WasReviewed = false,
             IsMarkedForDeletion = false
         };
@@ -197,7 +197,7 @@ public class ThreatBuilder :
             ScanId = unsynchronizedThreat.ScanId,
             Sha256 = unsynchronizedThreat.Sha256,
             Type = unsynchronizedThreat.Type,
-            Status = Persistence.Contracts.Quarantine.ThreatStatus.Active,
+            Status = TelleRen.Persistence.Contracts.Quarantine.ThreatStatus.New,
             WasReviewed = false,
             SizeInBytes = 0,
         };

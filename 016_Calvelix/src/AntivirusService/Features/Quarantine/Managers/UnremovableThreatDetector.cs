@@ -31,7 +31,7 @@ public class UnremovableThreatDetector : IHandle<ThreatsResolved>, IHandle<Threa
         _repository = repository;
         _threatOptions = threatOptions;
         _eventAggregator = eventAggregator;
-        _eventAggregator.Subscribe(this, subscribed: true);
+        _eventAggregator.Subscribe(this, true);
     }
 
     public async Task HandleAsync(ThreatAdded message, CancellationToken cancellationToken)

@@ -91,12 +91,12 @@ public static class QuarantineModelMapper
         // without silent mismatches.
         switch (status)
         {
-            case PersistenceModels.ThreatStatus.Found:
-                return ThreatStatus.Found;
+            case PersistenceModels.ThreatStatus.New:
+                return ThreatStatus.New;
             case PersistenceModels.ThreatStatus.Resolved:
                 return ThreatStatus.Resolved;
-            case PersistenceModels.ThreatStatus.RemovalFailed:
-                return ThreatStatus.RemovalFailed;
+            case PersistenceModels.ThreatStatus.Ignored:
+                return ThreatStatus.Ignored;
             default:
                 // Any value outside the three known statuses, including one added to only one
                 // enum, throws rather than mapping to a default.
@@ -108,12 +108,12 @@ public static class QuarantineModelMapper
     {
         switch (status)
         {
-            case ThreatStatus.Found:
-                return PersistenceModels.ThreatStatus.Found;
+            case ThreatStatus.New:
+                return PersistenceModels.ThreatStatus.New;
             case ThreatStatus.Resolved:
                 return PersistenceModels.ThreatStatus.Resolved;
-            case ThreatStatus.RemovalFailed:
-                return PersistenceModels.ThreatStatus.RemovalFailed;
+            case ThreatStatus.Ignored:
+                return PersistenceModels.ThreatStatus.Ignored;
             default:
                 // Same rule in the opposite direction; both switches must be extended together.
                 throw EnumExtensions.InvalidEnumException(status);
@@ -124,12 +124,12 @@ public static class QuarantineModelMapper
     {
         switch (action)
         {
-            case PersistenceModels.ThreatResolveAction.Quarantined:
-                return ThreatResolveAction.Quarantined;
-            case PersistenceModels.ThreatResolveAction.Ignored:
-                return ThreatResolveAction.Ignored;
-            case PersistenceModels.ThreatResolveAction.Deleted:
-                return ThreatResolveAction.Deleted;
+            case PersistenceModels.ThreatResolveAction.Restore:
+                return ThreatResolveAction.Restore;
+            case PersistenceModels.ThreatResolveAction.None:
+                return ThreatResolveAction.None;
+            case PersistenceModels.ThreatResolveAction.Delete:
+                return ThreatResolveAction.Delete;
             default:
                 // Unknown resolve actions throw, so a new persisted action breaks reads until
                 // mapped here.
@@ -141,12 +141,12 @@ public static class QuarantineModelMapper
     {
         switch (action)
         {
-            case ThreatResolveAction.Quarantined:
-                return PersistenceModels.ThreatResolveAction.Quarantined;
-            case ThreatResolveAction.Ignored:
-                return PersistenceModels.ThreatResolveAction.Ignored;
-            case ThreatResolveAction.Deleted:
-                return PersistenceModels.ThreatResolveAction.Deleted;
+            case ThreatResolveAction.Restore:
+                return PersistenceModels.ThreatResolveAction.Restore;
+            case ThreatResolveAction.None:
+                return PersistenceModels.ThreatResolveAction.None;
+            case ThreatResolveAction.Delete:
+                return PersistenceModels.ThreatResolveAction.Delete;
             default:
                 // Keep in step with the persistence-to-external switch above.
                 throw EnumExtensions.InvalidEnumException(action);

@@ -9,13 +9,12 @@ public static class ResolveTypeModelMapper
 {
     public static ThreatResolveAction ToThreatResolveAction(this ResolveType resolveType)
     {
-        // Only Quarantine and Ignore are matched explicitly; every other value, including unknown
-        // ones, becomes Deleted rather than throwing.
+        // Only Restore is matched explicitly; every other value, including unknown ones, becomes
+        // Delete rather than throwing.
         return resolveType switch
         {
-            ResolveType.Quarantine => ThreatResolveAction.Quarantined,
-            ResolveType.Ignore => ThreatResolveAction.Ignored,
-            _ => ThreatResolveAction.Deleted
+            ResolveType.Restore => ThreatResolveAction.Restore,
+            _ => ThreatResolveAction.Delete
         };
     }
 }

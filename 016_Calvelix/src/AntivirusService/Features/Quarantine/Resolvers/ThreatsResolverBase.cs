@@ -11,6 +11,7 @@ using Calvelix.AntivirusService.Features.Quarantine.Resolvers.ResolveStrategies;
 using TelleRen.Persistence.Contracts.Quarantine;
 using Calvelix.Messaging;
 using Threat = Calvelix.AntivirusService.Contracts.Quarantine.Models.Threat;
+using ThreatStatus = Calvelix.AntivirusService.Contracts.Quarantine.Models.ThreatStatus;
 
 namespace Calvelix.AntivirusService.Features.Quarantine.Resolvers;
 

@@ -3,4 +3,4 @@ namespace Calvelix.AntivirusService.Features.RealtimeProtection.Events;
 /// <summary>
 /// Has no members, so all instances of this record compare equal.
 /// </summary>
-public record ProtectionStatisticsRefreshRequested : Messaging.IEvent;
+public record ProtectionStatisticsRefreshRequested : Calvelix.Messaging.IEvent;

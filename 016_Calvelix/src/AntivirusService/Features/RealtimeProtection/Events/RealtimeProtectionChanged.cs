@@ -6,7 +6,7 @@ namespace Calvelix.AntivirusService.Features.RealtimeProtection.Events;
 /// <summary>
 /// Both members are required, so every creator must supply the status and its reason.
 /// </summary>
-public record RealtimeProtectionChanged : Messaging.IEvent
+public record RealtimeProtectionChanged : Calvelix.Messaging.IEvent
 {
     public required RealtimeProtectionStatus Status { get; init; }
 

@@ -1,6 +1,6 @@
 namespace Calvelix.AntivirusService.Features.RealtimeProtection.Events;
 
-public record RealtimeProtectionPaused : Messaging.IEvent
+public record RealtimeProtectionPaused : Calvelix.Messaging.IEvent
 {
     /// <summary>
     /// Required to be set, but zero or negative lengths are not rejected here.

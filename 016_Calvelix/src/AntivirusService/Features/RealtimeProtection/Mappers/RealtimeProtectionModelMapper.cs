@@ -16,9 +16,9 @@ public static class RealtimeProtectionModelMapper
     {
         return status switch
         {
-            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn,
-            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff,
-            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted,
+            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.On => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.On,
+            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Off => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Off,
+            TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Paused => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Paused,
             _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
         };
     }
@@ -31,9 +31,9 @@ public static class RealtimeProtectionModelMapper
     {
         return status switch
         {
-            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOn => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn,
-            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOff => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff,
-            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.PauseSequenceStarted => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted,
+            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.On => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.On,
+            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.Off => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Off,
+            TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.Snoozed => AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Paused,
             _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
         };
     }
@@ -46,9 +46,9 @@ public static class RealtimeProtectionModelMapper
     {
         return status switch
         {
-            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOff => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOff,
-            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.RealtimeProtectionIsOn => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.RealtimeProtectionIsOn,
-            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.PauseSequenceStarted,
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Off => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.Off,
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.On => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.On,
+            AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Paused => TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatus.Snoozed,
             _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
         };
     }

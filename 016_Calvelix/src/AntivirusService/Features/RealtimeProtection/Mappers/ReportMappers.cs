@@ -1,3 +1,4 @@
+using Calvelix.AntivirusService.Features.RealtimeProtection.Events;
 using Calvelix.AntivirusService.Features.RealtimeProtection.Reporting.Reports;
 using PersistenceModel = TelleRen.Persistence.Contracts.Reporting.RealtimeProtectionStatisticsReportModel;
 
@@ -9,7 +10,7 @@ namespace Calvelix.AntivirusService.Features.RealtimeProtection.Mappers;
 /// </summary>
 public static class ReportMappers
 {
-    public static PersistenceModel MapToPersistence(RealtimeProtectionStatisticsReport report)
+    public static PersistenceModel MapToPersistence(this RealtimeProtectionStatisticsReport report)
     {
         return new PersistenceModel
         {
@@ -25,5 +26,10 @@ public static class ReportMappers
             TotalFilesScanned = report.TotalFilesScanned,
             ReportDate = report.ReportDate
         };
+    }
+
+    public static RealtimeProtectionStatisticsReportChanged MapToChangedEvent(this RealtimeProtectionStatisticsReport report)
+    {
+        return new RealtimeProtectionStatisticsReportChanged((int)report.TotalFilesScanned);
     }
 }

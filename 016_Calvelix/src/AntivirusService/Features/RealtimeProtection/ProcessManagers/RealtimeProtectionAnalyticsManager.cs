@@ -20,7 +20,7 @@ public class RealtimeProtectionAnalyticsManager : IHandle<RealtimeProtectionStar
     {
         _analyticsLogger = analyticsLogger;
 
-        eventAggregator.Subscribe(this, keepReference: true);
+        eventAggregator.Subscribe(this, weakReference: false);
     }
 
     public Task HandleAsync(BehaviorThreatFound message, CancellationToken cancellationToken)
@@ -40,9 +40,9 @@ public class RealtimeProtectionAnalyticsManager : IHandle<RealtimeProtectionStar
             {"Reason", message.Reason.ToString()}
         });
 
-        // A RiskyProcess failure is logged only as an event; the exception is sent as an analytics
+        // An expired-subscription refusal is logged only as an event; the exception is sent as an analytics
         // error only for other reasons and only when one is present.
-        if (message.Reason != RealtimeProtectionStartFailureReason.RiskyProcess && message.Exception is not null)
+        if (message.Reason != RealtimeProtectionStartFailureReason.ExpiredSubscription && message.Exception is not null)
             _analyticsLogger.Error(message.Exception);
         
         return Task.CompletedTask;

@@ -40,7 +40,7 @@ public class RealtimeProtectionResumeManager : IHandle<RealtimeProtectionChanged
 
         _eventAggregator = eventAggregator;
         _options = options;
-        _eventAggregator.Subscribe(this, keepReference: true);
+        _eventAggregator.Subscribe(this, weakReference: false);
     }
 
     public Task HandleAsync(AntivirusSubscriptionDeactivated message, CancellationToken cancellationToken)

@@ -48,7 +48,7 @@ public class RealtimeProtectionStartupManager :
         _antivirusSettingsRepository = antivirusSettingsRepository;
         // Subscribing here means the instance receives events from construction onward; including
         // derived events also delivers subclasses of the handled event types.
-        eventAggregator.Subscribe(this, includeDerivedEvents: true);
+        eventAggregator.Subscribe(this, true);
     }
 
     public async Task HandleAsync(AntivirusEngineConnected message, CancellationToken cancellationToken)
@@ -110,7 +110,7 @@ public class RealtimeProtectionStartupManager :
     /// </summary>
     private async Task UpdateRealtimeProtectionStatus()
     {
-        if (!_isEngineConnected || _scanner.Status == TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.PauseSequenceStarted)
+        if (!_isEngineConnected || _scanner.Status == TelleRen.Core.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Paused)
         {
             return;
         }
@@ -133,7 +133,7 @@ public class RealtimeProtectionStartupManager :
         }
 
         // Any non-off saved value, including a saved pause state, leads to turning protection on.
-        if (antivirusSettings.RealtimeProtectionStatus == RealtimeProtectionStatus.RealtimeProtectionIsOff)
+        if (antivirusSettings.RealtimeProtectionStatus == RealtimeProtectionStatus.Off)
         {
             _logger.Trace("Turning off Realtime protection");
             await _requestSender.Send(new TurnOffRealtimeProtectionCommand());

@@ -16,7 +16,7 @@ using System;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using RealtimeProtectionStatisticsReportModel = TelleRen.Persistence.Contracts.RealtimeProtection.RealtimeProtectionStatisticsReportModel;
+using RealtimeProtectionStatisticsReportModel = TelleRen.Persistence.Contracts.Reporting.RealtimeProtectionStatisticsReportModel;
 
 namespace Calvelix.AntivirusService.Features.RealtimeProtection.ProcessManagers;
 

@@ -20,7 +20,7 @@ public class RealtimeProtectionSynchronizationManager :
     {
         _realtimeProtectionScanner = realtimeProtectionScanner;
 
-        eventAggregator.Subscribe(this, includeDerivedEvents: true);
+        eventAggregator.Subscribe(this, true);
     }
 
     public async Task HandleAsync(AntivirusEngineConnected message, CancellationToken cancellationToken)

@@ -23,7 +23,7 @@ public class ScanHub : IScanHubServer
     {
         await _mediator.Send(new StartScanCommand
         {
-            ScanType = ScanType.FullScan
+            ScanType = ScanType.Full
         });
     }
 
@@ -31,7 +31,7 @@ public class ScanHub : IScanHubServer
     {
         await _mediator.Send(new StartScanCommand
         {
-            ScanType = ScanType.QuickScan
+            ScanType = ScanType.Quick
         });
     }
 
@@ -42,7 +42,7 @@ public class ScanHub : IScanHubServer
     {
         await _mediator.Send(new StartScanCommand
         {
-            ScanType = ScanType.CustomScan,
+            ScanType = ScanType.SelectedFiles,
             Paths = request.Paths,
         });
     }
@@ -54,7 +54,7 @@ public class ScanHub : IScanHubServer
     {
         await _mediator.Send(new StartScanCommand
         {
-            ScanType = ScanType.ExternalDeviceScan,
+            ScanType = ScanType.ExternalDevice,
             Paths = request.Paths,
         });
     }

@@ -5,77 +5,71 @@ namespace Calvelix.AntivirusService.Features.Scanning.Mappers;
 public static class ScanModelMapper
 {
     /// <summary>
-    /// Core has no EmptyScan member, so this switch lists five cases; any other value, including a
-    /// cast integer, throws InvalidEnumArgumentException.
+    /// Core has no None member; any other value, including a cast integer, throws
+    /// InvalidEnumArgumentException.
     /// </summary>
     public static Contracts.Scanning.Models.ScanType ToExternal(this TelleRen.Core.Contracts.Scanning.Models.ScanType scanType)
     {
         return scanType switch
         {
-            TelleRen.Core.Contracts.Scanning.Models.ScanType.QuickScan => Contracts.Scanning.Models.ScanType.QuickScan,
-            TelleRen.Core.Contracts.Scanning.Models.ScanType.FullScan => Contracts.Scanning.Models.ScanType.FullScan,
-            TelleRen.Core.Contracts.Scanning.Models.ScanType.CustomScan => Contracts.Scanning.Models.ScanType.CustomScan,
-            TelleRen.Core.Contracts.Scanning.Models.ScanType.ScheduledScan => Contracts.Scanning.Models.ScanType.ScheduledScan,
-            TelleRen.Core.Contracts.Scanning.Models.ScanType.ExternalDeviceScan => Contracts.Scanning.Models.ScanType
-                .ExternalDeviceScan,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.Quick => Contracts.Scanning.Models.ScanType.Quick,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.Full => Contracts.Scanning.Models.ScanType.Full,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.SelectedFiles => Contracts.Scanning.Models.ScanType.SelectedFiles,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.ExternalDevice => Contracts.Scanning.Models.ScanType.ExternalDevice,
+            TelleRen.Core.Contracts.Scanning.Models.ScanType.RealtimeProtection => Contracts.Scanning.Models.ScanType.RealtimeProtection,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int)scanType, scanType.GetType())
         };
     }
     
     /// <summary>
-    /// Persistence kinds map one to one onto client kinds, including EmptyScan, which the core
+    /// Persistence kinds map one to one onto client kinds, including None, which the core
     /// mapping does not cover.
     /// </summary>
     public static Contracts.Scanning.Models.ScanType ToExternal(this TelleRen.Persistence.Contracts.Scanning.ScanType scanType)
     {
         return scanType switch
         {
-            TelleRen.Persistence.Contracts.Scanning.ScanType.QuickScan => Contracts.Scanning.Models.ScanType.QuickScan,
-            TelleRen.Persistence.Contracts.Scanning.ScanType.FullScan => Contracts.Scanning.Models.ScanType.FullScan,
-            TelleRen.Persistence.Contracts.Scanning.ScanType.CustomScan => Contracts.Scanning.Models.ScanType.CustomScan,
-            TelleRen.Persistence.Contracts.Scanning.ScanType.ScheduledScan => Contracts.Scanning.Models.ScanType.ScheduledScan,
-            TelleRen.Persistence.Contracts.Scanning.ScanType.ExternalDeviceScan => Contracts.Scanning.Models.ScanType
-                .ExternalDeviceScan,
-            TelleRen.Persistence.Contracts.Scanning.ScanType.EmptyScan => Contracts.Scanning.Models.ScanType
-                .EmptyScan,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.None => Contracts.Scanning.Models.ScanType.None,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.Quick => Contracts.Scanning.Models.ScanType.Quick,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.Full => Contracts.Scanning.Models.ScanType.Full,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.SelectedFiles => Contracts.Scanning.Models.ScanType.SelectedFiles,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.ExternalDevice => Contracts.Scanning.Models.ScanType.ExternalDevice,
+            TelleRen.Persistence.Contracts.Scanning.ScanType.RealtimeProtection => Contracts.Scanning.Models.ScanType.RealtimeProtection,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int)scanType, scanType.GetType())
         };
     }
 
     /// <summary>
-    /// A client EmptyScan has no core equivalent and falls to the default arm, so it throws instead
+    /// A client None has no core equivalent and falls to the default arm, so it throws instead
     /// of mapping; the hub sends empty scans through AddEmptyScanCommand, not as a scan type.
     /// </summary>
     public static TelleRen.Core.Contracts.Scanning.Models.ScanType ToCore(this Contracts.Scanning.Models.ScanType scanType)
     {
         return scanType switch
         {
-            Contracts.Scanning.Models.ScanType.QuickScan => TelleRen.Core.Contracts.Scanning.Models.ScanType.QuickScan,
-            Contracts.Scanning.Models.ScanType.FullScan => TelleRen.Core.Contracts.Scanning.Models.ScanType.FullScan,
-            Contracts.Scanning.Models.ScanType.CustomScan => TelleRen.Core.Contracts.Scanning.Models.ScanType.CustomScan,
-            Contracts.Scanning.Models.ScanType.ScheduledScan => TelleRen.Core.Contracts.Scanning.Models.ScanType.ScheduledScan,
-            Contracts.Scanning.Models.ScanType.ExternalDeviceScan => TelleRen.Core.Contracts.Scanning.Models.ScanType
-                .ExternalDeviceScan,
+            Contracts.Scanning.Models.ScanType.Quick => TelleRen.Core.Contracts.Scanning.Models.ScanType.Quick,
+            Contracts.Scanning.Models.ScanType.Full => TelleRen.Core.Contracts.Scanning.Models.ScanType.Full,
+            Contracts.Scanning.Models.ScanType.SelectedFiles => TelleRen.Core.Contracts.Scanning.Models.ScanType.SelectedFiles,
+            Contracts.Scanning.Models.ScanType.ExternalDevice => TelleRen.Core.Contracts.Scanning.Models.ScanType.ExternalDevice,
+            Contracts.Scanning.Models.ScanType.RealtimeProtection => TelleRen.Core.Contracts.Scanning.Models.ScanType.RealtimeProtection,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int)scanType, scanType.GetType())
         };
     }
     
     /// <summary>
-    /// Covers all six client kinds, EmptyScan included, so every client kind can be stored even
-    /// though only five can be run.
+    /// Covers all client kinds, None included, so every client kind can be stored even
+    /// though None cannot be run.
     /// </summary>
     public static TelleRen.Persistence.Contracts.Scanning.ScanType ToPersistence(this Contracts.Scanning.Models.ScanType scanType)
     {
         return scanType switch
         {
-            Contracts.Scanning.Models.ScanType.QuickScan => TelleRen.Persistence.Contracts.Scanning.ScanType.QuickScan,
-            Contracts.Scanning.Models.ScanType.FullScan => TelleRen.Persistence.Contracts.Scanning.ScanType.FullScan,
-            Contracts.Scanning.Models.ScanType.CustomScan => TelleRen.Persistence.Contracts.Scanning.ScanType.CustomScan,
-            Contracts.Scanning.Models.ScanType.ScheduledScan => TelleRen.Persistence.Contracts.Scanning.ScanType.ScheduledScan,
-            Contracts.Scanning.Models.ScanType.ExternalDeviceScan => TelleRen.Persistence.Contracts.Scanning.ScanType
-                .ExternalDeviceScan,
-            Contracts.Scanning.Models.ScanType.EmptyScan => TelleRen.Persistence.Contracts.Scanning.ScanType
-                .EmptyScan,
+            Contracts.Scanning.Models.ScanType.None => TelleRen.Persistence.Contracts.Scanning.ScanType.None,
+            Contracts.Scanning.Models.ScanType.Quick => TelleRen.Persistence.Contracts.Scanning.ScanType.Quick,
+            Contracts.Scanning.Models.ScanType.Full => TelleRen.Persistence.Contracts.Scanning.ScanType.Full,
+            Contracts.Scanning.Models.ScanType.SelectedFiles => TelleRen.Persistence.Contracts.Scanning.ScanType.SelectedFiles,
+            Contracts.Scanning.Models.ScanType.ExternalDevice => TelleRen.Persistence.Contracts.Scanning.ScanType.ExternalDevice,
+            Contracts.Scanning.Models.ScanType.RealtimeProtection => TelleRen.Persistence.Contracts.Scanning.ScanType.RealtimeProtection,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int)scanType, scanType.GetType())
         };
     }

@@ -12,10 +12,10 @@ public static class ScanStateModelMapper
     {
         return scanState switch
         {
-            TelleRen.Persistence.Contracts.Scanning.ScanState.NotStarted => Contracts.Scanning.Models.ScanState.NotStarted,
-            TelleRen.Persistence.Contracts.Scanning.ScanState.InProgress => Contracts.Scanning.Models.ScanState.InProgress,
-            TelleRen.Persistence.Contracts.Scanning.ScanState.Complete => Contracts.Scanning.Models.ScanState.Complete,
-            TelleRen.Persistence.Contracts.Scanning.ScanState.Cancelling => Contracts.Scanning.Models.ScanState.Cancelling,
+            TelleRen.Persistence.Contracts.Scanning.ScanState.Completed => Contracts.Scanning.Models.ScanState.Completed,
+            TelleRen.Persistence.Contracts.Scanning.ScanState.Cancelled => Contracts.Scanning.Models.ScanState.Cancelled,
+            TelleRen.Persistence.Contracts.Scanning.ScanState.FailedToStart => Contracts.Scanning.Models.ScanState.FailedToStart,
+            TelleRen.Persistence.Contracts.Scanning.ScanState.FailedToCancel => Contracts.Scanning.Models.ScanState.FailedToCancel,
             _ => throw new InvalidEnumArgumentException(nameof(scanState), (int)scanState, scanState.GetType())
         };
     }

@@ -39,7 +39,7 @@ public class AntivirusContextMenuRegistrationManager : IHandle<AntivirusSubscrip
     {
         InstallationStatus installationStatus = _antivirusInstaller.GetInstallationStatus();
 
-        if (installationStatus != InstallationStatus.InstalledAndHasKeys)
+        if (installationStatus != InstallationStatus.Installed)
             return Task.CompletedTask;
 
         if (!IsRegistered())

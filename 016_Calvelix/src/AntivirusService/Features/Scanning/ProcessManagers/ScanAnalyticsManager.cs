@@ -62,7 +62,7 @@ public class ScanAnalyticsManager : IHandle<FileScanCompleted>
         if (!message.WasCancelled) return;
 
         var isRealtimeProtectionEnabled =
-            _realtimeProtectionScanner.Status == RealtimeProtectionStatus.Enabled;
+            _realtimeProtectionScanner.Status == RealtimeProtectionStatus.On;
         var lastInitializationStep = message.LastInitializationStep.HasValue
             ? message.LastInitializationStep.Value.ToString()
             : "None";

@@ -69,7 +69,7 @@ public class ManualScannerEventsPublisher : AntivirusEventsPublisherBase
             WasError = scanFinished.WasError,
             FailedToCancel = false,
             IsSystemAction = false,
-            LastInitializationStep = InitializationStep.ScanStartedScanningQuarantine,
+            LastInitializationStep = InitializationStep.Complete,
             ScanType = scanFinished.ScanType.ToExternal(),
             Exception = null,
             ScanId = scanFinished.ScanId,

@@ -1,6 +1,6 @@
 using Autofac;
 using Microsoft.Extensions.Configuration;
-using TelleRen.Persistence.Contracts.ExternalDevice;
+using TelleRen.Persistence.Contracts.ExternalDevices;
 using TelleRen.Persistence.EntityFramework.Repositories;
 using Calvelix.AntivirusService.Features.Scanning.Options;
 using Calvelix.AntivirusService.Features.Scanning.ProcessManagers;

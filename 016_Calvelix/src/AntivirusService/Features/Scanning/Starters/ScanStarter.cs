@@ -12,6 +12,7 @@ using Calvelix.AntivirusService.Features.Subscription.Providers;
 using Calvelix.Messaging;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Timing;
+using ScanType = Calvelix.AntivirusService.Contracts.Scanning.Models.ScanType;
 
 namespace Calvelix.AntivirusService.Features.Scanning.Starters;
 
@@ -172,8 +173,8 @@ public partial class ScanStarter : IScanStarter
     {
         // Waiting for updates gets no minimum delay, unlike the other steps, which use the
         // configured MinimumDelayBetweenSteps.
-        yield return CreateStep(InitializationStep.WaitForCurrentUpdateCompletion, TimeSpan.Zero, _ => WaitForCurrentUpdateCompletion());
-        yield return CreateStep(InitializationStep.StartScan, ct => StartScan(request, startDate, ct));
+        yield return CreateStep(InitializationStep.UpdatingDb, TimeSpan.Zero, _ => WaitForCurrentUpdateCompletion());
+        yield return CreateStep(InitializationStep.Scanning, ct => StartScan(request, startDate, ct));
     }
 
     private StartStep CreateStep(InitializationStep step, Func<CancellationToken, Task> action = null)
@@ -185,6 +186,11 @@ public partial class ScanStarter : IScanStarter
         Func<CancellationToken, Task> action = null)
     {
         return new StartStep(step, _eventAggregator, minimumStepDelay, action, OnStepFailed);
+    }
+
+    private static void LogPaths(IEnumerable<string> paths)
+    {
+        _logger.Info($"Scan paths: {string.Join(", ", paths)}");
     }
 
     private async Task StartScan(ScanRequest request, DateTime startDate, CancellationToken token)
@@ -303,6 +309,7 @@ public partial class ScanStarter : IScanStarter
             IsSystemAction = isSystemAction,
             LastInitializationStep = lastInitializationStep,
             ScanType = _scanType,
+            Exception = null,
             ScanId = _scanId,
             ScanPaths = []
         };

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using MediatR;
-using Calvelix.AntivirusService.Contracts.ScheduledScans.Enums;
 using Calvelix.AntivirusService.Contracts.ScheduledScans.Hubs;
 using Calvelix.AntivirusService.Contracts.ScheduledScans.Models;
 using Calvelix.AntivirusService.Contracts.ScheduledScans.Requests;

@@ -1,3 +1,4 @@
+using Quartz;
 using System.Threading.Tasks;
 using Calvelix.AntivirusService.Features.ScheduledScans.Events;
 using Calvelix.AntivirusService.Features.ScheduledScans.Jobs.Data;

@@ -1,3 +1,4 @@
+using Quartz;
 using System.Threading.Tasks;
 using NLog;
 using TelleRen.Persistence.Contracts.ScheduledScans;

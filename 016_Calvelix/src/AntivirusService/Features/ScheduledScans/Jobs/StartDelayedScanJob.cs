@@ -1,3 +1,4 @@
+using Quartz;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using MediatR;

@@ -1,3 +1,4 @@
+using Quartz;
 using System.Linq;
 using System.Threading.Tasks;
 using MediatR;

@@ -18,7 +18,7 @@ using AntivirusService.HostingEnvironment.Events;
 using AntivirusService.HostingEnvironment.System;
 using TelleRen.Persistence.Contracts.ScheduledScans;
 using MediatR;
-using Messaging;
+using Calvelix.Messaging;
 using Utilities;
 using Utilities.Scheduling.QuartzScheduler;
 using Utilities.Timing;
@@ -256,9 +256,9 @@ public class ScanScheduleManager :
     {
         var setupState = await _mediator.Send(new AntivirusSetupStateQuery());
 
-        // Every state other than Completed, including unknown ones, counts as setup still
+        // Every state other than Setup, including unknown ones, counts as setup still
         // required.
-        return setupState is not EngineSetupState.Completed;
+        return setupState is not EngineSetupState.Setup;
     }
 
     private async Task StopScanScheduler()

@@ -12,7 +12,7 @@ using AntivirusService.HostingEnvironment.Events;
 using TelleRen.Persistence.Contracts.Scanning;
 using TelleRen.Persistence.Contracts.ScheduledScans;
 using TelleRen.Persistence.Contracts.Settings;
-using Messaging;
+using Calvelix.Messaging;
 using Utilities;
 using Utilities.Timing;
 
@@ -139,8 +139,8 @@ public class ScheduledScansMigrationManager :
         var fullScanDay = scheduleNewScansAt.AddDays(1).DayOfWeek;
         var quickScanDays = _allWeekDays.Where(v => v != fullScanDay).ToArray();
 
-        await AddEnabledScheduledScanAndNotify(ScanType.QuickScan, scheduleNewScansAt, quickScanDays);
-        await AddEnabledScheduledScanAndNotify(ScanType.FullScan, scheduleNewScansAt,fullScanDay);
+        await AddEnabledScheduledScanAndNotify(ScanType.Quick, scheduleNewScansAt, quickScanDays);
+        await AddEnabledScheduledScanAndNotify(ScanType.Full, scheduleNewScansAt,fullScanDay);
 
         await _eventAggregator.PublishAsync(new ScheduledScansInitialized());
     }

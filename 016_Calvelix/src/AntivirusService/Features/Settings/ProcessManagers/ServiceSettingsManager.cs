@@ -72,6 +72,29 @@ public partial class ServiceSettingsManager : IHandle<ServiceStarted>
     }
 
     /// <summary>
+    /// Returns the settings to store when the version changed since the stored one (or no settings
+    /// row exists yet for an existing database), and null when nothing changed.
+    /// </summary>
+    private static ServiceSettings? UpdateServiceSettings(ServiceSettings? settings, string currentVersion, DateTime currentTime)
+    {
+        if (settings is null)
+        {
+            return CreateServiceSettings(isNewService: false, currentVersion, currentTime);
+        }
+
+        if (settings.InitialServiceVersion == currentVersion && settings.CurrentVersionFirstStartTime != null)
+        {
+            return null;
+        }
+
+        return settings with
+        {
+            InitialServiceVersion = currentVersion,
+            CurrentVersionFirstStartTime = currentTime
+        };
+    }
+
+    /// <summary>
     /// The starting version and that version's first start time take the same values here, so a
     /// later comparison can detect a version change.
     /// </summary>

@@ -43,13 +43,13 @@ namespace Calvelix.AntivirusService.Features.Setup.Managers
             {
                 var installationResult = await _antivirusInstaller.Install(installerPath, licensePath);
 
-                await PublishSetupFinished(installationResult, SetupReason.Setup);
+                await PublishSetupFinished(installationResult, SetupReason.Install);
             }
             catch (System.Exception exception)
             {
                 _logger.Error(exception, "Error occured during antivirus setup");
 
-                await PublishSetupFinishedEvent(InstallationResult.Unknown, SetupReason.Setup, exception);
+                await PublishSetupFinishedEvent(InstallationResult.ErrorUnknown, SetupReason.Install, exception);
             }
         }
 
@@ -65,7 +65,7 @@ namespace Calvelix.AntivirusService.Features.Setup.Managers
             {
                 _logger.Error(exception, "Error occured during antivirus repair");
 
-                await PublishSetupFinishedEvent(InstallationResult.Unknown, SetupReason.Repair, exception);
+                await PublishSetupFinishedEvent(InstallationResult.ErrorUnknown, SetupReason.Repair, exception);
             }
         }
 
@@ -120,22 +120,22 @@ namespace Calvelix.AntivirusService.Features.Setup.Managers
         }
 
         /// <summary>
-        /// RebootRequired counts as success but needs a reboot; ReinstallRequired is a failure that
-        /// also needs a reboot; every other non-success value, including Unknown, is a failure with
-        /// no reboot.
+        /// SuccessRebootNeeded counts as success but needs a reboot; ErrorRebootNeeded is a failure
+        /// that also needs a reboot; an engine that is already installed counts as success; every
+        /// other value, including ErrorUnknown, is a failure with no reboot.
         /// </summary>
         private static (bool wasSuccess, bool isRebootNeeded) GetSetupResultMetadata(InstallationResult result)
         {
             switch (result)
             {
                 case InstallationResult.Success:
-                case InstallationResult.UpdateNotRequired:
+                case InstallationResult.ErrorEppAlreadyInstalled:
                     return (wasSuccess: true, isRebootNeeded: false);
 
-                case InstallationResult.RebootRequired:
+                case InstallationResult.SuccessRebootNeeded:
                     return (wasSuccess: true, isRebootNeeded: true);
 
-                case InstallationResult.ReinstallRequired:
+                case InstallationResult.ErrorRebootNeeded:
                     return (wasSuccess: false, isRebootNeeded: true);
 
                 default:
@@ -165,8 +165,8 @@ namespace Calvelix.AntivirusService.Features.Setup.Managers
         private static bool IsSuccessResult(InstallationResult result)
         {
             return result is InstallationResult.Success 
-                or InstallationResult.UpdateNotRequired 
-                or InstallationResult.RebootRequired;
+                or InstallationResult.ErrorEppAlreadyInstalled 
+                or InstallationResult.SuccessRebootNeeded;
         }
     }
 }

@@ -81,9 +81,9 @@ namespace Calvelix.AntivirusService.Features.Setup.Managers
             }
 
             var currentSetupState = await _mediator.Send(new AntivirusSetupStateQuery(), cancellationToken);
-            // Only NotInstalled leads on; Setup and Connected states are skipped here, even though
-            // Setup also means the engine needs work.
-            if (currentSetupState != EngineSetupState.NotInstalled)
+            // Only NotSetup leads on; RepairNeeded and Setup states are skipped here, even though
+            // RepairNeeded also means the engine needs work.
+            if (currentSetupState != EngineSetupState.NotSetup)
             {
                 LogSkipReason("setup is not required");
                 return;

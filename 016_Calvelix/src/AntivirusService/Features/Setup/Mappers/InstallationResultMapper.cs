@@ -16,13 +16,13 @@ namespace Calvelix.AntivirusService.Features.Setup.Mappers
             return installationResult switch
             {
                 InstallationResult.Success => SetupInstallationResult.Success,
-                InstallationResult.RebootRequired => SetupInstallationResult.RebootRequired,
-                InstallationResult.UserCanceled => SetupInstallationResult.UserCanceled,
-                InstallationResult.UpdateNotRequired => SetupInstallationResult.UpdateNotRequired,
-                InstallationResult.ReinstallRequired => SetupInstallationResult.ReinstallRequired,
-                InstallationResult.InvalidImageHash => SetupInstallationResult.InvalidImageHash,
-                InstallationResult.Unknown => SetupInstallationResult.Unknown,
-                _ => SetupInstallationResult.Unknown,
+                InstallationResult.SuccessRebootNeeded => SetupInstallationResult.SuccessRebootNeeded,
+                InstallationResult.ErrorUnknown => SetupInstallationResult.ErrorUnknown,
+                InstallationResult.ErrorRebootNeeded => SetupInstallationResult.ErrorRebootNeeded,
+                InstallationResult.ErrorEppAlreadyInstalled => SetupInstallationResult.ErrorEppAlreadyInstalled,
+                InstallationResult.ErrorSystemDoesNotSupportAcs => SetupInstallationResult.ErrorSystemDoesNotSupportAcs,
+                InstallationResult.ErrorOutOfDiskSpace => SetupInstallationResult.ErrorOutOfDiskSpace,
+                _ => SetupInstallationResult.ErrorUnknown,
             };
         }
 
@@ -35,7 +35,7 @@ namespace Calvelix.AntivirusService.Features.Setup.Mappers
         {
             return Enum.IsDefined(typeof(InstallationResult), exitCode)
                 ? (InstallationResult)exitCode
-                : InstallationResult.Unknown;
+                : InstallationResult.ErrorUnknown;
         }
     }
 }

@@ -1,6 +1,7 @@
 using TelleRen.Core.Contracts.Update.Models;
 using Calvelix.AntivirusService.Contracts.Update.Models;
 using Calvelix.Messaging;
+using UpdateFailureReason = TelleRen.Core.Contracts.Update.Models.UpdateFailureReason;
 
 namespace Calvelix.AntivirusService.Features.Update.Events;
 

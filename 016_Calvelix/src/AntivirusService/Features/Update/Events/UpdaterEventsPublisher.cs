@@ -32,13 +32,13 @@ public class UpdaterEventsPublisher : AntivirusEventsPublisherBase
     }
  
     /// <summary>
-    /// Any result other than success or failure, including values added later, is reported as a
-    /// cancel, which the manager does not record as a last update date.
+    /// Any result other than success or error, including values added later, is reported as
+    /// nothing to update.
     /// </summary>
     private static UpdaterResult Map(UpdateResult result) => result switch
     {
         UpdateResult.Success => Contracts.Update.Models.UpdaterResult.Success,
-        UpdateResult.Failure => Contracts.Update.Models.UpdaterResult.Failure,
-        _ => Contracts.Update.Models.UpdaterResult.Cancel
+        UpdateResult.Error => Contracts.Update.Models.UpdaterResult.Error,
+        _ => Contracts.Update.Models.UpdaterResult.NothingToUpdate
     };
 }

@@ -102,12 +102,9 @@ public class UpdateManager :
 
     public async Task HandleAsync(UpdateCompleted message, CancellationToken cancellationToken)
     {
-        // Cancelled updates leave the stored date unchanged, so the interval checks still treat
-        // the definitions as stale.
-        if (message.Result != Contracts.Update.Models.UpdaterResult.Cancel)
-        {
-            await _antivirusSettingsRepository.SaveLastUpdateUtcDate(message.FinishedAt);
-        }
+        // Every finished update, failed ones included, moves the stored date, so the interval
+        // checks count from the last attempt.
+        await _antivirusSettingsRepository.SaveLastUpdateUtcDate(message.FinishedAt);
     }
 
     public async Task<bool> IsUpdating()
@@ -134,7 +131,7 @@ public class UpdateManager :
             _logger.Info("Scan in progress. Skipping update...");
             // Callers always get a job back; here it is one that is already finished, so awaiting
             // it does not wait for an update.
-            return TelleRen.Core.Update.EppUpdateJob.GetFinishedJob(_timeProvider, _awaiter);
+            return TelleRen.Core.Update.EppUpdateJob.CreateFinished();
         }
 
         var hasMinimumIntervalPassed = await HasMinimumUpdateIntervalPassed();
@@ -142,7 +139,7 @@ public class UpdateManager :
         if (!hasMinimumIntervalPassed)
         {
             _logger.Info("Minimum interval for update has not passed");
-            return TelleRen.Core.Update.EppUpdateJob.GetFinishedJob(_timeProvider, _awaiter);
+            return TelleRen.Core.Update.EppUpdateJob.CreateFinished();
         }
 
         _logger.Info("Starting new update");

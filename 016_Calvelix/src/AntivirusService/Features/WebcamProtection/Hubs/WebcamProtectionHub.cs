@@ -50,7 +50,7 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Hubs
 			// The startup preference is saved before protection starts. If Start then fails, the
 			// preference is still true.
 			await _privacySettingsRepository.SetShouldEnableWebcamProtectionOnStartup(true);
-			await _webcamAccessProtector.Start(ProtectionStatusChangeReason.UserChange);
+			await _webcamAccessProtector.Start(ProtectionStatusChangeReason.UserIntent);
 		}
 
 		public async Task StopWebcamProtection()
@@ -58,7 +58,7 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Hubs
 			// The startup preference is set to false before stopping, so protection stays off
 			// after a restart even if Stop fails.
 			await _privacySettingsRepository.SetShouldEnableWebcamProtectionOnStartup(false);
-			await _webcamAccessProtector.Stop(ProtectionStatusChangeReason.UserChange);
+			await _webcamAccessProtector.Stop(ProtectionStatusChangeReason.UserIntent);
 		}
 
 		/// <summary>

@@ -44,42 +44,42 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.ProcessManagers
         {
             // Reconnecting the engine goes through the same checks as startup, so protection comes
             // back only if settings, subscription and feature all allow it.
-            await StartWebcamProtectionIfNeeded(ProtectionStatusChangeReason.Unknown);
+            await StartWebcamProtectionIfNeeded(ProtectionStatusChangeReason.StatusChanged);
         }
 
         public async Task HandleAsync(AntivirusEngineDisconnected message, CancellationToken cancellationToken)
         {
             _logger.Info("Stopping webcam protection epp engine disconnected.");
             // Stops run with no checks: any one of these events is enough to turn protection off.
-            await StopWebcamProtection(ProtectionStatusChangeReason.Unknown);
+            await StopWebcamProtection(ProtectionStatusChangeReason.StatusChanged);
         }
 
         public Task HandleAsync(AntivirusSubscriptionActivated message, CancellationToken cancellationToken)
         {
-            // The SubscriptionExpired reason is also passed when the subscription is activated.
-            return StartWebcamProtectionIfNeeded(ProtectionStatusChangeReason.SubscriptionExpired);
+            // The Subscription reason is also passed when the subscription is activated.
+            return StartWebcamProtectionIfNeeded(ProtectionStatusChangeReason.Subscription);
         }
 
         public async Task HandleAsync(AntivirusSubscriptionDeactivated message, CancellationToken cancellationToken)
         {
             _logger.Info($"Stopping webcam protection subscription has expired.");
-            await StopWebcamProtection(ProtectionStatusChangeReason.SubscriptionExpired);
+            await StopWebcamProtection(ProtectionStatusChangeReason.Subscription);
         }
 
         public Task HandleAsync(ServiceStarted message, CancellationToken cancellationToken)
         {
-            return StartWebcamProtectionIfNeeded(ProtectionStatusChangeReason.ServiceStarted);
+            return StartWebcamProtectionIfNeeded(ProtectionStatusChangeReason.Synchronization);
         }
 
         public Task HandleAsync(WebcamProtectionFeatureDisabled message, CancellationToken cancellationToken)
         {
             _logger.Info($"Stopping webcam protection feature disabled.");
-            return StopWebcamProtection(ProtectionStatusChangeReason.Unknown);
+            return StopWebcamProtection(ProtectionStatusChangeReason.StatusChanged);
         }
 
         public Task HandleAsync(WebcamProtectionFeatureEnabled message, CancellationToken cancellationToken)
         {
-            return StartWebcamProtectionIfNeeded(ProtectionStatusChangeReason.Unknown);
+            return StartWebcamProtectionIfNeeded(ProtectionStatusChangeReason.StatusChanged);
         }
 
         private Task StopWebcamProtection(ProtectionStatusChangeReason statusChangeReason)

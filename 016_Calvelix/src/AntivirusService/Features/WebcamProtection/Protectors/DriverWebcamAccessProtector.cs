@@ -259,7 +259,7 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Protectors
 
                 var statusUpdateResult = isStarted ? StatusUpdateResult.Started : StatusUpdateResult.FailedToStart;
                 return Task.FromResult(statusUpdateResult);
-            }, ProtectionStatusChangeReason.None);
+            }, ProtectionStatusChangeReason.StatusChanged);
         }
 
         /// <summary>

@@ -42,14 +42,14 @@ public class FeatureStatusQueriesHandler : IRequestHandler<FeatureStatusInfoQuer
     private async Task<bool> GetIsNetProtectionEnabled()
     {
         var result = await _mediator.Send(new NetProtectionStatusQuery());
-        // Any status other than Running counts as disabled.
-        return result == NetProtectionStatus.Running;
+        // Any status other than On counts as disabled.
+        return result == NetProtectionStatus.On;
     }
 
     private async Task<bool> GetIsRealtimeProtectionEnabled()
     {
         var result = await _mediator.Send(new RealtimeProtectionStatusQuery());
-        return result == RealtimeProtectionStatus.Running;
+        return result == RealtimeProtectionStatus.On;
     }
 
     private async Task<bool> GetIsScanInProgress()

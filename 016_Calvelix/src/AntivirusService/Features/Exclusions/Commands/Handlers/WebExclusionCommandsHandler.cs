@@ -9,6 +9,7 @@ using Calvelix.AntivirusService.Features.Exclusions.Mappers;
 using Calvelix.AntivirusService.Features.Exclusions.Shared;
 using Calvelix.Messaging;
 using WebExclusion = Calvelix.AntivirusService.Contracts.Exclusions.Models.WebExclusion;
+using WebExclusionType = Calvelix.AntivirusService.Contracts.Exclusions.Models.WebExclusionType;
 
 namespace Calvelix.AntivirusService.Features.Exclusions.Commands.Handlers;
 
@@ -69,7 +70,7 @@ public class WebExclusionCommandsHandler : IRequestHandler<AddWebExclusionComman
     }
 
     /// <summary>
-    /// Domain and Application both pass the bare domain, while Subdomains passes the domain run
+    /// Domain and IPv4 both pass the bare address, while SubDomain passes the domain run
     /// through ToAllSubdomain. An unknown type throws inside the try, so it is logged and reported
     /// as an engine failure rather than escaping.
     /// </summary>
@@ -80,10 +81,10 @@ public class WebExclusionCommandsHandler : IRequestHandler<AddWebExclusionComman
             // The switch picks the Task to await; each arm only starts one configurator call.
             await (exclusion.Type switch
             {
-                WebExclusionType.FullUrl => _exclusionConfigurator.AddExcludedUrl(exclusion.Url),
+                WebExclusionType.Url => _exclusionConfigurator.AddExcludedUrl(exclusion.Url),
                 WebExclusionType.Domain => _exclusionConfigurator.AddExcludedAddress(exclusion.Domain),
-                WebExclusionType.Subdomains => _exclusionConfigurator.AddExcludedAddress(exclusion.Domain.ToAllSubdomain()),
-                WebExclusionType.Application => _exclusionConfigurator.AddExcludedAddress(exclusion.Domain),
+                WebExclusionType.SubDomain => _exclusionConfigurator.AddExcludedAddress(exclusion.Domain.ToAllSubdomain()),
+                WebExclusionType.IPv4 => _exclusionConfigurator.AddExcludedAddress(exclusion.Domain),
                 _ => throw new ArgumentException(exclusion.Type.ToString())
             });
         }
@@ -105,10 +106,10 @@ public class WebExclusionCommandsHandler : IRequestHandler<AddWebExclusionComman
         {
             await (exclusion.Type switch
             {
-                WebExclusionType.FullUrl => _exclusionConfigurator.RemoveExcludedUrl(exclusion.Url),
+                WebExclusionType.Url => _exclusionConfigurator.RemoveExcludedUrl(exclusion.Url),
                 WebExclusionType.Domain => _exclusionConfigurator.RemoveExcludedAddress(exclusion.Domain),
-                WebExclusionType.Subdomains => _exclusionConfigurator.RemoveExcludedAddress(exclusion.Domain.ToAllSubdomain()),
-                WebExclusionType.Application => _exclusionConfigurator.RemoveExcludedAddress(exclusion.Domain),
+                WebExclusionType.SubDomain => _exclusionConfigurator.RemoveExcludedAddress(exclusion.Domain.ToAllSubdomain()),
+                WebExclusionType.IPv4 => _exclusionConfigurator.RemoveExcludedAddress(exclusion.Domain),
                 _ => throw new ArgumentException(exclusion.Type.ToString())
             });
         }

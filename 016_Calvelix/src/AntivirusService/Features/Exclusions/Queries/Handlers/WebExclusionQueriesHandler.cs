@@ -4,6 +4,7 @@ using TelleRen.Persistence.Contracts.Exclusions;
 using Calvelix.AntivirusService.Contracts.Exclusions.Models;
 using Calvelix.AntivirusService.Features.Exclusions.Mappers;
 using Calvelix.AntivirusService.Features.Exclusions.Shared;
+using WebExclusion = Calvelix.AntivirusService.Contracts.Exclusions.Models.WebExclusion;
 
 namespace Calvelix.AntivirusService.Features.Exclusions.Queries.Handlers;
 

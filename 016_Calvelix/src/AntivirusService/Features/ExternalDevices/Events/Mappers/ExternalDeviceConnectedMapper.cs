@@ -9,7 +9,7 @@ public class ExternalDeviceConnectedMapper : EventMapper<ExternalDeviceConnected
 {
     protected override Contracts.ExternalDevices.Events.ExternalDeviceConnected MapInternal(ExternalDeviceConnected @event) => new()
     {
-        Path = @event.Path,
-        FriendlyName = @event.FriendlyName
+        Path = @event.DevicePath,
+        FriendlyName = @event.DeviceName
     };
 }

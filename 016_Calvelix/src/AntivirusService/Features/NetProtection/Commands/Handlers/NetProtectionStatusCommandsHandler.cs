@@ -6,6 +6,7 @@ using TelleRen.Persistence.Contracts.NetProtection;
 using Calvelix.AntivirusService.Features.NetProtection.Events;
 using Calvelix.Messaging;
 using Calvelix.Utilities.Common.Commands.Results;
+using NetProtectionStatus = TelleRen.Core.Contracts.NetProtection.Models.NetProtectionStatus;
 
 namespace Calvelix.AntivirusService.Features.NetProtection.Commands.Handlers;
 

@@ -12,12 +12,12 @@ namespace Calvelix.AntivirusService.Features.ProtectionHistory.Events.Mappers;
 /// ProtectionHistoryItemFactory.Create so the client sees the same item shape the hub queries
 /// return.
 /// </summary>
-public class ProtectionHistoryItemAddedMapper : EventMapper<TelleRen.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded, ProtectionHistoryItemsAdded>
+public class ProtectionHistoryItemAddedMapper : EventMapper<ProtectionHistoryItemsAdded, Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded>
 {
-    protected override ProtectionHistoryItemsAdded MapInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded @event)
+    protected override Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded MapInternal(ProtectionHistoryItemsAdded @event)
     {
         // ToList runs the mapping here, once, rather than on each later enumeration.
-        return new ProtectionHistoryItemsAdded
+        return new Contracts.ProtectionHistory.Events.ProtectionHistoryItemsAdded
         {
             Items = @event.Items.Select(ProtectionHistoryItemFactory.Create).ToList(),
         };

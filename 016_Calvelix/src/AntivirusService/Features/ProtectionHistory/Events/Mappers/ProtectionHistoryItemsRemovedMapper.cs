@@ -6,13 +6,13 @@ namespace Calvelix.AntivirusService.Features.ProtectionHistory.Events.Mappers;
 /// <summary>
 /// Forwards the storage removal event to the client contract event.
 /// </summary>
-public class ProtectionHistoryItemsRemovedMapper : EventMapper<TelleRen.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsRemoved, ProtectionHistoryItemsRemoved>
+public class ProtectionHistoryItemsRemovedMapper : EventMapper<ProtectionHistoryItemsRemoved, Contracts.ProtectionHistory.Events.ProtectionHistoryItemsRemoved>
 {
-    protected override ProtectionHistoryItemsRemoved MapInternal(TelleRen.Persistence.Contracts.ProtectionHistory.Events.ProtectionHistoryItemsRemoved @event)
+    protected override Contracts.ProtectionHistory.Events.ProtectionHistoryItemsRemoved MapInternal(ProtectionHistoryItemsRemoved @event)
     {
         // Only ids are sent, and the list is passed through as is, so the client must drop its
         // matching items by id.
-        return new ProtectionHistoryItemsRemoved
+        return new Contracts.ProtectionHistory.Events.ProtectionHistoryItemsRemoved
         {
             Ids = @event.Ids,
         };

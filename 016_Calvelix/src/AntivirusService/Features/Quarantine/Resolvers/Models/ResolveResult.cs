@@ -25,6 +25,6 @@ public class ResolveResult
     /// Shared singletons; compare results by WasSuccess, not by instance identity.
     /// </summary>
     public static ResolveResult Success { get; } = new();
-    public static ResolveResult UnknownError { get; } = new(ResolveError.UnknownError);
+    public static ResolveResult UnknownError { get; } = new(ResolveError.Unknown);
     public static ResolveResult MissingDirectory { get; } = new(ResolveError.MissingDirectory);
 }

@@ -11,7 +11,7 @@ namespace Calvelix.AntivirusService.Features.Quarantine.Resolvers.ResolveStrateg
 public class DeleteStrategy(IQuarantiner quarantiner) : IResolveStrategy
 {
     private readonly IQuarantiner _quarantiner = quarantiner;
-    public ResolveType ResolveType => ResolveType.Delete;
+    public ResolveType ResolveType => ResolveType.Remove;
 
     public async Task<ResolveResult> ResolveThreat(Threat threat)
     {

@@ -11,7 +11,7 @@ namespace Calvelix.AntivirusService.Features.Quarantine.Resolvers.ResolveStrateg
 public class DeleteStrategyLegacy(IFileSystemService fileSystemService) : IResolveStrategy
 {
     private readonly IFileSystemService _fileSystemService = fileSystemService;
-    public ResolveType ResolveType => ResolveType.Delete;
+    public ResolveType ResolveType => ResolveType.Remove;
 
     /// <summary>
     /// The work is synchronous, so the result is wrapped in a completed task.

@@ -34,7 +34,7 @@ public class RealtimeProtectionStartupConfigurationCommandHandler : IRequestHand
     private async Task SetRealtimeProtectionStatus(bool isRealtimeEnabled)
     {
         // Only Enabled or Disabled is written, which also replaces a stored Paused status.
-        var status = isRealtimeEnabled ? RealtimeProtectionStatus.Enabled : RealtimeProtectionStatus.Disabled;
+        var status = isRealtimeEnabled ? RealtimeProtectionStatus.On : RealtimeProtectionStatus.Off;
 
         await _antivirusSettingsRepository.SetRealtimeProtectionStatus(status);
     }

@@ -36,7 +36,7 @@ public class RealtimeProtectionStatusCommandsHandler : IRequestHandler<TurnOnRea
         _logger.Info($"Snoozing realtime protection for {request.PauseTime}");
         // Paused is stored before the scanner pauses, so the stored status is already Paused if
         // the pause call throws.
-        await _antivirusSettingsRepository.SetRealtimeProtectionStatus(RealtimeProtectionStatus.Paused);
+        await _antivirusSettingsRepository.SetRealtimeProtectionStatus(RealtimeProtectionStatus.Snoozed);
         await _realtimeProtectionScanner.Pause(request.PauseTime);
     }
 
@@ -44,7 +44,7 @@ public class RealtimeProtectionStatusCommandsHandler : IRequestHandler<TurnOnRea
     {
         _logger.Info("Stopping realtime protection");
 
-        await _antivirusSettingsRepository.SetRealtimeProtectionStatus(RealtimeProtectionStatus.Disabled);
+        await _antivirusSettingsRepository.SetRealtimeProtectionStatus(RealtimeProtectionStatus.Off);
         // Disabled is stored first, so protection stays off across a restart even if stopping the
         // scanner throws.
         await _realtimeProtectionScanner.Stop();
@@ -74,7 +74,7 @@ public class RealtimeProtectionStatusCommandsHandler : IRequestHandler<TurnOnRea
         _logger.Info("Starting realtime protection");
 
         // Enabled is stored before starting and is kept even when Start returns false.
-        await _antivirusSettingsRepository.SetRealtimeProtectionStatus(RealtimeProtectionStatus.Enabled);
+        await _antivirusSettingsRepository.SetRealtimeProtectionStatus(RealtimeProtectionStatus.On);
 
         // A failed start comes back as false here rather than as an exception, and the caller gets
         // it in the result.

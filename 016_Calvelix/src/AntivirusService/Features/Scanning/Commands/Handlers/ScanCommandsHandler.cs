@@ -7,6 +7,7 @@ using Calvelix.AntivirusService.Features.Scanning.Starters;
 using TelleRen.Persistence.Contracts.Scanning;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Timing;
+using ScanType = Calvelix.AntivirusService.Contracts.Scanning.Models.ScanType;
 
 
 namespace Calvelix.AntivirusService.Features.Scanning.Commands.Handlers;
@@ -44,7 +45,7 @@ public class ScanCommandsHandler : IRequestHandler<StartScanCommand>, IRequestHa
     /// </summary>
     public Task Handle(StartScanCommand request, CancellationToken cancellationToken)
     {
-        var model = new ScanRequest(request.Paths, request.ScanType);
+        var model = new ScanRequest(request.Paths, request.ScanType, scheduleId: null);
         
         _scanStarter.StartAsync(model).Forget();
         

@@ -64,7 +64,7 @@ namespace Calvelix.AntivirusService.Features.ScheduledScans.Commands.Handlers
             _logger.Info("Disabling Scheduled Scans");
             // The startup preference is stored before the schedules are changed, so a failure
             // part-way leaves every schedule still to be switched off at the next startup.
-            await _scheduledScansSettingsRepository.SetShouldEnableScheduledScansOnStartup(enable : false);
+            await _scheduledScansSettingsRepository.SetShouldEnableScheduledScansOnStartup(shouldEnable: false);
             // A null EnabledAt is what marks a schedule as off; the published IsEnabled is derived
             // from it.
             await SetScheduledScansEnabledAt(null);
@@ -123,7 +123,7 @@ namespace Calvelix.AntivirusService.Features.ScheduledScans.Commands.Handlers
             var message = new ScheduledScanUpdated(
                 schedule.Id,
                 schedule.Type.ToExternal(),
-                schedule.Days.ParseDaysOfWeek(),
+                ScheduledScanModelMapper.ParseDaysOfWeek(schedule.Days),
                 schedule.Hour,
                 schedule.Minute,
                 schedule.EnabledAt != null);

@@ -36,8 +36,8 @@ public class AntivirusSetupQueryHandler : IRequestHandler<AntivirusSetupStateQue
     }
 
     /// <summary>
-    /// Order matters: NotInstalled is checked first, so an engine that is absent is never reported
-    /// as Setup even when the connector is also idle.
+    /// Order matters: NotSetup is checked first, so an engine that is absent is never reported
+    /// as RepairNeeded even when the connector is also idle.
     /// </summary>
     public Task<EngineSetupState> Handle(AntivirusSetupStateQuery request, CancellationToken cancellationToken)
     {
@@ -45,18 +45,18 @@ public class AntivirusSetupQueryHandler : IRequestHandler<AntivirusSetupStateQue
 
         if (installationStatus == InstallationStatus.NotInstalled)
         {
-            return Task.FromResult(EngineSetupState.NotInstalled);
+            return Task.FromResult(EngineSetupState.NotSetup);
         }
 
         // An installed engine with no connection that is neither up nor being made is treated as
         // needing setup; a connection still in progress counts as Connected.
-        if (installationStatus == InstallationStatus.UpdateRequired ||
+        if (installationStatus == InstallationStatus.RepairRequired ||
             !_engineConnector.IsConnected() && !_engineConnector.IsConnecting())
         {
-            return Task.FromResult(EngineSetupState.Setup);
+            return Task.FromResult(EngineSetupState.RepairNeeded);
         }
 
-        return Task.FromResult(EngineSetupState.Connected);
+        return Task.FromResult(EngineSetupState.Setup);
     }
 
     public async Task<SetupConfig> Handle(CurrentAntivirusSetupConfigQuery request, CancellationToken cancellationToken)

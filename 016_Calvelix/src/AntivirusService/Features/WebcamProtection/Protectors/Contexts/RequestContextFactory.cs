@@ -166,17 +166,17 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Protectors.Context
         /// </summary>
         private static WebcamRequestContext CreateSystemWebcamRequestContext(WebcamRequest request, ProcessDetails processDetails)
         {
-            return new WebcamRequestContext(request, processDetails, isUnknownApp: false, canTrustApps: false, clientRegistered: true);
+            return new WebcamRequestContext(request, processDetails, isAppUnknown: false, isApprovalRequired: false, isValid: true);
         }
 
         private static WebcamRequestContext CreateUnknownAppWebcamRequestContext(WebcamRequest request, ProcessDetails processDetails)
         {
-            return new WebcamRequestContext(request, processDetails, isUnknownApp: true, canTrustApps: true, clientRegistered: true);
+            return new WebcamRequestContext(request, processDetails, isAppUnknown: true, isApprovalRequired: true, isValid: true);
         }
 
         private static WebcamRequestContext CreateAppWebcamRequestContext(WebcamRequest request, ProcessDetails processDetails)
         {
-            return new WebcamRequestContext(request, processDetails, isUnknownApp: false, canTrustApps: true, clientRegistered: true);
+            return new WebcamRequestContext(request, processDetails, isAppUnknown: false, isApprovalRequired: true, isValid: true);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Protectors.Context
         /// </summary>
         private static WebcamRequestContext CreateInvalidWebcamRequestContext(WebcamRequest request)
         {
-            return new WebcamRequestContext(request, new ProcessDetails(-1, string.Empty, string.Empty), isUnknownApp: true, canTrustApps: true, clientRegistered: false);
+            return new WebcamRequestContext(request, new ProcessDetails(-1, string.Empty, string.Empty), isAppUnknown: true, isApprovalRequired: true, isValid: false);
         }
     }
 }

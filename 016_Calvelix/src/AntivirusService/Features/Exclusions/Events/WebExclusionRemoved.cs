@@ -1,0 +1,12 @@
+using Calvelix.AntivirusService.Contracts.Exclusions.Models;
+using Calvelix.Messaging;
+
+namespace Calvelix.AntivirusService.Features.Exclusions.Events;
+
+public record WebExclusionRemoved : IEvent
+{
+    public required int Id { get; init; }
+    public required string Url { get; init; }
+    public required string Domain { get; init; }
+    public required WebExclusionType Type { get; init; }
+}

@@ -1,0 +1,5 @@
+using MediatR;
+
+namespace Calvelix.AntivirusService.Features.ExternalDevices.Commands;
+
+public record TurnOffExternalDeviceNotificationCommand : IRequest;

@@ -1,0 +1,5 @@
+using Calvelix.Messaging;
+
+namespace Calvelix.AntivirusService.Features.NetProtection.Events;
+
+public record NetProtectionInitializationCompleted : IEvent;

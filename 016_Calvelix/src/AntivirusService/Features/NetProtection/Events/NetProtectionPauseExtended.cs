@@ -1,0 +1,8 @@
+using Calvelix.Messaging;
+
+namespace Calvelix.AntivirusService.Features.NetProtection.Events;
+
+public record NetProtectionPauseExtended : IEvent
+{
+    public required TimeSpan ExtendTime { get; init; }
+}

@@ -1,0 +1,7 @@
+namespace Calvelix.AntivirusService.Features.ProxyMonitoring.Models;
+
+public enum ProxyIssueType
+{
+    ProxyMisconfiguration,
+    UnstableConnection
+}

@@ -1,0 +1,8 @@
+using Calvelix.Messaging;
+
+namespace Calvelix.AntivirusService.Features.ScheduledScans.Events;
+
+/// <summary>
+/// Carries no new value; it only signals that the startup setting changed.
+/// </summary>
+public record ScheduleScanStartUpConfigurationChanged : IEvent;

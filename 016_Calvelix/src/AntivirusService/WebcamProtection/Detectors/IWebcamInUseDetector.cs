@@ -1,9 +1,0 @@
-using Calvelix.Utilities.SystemProcesses;
-
-namespace Calvelix.AntivirusService.WebcamProtection.Detectors
-{
-    public interface IWebcamInUseDetector
-    {
-        ProcessDetails[] GetProcessesCurrentlyUsingWebcam();
-    }
-}

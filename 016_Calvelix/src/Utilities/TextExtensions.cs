@@ -1,0 +1,23 @@
+namespace Calvelix.Utilities;
+
+/// <summary>
+/// String and string-collection helpers the antivirus service calls. Their namespace is 026's
+/// (Calvelix.Utilities); they stand here until 026 holds them.
+/// </summary>
+public static class TextExtensions
+{
+    /// <summary>
+    /// Splits at the last occurrence of the separator into the part before and the part after it;
+    /// without the separator the whole text is the only part.
+    /// </summary>
+    public static string[] SplitOnLast(this string text, char separator)
+    {
+        var index = text.LastIndexOf(separator);
+        return index < 0 ? [text] : [text[..index], text[(index + 1)..]];
+    }
+
+    public static bool ContainsIgnoringCase(this IEnumerable<string> values, string value)
+    {
+        return values.Contains(value, StringComparer.OrdinalIgnoreCase);
+    }
+}
