@@ -22,5 +22,6 @@ public enum PauseStates
     NoStateAvailable,
     Disabling,
     PreResuming,
-    Resuming
+    Resuming,
+    Pausing
 }

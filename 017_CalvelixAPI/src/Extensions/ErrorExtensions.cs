@@ -6,6 +6,9 @@ namespace Calvelix.API.Extensions;
 
 public static class ErrorExtensions
 {
+    public static bool HasStatusCode(this IEnumerable<IError> errors, HttpStatusCode statusCode) =>
+        errors.FirstOrDefaultHttpError()?.StatusCode == statusCode;
+
     public static HttpError? FirstOrDefaultHttpError(this IEnumerable<IError> errors) =>
         errors?.OfType<HttpError>().FirstOrDefault();
 

@@ -17,6 +17,17 @@ public class EnvironmentWrapper : IEnvironment
 
     public static bool IsArm64 => RuntimeInformation.OSArchitecture == Architecture.Arm64;
 
+    /// <summary>
+    /// The resource folder of this machine's architecture: "arm64", "x64" or "x86".
+    /// </summary>
+    public static string GetResourceFolderNameBasedOnOperationSystem() =>
+        RuntimeInformation.OSArchitecture switch
+        {
+            Architecture.Arm64 => "arm64",
+            Architecture.X64 => "x64",
+            _ => "x86"
+        };
+
     public bool Is64BitOperatingSystem() => Environment.Is64BitOperatingSystem;
 
     public bool IsArm64BitOperatingSystem() => RuntimeInformation.OSArchitecture == Architecture.Arm64;

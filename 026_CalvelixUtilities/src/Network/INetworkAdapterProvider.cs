@@ -1,3 +1,4 @@
+using FluentResults;
 using Calvelix.Utilities.Network.Adapters;
 
 namespace Calvelix.Utilities.Network;
@@ -10,4 +11,8 @@ public interface INetworkAdapterProvider
     /// Reports the adapter state instead of a plain up or down flag.
     /// </summary>
     public NetworkAdapterState TryToGetCalvelixWireguardAdapterState();
+
+    Result TryToFindCalvelixWireGuardAdapter(NetworkAdapterCheckMethod checkMethod);
+
+    Task<NetworkAdapterState> GetWireguardAdapterStateAsyncEx(NetworkAdapterState ifAbsentReturn, CancellationToken cancellationToken = default);
 }

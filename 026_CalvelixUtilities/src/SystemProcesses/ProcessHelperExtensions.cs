@@ -15,4 +15,14 @@ public static class ProcessHelperExtensions
         Task finished = await Task.WhenAny(run, Task.Delay(timeoutInMs));
         return finished == run ? await run : -1;
     }
+
+    /// <summary>
+    /// Runs the command and returns its exit code; output and error lines go to the two callbacks.
+    /// </summary>
+    public static Task<int> Execute(this IProcessHelper processHelper, string command, string arguments,
+        Action<string> outputReceived, Action<string> errorReceived) =>
+        processHelper.RunProcess(command, arguments, outputReceived, (exception, message) => errorReceived(message ?? exception?.Message));
+
+    public static Task<int> RunAsync(this IProcessHelper processHelper, string command, string arguments, Action<string> outputReceived) =>
+        processHelper.RunProcess(command, arguments, outputReceived, (_, _) => { });
 }

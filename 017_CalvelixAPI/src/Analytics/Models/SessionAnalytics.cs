@@ -10,5 +10,11 @@ namespace Calvelix.API.Analytics.Models
     {
         [JsonProperty("session_id")]
         public string Id { get; set; }
+
+        /// <summary>
+        /// When the record was made; local storage keeps the newest records by it. Not sent.
+        /// </summary>
+        [JsonIgnore]
+        public DateTime CreatedOn { get; set; } = DateTime.UtcNow;
     }
 }

@@ -69,6 +69,7 @@ using Calvelix.Vpn.Infrastructure.Persistence.LiteDb.Factories;
 using Calvelix.Vpn.Infrastructure.Persistence.LiteDb.Options;
 using Calvelix.Vpn.Infrastructure.Persistence.LiteDb.Repositories;
 using WindowsDriverProvider = Calvelix.Utilities.OperatingSystem.DriverProvider;
+using KillSwitchHub = Calvelix.Service.Features.KillSwitch.Hubs.KillSwitchHub;
 
 namespace Calvelix.Service.Application;
 
@@ -113,7 +114,7 @@ internal static class ContainerProvider
             .SingleInstance();
         // Engines and layers are passed positionally, so reordering them changes which constructor
         // parameter each one binds to. The service's own executable path is passed last.
-        containerBuilder.Register(_ => new FirewallManager(
+        containerBuilder.Register<IFirewallManager>(_ => !OperatingSystem.IsWindows() ? new FakeFirewallManager() : new FirewallManager(
                 FirewallEngines.DynamicFirewallEngine,
                 FirewallLayer.LocalNetworkVisibility,
                 FirewallLayer.MaliciousLocalNetworkVisibility,
@@ -158,7 +159,7 @@ internal static class ContainerProvider
         containerBuilder.RegisterType<RouteManager>().AsImplementedInterfaces();
         containerBuilder.RegisterType<NetworkInterfaceProvider>().AsImplementedInterfaces();
         containerBuilder.RegisterType<NetworkAdapterProvider>().As<INetworkAdapterProvider>();
-        containerBuilder.RegisterType<NetworkHelper>().AsImplementedInterfaces();
+        containerBuilder.RegisterType<NetworkAdapterHelper>().AsImplementedInterfaces();
         containerBuilder.RegisterType<NetworkAvailabilityChecker>().AsImplementedInterfaces();
         containerBuilder.RegisterType<ProcessStarter>().AsImplementedInterfaces();
         containerBuilder.RegisterType<VpnServiceStartupManager>().AsSelf().SingleInstance();

@@ -181,9 +181,9 @@ namespace Calvelix.Service.Firewall
         }
 
         /// <summary>
-        /// The eight GUIDs are passed by ref, so the native side receives their addresses and may
+        /// The seven GUIDs are passed by ref, so the native side receives their addresses and may
         /// write back into the caller's variables. Each GUID comes with its own name and
-        /// description string.
+        /// description string; the service's executable path comes last.
         /// </summary>
         public static void Initialize(
             ref Guid providerGuid, string providerName, string providerDescription,
@@ -193,7 +193,7 @@ namespace Calvelix.Service.Firewall
             ref Guid inboundLocalLayerGuid, string inboundLocalLayerName, string inboundLocalLayerDescription,
             ref Guid outboundLocalLayerGuid, string outboundLocalLayerName, string outboundLocalLayerDescription,
             ref Guid leakProtectionLayerGuid, string leakProtectionLayerName, string leakProtectionLayerDescription,
-            ref Guid leakProtectionDnsLayerGuid, string leakProtectionDnsLayerName, string leakProtectionDnsLayerDescription)
+            string servicePath)
         {
             // Passes the caller's refs straight through, so any value written by the native call
             // reaches the original variables.
@@ -204,7 +204,7 @@ namespace Calvelix.Service.Firewall
                 ref inboundLocalLayerGuid, inboundLocalLayerName, inboundLocalLayerDescription,
                 ref outboundLocalLayerGuid, outboundLocalLayerName, outboundLocalLayerDescription,
                 ref leakProtectionLayerGuid, leakProtectionLayerName, leakProtectionLayerDescription,
-                ref leakProtectionDnsLayerGuid, leakProtectionDnsLayerName, leakProtectionDnsLayerDescription);
+                servicePath);
         }
 
         #region DllImport
@@ -436,7 +436,7 @@ namespace Calvelix.Service.Firewall
             ref Guid inboundLocalLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string inboundLocalLayerName, [MarshalAs(UnmanagedType.LPWStr)] string inboundLocalLayerDescription,
             ref Guid outboundLocalLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string outboundLocalLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outboundLocalLayerDescription,
             ref Guid leakProtectionLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string leakProtectionLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outleakProtectionLayerDescription,
-            ref Guid leakProtectionDnsLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string leakProtectionDnsLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outleakProtectionDnsLayerDescription);
+            [MarshalAs(UnmanagedType.LPWStr)] string servicePath);
 
         [DllImport("Resources\\x64\\Calvelix.Firewall.dll", EntryPoint = "Initialize", CallingConvention = CallingConvention.Cdecl)]
         static extern void Initialize_x64(
@@ -447,7 +447,7 @@ namespace Calvelix.Service.Firewall
             ref Guid inboundLocalLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string inboundLocalLayerName, [MarshalAs(UnmanagedType.LPWStr)] string inboundLocalLayerDescription,
             ref Guid outboundLocalLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string outboundLocalLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outboundLocalLayerDescription,
             ref Guid leakProtectionLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string leakProtectionLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outleakProtectionLayerDescription,
-            ref Guid leakProtectionDnsLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string leakProtectionDnsLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outleakProtectionDnsLayerDescription);
+            [MarshalAs(UnmanagedType.LPWStr)] string servicePath);
 
         [DllImport("Resources\\arm64\\Calvelix.Firewall.dll", EntryPoint = "Initialize", CallingConvention = CallingConvention.Cdecl)]
         static extern void Initialize_Arm64(
@@ -458,7 +458,7 @@ namespace Calvelix.Service.Firewall
             ref Guid inboundLocalLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string inboundLocalLayerName, [MarshalAs(UnmanagedType.LPWStr)] string inboundLocalLayerDescription,
             ref Guid outboundLocalLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string outboundLocalLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outboundLocalLayerDescription,
             ref Guid leakProtectionLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string leakProtectionLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outleakProtectionLayerDescription,
-            ref Guid leakProtectionDnsLayerGuid, [MarshalAs(UnmanagedType.LPWStr)] string leakProtectionDnsLayerName, [MarshalAs(UnmanagedType.LPWStr)] string outleakProtectionDnsLayerDescription);
+            [MarshalAs(UnmanagedType.LPWStr)] string servicePath);
 
         /// <summary>
         /// Runs the native Initialize for the current process architecture, with up to five
@@ -472,7 +472,7 @@ namespace Calvelix.Service.Firewall
             ref Guid inboundLocalLayerGuid, string inboundLocalLayerName, string inboundLocalLayerDescription,
             ref Guid outboundLocalLayerGuid, string outboundLocalLayerName, string outboundLocalLayerDescription,
             ref Guid leakProtectionLayerGuid, string leakProtectionLayerName, string leakProtectionLayerDescription,
-            ref Guid leakProtectionDnsLayerGuid, string leakProtectionDnsLayerName, string leakProtectionDnsLayerDescription)
+            string servicePath)
         {
             // The retry pattern matches TryDoJobWithRetries, but the native call returns nothing,
             // so success simply means no exception was thrown.
@@ -493,7 +493,7 @@ namespace Calvelix.Service.Firewall
                                 ref inboundLocalLayerGuid, inboundLocalLayerName, inboundLocalLayerDescription,
                                 ref outboundLocalLayerGuid, outboundLocalLayerName, outboundLocalLayerDescription,
                                 ref leakProtectionLayerGuid, leakProtectionLayerName, leakProtectionLayerDescription,
-                                ref leakProtectionDnsLayerGuid, leakProtectionDnsLayerName, leakProtectionDnsLayerDescription);
+                                servicePath);
                             break;
                         case Architecture.X64:
                             Initialize_x64(ref providerGuid, providerName, providerDescription,
@@ -503,7 +503,7 @@ namespace Calvelix.Service.Firewall
                                 ref inboundLocalLayerGuid, inboundLocalLayerName, inboundLocalLayerDescription,
                                 ref outboundLocalLayerGuid, outboundLocalLayerName, outboundLocalLayerDescription,
                                 ref leakProtectionLayerGuid, leakProtectionLayerName, leakProtectionLayerDescription,
-                                ref leakProtectionDnsLayerGuid, leakProtectionDnsLayerName, leakProtectionDnsLayerDescription);
+                                servicePath);
                             break;
                         case Architecture.Arm64:
                             Initialize_Arm64(ref providerGuid, providerName, providerDescription,
@@ -513,7 +513,7 @@ namespace Calvelix.Service.Firewall
                                 ref inboundLocalLayerGuid, inboundLocalLayerName, inboundLocalLayerDescription,
                                 ref outboundLocalLayerGuid, outboundLocalLayerName, outboundLocalLayerDescription,
                                 ref leakProtectionLayerGuid, leakProtectionLayerName, leakProtectionLayerDescription,
-                                ref leakProtectionDnsLayerGuid, leakProtectionDnsLayerName, leakProtectionDnsLayerDescription);
+                                servicePath);
                             break;
                     }
                     // This break leaves the retry loop after an attempt that did not throw. The

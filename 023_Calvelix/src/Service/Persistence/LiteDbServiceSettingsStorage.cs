@@ -264,7 +264,7 @@ namespace Calvelix.Service.Persistence
                 var wgKey = doc["WireguardPublicKey"].AsString;
 
                 // Documents that mark a location static but store no type are read back as static.
-                if (isStatic && locationType == LocationType.Unknown) locationType = LocationType.Static;
+                if (isStatic && locationType == LocationType.Generic) locationType = LocationType.Static;
 
                 // Order matters: optimal takes precedence over transit, and a plain location is
                 // the fallback.

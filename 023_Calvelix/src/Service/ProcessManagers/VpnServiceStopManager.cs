@@ -30,8 +30,8 @@ public class VpnServiceStopManager : IHandle<VpnServiceStopped>
         {
             await _mediator.Send(new DisconnectCommand
             {
-                ConnectionChangeIntent = ConnectionChangeIntent.ProtocolChange | ConnectionChangeIntent.ServiceShutdown,
-                ConnectionReason = ConnectionReason.Unknown
+                ConnectionChangeIntent = ConnectionChangeIntent.ReconnectAfterProtocolChange | ConnectionChangeIntent.ShutDown,
+                ConnectionReason = ConnectionReason.Regular
             }, cancellationToken);
         }
         catch(Exception ex)

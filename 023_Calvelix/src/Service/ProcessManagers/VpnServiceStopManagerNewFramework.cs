@@ -34,8 +34,8 @@ public class VpnServiceStopManagerNewFramework : IHandle<VpnServiceStopped>
         {
             await _mediator.Send(new DisconnectCommand
             {
-                ConnectionChangeIntent = ConnectionChangeIntent.ServiceStop,
-                ConnectionReason = ConnectionReason.UserInitiated
+                ConnectionChangeIntent = ConnectionChangeIntent.ShutDown,
+                ConnectionReason = ConnectionReason.Regular
             }, cancellationToken);
         }
         catch (Exception e)

@@ -3,6 +3,7 @@ using System.IO;
 using Calvelix.Service.Constants;
 using Calvelix.Utilities;
 using Topshelf;
+using Calvelix.Utilities.Environments;
 
 namespace Calvelix.Service.Recovery;
 

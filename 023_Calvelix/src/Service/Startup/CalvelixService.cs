@@ -30,6 +30,8 @@ using Calvelix.Vpn.Infrastructure.Persistence.Contracts.Migrations;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.Extensions.Logging;
+using ILogger = NLog.ILogger;
 
 namespace Calvelix.Service.Startup
 {

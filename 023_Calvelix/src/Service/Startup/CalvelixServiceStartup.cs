@@ -22,6 +22,7 @@ using IServiceProvider = System.IServiceProvider;
 using MediatR;
 using Calvelix.Service.Features.WebContentBlocker.Commands;
 using Calvelix.Service.Features.LeakProtection.Managers;
+using Calvelix.Service.HostingEnvironment.Observers;
 
 namespace Calvelix.Service.Startup;
 

@@ -3,6 +3,7 @@ using Calvelix.Service.Firewall;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.KillSwitch;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.Legacy;
+using KillSwitchSettings = Calvelix.Vpn.Infrastructure.Persistence.Contracts.KillSwitch.KillSwitchSettings;
 
 namespace Calvelix.Service.Features.KillSwitch;
 

@@ -8,7 +8,6 @@ using Calvelix.Service.VPN.Wireguard.Options;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Network;
 using Calvelix.Utilities.Network.Adapters;
-using IResult = FluentResults.IResult;
 
 namespace Calvelix.Service.VPN.Wireguard
 {

@@ -31,6 +31,7 @@ using Calvelix.Utilities;
 using Calvelix.Utilities.AppVersion;
 using Calvelix.Utilities.Device;
 using DohResolver = Calvelix.Infrastructure.Networking.DnsService.Resolvers.DohResolver;
+using IHttpClientFactory = Calvelix.API.Http.IHttpClientFactory;
 
 namespace Calvelix.Service.Common.Api.Registration
 {

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using NLog;
 using Calvelix.Messaging;
 using Calvelix.Service.Common.PowerProfile.Events;
+using Calvelix.Service.HostingEnvironment.Observers;
 
 namespace Calvelix.Service.Common.PowerProfile.Observers;
 

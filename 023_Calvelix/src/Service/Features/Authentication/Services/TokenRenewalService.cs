@@ -29,6 +29,7 @@ public class TokenRenewalService : ITokenRenewalService, ITokenRefresher
     private readonly IUserLoginService _userLoginService;
     private readonly ITokenRenewalEvaluator _tokenRenewalEvaluator;
     private readonly IAsyncPolicy _renewPolicy;
+    private readonly TimeSpan _refreshInAdvancePeriod;
     private readonly ILogger _logger = LogManager.GetCurrentClassLogger();
     private readonly AsyncLock _lock = new();
 
@@ -46,6 +47,7 @@ public class TokenRenewalService : ITokenRenewalService, ITokenRefresher
         _userLoginService = userLoginService;
         _tokenRenewalEvaluator = tokenRenewalEvaluator;
         _renewPolicy = CreateRenewPolicy(refreshTokenOptions);
+        _refreshInAdvancePeriod = TimeSpan.FromMinutes(refreshTokenOptions.RefreshTokenInAdvancePeriodInMinutes);
     }
 
     public async Task RefreshTokens()
@@ -74,7 +76,7 @@ public class TokenRenewalService : ITokenRenewalService, ITokenRefresher
             // is returned without renewing. Example: two requests hold token A; the first renews
             // to B, and the second finds B stored and reuses it.
             if (currentAuthToken != storedAuthToken &&
-                !_tokenRenewalEvaluator.IsTokenRefreshRequired(storedAuthToken))
+                !_tokenRenewalEvaluator.IsTokenRefreshRequired(storedAuthToken, _refreshInAdvancePeriod))
             {
                 return storedAuthToken;
             }

@@ -11,6 +11,7 @@ using Calvelix.Service.Firewall;
 using Calvelix.Service.Firewall.Features.SharkDivert;
 using Calvelix.SplitTunnel;
 using Calvelix.Utilities.Environments;
+using AppSplitTunnelHub = Calvelix.Service.Features.Bypasser.Hubs.AppSplitTunnelHub;
 
 namespace Calvelix.Service.Features.Bypasser.Registration;
 

@@ -38,8 +38,7 @@ public class IpRoutingManager : IIpRoutingManager
                 continue;
             }
 
-            var exitCode = await _processHelper.RunCmdAsync(
-                "route",
+            var exitCode = await RunRouteCommand(
                 $"add {ip} mask 255.255.255.255 {gatewayAddress} metric 1 if {ipv4InterfaceIndex}");
 
             // A non-zero exit code is only logged. The address is still recorded below.
@@ -51,7 +50,8 @@ public class IpRoutingManager : IIpRoutingManager
 
             bypassedIps.Add(new BypassedIp {
                 Ip = ip,
-                Type = Vpn.Infrastructure.Persistence.Contracts.Legacy.BypassedType.IpV4
+                InterfaceIndex = ipv4InterfaceIndex,
+                Gateway = gatewayAddress
             });
         }
 
@@ -60,20 +60,23 @@ public class IpRoutingManager : IIpRoutingManager
         // New entries are appended to the existing list as they are. Repeated calls with the same
         // address store it again.
         settingsList.AddRange(bypassedIps);
-        await _settings.SetSplitTunnelingSettings(settings with { BypassedIps = settingsList });
+        await _settings.SaveBypassedIps(settingsList);
     }
 
     /// <summary>
-    /// Removes the route for each stored IPv4 entry that parses. Exit codes are ignored, and the
+    /// Removes the route for each stored entry that parses. Exit codes are ignored, and the
     /// stored list is left unchanged.
     /// </summary>
     public async Task DeleteRoutes()
     {
         var settings = await _settings.GetSplitTunnelingSettings();
         foreach (var ip in settings.BypassedIps) {
-            if (ip.Type == Vpn.Infrastructure.Persistence.Contracts.Legacy.BypassedType.IpV4 && IPAddress.TryParse(ip.Ip, out _)) {
-                await _processHelper.RunCmdAsync("route", $"delete {ip.Ip}");
+            if (IPAddress.TryParse(ip.Ip, out _)) {
+                await RunRouteCommand($"delete {ip.Ip}");
             }
         }
     }
+
+    private Task<int> RunRouteCommand(string arguments) =>
+        _processHelper.RunProcess("route", arguments, output => _logger.Debug(output), (exception, message) => _logger.Error(exception, message));
 }

@@ -80,7 +80,7 @@ internal static class SharkDivertParametersValidator
             throw new ArgumentException("Main adapter ip address not valid: " + ipAddress);
         }
 
-        return new AdapterIpAddress(ipAddress);
+        return new AdapterIpAddress(ipAddress, null);
     }
 
     private static ApplicationsLists ValidateAppsLists(string splitAppsString,

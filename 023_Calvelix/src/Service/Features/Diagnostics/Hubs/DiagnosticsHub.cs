@@ -10,7 +10,6 @@ using Calvelix.ServiceContracts.Common;
 using Calvelix.ServiceContracts.Diagnostics.Events;
 using Calvelix.ServiceContracts.Diagnostics.Hubs;
 using Calvelix.Utilities;
-using Calvelix.Utilities.Windows.SystemOperations;
 
 namespace Calvelix.Service.Features.Diagnostics.Hubs;
 

@@ -12,10 +12,10 @@ public static class VpnProtocolMappings
     {
         return protocol switch
         {
-            VpnProtocol.WWGstl => 2,
-            VpnProtocol.Cast => 3,
-            VpnProtocol.Serial => 5,
-            VpnProtocol.Null => 0,
+            VpnProtocol.OpenVpnTcp => 2,
+            VpnProtocol.OpenVpnUdp => 3,
+            VpnProtocol.WireGuard => 5,
+            VpnProtocol.Automatic => 0,
             _ => throw new InvalidEnumArgumentException("Invalid protocol value", (int)protocol, protocol.GetType())
         };
     }

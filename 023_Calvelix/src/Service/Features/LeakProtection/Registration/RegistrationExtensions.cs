@@ -36,7 +36,7 @@ public static class RegistrationExtensions
             var newStrategy = c.Resolve<LeakProtectionExecutionWithPollyStrategy>();
             var legacyStrategy = c.Resolve<LeakProtectionExecutionWithCancellationStrategy>();
 
-            return new FeatureCompositeLeakProtectionExecutionStrategy(mediator, newStrategy, legacyStrategy);
+            return new FeatureCompositeLeakProtectionExecutionStrategy(mediator, legacyStrategy, newStrategy);
         }).AsImplementedInterfaces();
 
         builder.RegisterType<LeakProtectionExclusionsManager>()

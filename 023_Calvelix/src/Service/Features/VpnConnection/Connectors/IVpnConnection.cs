@@ -23,6 +23,6 @@ namespace Calvelix.Service.Features.VpnConnection.Connectors
 
         void UpdateExitLocation(Location exitLocation);
 
-        VpnConnectionState GetState();
+        Models.VpnConnectionState GetState();
     }
 }

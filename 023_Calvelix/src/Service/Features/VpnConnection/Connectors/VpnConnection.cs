@@ -1,3 +1,21 @@
+using Calvelix.Service.Features.VpnConnection.Connectors.Settings;
+using Calvelix.Service.Features.VpnConnection.Contexts;
+using Calvelix.Service.Features.VpnConnection.Models;
+using Calvelix.Service.Features.VpnConnection.Options;
+using Calvelix.Service.Features.VpnConnection.Protocols;
+using Calvelix.ServiceContracts.VPN.Models;
+using Calvelix.ServiceContracts.VpnConnection.Models;
+using Calvelix.Utilities.Scheduling;
+using Calvelix.Utilities.Timing;
+using Calvelix.Utilities.Windows.Analytics;
+using PauseVpn = Calvelix.ServiceContracts.PauseVpn;
+using System.ComponentModel;
+using Calvelix.Service.Features.VpnConnection.Callbacks;
+using Calvelix.Service.Features.VpnConnection.Events;
+using Calvelix.Service.Features.VpnConnection.Exceptions;
+using Calvelix.Service.Features.VpnConnection.Models.Mappers;
+using Calvelix.Utilities;
+
 namespace Calvelix.Service.Features.VpnConnection.Connectors;
 
 /// <summary>
@@ -78,7 +96,7 @@ public class VpnConnection : IVpnConnection
         // reconnect alongside this one.
         StopPauseScheduler();
 
-        _context.SetConnectionChangeIntent(ConnectionChangeIntent.DisablingPause);
+        _context.SetConnectionChangeIntent(ConnectionChangeIntent.ConnectDuringPause);
         await DisablePause(PauseVpn.PauseStates.Disabling);
     }
 
@@ -93,7 +111,7 @@ public class VpnConnection : IVpnConnection
             _context.SetIsStateChangeExpected(true);
             LogActionStarted("pausing");
 
-            _context.SetConnectionChangeIntent(ConnectionChangeIntent.PausingVpn);
+            _context.SetConnectionChangeIntent(ConnectionChangeIntent.Pause);
             // A disconnection transaction is started for the pause's own disconnect, tagged with
             // the pausing intent.
             SetDisconnectionTransaction(_context.ConnectionReason, _context.ConnectionChangeIntent);
@@ -120,7 +138,7 @@ public class VpnConnection : IVpnConnection
             StopPauseScheduler();
             // A failed pause resets the pause state and publishes a pause error instead of a
             // connection error. The exception is not rethrown.
-            await ChangePauseState(PauseVpn.PauseStates.Default);
+            await ChangePauseState(PauseVpn.PauseStates.Disabled);
             await NotifyPauseErrorOccured(e);
         }
     }
@@ -304,8 +322,8 @@ public class VpnConnection : IVpnConnection
                                         {
                                             // The intent is set before the reconnect starts, so
                                             // any events it raises carry the end-of-pause intent.
-                                            _context.SetConnectionChangeIntent(ConnectionChangeIntent.PausedVpnEnded);
-                                            return DisablePause(PauseVpn.PauseStates.Ended);
+                                            _context.SetConnectionChangeIntent(ConnectionChangeIntent.ConnectAfterPause);
+                                            return DisablePause(PauseVpn.PauseStates.Resuming);
                                         });
 
     private void StopPauseScheduler() => _scheduler.Stop();
@@ -363,9 +381,9 @@ public class VpnConnection : IVpnConnection
         }
         finally
         {
-            // The pause state always returns to Default, whether the reconnect succeeded, was
+            // The pause state always returns to Disabled, whether the reconnect succeeded, was
             // cancelled or failed.
-            await ChangePauseState(PauseVpn.PauseStates.Default);
+            await ChangePauseState(PauseVpn.PauseStates.Disabled);
         }
     }
 
@@ -592,5 +610,5 @@ public class VpnConnection : IVpnConnection
     /// <summary>
     /// Every intent except Reconnecting ends the session for good.
     /// </summary>
-    private static bool IsDoneWithIntent(ConnectionChangeIntent intent) => intent is not ConnectionChangeIntent.Reconnecting;
+    private static bool IsDoneWithIntent(ConnectionChangeIntent intent) => intent is not ConnectionChangeIntent.ReconnectOnConnectionRecovery;
 }

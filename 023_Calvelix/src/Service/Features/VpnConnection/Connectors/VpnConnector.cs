@@ -7,6 +7,10 @@ using Calvelix.Service.Features.VpnConnection.Models;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.VpnConnection.Models;
 using Calvelix.Utilities;
+using VpnConnectRequest = Calvelix.Service.Features.VpnConnection.Models.VpnConnectRequest;
+using VpnConnectManuallyRequest = Calvelix.Service.Features.VpnConnection.Models.VpnConnectManuallyRequest;
+using VpnDisconnectRequest = Calvelix.Service.Features.VpnConnection.Models.VpnDisconnectRequest;
+using VpnConnectionState = Calvelix.Service.Features.VpnConnection.Models.VpnConnectionState;
 
 namespace Calvelix.Service.Features.VpnConnection.Connectors;
 

@@ -1,8 +1,9 @@
 using Calvelix.Messaging;
 using Calvelix.ServiceContracts.VpnConnection.Models;
-using VPN = Calvelix.ServiceContracts.VPN.Models;
 
 namespace Calvelix.Service.Features.VpnConnection.Events;
+
+using VPN = Calvelix.ServiceContracts.VPN.Models;
 
 /// <summary>
 /// All members are required, so a publisher must set each one. Protocol and Location come from the

@@ -1,8 +1,9 @@
 using Calvelix.Messaging;
 using Calvelix.ServiceContracts.VpnConnection.Models;
-using VPN = Calvelix.ServiceContracts.VPN.Models;
 
 namespace Calvelix.Service.Features.VpnConnection.Events;
+
+using VPN = Calvelix.ServiceContracts.VPN.Models;
 
 /// <summary>
 /// Every member is required. Two events with equal values compare equal because this is a record.

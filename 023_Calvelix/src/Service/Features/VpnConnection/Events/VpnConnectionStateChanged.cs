@@ -1,3 +1,6 @@
+using Calvelix.ServiceContracts.VPN.Models;
+using Calvelix.ServiceContracts.VpnConnection.Models;
+
 namespace Calvelix.Service.Features.VpnConnection.Events;
 
 /// <summary>

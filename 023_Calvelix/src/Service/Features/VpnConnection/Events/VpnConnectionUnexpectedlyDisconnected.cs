@@ -1,3 +1,5 @@
+using Calvelix.ServiceContracts.VPN.Models;
+
 namespace Calvelix.Service.Features.VpnConnection.Events;
 
 /// <summary>

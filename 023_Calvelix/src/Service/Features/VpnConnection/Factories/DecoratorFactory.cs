@@ -21,6 +21,7 @@ using Calvelix.Service.Features.VpnConnection.Wireguard.Recovery;
 using Calvelix.Service.PhantomDevices;
 using Calvelix.Service.VPN.Wireguard;
 using Calvelix.Service.VPN.Wireguard.Configuration;
+using Calvelix.Service.HostingEnvironment.Observers;
 
 namespace Calvelix.Service.Features.VpnConnection.Factories;
 

@@ -89,12 +89,10 @@ public class ProtocolContextFactory : IProtocolContextFactory
 
         var context = new ProtocolContext
         {
-            AttemptCount = attemptCount
+            AttemptCount = attemptCount,
+            IsPostQuantumEnabled = await GetIsPostQuantumEnabled(),
+            IsManualLocation = false
         };
-        
-        context.IsPostQuantumEnabled = await GetIsPostQuantumEnabled();
-        
-        context.IsManualLocation = false;
         
         return context;
     }

@@ -85,13 +85,13 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
         private IVpnProtocolStrategy[] CreateOpenVpnTcpStrategies(bool isAutomatic)
         {
             var protocolContext = _protocolContextFactory.CreateOpenVpnTcpProtocolContext(isAutomatic, IsRequestRestricted);
-            return CreateProtocolStrategiesArray(protocolContext, () => CreateOpenVpnProtocol(VpnProtocol.OpenVPNTCP));
+            return CreateProtocolStrategiesArray(protocolContext, () => CreateOpenVpnProtocol(VpnProtocol.OpenVpnTcp));
         }
 
         private IVpnProtocolStrategy[] CreateOpenVpnUdpStrategies(bool isAutomatic)
         {
             var protocolContext = _protocolContextFactory.CreateOpenVpnUdpProtocolContext(isAutomatic, IsRequestRestricted);
-            return CreateProtocolStrategiesArray(protocolContext, () => CreateOpenVpnProtocol(VpnProtocol.OpenVPNUDP));
+            return CreateProtocolStrategiesArray(protocolContext, () => CreateOpenVpnProtocol(VpnProtocol.OpenVpnUdp));
         }
 
         /// <summary>

@@ -103,8 +103,8 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
                     }
                     break;
                 }
-                case VpnProtocol.OpenVPNTCP:
-                case VpnProtocol.OpenVPNUDP:
+                case VpnProtocol.OpenVpnTcp:
+                case VpnProtocol.OpenVpnUdp:
                 {
                     yield return strategy => _decoratorFactory.UnexpectedDisconnectDecorator(strategy, _location);
                     yield return strategy => _decoratorFactory.OpenVpnSelfHealDecorator(strategy);
@@ -124,7 +124,7 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
 
             // Added after IPv6, so for OpenVPN the await-state decorator is the outermost layer of
             // each attempt.
-            if (protocol is VpnProtocol.OpenVPNTCP or VpnProtocol.OpenVPNUDP)
+            if (protocol is VpnProtocol.OpenVpnTcp or VpnProtocol.OpenVpnUdp)
             {
                 yield return strategy => _decoratorFactory.OpenVpnAwaitStateDecorator(strategy);
             }

@@ -8,13 +8,16 @@ using Calvelix.Service.Features.VpnConnection.Common;
 using Calvelix.Service.Features.VpnConnection.Connectors;
 using Calvelix.Service.Features.VpnConnection.Connectors.Settings;
 using Calvelix.Service.Features.VpnConnection.Contexts;
-using Calvelix.Service.Features.VpnConnection.Interceptors;
 using Calvelix.Service.Features.VpnConnection.Models;
 using Calvelix.Service.Features.VpnConnection.Protocols;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.VpnConnection.Models;
 using Calvelix.Utilities.Windows.Analytics;
 using static Calvelix.Service.Features.VpnConnection.Factories.ParameterMethods;
+using VpnConnectRequest = Calvelix.Service.Features.VpnConnection.Models.VpnConnectRequest;
+using VpnConnectManuallyRequest = Calvelix.Service.Features.VpnConnection.Models.VpnConnectManuallyRequest;
+using VpnDisconnectRequest = Calvelix.Service.Features.VpnConnection.Models.VpnDisconnectRequest;
+using VpnConnectionState = Calvelix.Service.Features.VpnConnection.Models.VpnConnectionState;
 
 namespace Calvelix.Service.Features.VpnConnection.Factories
 {
@@ -53,7 +56,7 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
             VpnConnectManuallyRequest request,
             Func<VpnConnectionContext, IVpnProtocolStrategy, Location, IVpnConnection> createVpnConnectionInternal)
         {
-            var context = new VpnConnectionContext(scope, request.ConnectionId, request.Protocol, request.Host, isManual: true);
+            var context = new VpnConnectionContext(scope, request.ConnectionId, request.Protocol, request.Host, isManualConnection: true);
             // The transaction must be attached to the context before the creation-stage child is
             // started from it.
             SetupConnectionTransaction(scope, context, request.Protocol, request.ConnectionChangeIntent, request.ConnectionReason);
@@ -75,7 +78,7 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
             LogConnectionLocationDetails(request.Location);
             // For non-manual connections the location's connection name identifies the connection;
             // manual ones use the entered host instead.
-            var context = new VpnConnectionContext(scope, request.ConnectionId, request.Protocol, request.Location.ConnectionName, isManual: false);
+            var context = new VpnConnectionContext(scope, request.ConnectionId, request.Protocol, request.Location.ConnectionName, isManualConnection: false);
             SetupConnectionTransaction(scope, context, request.Protocol, request.ConnectionChangeIntent, request.ConnectionReason);
 
             // The span is disposed when the method returns or throws, so it also closes if
@@ -141,7 +144,7 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
 
             var strategy = request.Protocol switch
             {
-                VpnProtocol.Wireguard => await factory.CreateWireguardStrategy(),
+                VpnProtocol.WireGuard => await factory.CreateWireguardStrategy(),
                 VpnProtocol.OpenVpnTcp => factory.CreateOpenVpnTcpStrategy(),
                 VpnProtocol.OpenVpnUdp => factory.CreateOpenVpnUdpStrategy(),
                 VpnProtocol.Automatic => await factory.CreateAutomaticStrategy(),

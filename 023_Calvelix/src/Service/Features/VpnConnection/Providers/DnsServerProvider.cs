@@ -7,6 +7,7 @@ using Calvelix.Service.Features.CleanWeb.Queries;
 using Calvelix.Service.Features.WebContentBlocker.Providers;
 using System.Net;
 using System.Net.Sockets;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.VpnConnection.Providers;
 
@@ -54,15 +55,15 @@ public class DnsServerProvider : IDnsServerProvider
         // Any connected state that is not OpenVPN is treated as WireGuard, so a new protocol would
         // fall into the WireGuard branch.
         var networkAdapterType = vpnState.IsOpenVpnConnected
-            ? NetworkAdapterTypes.OpenVpnTap
-            : NetworkAdapterTypes.WireGuardInterface;
+            ? NetworkAdapterTypes.CalvelixOpenVpnAdapter
+            : NetworkAdapterTypes.CalvelixWireguardAdapter;
         
         return GetNetworkAdapterDnsAddresses(networkAdapterType);
     }
 
     private IPAddress[] GetDefaultGatewayAdapterDnsIpAddresses()
     {
-        var defaultGatewayAdapterDns = GetNetworkAdapterDnsAddresses(NetworkAdapterTypes.DefaultGateway);
+        var defaultGatewayAdapterDns = GetNetworkAdapterDnsAddresses(NetworkAdapterTypes.DefaultGatewayAdapter);
 
         // An empty gateway result falls back to every adapter's IPv6 resolvers, which covers hosts
         // whose gateway adapter only has IPv6 DNS.

@@ -2,6 +2,8 @@ using FluentResults;
 using Calvelix.Service.Features.WebContentBlocker.Models;
 using Calvelix.ServiceContracts.WebContentBlocker.Models;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using WebContentBlockerDeviceState = Calvelix.ServiceContracts.WebContentBlocker.Models.WebContentBlockerDeviceState;
+using WebContentBlockerSettings = Calvelix.Service.Features.WebContentBlocker.Models.WebContentBlockerSettings;
 
 namespace Calvelix.Service.Features.WebContentBlocker.DataSync
 {

@@ -68,7 +68,7 @@ public class WebContentBlockerSettingsSynchronizer : IWebContentBlockerSettingsS
             DeviceName = string.Empty,
             IsEnabled = false, 
             IsProtected = false, 
-            State = WebContentBlockerDeviceState.Inactive, 
+            State = WebContentBlockerDeviceState.None, 
             BlockedWebCategoryIds = []
         };
         await _webContentBlockerRepository.SaveWebContentBlockerData(zeroConfigData);

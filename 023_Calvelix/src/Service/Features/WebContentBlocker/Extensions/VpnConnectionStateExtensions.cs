@@ -10,16 +10,16 @@ public static class VpnConnectionStateExtensions
     {
         if (state.IsVpnConnected)
         {
-            if (state.Protocol == VpnProtocol.Wireguard)
+            if (state.Protocol == VpnProtocol.WireGuard)
             {
-                return [NetworkAdapterTypes.Ethernet, NetworkAdapterTypes.WiFi];
+                return [NetworkAdapterTypes.DefaultGatewayAdapter, NetworkAdapterTypes.CalvelixWireguardAdapter];
             }
-            if (state.Protocol is VpnProtocol.Openvpn or VpnProtocol.Obfuscated)
+            if (state.Protocol is VpnProtocol.OpenVpnTcp or VpnProtocol.OpenVpnUdp)
             {
-                return [NetworkAdapterTypes.Ethernet, NetworkAdapterTypes.Tap];
+                return [NetworkAdapterTypes.DefaultGatewayAdapter, NetworkAdapterTypes.CalvelixOpenVpnAdapter];
             }
         }
         // Any other case, disconnected or another protocol, yields Ethernet alone.
-        return [NetworkAdapterTypes.Ethernet];
+        return [NetworkAdapterTypes.DefaultGatewayAdapter];
     }
 }

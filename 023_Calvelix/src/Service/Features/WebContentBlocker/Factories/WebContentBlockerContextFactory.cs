@@ -8,6 +8,7 @@ using Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWorkflo
 using Calvelix.Service.Features.WebContentBlocker.Workflows.Common;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Factories
 {
@@ -56,10 +57,9 @@ namespace Calvelix.Service.Features.WebContentBlocker.Factories
                 ListenerEndpointIpv4 = listenerEndp4,
                 Allowlist = [listenerEndp4.IpAddress],
                 Code = code,
+                // Starts empty; the workflow fills it with adapters that need syncing later.
+                NetworkAdaptersToSynchronize = new List<NetworkAdapterConfiguration>(),
             };
-
-            // Starts empty; the workflow fills it with adapters that need syncing later.
-            context.NetworkAdaptersToSynchronize = new List<NetworkAdapterConfiguration>();
 
             return context;
         }
@@ -87,9 +87,8 @@ namespace Calvelix.Service.Features.WebContentBlocker.Factories
                 ListenerEndpointIpv4 = listenerEndpointIpv4,
                 Allowlist = [],
                 Code = code,
+                NetworkAdaptersToSynchronize = new List<NetworkAdapterConfiguration>(),
             };
-
-            context.NetworkAdaptersToSynchronize = new List<NetworkAdapterConfiguration>();
 
             return Task.FromResult(context);
         }
@@ -115,7 +114,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Factories
             // NetworkAdaptersToUpdate.
             var networkAdapterConfigurationsToUpdate
                 = _networkAdapterService.GetPrimaryNetworkAdapterConfigurations(
-                    [NetworkAdapterTypes.DefaultGatewayNetworkAdapter]);
+                    [NetworkAdapterTypes.DefaultGatewayAdapter]);
 
             var context = new ReconfigureForConnectedVpnContext
             {
@@ -181,7 +180,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Factories
 
             var networkAdapterConfigurationsToUpdate = _networkAdapterService
                 .GetPrimaryNetworkAdapterConfigurations(
-                    [NetworkAdapterTypes.DefaultGatewayNetworkAdapter]);
+                    [NetworkAdapterTypes.DefaultGatewayAdapter]);
 
             var listenerEndpointIpv4 = await GetListenerEndpointFromDnsFilterSettings();
 
@@ -204,7 +203,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Factories
 
             var modifiedNetworkAdapter = _networkAdapterService.GetNetworkAdapterConfiguration(
                 networkInterfaceId: modifiedNetworkInterfaceId,
-                networkAdapterType: NetworkAdapterTypes.DefaultGatewayNetworkAdapter);
+                networkAdapterType: NetworkAdapterTypes.DefaultGatewayAdapter);
 
             return new ReconfigureForNetworkChangesContext
             {
@@ -222,12 +221,12 @@ namespace Calvelix.Service.Features.WebContentBlocker.Factories
             {
                 VpnProtocol.OpenVpnUdp or VpnProtocol.OpenVpnTcp =>
                 [
-                    NetworkAdapterTypes.TapWindowsGuardianAdapter,
+                    NetworkAdapterTypes.CalvelixOpenVpnAdapter,
                 ],
 
                 VpnProtocol.WireGuard =>
                 [
-                    NetworkAdapterTypes.WireGuardNetworkAdapter,
+                    NetworkAdapterTypes.CalvelixWireguardAdapter,
                 ],
 
                 _ => [],
@@ -287,8 +286,8 @@ namespace Calvelix.Service.Features.WebContentBlocker.Factories
             return protocol switch
             {
                 VpnProtocol.OpenVpnUdp or VpnProtocol.OpenVpnTcp
-                    => NetworkAdapterTypes.TapWindowsGuardianAdapter,
-                VpnProtocol.WireGuard => NetworkAdapterTypes.WireGuardNetworkAdapter,
+                    => NetworkAdapterTypes.CalvelixOpenVpnAdapter,
+                VpnProtocol.WireGuard => NetworkAdapterTypes.CalvelixWireguardAdapter,
                 _ => throw new ArgumentOutOfRangeException(nameof(protocol), protocol, null),
             };
         }

@@ -1,6 +1,7 @@
 using Calvelix.Infrastructure.Networking.NetworkAdapters.Enums;
 using Calvelix.Infrastructure.Networking.NetworkAdapters.Models;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using NetworkAdapterProfileConfiguration = Calvelix.Infrastructure.Networking.NetworkAdapters.Models.NetworkAdapterProfileConfiguration;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Mappers;
 

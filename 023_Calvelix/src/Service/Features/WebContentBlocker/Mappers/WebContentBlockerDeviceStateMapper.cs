@@ -16,14 +16,14 @@ public static class WebContentBlockerDeviceStateMapper
     }
 
     /// <summary>
-    /// Only Active and Inactive are mapped. Any other value throws InvalidEnumArgumentException.
+    /// Only Active and Error are mapped. Any other value throws InvalidEnumArgumentException.
     /// </summary>
     public static global::Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker.WebContentBlockerDeviceState ToPersistence(this WebContentBlockerDeviceState model)
     {
         return model switch
         {
             WebContentBlockerDeviceState.Active => global::Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker.WebContentBlockerDeviceState.Active,
-            WebContentBlockerDeviceState.Inactive => global::Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker.WebContentBlockerDeviceState.Inactive,
+            WebContentBlockerDeviceState.Error => global::Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker.WebContentBlockerDeviceState.Error,
             _ => throw new InvalidEnumArgumentException($"value {model} is not mapped")
         };
     }

@@ -15,6 +15,7 @@ using System.Net.NetworkInformation;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Observers
 {

@@ -33,10 +33,10 @@ namespace Calvelix.Service.Features.WebContentBlocker.Observers
             // Any other device state leaves HasError as it is.
             switch (message.State)
             {
-                case WebContentBlockerDeviceState.Ok:
+                case WebContentBlockerDeviceState.Active:
                     await SetHasError(false);
                     break;
-                case WebContentBlockerDeviceState.Unavailable:
+                case WebContentBlockerDeviceState.Error:
                     await SetHasError(true);
                     break;
             }

@@ -36,7 +36,7 @@ public class TwoFactorAuthenticator(
         // Without stored config data there is no device id, so the call fails before reaching the
         // API.
         if (configData == null) return Result.Fail("Can't get device config data for two factor authentication");
-        if (purpose == TwoFactorAuthenticationRequestPurpose.SessionRotate)
+        if (purpose == TwoFactorAuthenticationRequestPurpose.Saving)
         {
             var triggerDto = new TwoFactorAuthenticationTriggerDto();
 
@@ -45,7 +45,7 @@ public class TwoFactorAuthenticator(
                 .AsResultAsync();
         }
 
-        var isProtected = purpose == TwoFactorAuthenticationRequestPurpose.Enable;
+        var isProtected = purpose == TwoFactorAuthenticationRequestPurpose.Locking;
         var dto = BuildTwoFactorAuthenticationDto(isProtected);
 
         return await _webContentBlockerApiClient

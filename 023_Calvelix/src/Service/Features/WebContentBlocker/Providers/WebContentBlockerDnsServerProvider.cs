@@ -5,6 +5,7 @@ using Calvelix.Infrastructure.Networking.NetworkAdapters.Models;
 using Calvelix.Service.Features.VpnConnection.Queries;
 using Calvelix.Service.Features.WebContentBlocker.Exceptions;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using Calvelix.Service.Features.WebContentBlocker.Models;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Providers;
 

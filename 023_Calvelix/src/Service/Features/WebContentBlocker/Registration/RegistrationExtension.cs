@@ -118,6 +118,7 @@ public static class RegistrationExtension
         configuration.RegisterType<DnsFilterService>().AsImplementedInterfaces();
         configuration.RegisterType<DnsFilterNativeMethodsWrapper>().AsImplementedInterfaces();
         configuration.RegisterType<NetworkAdapterService>().AsImplementedInterfaces().SingleInstance();
+        configuration.RegisterType<ManagementObjectQuery>().AsImplementedInterfaces();
         configuration.RegisterType<NetworkChangeNotifier>().AsImplementedInterfaces();
         configuration.RegisterType<NetworkAdapterIdProvider>().AsImplementedInterfaces().SingleInstance();
         configuration.RegisterType<NetshWrapper>().AsImplementedInterfaces().SingleInstance();

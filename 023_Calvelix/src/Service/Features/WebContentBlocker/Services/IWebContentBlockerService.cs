@@ -2,6 +2,7 @@ using Calvelix.Service.Features.WebContentBlocker.Models;
 using Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWorkflows;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.WebContentBlocker.Models;
+using WebContentBlockerSettings = Calvelix.Service.Features.WebContentBlocker.Models.WebContentBlockerSettings;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Services
 {

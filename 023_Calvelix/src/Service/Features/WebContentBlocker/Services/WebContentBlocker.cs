@@ -53,39 +53,32 @@ public class WebContentBlocker : IWebContentBlocker
     public bool IsEnabled { get; private set; }
 
     /// <summary>
-    /// shouldSyncWithApi is not read here; the context is built from settings, the current VPN
-    /// state and code alone.
+    /// The settings are sent to the API only when shouldSyncWithApi is set; the context is built
+    /// from settings, the current VPN state and code.
     /// </summary>
     public async Task<Result> Enable(WebContentBlockerSettings settings, bool shouldSyncWithApi, string code = "", CancellationToken token = default)
     {
-        // Step order matters: server data is fetched and saved locally before the resolver cache
-        // is filled, and DNS servers are assigned to adapters only after the cache holds the
-        // domains and whitelist.
-        var workflow = new ReversibleWorkflowBuilder<ApplySettingsContext>()
-            .AddStep<ILeakProtectionReconfigurationSettings>(_workflowStepFactory.CreateReconfigureLeakProtectionStep())
-            .AddStep(_workflowStepFactory.CreateIpTablesManagementStep())
-            .AddStep(_workflowStepFactory.CreateUpdateDnsResolverStep())
-            .AddStep<INetworkAdapterConfiguration>(_workflowStepFactory.CreateUpdateNetworkAdapterStep())
-            .AddStep<IApi>(_workflowStepFactory.CreateGetDomainsFromServerStep())
-            .AddStep<IApi>(_workflowStepFactory.CreateGetDomainGroupsFromServerStep())
-            .AddStep<ILocalDataBase>(_workflowStepFactory.CreateSaveDomainsToLocalDbStep())
-            .AddStep<ILocalDataBase>(_workflowStepFactory.CreateSaveDomainsGroupsToLocalDbStep())
-            .AddStep<IDnsResolver>(_workflowStepFactory.CreateAddDomainsInCacheStep())
-            .AddStep<IDnsResolver>(_workflowStepFactory.CreateAddDomainGroupsInCacheStep())
-            .AddStep<IDnsResolver>(_workflowStepFactory.CreateAddWhiteListDomainInCacheStep())
-            .AddStep<INetworkAdapterConfiguration>(_workflowStepFactory.CreateAssignDnsServersToNetworkAdaptersStep())
-            .AddStep(_workflowStepFactory.CreateSendDnsEnableStatisticsStep())
-            .AddStep(_workflowStepFactory.CreateSendDomainsUpdateStatisticsStep())
-            .AddStep(_workflowStepFactory.CreateGetWebContentBlockerServiceVersionStep())
-            .AddStep(_workflowStepFactory.CreateSendDnsVersionStep())
-            .AddStep<IUpdateWebContentBlockerSettingsVersion>(_workflowStepFactory.CreateUpdateWebContentBlockerSettingsVersionStep())
-            .Build();
+        // Step order matters: the local DNS listener runs and resolves before the adapters are
+        // pointed at it, and leak protection lets the listener through only after that.
+        var builder = new ReversibleWorkflowBuilder<ApplySettingsContext>()
+            .AddStep(_workflowStepFactory.CreateDisableIPv6Step())
+            .AddStep(_workflowStepFactory.CreateStartLocalDnsListenerStep())
+            .AddStep(_workflowStepFactory.CreateCheckDnsResolutionStep())
+            .AddStep(_workflowStepFactory.CreateUpdateNetworkAdapterStep())
+            .AddStep(_workflowStepFactory.CreateReconfigureLeakProtectionStep())
+            .AddStep(_workflowStepFactory.CreateSaveWebContentBlockerSettingsToDbStep());
+        if (shouldSyncWithApi)
+        {
+            builder.AddStep(_workflowStepFactory.CreateSendSettingsToApiStep());
+        }
+
+        var workflow = builder.Build();
         
         // The VPN state is read before the try block, so a failure here propagates as an exception
         // instead of becoming a failed Result.
-        var connectionState = await _connectionStateProvider.Provide();
+        var connectionState = await _connectionStateProvider.GetVpnConnectionState();
 
-        var result = await Result.Try(async () =>
+        var result = await Result.Try(async Task () =>
         {
             var context = _webContentBlockerContextFactory.CreateContextToEnable(settings, connectionState, code);
             await workflow.Run(context, token);
@@ -119,7 +112,7 @@ public class WebContentBlocker : IWebContentBlocker
             .AddStep<IUpdateNetworkAdapterConfiguration>(_workflowStepFactory.CreateUpdateNetworkAdapterStep())
             .Build();
 
-        return await Result.Try(async () =>
+        return await Result.Try(async Task () =>
         {
             var context = await _webContentBlockerContextFactory.CreateContextToReconfigureForConnectedVpn(settings, protocol);
             await workflow.Run(context, token);
@@ -129,23 +122,27 @@ public class WebContentBlocker : IWebContentBlocker
     }
 
     /// <summary>
-    /// Like Enable, this does not read shouldSyncWithApi.
+    /// Like Enable, the settings are sent to the API only when shouldSyncWithApi is set.
     /// </summary>
     public async Task<Result> Disable(WebContentBlockerSettings settings, bool shouldSyncWithApi, string code = "", CancellationToken token = default)
     {
-        var workflow = new ReversibleWorkflowBuilder<DisableSettingsContext>()
-            .AddStep<ILeakProtectionReconfigurationSettings>(_workflowStepFactory.CreateReconfigureLeakProtectionStep())
-            .AddStep(_workflowStepFactory.CreateIpTablesManagementStep())
-            .AddStep<IUpdateDnsResolverSettings>(_workflowStepFactory.CreateUpdateDnsResolverStep())
-            .AddStep<IUpdateNetworkAdapterConfiguration>(_workflowStepFactory.CreateUpdateNetworkAdapterStep())
-            .AddStep(_workflowStepFactory.CreateSendDnsDisableStatisticsStep())
-            .AddStep(_workflowStepFactory.CreateSendWebContentBlockerStatisticsStep())
-            .Build();
+        var builder = new ReversibleWorkflowBuilder<DisableSettingsContext>()
+            .AddStep(_workflowStepFactory.CreateRestoreNetworkAdapterStep())
+            .AddStep(_workflowStepFactory.CreateStopLocalDnsProxyStep())
+            .AddStep(_workflowStepFactory.CreateReconfigureLeakProtectionStep())
+            .AddStep(_workflowStepFactory.CreateEnableIPv6Step())
+            .AddStep(_workflowStepFactory.CreateSaveWebContentBlockerSettingsToDbStep());
+        if (shouldSyncWithApi)
+        {
+            builder.AddStep(_workflowStepFactory.CreateSendSettingsToApiStep());
+        }
+
+        var workflow = builder.Build();
 
         // As in Enable, a failure here escapes as an exception instead of a failed Result.
-        var connectionState = await _connectionStateProvider.Provide();
+        var connectionState = await _connectionStateProvider.GetVpnConnectionState();
 
-        var result = await Result.Try(async () =>
+        var result = await Result.Try(async Task () =>
         {
             var context = await _webContentBlockerContextFactory.CreateContextToDisable(settings, connectionState, code);
             await workflow.Run(context, token);
@@ -162,13 +159,14 @@ public class WebContentBlocker : IWebContentBlocker
     public async Task<Result> ReconfigureForDisconnectedVpn(WebContentBlockerSettings settings, VpnProtocol protocol, CancellationToken token = default)
     {
         var workflow = new ReversibleWorkflowBuilder<ReconfigureForDisconnectedVpnContext>()
-            .AddStep<ILeakProtectionReconfigurationSettings>(_workflowStepFactory.CreateReconfigureLeakProtectionStep())
-            .AddStep(_workflowStepFactory.CreateIpTablesManagementStep())
-            .AddStep<IUpdateDnsResolverSettings>(_workflowStepFactory.CreateUpdateDnsResolverStep())
-            .AddStep<IUpdateNetworkAdapterConfiguration>(_workflowStepFactory.CreateUpdateNetworkAdapterStep())
+            .AddStep(_workflowStepFactory.CreateRestoreNetworkAdapterStep())
+            .AddStep(_workflowStepFactory.CreateDisableIPv6Step())
+            .AddStep(_workflowStepFactory.CreateUpdateDnsResolverStep())
+            .AddStep(_workflowStepFactory.CreateUpdateNetworkAdapterStep())
+            .AddStep(_workflowStepFactory.CreateSynchronizeNetworkAdapterProfilesStep())
             .Build();
 
-        return await Result.Try(async () =>
+        return await Result.Try(async Task () =>
         {
             var context = await _webContentBlockerContextFactory.CreateContextToReconfigureForDisconnectedVpn(settings, protocol);
             await workflow.Run(context, token);
@@ -179,24 +177,19 @@ public class WebContentBlocker : IWebContentBlocker
     
     public async Task<Result> Reconfigure(WebContentBlockerSettings settings, bool shouldSyncWithApi, string code = "", CancellationToken token = default)
     {
-        // Here the resolver cache is filled before new domains are fetched and saved, so the cache
-        // steps work from data already held, not from this fetch.
-        var workflow = new ReversibleWorkflowBuilder<ReconfigureSettingsContext>()
-            .AddStep<ILeakProtectionReconfigurationSettings>(_workflowStepFactory.CreateReconfigureLeakProtectionStep())
-            .AddStep(_workflowStepFactory.CreateIpTablesManagementStep())
-            .AddStep<IUpdateDnsResolverSettings>(_workflowStepFactory.CreateUpdateDnsResolverStep())
-            .AddStep<IUpdateNetworkAdapterConfiguration>(_workflowStepFactory.CreateUpdateNetworkAdapterStep())
-            .AddStep<IDnsResolver>(_workflowStepFactory.CreateAddDomainsInCacheStep())
-            .AddStep<IDnsResolver>(_workflowStepFactory.CreateAddWhiteListDomainInCacheStep())
-            .AddStep<IApi>(_workflowStepFactory.CreateGetDomainsFromServerStep())
-            .AddStep<IApi>(_workflowStepFactory.CreateGetDomainGroupsFromServerStep())
-            .AddStep<ILocalDataBase>(_workflowStepFactory.CreateSaveDomainsToLocalDbStep())
-            .AddStep<ILocalDataBase>(_workflowStepFactory.CreateSaveDomainsGroupsToLocalDbStep())
-            .AddStep(_workflowStepFactory.CreateGetWebContentBlockerServiceVersionStep())
-            .AddStep(_workflowStepFactory.CreateSendDnsVersionStep())
-            .Build();
+        // The new blocked categories take effect before the settings are stored, and are sent to
+        // the API only when shouldSyncWithApi is set.
+        var builder = new ReversibleWorkflowBuilder<ReconfigureSettingsContext>()
+            .AddStep(_workflowStepFactory.CreateUpdateBlockedCategoriesStep())
+            .AddStep(_workflowStepFactory.CreateSaveWebContentBlockerSettingsToDbStep());
+        if (shouldSyncWithApi)
+        {
+            builder.AddStep(_workflowStepFactory.CreateSendSettingsToApiStep());
+        }
 
-        var result = await Result.Try(async () =>
+        var workflow = builder.Build();
+
+        var result = await Result.Try(async Task () =>
         {
             var context = _webContentBlockerContextFactory.CreateContextToReconfigure(settings, code);
             await workflow.Run(context, token);
@@ -209,12 +202,11 @@ public class WebContentBlocker : IWebContentBlocker
     {
         // No cancellation token is passed, so cleanup cannot be cancelled once started.
         var workflow = new ReversibleWorkflowBuilder<CleanUpContext>()
-            .AddStep<ILeakProtectionReconfigurationSettings>(_workflowStepFactory.CreateCleanWiFiRuleStep())
-            .AddStep(_workflowStepFactory.CreateRemoveStaticDnsServerStep())
-            .AddStep(_workflowStepFactory.CreateUpdateSettingsWorkflowCacheStep())
+            .AddStep(_workflowStepFactory.CreateRestoreNetworkAdapterStep())
+            .AddStep(_workflowStepFactory.CreateCleanupDatabaseFromPreviousSessionsStep())
             .Build();
 
-        var result = await Result.Try(async () =>
+        var result = await Result.Try(async Task () =>
         {
             var context = _webContentBlockerContextFactory.CreateCleanUpContext();
             await workflow.Run(context);
@@ -225,13 +217,12 @@ public class WebContentBlocker : IWebContentBlocker
 
     public async Task<Result> CleanUpOnShutDown()
     {
-        // Same as CleanUp but without the settings workflow cache step.
+        // Only the adapters are restored, through the shutdown restore step.
         var workflow = new ReversibleWorkflowBuilder<CleanUpOnShutdownContext>()
-            .AddStep<ILeakProtectionReconfigurationSettings>(_workflowStepFactory.CreateCleanWiFiRuleStep())
-            .AddStep(_workflowStepFactory.CreateRemoveStaticDnsServerStep())
+            .AddStep(_workflowStepFactory.CreateRestoreOnShutDownNetworkAdapterStep())
             .Build();
 
-        var result = await Result.Try(async () =>
+        var result = await Result.Try(async Task () =>
         {
             var context = await _webContentBlockerContextFactory.CreateCleanUpOnShutdownContext();
             await workflow.Run(context);
@@ -242,16 +233,17 @@ public class WebContentBlocker : IWebContentBlocker
     }
     
     /// <summary>
-    /// Only the iptables rules are rebuilt for the newly activated interface; DNS and adapter
-    /// settings stay as they are.
+    /// Only the newly activated interface is pointed at the filter again, with its profiles.
     /// </summary>
     public async Task<Result> ReconfigureForNetworkChanges(Guid activatedNetworkInterfaceId, CancellationToken token = default)
     {
         var workflow = new ReversibleWorkflowBuilder<ReconfigureForNetworkChangesContext>()
-            .AddStep(_workflowStepFactory.CreateIpTablesManagementStep())
+            .AddStep(_workflowStepFactory.CreateUpdateDnsResolverStep())
+            .AddStep(_workflowStepFactory.CreateUpdateNetworkAdapterStep())
+            .AddStep(_workflowStepFactory.CreateSynchronizeNetworkAdapterProfilesStep())
             .Build();
 
-        var result = await Result.Try(async () =>
+        var result = await Result.Try(async Task () =>
         {
             var context = await _webContentBlockerContextFactory.CreateContextToReconfigureForNetworkChanges(activatedNetworkInterfaceId);
             await workflow.Run(context, token);

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Calvelix.Service.Features.WebContentBlocker.Events;
 using Calvelix.Messaging;
 using Calvelix.Service.Features.WebContentBlocker.Models;
-using Calvelix.ServiceContracts.WebContentBlocker.Interfaces;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
 using Calvelix.Service.Features.WebContentBlocker.Mappers;
 using Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateChanges;
@@ -16,6 +15,7 @@ using Calvelix.ServiceContracts.WebContentBlocker.Models;
 using Calvelix.Service.Features.VpnConnection.Queries;
 using Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWorkflows;
 using WebContentBlockerCategory = Calvelix.ServiceContracts.WebContentBlocker.Models.WebContentBlockerCategory;
+using WebContentBlockerSettings = Calvelix.Service.Features.WebContentBlocker.Models.WebContentBlockerSettings;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Services;
 

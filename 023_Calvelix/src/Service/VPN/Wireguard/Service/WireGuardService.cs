@@ -157,7 +157,7 @@ namespace Calvelix.Service.VPN.Wireguard.Service
         {
             var request = new IpcRequest
             {
-                RequestType = IpcRequestType.GetStatus,
+                RequestType = IpcRequestType.GetWireguardStatus,
                 PipeName = "CalvelixWireguardPipe"
             };
 

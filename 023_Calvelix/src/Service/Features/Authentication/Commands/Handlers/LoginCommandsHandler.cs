@@ -131,25 +131,25 @@ public class LoginCommandsHandler(
             {
                 AuthToken = tfaError.AccessToken,
                 RenewToken = tfaError.RenewToken,
-                Error = LoginError.RequiresTwoFactorAuth
+                Error = LoginError.TwoFactorAuthenticationRequired
             },
             HttpError { StatusCode: System.Net.HttpStatusCode.TooManyRequests } => new LoginResult
             {
                 AuthToken = null,
                 RenewToken = null,
-                Error = LoginError.TooManyRequests
+                Error = LoginError.TooManyAttempts
             },
             NetworkUnreachableError _ => new LoginResult
             {
                 AuthToken = null,
                 RenewToken = null,
-                Error = LoginError.NetworkFailure
+                Error = LoginError.NetworkUnreachable
             },
             _ => new LoginResult
             {
                 RenewToken = null,
                 AuthToken = null,
-                Error = LoginError.GenericLoginError
+                Error = LoginError.Unknown
             }
         };
     }

@@ -1,7 +1,8 @@
 using Calvelix.Service.Messaging;
-using SplitTunneling = Calvelix.ServiceContracts.SplitTunneling;
 
 namespace Calvelix.Service.Features.Bypasser.Events.Mappers;
+
+using SplitTunneling = Calvelix.ServiceContracts.SplitTunneling;
 
 /// <summary>
 /// Copies the internal event into the contract type of the same name, field by field.

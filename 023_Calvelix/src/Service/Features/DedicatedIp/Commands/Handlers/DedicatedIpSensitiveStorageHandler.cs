@@ -4,6 +4,7 @@ using Calvelix.Service.Features.DedicatedIp.Mappers;
 using Calvelix.Service.Features.DedicatedIp.Queries;
 using Calvelix.ServiceContracts.DedicatedIp.Models;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.DedicatedIp;
+using DedicatedIpSensitiveData = Calvelix.ServiceContracts.DedicatedIp.Models.DedicatedIpSensitiveData;
 
 namespace Calvelix.Service.Features.DedicatedIp.Commands.Handlers;
 

@@ -1,4 +1,3 @@
-using Calvelix.Service.Features.VpnLogout.Events;
 using Contracts = Calvelix.ServiceContracts;
 
 namespace Calvelix.Service.Features.VpnConnection.Events.Mappers;

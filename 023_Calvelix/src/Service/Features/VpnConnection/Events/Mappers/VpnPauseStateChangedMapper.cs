@@ -1,10 +1,9 @@
-using Calvelix.Service.Features.VpnBlocking.Events;
 
 namespace Calvelix.Service.Features.VpnConnection.Events.Mappers;
 
 /// <summary>
-/// Maps VpnConnectionPauseStateChanged, whose service-side type comes from the VpnBlocking.Events
-/// namespace through the using above.
+/// Maps the service-side VpnConnectionPauseStateChanged of the Events namespace to the contract
+/// event.
 /// </summary>
 public class VpnPauseStateChangedMapper
     : VpnEventMapper<VpnConnectionPauseStateChanged,

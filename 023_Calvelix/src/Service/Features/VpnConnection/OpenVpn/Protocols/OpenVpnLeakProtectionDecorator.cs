@@ -179,7 +179,7 @@ public class OpenVpnLeakProtectionDecorator : IVpnProtocolStrategy
                 LogStartedEnablingLeakProtection("connect");
                 // The location IP is passed twice, and the protocol is always Tcp here whatever
                 // protocol the connection uses.
-                await _leakProtector.EnableCalvelixLeakProtection(VpnProtocol.Tcp, _location.IpAddress, _location.IpAddress, LeakProtectorCallbacks(), _context.ConnectionToken);
+                await _leakProtector.EnableCalvelixLeakProtection(VpnProtocol.OpenVpnTcp, _location.IpAddress, _location.IpAddress, LeakProtectorCallbacks(), _context.ConnectionToken);
                 LogFinishedEnablingLeakProtection("connect");
                 return Result.Ok();
             }

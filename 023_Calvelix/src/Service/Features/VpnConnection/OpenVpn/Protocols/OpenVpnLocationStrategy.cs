@@ -38,7 +38,7 @@ public class OpenVpnLocationStrategy : OpenVpnProtocolStrategyBase
 
     protected override async Task<OpenVpnEntry> CreateOpenVpnEntry()
     {
-        var port = Protocol == VpnProtocol.Tcp ? GetTcpPort() : GetUdpPort();
+        var port = Protocol == VpnProtocol.OpenVpnTcp ? GetTcpPort() : GetUdpPort();
         var serviceCredentials = await _serviceCredentialsProvider.GetServiceCredentials(_request.Location.Type, _request.SubscriptionState.UserId);
         return new OpenVpnEntry
         {
@@ -92,7 +92,7 @@ public class OpenVpnLocationStrategy : OpenVpnProtocolStrategyBase
     {
         return Protocol switch
         {
-            VpnProtocol.Tcp => "TCP",
+            VpnProtocol.OpenVpnTcp => "TCP",
             _ => "UDP",
         };
     }

@@ -51,7 +51,7 @@ public class OpenVpnManualLocationStrategy : OpenVpnProtocolStrategyBase
     {
         return Protocol switch
         {
-            VpnProtocol.Tcp => "TCP",
+            VpnProtocol.OpenVpnTcp => "TCP",
             _ => "UDP",
         };
     }

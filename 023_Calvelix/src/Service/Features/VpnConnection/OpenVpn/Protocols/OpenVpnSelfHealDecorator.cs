@@ -19,6 +19,7 @@ using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.VpnConnection.Models;
 using Calvelix.Utilities;
 using PowerStateChanged = Calvelix.Service.Common.PowerProfile.Events.PowerStateChanged;
+using Calvelix.Service.HostingEnvironment.Observers;
 
 namespace Calvelix.Service.Features.VpnConnection.OpenVpn.Protocols;
 
@@ -118,9 +119,8 @@ public class OpenVpnSelfHealDecorator(
         if (vpnStateChanged.State == ProtocolVpnState.Connected)
         {
             // Subscribing on every Connected event assumes the aggregator ignores a repeated
-            // subscription of the same handler. The priority flag lets this handler run ahead of
-            // others for drop events.
-            _eventAggregator.Subscribe(this, isPrioritySubscription: true);
+            // subscription of the same handler.
+            _eventAggregator.Subscribe(this);
         }
 
         await next(vpnStateChanged);
@@ -134,7 +134,7 @@ public class OpenVpnSelfHealDecorator(
         _networkSubscription?.Dispose();
         _reconnectSubscription = _eventAggregator
             .Observe<PowerStateChanged>()
-            .Where(a => a.State is PowerState.AwakeningFromStandbyAutomatic or PowerState.AwakeningFromStandby)
+            .Where(a => a.State is PowerState.ResumeAutomatic or PowerState.ResumeSuspend)
             .Take(1)
             .Subscribe(a => WaitForNetworkToReconnect());
     }
@@ -158,10 +158,10 @@ public class OpenVpnSelfHealDecorator(
         _logger.Info($"Reconnecting after unexpected disconnect. ConnectionId: {_context.ConnectionId}");
         // The reason and intent are set before Reconnect so that the state changes it produces are
         // attributed to restoring.
-        _context.SetConnectionReason(ConnectionReason.Restoring);
+        _context.SetConnectionReason(ConnectionReason.ReconnectAfterDrop);
         _context.SetConnectionChangeIntent(_context.IsManualConnection
-            ? ConnectionChangeIntent.ReconnectingAfterUnexpectedDisconnectManual
-            : ConnectionChangeIntent.ReconnectingAfterUnexpectedDisconnect);
+            ? ConnectionChangeIntent.ReconnectManuallyAfterUnexpectedDisconnect
+            : ConnectionChangeIntent.ReconnectAfterUnexpectedDisconnect);
 
         try
         {

@@ -50,7 +50,7 @@ public class OpenVpnServiceCredentialsRefreshDecorator(
         {
             // The intent is set before Reconnect so the resulting state changes are attributed to
             // the credentials update.
-            _context.SetConnectionChangeIntent(ConnectionChangeIntent.ReconnectingAfterServiceCredentialsUpdate);
+            _context.SetConnectionChangeIntent(ConnectionChangeIntent.ReconnectToRecentOnAuthorizationError);
             await _protocol.Reconnect();
         }
         else

@@ -8,6 +8,7 @@ using Calvelix.Service.Features.VpnConnection.Models;
 using Calvelix.Service.Features.VpnConnection.Protocols;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.Utilities;
+using Calvelix.Service.HostingEnvironment.Observers;
 
 namespace Calvelix.Service.Features.VpnConnection.OpenVpn.Protocols;
 
@@ -42,7 +43,7 @@ public class OpenVpnUnexpectedDisconnectDecorator : IVpnProtocolStrategy
         _machineState = machineState;
         _context = context;
         _location = location;
-        _wasConnected = new AtomicValue<bool>(value: false);
+        _wasConnected = new AtomicValue<bool>(initialValue: false);
     }
 
     /// <summary>
@@ -99,7 +100,7 @@ public class OpenVpnUnexpectedDisconnectDecorator : IVpnProtocolStrategy
     private async Task OnStateChanged(VpnStateChanged stateChanged, ProtocolCallback<VpnStateChanged> next)
     {
         if (stateChanged.State == ProtocolVpnState.Connected)
-            _wasConnected.UpdateIfDifferent(newValue: true);
+            _wasConnected.UpdateIfDifferent(value: true);
 
         if (!_context.IsStateChangeExpected && stateChanged.State == ProtocolVpnState.Disconnected)
         {
@@ -125,7 +126,7 @@ public class OpenVpnUnexpectedDisconnectDecorator : IVpnProtocolStrategy
     {
         // Resetting here means a later Disconnected state produces a new event only after another
         // Connected state.
-        _wasConnected.UpdateIfDifferent(newValue: false);
+        _wasConnected.UpdateIfDifferent(value: false);
         await _eventAggregator.PublishAsync(
             new VpnConnectionUnexpectedlyDisconnected
             {

@@ -22,7 +22,7 @@ public class VpnConnectionQueriesHandler : IRequestHandler<VpnConnectionStateQue
 
     /// <summary>
     /// Runs synchronously and returns a completed task. With no active connection it reports
-    /// NotPaused and Disconnected without details instead of null, so callers always receive a
+    /// Disabled (not paused) and Disconnected without details instead of null, so callers always receive a
     /// model.
     /// </summary>
     public Task<VpnConnectionState> Handle(VpnConnectionStateQuery request, CancellationToken cancellationToken)
@@ -32,7 +32,7 @@ public class VpnConnectionQueriesHandler : IRequestHandler<VpnConnectionStateQue
             ? VpnConnectionStateMapper.Map(activeConnectionState)
             : new VpnConnectionState
             {
-                PauseState = PauseStates.NotPaused,
+                PauseState = PauseStates.Disabled,
                 VpnState = VpnState.Disconnected,
                 ConnectionDetails = null
             };

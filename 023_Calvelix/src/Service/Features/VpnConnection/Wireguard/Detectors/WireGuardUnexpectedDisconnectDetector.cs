@@ -1,6 +1,7 @@
 using Calvelix.Service.Common.PowerProfile.Observers;
 using Calvelix.Service.Features.VpnConnection.Models;
 using Calvelix.Utilities.Network;
+using Calvelix.Service.HostingEnvironment.Observers;
 
 namespace Calvelix.Service.Features.VpnConnection.Wireguard.Detectors;
 

@@ -15,6 +15,7 @@ using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.VPN.Wireguard;
 using Calvelix.Utilities;
 using Calvelix.Service.Features.VpnConnection.Wireguard.Configuration;
+using Calvelix.Service.Common.Exceptions;
 
 namespace Calvelix.Service.Features.VpnConnection.Wireguard.Protocols;
 

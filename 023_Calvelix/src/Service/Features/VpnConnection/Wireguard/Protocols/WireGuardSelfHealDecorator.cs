@@ -216,7 +216,7 @@ public class WireGuardSelfHealDecorator :
 
         // The intent is set before reconnecting so state-change consumers can tell a self-heal
         // reconnect from a user one.
-        _context.SetConnectionChangeIntent(ConnectionChangeIntent.Recover);
+        _context.SetConnectionChangeIntent(ConnectionChangeIntent.ReconnectOnSelfHeal);
 
         _logger.Info($"Recovering connection due to self-heal. ConnectionId: {_context.ConnectionId}");
 
@@ -271,9 +271,9 @@ public class WireGuardSelfHealDecorator :
             _recoverySource.Reset();
         }
 
-        if (stateChanged.State is ProtocolVpnState.Reconnecting)
+        if (stateChanged.State is ProtocolVpnState.StartingConnection)
         {
-            // A Reconnecting state applies the active recovery's protocol settings before the
+            // The StartingConnection state that opens each (re)connect applies the active recovery's protocol settings before the
             // inner strategy continues. Outside self-heal this is EmptyRecovery.
             await _currentRecovery.ConfigureProtocol(_context.ConnectionToken);
         }

@@ -117,7 +117,7 @@ public class WireGuardUnexpectedDisconnectDecorator : IVpnProtocolStrategy,
         if (a.State == ProtocolVpnState.Connected)
         {
             Subscribe();
-            _wasUnexpectedDisconnectSent.UpdateIfDifferent(newValue: false);
+            _wasUnexpectedDisconnectSent.UpdateIfDifferent(value: false);
         }
 
         return Task.CompletedTask;
@@ -148,7 +148,7 @@ public class WireGuardUnexpectedDisconnectDecorator : IVpnProtocolStrategy,
         // The detector is asked first, so a healthy check never uses up the single report. The
         // second test fails when the flag was already true, which blocks duplicates.
         if (!_unexpectedDisconnectDetector.IsConnectionDown(networkAvailability) ||
-            !_wasUnexpectedDisconnectSent.UpdateIfDifferent(newValue: true))
+            !_wasUnexpectedDisconnectSent.UpdateIfDifferent(value: true))
         {
             return;
         }
@@ -165,7 +165,7 @@ public class WireGuardUnexpectedDisconnectDecorator : IVpnProtocolStrategy,
 
     private void Subscribe()
     {
-        _eventAggregator.Subscribe(this, asyncSubscribe: true);
+        _eventAggregator.Subscribe(this);
     }
 
     private void Unsubscribe()

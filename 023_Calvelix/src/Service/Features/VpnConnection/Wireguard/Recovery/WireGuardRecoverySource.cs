@@ -60,7 +60,7 @@ public class WireGuardRecoverySource : IWireGuardRecoverySource
         }
 
         // Key rotation condition
-        if (_shouldValidateKey || location.IsStatic || location.Type == LocationType.Physical)
+        if (_shouldValidateKey || location.IsStatic || location.Type == LocationType.DedicatedIp)
         {
             var keyIsValid = await _wireguardKeys.ValidateKeys(token);
             // Cleared whatever the result, so after one key check the next call can pick a new

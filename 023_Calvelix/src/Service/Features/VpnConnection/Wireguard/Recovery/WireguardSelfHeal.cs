@@ -17,6 +17,7 @@ namespace Calvelix.Service.Features.VpnConnection.Wireguard.Recovery;
 
 using ServiceContracts.VPN.Models;
 using Calvelix.Service.Features.VpnConnection.Wireguard.Events;
+using Calvelix.Utilities.Extensions;
 
 public class WireguardSelfHeal : IWireguardSelfHeal, IHandle<VpnConnectionStateChanged>, IDisposable
 {
@@ -145,7 +146,7 @@ public class WireguardSelfHeal : IWireguardSelfHeal, IHandle<VpnConnectionStateC
 
 	private bool CanRecover()
 	{
-		return !_isRecovering.Value && LatestLocation!.Type is not LocationType.Transit;
+		return !_isRecovering.Value && LatestLocation!.Type is not LocationType.MultiHop;
 	}
 
 	private async Task SendUnexpectedDisconnectIfNeeded(Guid connectionId)
@@ -293,6 +294,6 @@ public class WireguardSelfHeal : IWireguardSelfHeal, IHandle<VpnConnectionStateC
 	private bool IsWireguardAdapterDown()
 	{
 		// Any failure to find the adapter by either check method counts as the adapter being down.
-		return _networkAdapterProvider.TryToFindCalvelixWireGuardAdapter(NetworkAdapterCheckMethod.WmiAndHeartbeat).IsFailed;
+		return _networkAdapterProvider.TryToFindCalvelixWireGuardAdapter(NetworkAdapterCheckMethod.Default).IsFailed;
 	}
 }

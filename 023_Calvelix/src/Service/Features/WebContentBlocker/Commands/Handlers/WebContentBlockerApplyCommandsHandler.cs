@@ -210,7 +210,7 @@ public class WebContentBlockerApplyCommandsHandler : IRequestHandler<ApplyWebCon
 
         // Result.Try turns a repository exception into a failed Result, so the caller publishes a
         // failure event instead of throwing.
-        return await Result.Try(async () =>
+        return await Result.Try(async Task () =>
         {
             await _webContentBlockerRepository.SaveWebContentBlockerSettings(WebContentBlockerSettingsMapper.MapToData(updatedSettings));
         });

@@ -3,6 +3,7 @@ using Calvelix.Service.Features.WebContentBlocker.Mappers;
 using Calvelix.Service.Features.WebContentBlocker.Observers;
 using Calvelix.ServiceContracts.WebContentBlocker.Models;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using WebContentBlockerCategory = Calvelix.ServiceContracts.WebContentBlocker.Models.WebContentBlockerCategory;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Queries.Handlers;
 
@@ -61,7 +62,7 @@ public class
         return Task.FromResult(state);
     }
 
-    private async Task<List<WebContentBlockerCategory>> GetOrderedWebContentBlockerCategories()
+    private async Task<List<Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker.WebContentBlockerCategory>> GetOrderedWebContentBlockerCategories()
     {
         var categories = await _webContentBlockerRepository.GetWebContentBlockerCategories();
         // Sorted by Slug so callers always get the same order.

@@ -5,6 +5,7 @@ using Calvelix.Messaging;
 using Calvelix.Service.Features.WebContentBlocker.DataSync;
 using Calvelix.Service.Features.WebContentBlocker.Events;
 using Calvelix.ServiceContracts.WebContentBlocker.Models;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Services.Monitoring
 {
@@ -36,10 +37,10 @@ namespace Calvelix.Service.Features.WebContentBlocker.Services.Monitoring
             try
             {
                 var allAdaptersDnsServers = _networkAdapterService.GetAllNetworkAdaptersDnsAddresses();
-                var response = await _dnsResolver.ResolveMany(HostnameToCheck, allAdaptersDnsServers, cancellationToken: cancellationToken);
+                var response = await _dnsResolver.ResolveMany(HostnameToCheck, allAdaptersDnsServers, token: cancellationToken);
                 // One server returning the loopback answer is enough to report On. An empty server
                 // list or no match gives Off.
-                var newState = response.Any(a => a.Contains(HealthyIpResolved)) ? WebContentBlockerDeviceState.On : WebContentBlockerDeviceState.Off;
+                var newState = response.Any(a => a.Contains(HealthyIpResolved)) ? WebContentBlockerDeviceState.Active : WebContentBlockerDeviceState.Error;
 
                 _logger.Info($"Web content blocker health check completed, state: {newState}.");
 

@@ -1,7 +1,11 @@
 using System.Management;
 using System.Net;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using NetTools;
+using Calvelix.Infrastructure.Networking.NetworkAdapters;
+using Calvelix.Infrastructure.Networking.NetworkAdapters.Enums;
+using Calvelix.Infrastructure.Networking.NetworkAdapters.Models;
 using Calvelix.Service.Features.WebContentBlocker.Models;
 using Calvelix.Utilities.Network;
 
@@ -11,12 +15,81 @@ public class NetworkAdapterService : INetworkAdapterService
 {
   private readonly IManagementObjectQuery _managementObjectQuery;
   private readonly INetworkAdapterHelper _networkAdapterHelper;
+  private readonly INetworkAdapterIdProvider _networkAdapterIdProvider;
 
-  public NetworkAdapterService(IManagementObjectQuery managementObjectQuery, INetworkAdapterHelper networkAdapterHelper)
+  public NetworkAdapterService(IManagementObjectQuery managementObjectQuery, INetworkAdapterHelper networkAdapterHelper, INetworkAdapterIdProvider networkAdapterIdProvider)
   {
     _managementObjectQuery = managementObjectQuery;
     _networkAdapterHelper = networkAdapterHelper;
+    _networkAdapterIdProvider = networkAdapterIdProvider;
   }
+
+  public List<NetworkAdapterConfiguration> GetNetworkAdapterConfigurations(NetworkAdapterTypes networkAdapterType) =>
+    GetNetworkAdapterConfigurations([networkAdapterType]);
+
+  public List<NetworkAdapterConfiguration> GetNetworkAdapterConfigurations(IEnumerable<NetworkAdapterTypes> networkAdapterTypes) =>
+    networkAdapterTypes
+      .SelectMany(type => _networkAdapterIdProvider.GetNetworkAdaptersIds(type).Select(id => GetNetworkAdapterConfiguration(id, type)))
+      .ToList();
+
+  public List<NetworkAdapterConfiguration> GetPrimaryNetworkAdapterConfigurations(IEnumerable<NetworkAdapterTypes> networkAdapterTypes) =>
+    GetNetworkAdapterConfigurations(networkAdapterTypes)
+      .Where(configuration => HasIpv4Gateway(FindNetworkInterface(configuration.NetworkAdapterId)))
+      .ToList();
+
+  /// <summary>
+  /// Throws when no adapter has the id.
+  /// </summary>
+  public NetworkAdapterConfiguration GetNetworkAdapterConfiguration(Guid networkInterfaceId, NetworkAdapterTypes networkAdapterType)
+  {
+    var networkInterface = FindNetworkInterface(networkInterfaceId)
+      ?? throw new InvalidOperationException($"Failed to find the network adapter by id {networkInterfaceId}");
+    var dns = GetNetworkAdapterDnsIpAddress(networkInterfaceId);
+    var properties = networkInterface.GetIPProperties();
+
+    return new NetworkAdapterConfiguration
+    {
+      NetworkAdapterId = networkInterfaceId,
+      NetworkAdapterName = networkInterface.Name,
+      NetworkAdapterType = networkAdapterType,
+      PreferredDnsIpAddressIpv4 = dns.PreferredDnsIpAddressIpv4,
+      AlternativeDnsIpAddressIpv4 = dns.AlternativeDnsIpAddressIpv4,
+      // With DHCP on, the adapter's DNS servers are the ones DHCP gave it.
+      DnsAddressesFromDhcp = properties.GetIPv4Properties()?.IsDhcpEnabled == true
+        ? properties.DnsAddresses.Where(a => a.AddressFamily == AddressFamily.InterNetwork).ToArray()
+        : null,
+      ProfilesConfigurations = []
+    };
+  }
+
+  public Task UpdateNetworkAdapterConfigurations(NetworkAdapterConfiguration configuration)
+  {
+    var current = GetNetworkAdapterDnsIpAddress(configuration.NetworkAdapterId);
+    UpdateNetworkAdapterDnsIpAddress(current with
+    {
+      PreferredDnsIpAddressIpv4 = configuration.PreferredDnsIpAddressIpv4,
+      AlternativeDnsIpAddressIpv4 = configuration.AlternativeDnsIpAddressIpv4
+    });
+
+    return Task.CompletedTask;
+  }
+
+  public IPAddress[] GetAllNetworkAdaptersDnsAddresses() =>
+    NetworkInterface.GetAllNetworkInterfaces()
+      .Where(networkInterface => networkInterface.OperationalStatus == OperationalStatus.Up)
+      .SelectMany(networkInterface => networkInterface.GetIPProperties().DnsAddresses)
+      .Distinct()
+      .ToArray();
+
+  public NetworkInterface? GetSystemMainNetworkAdapter() =>
+    GetMainNetworkAdapters().FirstOrDefault(HasIpv4Gateway);
+
+  private static NetworkInterface? FindNetworkInterface(Guid id) =>
+    NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(networkInterface => Guid.TryParse(networkInterface.Id, out var interfaceId) && interfaceId == id);
+
+  private static bool HasIpv4Gateway(NetworkInterface? networkInterface) =>
+    networkInterface?.GetIPProperties().GatewayAddresses
+      .Any(gateway => gateway.Address.AddressFamily == AddressFamily.InterNetwork && !gateway.Address.Equals(IPAddress.Any)) == true;
 
   /// <summary>
   /// Throws when any id has no matching adapter, so one missing adapter fails the whole list.

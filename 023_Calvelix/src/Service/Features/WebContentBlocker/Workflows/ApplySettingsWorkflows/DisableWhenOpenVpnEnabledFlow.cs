@@ -32,7 +32,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWor
             {
                 // Same precedence as elsewhere: both OpenVPN variants match and a null protocol
                 // returns false.
-                return protocol.HasValue && protocol.Value is VpnProtocol.TCPOpenVPN or VpnProtocol.UDPOpenVPN;
+                return protocol.HasValue && protocol.Value is VpnProtocol.OpenVpnTcp or VpnProtocol.OpenVpnUdp;
             }
 
             return canContinue;
@@ -41,7 +41,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWor
         public async Task<ApplySettingsContext> CreateContext(WebContentBlockerSettings settings)
         {
             return await CreateContext(settings,
-                new List<NetworkAdapterTypes> { NetworkAdapterTypes.Ethernet, NetworkAdapterTypes.TapWindows });
+                new List<NetworkAdapterTypes> { NetworkAdapterTypes.DefaultGatewayAdapter, NetworkAdapterTypes.CalvelixOpenVpnAdapter });
         }
 
         public ReversibleWorkflow<ApplySettingsContext> Build()

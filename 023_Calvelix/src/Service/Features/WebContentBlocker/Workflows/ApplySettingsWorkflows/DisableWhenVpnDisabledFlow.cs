@@ -36,7 +36,7 @@ public class DisableWhenVpnDisabledFlow : ApplySettingsDisableFlowBase, IApplySe
     /// whose DNS settings need restoring.
     /// </summary>
     public async Task<ApplySettingsContext> CreateContext(WebContentBlockerSettings settings)
-        => await CreateContext(settings, new() { NetworkAdapterTypes.Physical });
+        => await CreateContext(settings, new() { NetworkAdapterTypes.DefaultGatewayAdapter });
 
     /// <summary>
     /// Adapter DNS is restored before the local proxy stops, so queries never point at a listener

@@ -37,7 +37,7 @@ public class DisableWhenWireguardEnabledFlow : ApplySettingsDisableFlowBase, IAp
     /// either.
     /// </summary>
     public async Task<ApplySettingsContext> CreateContext(WebContentBlockerSettings settings)
-        => await CreateContext(settings, new() { NetworkAdapterTypes.Physical, NetworkAdapterTypes.Wireguard });
+        => await CreateContext(settings, new() { NetworkAdapterTypes.DefaultGatewayAdapter, NetworkAdapterTypes.CalvelixWireguardAdapter });
 
     /// <summary>
     /// Same order as the interrupted case, plus a leak protection reconfigure after the proxy stops

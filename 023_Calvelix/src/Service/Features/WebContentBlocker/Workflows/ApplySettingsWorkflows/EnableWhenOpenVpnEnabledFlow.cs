@@ -8,6 +8,7 @@ using Calvelix.Service.Features.WebContentBlocker.Factories;
 using Calvelix.Service.Features.WebContentBlocker.Models;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.Utilities.Workflow;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWorkflows;
 
@@ -75,7 +76,7 @@ public class EnableWhenOpenVpnEnabledFlow : IApplySettingsWorkflow
     /// </summary>
     private IpEndpoint GetDnsListenerIpEndpointBasedOnOpenVpnAdapter()
     {
-        var ip = _networkAdapterService.GetNetworkAdapterIpAddress(NetworkAdapterTypes.OpenVpn)
+        var ip = _networkAdapterService.GetNetworkAdapterIpAddress(NetworkAdapterTypes.CalvelixOpenVpnAdapter)
             ?? throw new InvalidOperationException("Can't get a DNS listener based on OpenVPN adapter.");
 
         var listenerEndpointIpv4 = new IpEndpoint

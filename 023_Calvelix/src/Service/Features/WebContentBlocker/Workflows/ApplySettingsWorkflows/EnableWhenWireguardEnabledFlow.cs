@@ -7,6 +7,7 @@ using Calvelix.Service.Features.WebContentBlocker.Factories;
 using Calvelix.Service.Features.WebContentBlocker.Models;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.Utilities.Workflow;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWorkflows;
 

@@ -8,6 +8,7 @@ using Calvelix.Service.Features.WebContentBlocker.Models;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.Utilities.Workflow;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateChanges
 {
@@ -36,7 +37,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateCha
             var hasValidVpnState = vpnState == VpnState.Disconnected;
             // Pattern binds as "protocol.Value is (TCPOpenVPN or UDPOpenVPN)", so both OpenVPN
             // variants match and a null protocol never does.
-            var isOpenVpnProtocol = protocol.HasValue && protocol.Value is VpnProtocol.TCPOpenVPN or VpnProtocol.UDPOpenVPN;
+            var isOpenVpnProtocol = protocol.HasValue && protocol.Value is VpnProtocol.OpenVpnTcp or VpnProtocol.OpenVpnUdp;
 
             return hasValidVpnState && isOpenVpnProtocol && settings.IsEnabled;
         }
@@ -44,7 +45,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateCha
         public async Task<ApplyVpnStateChangesContext> CreateContext(WebContentBlockerSettings settings)
         {
             var dnsFilterSettings = await GetDnsFilterSettingsBasedOnOpenVpnAdapterIpAddress();
-            var updateNetworkAdapterTypes = new List<NetworkAdapterTypes> { NetworkAdapterTypes.TapWindows };
+            var updateNetworkAdapterTypes = new List<NetworkAdapterTypes> { NetworkAdapterTypes.CalvelixOpenVpnAdapter };
 
             return new ApplyVpnStateChangesContext
             {
@@ -69,7 +70,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateCha
 
         private async Task<DnsFilterSettings> GetDnsFilterSettingsBasedOnOpenVpnAdapterIpAddress()
         {
-            const NetworkAdapterTypes vpnNetworkAdapterType = NetworkAdapterTypes.TapWindows;
+            const NetworkAdapterTypes vpnNetworkAdapterType = NetworkAdapterTypes.CalvelixOpenVpnAdapter;
             // Throws when the TAP adapter has no address, so the workflow cannot run with a
             // listener bound nowhere.
             var vpnAdapterIpAddress = _networkAdapterService.GetNetworkAdapterIpAddress(vpnNetworkAdapterType)

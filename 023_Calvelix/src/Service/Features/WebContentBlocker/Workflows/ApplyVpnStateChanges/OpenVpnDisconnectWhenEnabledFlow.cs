@@ -7,6 +7,7 @@ using Calvelix.Service.Features.WebContentBlocker.Models;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.Utilities.Workflow;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateChanges
 {
@@ -35,7 +36,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateCha
             // Matches Disconnecting, not Disconnected, so this runs before the TAP adapter is
             // gone.
             var hasValidVpnState = vpnState == VpnState.Disconnecting;
-            var isOpenVpnProtocol = protocol.HasValue && protocol.Value is VpnProtocol.TCPOpenVPN or VpnProtocol.UDPOpenVPN;
+            var isOpenVpnProtocol = protocol.HasValue && protocol.Value is VpnProtocol.OpenVpnTcp or VpnProtocol.OpenVpnUdp;
 
             return hasValidVpnState && isOpenVpnProtocol && settings.IsEnabled;
         }
@@ -43,7 +44,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateCha
         public async Task<ApplyVpnStateChangesContext> CreateContext(WebContentBlockerSettings settings)
         {
             var dnsFilterSettings = await GetDnsFilterSettingsUsingLocalDnsListenerIpAddress();
-            var updateNetworkAdapterTypes = new List<NetworkAdapterTypes> { NetworkAdapterTypes.TapWindows };
+            var updateNetworkAdapterTypes = new List<NetworkAdapterTypes> { NetworkAdapterTypes.CalvelixOpenVpnAdapter };
 
             return new ApplyVpnStateChangesContext
             {

@@ -36,7 +36,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateCha
         public async Task<ApplyVpnStateChangesContext> CreateContext(WebContentBlockerSettings settings)
         {
             var dnsFilterSettings = await GetDnsFilterSettings();
-            var updateNetworkAdapterTypes = new List<NetworkAdapterTypes> { NetworkAdapterTypes.Wireguard };
+            var updateNetworkAdapterTypes = new List<NetworkAdapterTypes> { NetworkAdapterTypes.CalvelixWireguardAdapter };
 
             return new ApplyVpnStateChangesContext
             {

@@ -1,4 +1,5 @@
 using Calvelix.Infrastructure.Networking.NetworkAdapters.Models;
+using Calvelix.Service.Features.WebContentBlocker.Models;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.Common;
 

@@ -7,6 +7,7 @@ using Calvelix.Service.Features.WebContentBlocker.Exceptions;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Workflow;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.Common.Steps;
 
@@ -34,7 +35,7 @@ public class DisableIPv6Step : ReversibleStepBase, IReversibleStep<IIPv6Settings
 
     public async Task Run(IIPv6Settings context, CancellationToken token)
     {
-        var adapters = _networkAdapterService.GetNetworkAdapterConfigurations(NetworkAdapterTypes.WithDefaultGateway);
+        var adapters = _networkAdapterService.GetNetworkAdapterConfigurations(NetworkAdapterTypes.DefaultGatewayAdapter);
         foreach (var adapter in adapters)
         {
             var result = _ipv6.IsIpv6Enabled(adapter.NetworkAdapterId);

@@ -4,6 +4,7 @@ using Calvelix.Service.Features.WebContentBlocker.Providers;
 using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
 using Calvelix.Utilities.Workflow;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using Calvelix.Service.Features.WebContentBlocker.Models;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.Common.Steps;
 /// <summary>

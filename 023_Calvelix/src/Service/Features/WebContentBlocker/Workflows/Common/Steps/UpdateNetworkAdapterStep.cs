@@ -5,6 +5,8 @@ using Calvelix.Infrastructure.Networking.NetworkAdapters.Models;
 using Calvelix.Service.Features.WebContentBlocker.Mappers;
 using Calvelix.Utilities.Workflow;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
+using Calvelix.Service.Features.WebContentBlocker.Services.NetworkServices;
+using Calvelix.Service.Features.WebContentBlocker.Models;
 
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.Common.Steps;
 

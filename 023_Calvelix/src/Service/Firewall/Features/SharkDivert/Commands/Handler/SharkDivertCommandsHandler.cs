@@ -6,7 +6,6 @@ using Calvelix.SplitTunnel;
 using Calvelix.SplitTunnel.Utilities;
 using Calvelix.Utilities;
 using System.Net;
-using Calvelix.Service.Features.AppSplitTunnel.Core;
 using Calvelix.ServiceContracts.SplitTunneling;
 using Calvelix.Service.Features.Bypasser.Driver;
 using Calvelix.Service.Features.Bypasser.Errors;
@@ -153,7 +152,7 @@ public class SharkDivertCommandsHandler :
             // A failed disable leaves the feature treated as still on. Without a DriverError the
             // status is -1.
             var driverError = errors.FirstOrDefault(a => a is DriverError) as DriverError;
-            await PublishBypasserStatusChanged(true, driverError?.ErrorCode ?? -1);
+            await PublishBypasserStatusChanged(true, (int?)driverError?.ErrorCode ?? -1);
         });
     }
 
@@ -176,7 +175,7 @@ public class SharkDivertCommandsHandler :
             // A failed disable reports rebind as still on, with the driver code if there is one
             // and -1 if not.
             var driverError = errors.FirstOrDefault(a => a is DriverError) as DriverError;
-            await PublishRebindStatusChanged(true, driverError?.ErrorCode ?? -1);
+            await PublishRebindStatusChanged(true, (int?)driverError?.ErrorCode ?? -1);
         });
     }
 
