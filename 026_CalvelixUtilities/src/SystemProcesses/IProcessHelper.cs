@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Security.Principal;
 using System.Threading.Tasks;
 
 namespace Calvelix.Utilities.SystemProcesses;
@@ -41,6 +42,17 @@ public interface IProcessHelper
         string arguments,
         Action<Exception, string> errorLogger,
         ProcessWindowStyle processWindowStyle = ProcessWindowStyle.Normal);
+
+    /// <summary>
+    /// Raised with each line that a process started by StartAsClient writes.
+    /// </summary>
+    public event Action<string> DataReceived;
+
+    /// <summary>
+    /// Runs the command as the given identity and yields its exit code; its output goes to
+    /// DataReceived.
+    /// </summary>
+    public Task<int> StartAsClient(WindowsIdentity identity, string fileName, string arguments, string workingDirectory);
 
     public Task<string> RunProcessWithLogging(
         string command,

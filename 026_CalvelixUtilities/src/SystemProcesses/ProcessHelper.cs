@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Security.Principal;
 using System.Threading.Tasks;
 using NLog;
 
@@ -10,6 +11,36 @@ namespace Calvelix.Utilities.SystemProcesses
     public class ProcessHelper : IProcessHelper
     {
         private static readonly ILogger Logger = LogManager.GetCurrentClassLogger();
+
+        public event Action<string> DataReceived;
+
+        /// <summary>
+        /// Starts the command while impersonating the identity, in the working directory when one
+        /// is given.
+        /// </summary>
+        public Task<int> StartAsClient(WindowsIdentity identity, string fileName, string arguments, string workingDirectory)
+        {
+            return WindowsIdentity.RunImpersonatedAsync(identity.AccessToken, async () =>
+            {
+                var processStartInfo = new ProcessStartInfo(fileName, arguments)
+                {
+                    CreateNoWindow = true,
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    WorkingDirectory = workingDirectory ?? string.Empty
+                };
+
+                using var process = new Process { StartInfo = processStartInfo };
+                process.OutputDataReceived += (_, args) => { if (args.Data != null) DataReceived?.Invoke(args.Data); };
+                process.ErrorDataReceived += (_, args) => { if (args.Data != null) DataReceived?.Invoke(args.Data); };
+                process.Start();
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+                await process.WaitForExitAsync();
+                return process.ExitCode;
+            });
+        }
 
         public IProcess GetCurrentProcess()
         {

@@ -24,12 +24,9 @@ namespace Calvelix.Vpn.Setup.Helpers
         public async Task ExecuteServiceControllerCommand(string command)
         {
             var output = "";
-            var exitCode = await _processHelper.Start(new ProcessStartDto
-            {
-                FileName = "sc.exe",
-                Arguments = command,
-                OnOutputReceived = o => { output += o + Environment.NewLine; }
-            });
+            var exitCode = await _processHelper.RunProcess("sc.exe", command,
+                o => { output += o + Environment.NewLine; },
+                (_, o) => { output += o + Environment.NewLine; });
 
             if (exitCode != 0)
             {

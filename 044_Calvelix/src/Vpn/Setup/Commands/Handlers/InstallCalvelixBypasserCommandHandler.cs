@@ -33,7 +33,7 @@ public class InstallCalvelixBypasserCommandHandler : IRequestHandler<InstallCalv
         {
             output += o + Environment.NewLine;
         }
-        var result = await _processHelper.ExecuteProcess("cmd.exe", $"/c {argumentsToInstall}", AdditionalOutput);
+        var result = await _processHelper.RunProcess("cmd.exe", $"/c {argumentsToInstall}", AdditionalOutput, (_, error) => AdditionalOutput(error));
 
         _logger.Debug($"Install sys result - {output}");
 

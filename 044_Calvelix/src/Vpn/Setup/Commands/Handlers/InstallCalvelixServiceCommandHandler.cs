@@ -34,7 +34,7 @@ public class InstallCalvelixServiceCommandHandler : IRequestHandler<InstallCalve
         {
             output += o + Environment.NewLine;
         }
-        var result = await _processHelper.ExecuteProcess("sc", argumentsToInstall, AdditionalOutput);
+        var result = await _processHelper.RunProcess("sc", argumentsToInstall, AdditionalOutput, (_, error) => AdditionalOutput(error));
 
         _logger.Debug($"Install exe result - {output}");
 

@@ -24,10 +24,10 @@ public class InstallOpenVpnCommandHandler : IRequestHandler<InstallOpenVpnComman
 
     public async Task Handle(InstallOpenVpnCommand request, CancellationToken cancellationToken)
     {
-        string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, _options.OpenVpnInstallationRelativePath);
+        string path = _options.TapCtlExePath;
         // The call operator "&" runs the path as a command; the path is not quoted, so a base
         // directory with spaces would split it.
-        string arguments = $"& {path} {_options.OpenVpnTapDriverInstallationArguments}";
+        string arguments = $"& {path} {Constants.InstallOpenVpnCommand}";
         string output = string.Empty;
         // Gathers every output line so the whole log can be written at once, at Error on failure
         // or Debug on success.
@@ -36,7 +36,7 @@ public class InstallOpenVpnCommandHandler : IRequestHandler<InstallOpenVpnComman
             output += o + Environment.NewLine;
         };
         _logger.Debug(path);
-        var result = await _processHelper.ExecuteProcess("powershell.exe", arguments, AdditionalOutput);
+        var result = await _processHelper.RunProcess("powershell.exe", arguments, AdditionalOutput, (_, error) => AdditionalOutput(error));
 
         if (result != 0)
         {

@@ -38,12 +38,11 @@ public class PreUpdateCommandHandler : IRequestHandler<PreUpdateCommand>
         await _connection.Connect(false);
 
         _logger.Info("Disconnecting from vpn");
-        // One request disconnects, resets and turns off the kill switch, so traffic is not blocked
-        // while the service is down.
+        // The request tells the service that the tunnel goes down for an app update.
         var disconnectRequest = new VpnDisconnectRequest
         {
-            ConnectionChangeIntent = ConnectionChangeIntent.Disconnect | ConnectionChangeIntent.Reset | ConnectionChangeIntent.DisableKillSwitch,
-            ConnectionReason       = ConnectionReason.User
+            ConnectionChangeIntent = ConnectionChangeIntent.AppUpdate,
+            ConnectionReason       = ConnectionReason.Regular
         };
         // CancellationToken.None keeps the disconnect going even if setup is cancelled, so the
         // kill switch cannot be left on.

@@ -21,7 +21,7 @@ public class UninstallOpenVpnCommandHandler(IProcessHelper processHelper, VpnSer
         processHelper.DataReceived += o => output += o + Environment.NewLine;
 
         var result = await processHelper.StartAsClient(new WindowsIdentity("SYSTEM"),
-            options.OpenVpnDriverInstallProcessPath, Constants.UninstallOpenVpnCommand, null);
+            options.TapCtlExePath, Constants.UninstallOpenVpnCommand, null);
 
         // Any nonzero exit code throws, with the collected output.
         if (result != 0)
