@@ -601,6 +601,15 @@ namespace Calvelix.Domain.Settings
             await Save(settings => settings.AuthenticationToken = authToken);
         }
 
+        public async Task SaveTokens(Tokens tokens)
+        {
+            await Save(settings =>
+            {
+                settings.RenewToken = tokens.RenewalToken;
+                settings.AuthenticationToken = tokens.AuthenticationToken;
+            });
+        }
+
         public async Task SaveUser(User user)
         {
             await Save(settings => settings.User = user);

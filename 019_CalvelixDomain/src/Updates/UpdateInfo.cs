@@ -1,3 +1,5 @@
+using Calvelix.Utilities.AppVersion.Models;
+
 namespace Calvelix.Domain.Updates
 {
     /// <summary>
@@ -17,5 +19,10 @@ namespace Calvelix.Domain.Updates
         public string Title => _title;
 
         public string Description => _description;
+
+        /// <summary>
+        /// The stage of the release that the update brings.
+        /// </summary>
+        public ReleaseStage ReleaseStage { get; init; }
     }
 }

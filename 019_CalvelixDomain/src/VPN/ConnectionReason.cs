@@ -9,5 +9,8 @@ public enum ConnectionReason
     ReconnectAfterDrop,
     AutoConnect,
     UnsecureNetwork,
-    ProtocolChange
+    ProtocolChange,
+    Updating,
+    ConnectWizard,
+    AntivirusOnConnect
 }

@@ -30,7 +30,7 @@ public class AnalyticsClient : IAnalyticsClient, IAnalyticsUser
     private Option<User> _user;
 
     public AnalyticsClient(HttpClient httpClient, IDimensionsCache dimensionsCache,
-                           IAnalyticsDataStorage analyticsDataStorage, IDeviceInfoProvider deviceInfoProvider)
+                           Calvelix.Persistence.Contracts.VpnSessionAnalytics.IAnalyticsDataStorage analyticsDataStorage, IDeviceInfoProvider deviceInfoProvider)
     {
         _httpClient = httpClient;
         _dimensionsCache = dimensionsCache;
@@ -101,7 +101,7 @@ public class AnalyticsClient : IAnalyticsClient, IAnalyticsUser
     {
         // The stored fields include the cid and uid captured at trigger time, so a replay sends
         // those values, not the current user.
-        var analyticsDataDto = new AnalyticsDataDto { Data = data.GetAllFields() };
+        var analyticsDataDto = new Calvelix.Persistence.Contracts.VpnSessionAnalytics.AnalyticsDataDto { Data = data.GetAllFields() };
         await _persistedAnalyticsContainer.TryEnqueue(analyticsDataDto);
     }
 

@@ -46,7 +46,7 @@ public class AnalyticsController : IAnalyticsController
         await TriggerEvent("non-interactive", action, label, eventValue);
     }
 
-    public async Task TriggerVpnStateEvent(string action, ConnectionChangeIntent label = ConnectionChangeIntent.Unclear,
+    public async Task TriggerVpnStateEvent(string action, ConnectionChangeIntent label = ConnectionChangeIntent.Unknown,
         int? eventValue = null, bool isWithAddressInformation = false, bool isWithUserInfo = true)
     {
         // The enum label is sent as its description text, not its member name.

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.AntivirusService.Contracts.NetProtection.Events;
 using Calvelix.AntivirusService.Contracts.RealtimeProtection.Events;
 using Calvelix.AntivirusService.Contracts.ScheduledScans.Events;
@@ -440,7 +441,7 @@ namespace Calvelix.Infrastructure.Analytics
         {
             // Any state other than a MultiHopLocation with multi-hop enabled passes null, which
             // drops both cd60 and cd65.
-            string locationName = mhState != MultiHopState.Disabled && location is MultiHopLocation multiHopLocation ? multiHopLocation.ConnectionName : null;
+            string locationName = mhState != MultiHopState.NotConnected && location is MultiHopLocation multiHopLocation ? multiHopLocation.ConnectionName : null;
             SetMultiHopCustomDimensions(locationName);
         }
 
@@ -458,8 +459,8 @@ namespace Calvelix.Infrastructure.Analytics
 
         public Task HandleAsync(DedicatedIpStatusChanged message, CancellationToken cancellationToken)
         {
-            // ActionRequired is counted as anonymous too.
-            _isDedicatedIpAnonymous = message.Status is DedicatedIpStatuses.DedicatedIpAnonymous or DedicatedIpStatuses.ActionRequired;
+            // A first anonymous use counts as anonymous too.
+            _isDedicatedIpAnonymous = message.Status is DedicatedIpStatuses.AnonymousReady or DedicatedIpStatuses.AnonymousReadyFirstTime;
             return Task.CompletedTask;
         }
 
@@ -497,14 +498,14 @@ namespace Calvelix.Infrastructure.Analytics
         {
             _vpnProtocol = NormalizeProtocolString(message.CurrentProtocol);
 
-            if (state == VpnState.Connecting && _protocolPreference == VpnProtocol.Auto)
+            if (state == VpnState.Connecting && _protocolPreference == VpnProtocol.Automatic)
             {
                 _vpnProtocol = "#auto";
 
                 return;
             }
 
-            if (_protocolPreference == VpnProtocol.Auto)
+            if (_protocolPreference == VpnProtocol.Automatic)
             {
                 _vpnProtocol += "#auto";
             }
@@ -558,7 +559,7 @@ namespace Calvelix.Infrastructure.Analytics
         {
             // The preference in cd28 is "auto" without the '#', unlike the "#auto" suffix used in
             // cd15.
-            if (_protocolPreference == VpnProtocol.Auto)
+            if (_protocolPreference == VpnProtocol.Automatic)
             {
                 return "auto";
             }
@@ -642,18 +643,18 @@ namespace Calvelix.Infrastructure.Analytics
 
                         break;
                     case RealtimeProtectionChanged realtimeProtectionChanged:
-                        _isRealtimeEnabled = realtimeProtectionChanged.Status == Calvelix.AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Enabled;
+                        _isRealtimeEnabled = realtimeProtectionChanged.Status == Calvelix.AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.On;
                         break;
                     case WebcamProtectionStateChanged webcamProtectionChanged:
                         _isWebcamProtectionOn = webcamProtectionChanged.IsOn;
                         break;
                     case NetProtectionChanged netProtectionChanged:
-                        _isNetProtectionEnabled = netProtectionChanged.Status == Calvelix.AntivirusService.Contracts.NetProtection.Models.NetProtectionStatus.Enabled;
+                        _isNetProtectionEnabled = netProtectionChanged.Status == Calvelix.AntivirusService.Contracts.NetProtection.Models.NetProtectionStatus.On;
                         break;
                     // Once installation is ready, webcam protection is known to be present but
                     // off, so the value becomes false instead of null.
                     case WebcamProtectionInstallationFinished installationFinishedResultChanged:
-                        if (installationFinishedResultChanged.Status == Calvelix.AntivirusService.Contracts.WebcamProtection.Models.WebcamProtectionStatus.Ready)
+                        if (installationFinishedResultChanged.Status == Calvelix.AntivirusService.Contracts.WebcamProtection.Models.WebcamProtectionStatus.ReadyToBeUsed)
                         {
                             _isWebcamProtectionOn = false;
                         }
@@ -674,7 +675,7 @@ namespace Calvelix.Infrastructure.Analytics
 
                 (await _realtimeProtectionClient.GetRealtimeProtectionStatus()).OnSuccess(result =>
                 {
-                    _isRealtimeEnabled = result == Calvelix.AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.Enabled;
+                    _isRealtimeEnabled = result == Calvelix.AntivirusService.Contracts.RealtimeProtection.Models.RealtimeProtectionStatus.On;
                 });
 
                 (await _scheduledScanClient.AreAllScheduledScansDisabled()).OnSuccess(result =>
@@ -684,7 +685,7 @@ namespace Calvelix.Infrastructure.Analytics
 
                 // Null unless webcam protection setup reports Ready. Null means not set up, and
                 // the dimension is omitted.
-                _isWebcamProtectionOn = (await _webcamProtectionClient.GetWebcamProtectionSetupStatus()).ValueOrDefault == Calvelix.AntivirusService.Contracts.WebcamProtection.Models.WebcamProtectionStatus.Ready
+                _isWebcamProtectionOn = (await _webcamProtectionClient.GetWebcamProtectionSetupStatus()).ValueOrDefault == Calvelix.AntivirusService.Contracts.WebcamProtection.Models.WebcamProtectionStatus.ReadyToBeUsed
                     ? (await _webcamProtectionClient.IsWebcamProtectionOn()).ValueOrDefault
                     : null;
 
@@ -701,7 +702,7 @@ namespace Calvelix.Infrastructure.Analytics
             return !(await _netProtectionClient.IsInitialized()).GetValueOrDefault(false)
                 ? null
                 : (await _netProtectionClient.GetStatus())
-                .Map(x => x == Calvelix.AntivirusService.Contracts.NetProtection.Models.NetProtectionStatus.Enabled)
+                .Map(x => x == Calvelix.AntivirusService.Contracts.NetProtection.Models.NetProtectionStatus.On)
                 .GetValueOrDefault(false);
         }
 
@@ -732,7 +733,7 @@ namespace Calvelix.Infrastructure.Analytics
                 return;
             }
 
-            bool isExitLocationTypeMultiHop = location is { HasValue: true, Value.Type: LocationType.Multihop };
+            bool isExitLocationTypeMultiHop = location is { HasValue: true, Value.Type: LocationType.MultiHop };
             SetMultiHopCustomDimensions(isExitLocationTypeMultiHop ? location.Value.ConnectionName : string.Empty);
         }
 

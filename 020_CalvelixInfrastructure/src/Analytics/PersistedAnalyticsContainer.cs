@@ -7,10 +7,10 @@ namespace Calvelix.Infrastructure.Analytics
 {
     public class PersistedAnalyticsContainer
     {
-        private readonly IAnalyticsDataStorage _storage;
+        private readonly Calvelix.Persistence.Contracts.VpnSessionAnalytics.IAnalyticsDataStorage _storage;
         private readonly int _capacity;
 
-        public PersistedAnalyticsContainer(IAnalyticsDataStorage storage, int capacity)
+        public PersistedAnalyticsContainer(Calvelix.Persistence.Contracts.VpnSessionAnalytics.IAnalyticsDataStorage storage, int capacity)
         {
             _storage = storage;
             _capacity = capacity;
@@ -18,21 +18,21 @@ namespace Calvelix.Infrastructure.Analytics
 
         private readonly AsyncLock _lock = new();
 
-        public async Task<AnalyticsDataDto[]> DequeueAll()
+        public async Task<Calvelix.Persistence.Contracts.VpnSessionAnalytics.AnalyticsDataDto[]> DequeueAll()
         {
             // Shares the lock with TryEnqueue so no item can be stored between reading and
             // deleting, where it would be lost.
             using var _ = await _lock.LockAsync();
 
             if (await GetCount() == 0)
-                return Array.Empty<AnalyticsDataDto>();
+                return Array.Empty<Calvelix.Persistence.Contracts.VpnSessionAnalytics.AnalyticsDataDto>();
 
             var analytics = await _storage.GetAllAnalyticsData();
             await _storage.DeleteAllAnalyticsData();
             return analytics;
         }
 
-        public async Task<bool> TryEnqueue(AnalyticsDataDto item)
+        public async Task<bool> TryEnqueue(Calvelix.Persistence.Contracts.VpnSessionAnalytics.AnalyticsDataDto item)
         {
             using var _ = await _lock.LockAsync();
 

@@ -16,12 +16,12 @@ public static class DomainContractMapper
         // mapped here.
         return scanType switch
         {
-            CalvelixContracts.Scanning.Models.ScanType.QuickScan => Domain.Antivirus.ScanType.QuickScan,
-            CalvelixContracts.Scanning.Models.ScanType.FullScan => Domain.Antivirus.ScanType.FullScan,
-            CalvelixContracts.Scanning.Models.ScanType.AdditionalScan => Domain.Antivirus.ScanType.AdditionalScan,
-            CalvelixContracts.Scanning.Models.ScanType.ScheduledScan => Domain.Antivirus.ScanType.ScheduledScan,
-            CalvelixContracts.Scanning.Models.ScanType.ExternalDevicesScan => Domain.Antivirus.ScanType.ExternalDevicesScan,
-            CalvelixContracts.Scanning.Models.ScanType.MobileSecurityScan => Domain.Antivirus.ScanType.MobileSecurityScan,
+            CalvelixContracts.Scanning.Models.ScanType.None => Domain.Antivirus.ScanType.None,
+            CalvelixContracts.Scanning.Models.ScanType.Quick => Domain.Antivirus.ScanType.Quick,
+            CalvelixContracts.Scanning.Models.ScanType.Full => Domain.Antivirus.ScanType.Full,
+            CalvelixContracts.Scanning.Models.ScanType.SelectedFiles => Domain.Antivirus.ScanType.SelectedFiles,
+            CalvelixContracts.Scanning.Models.ScanType.ExternalDevice => Domain.Antivirus.ScanType.ExternalDevice,
+            CalvelixContracts.Scanning.Models.ScanType.RealtimeProtection => Domain.Antivirus.ScanType.RealtimeProtection,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int) scanType, scanType.GetType())
         };
     }
@@ -30,12 +30,12 @@ public static class DomainContractMapper
     {
         return scanType switch
         {
-            Domain.Antivirus.ScanType.QuickScan => CalvelixContracts.Scanning.Models.ScanType.QuickScan,
-            Domain.Antivirus.ScanType.FullScan => CalvelixContracts.Scanning.Models.ScanType.FullScan,
-            Domain.Antivirus.ScanType.AdditionalScan => CalvelixContracts.Scanning.Models.ScanType.AdditionalScan,
-            Domain.Antivirus.ScanType.ScheduledScan => CalvelixContracts.Scanning.Models.ScanType.ScheduledScan,
-            Domain.Antivirus.ScanType.ExternalDevicesScan => CalvelixContracts.Scanning.Models.ScanType.ExternalDevicesScan,
-            Domain.Antivirus.ScanType.MobileSecurityScan => CalvelixContracts.Scanning.Models.ScanType.MobileSecurityScan,
+            Domain.Antivirus.ScanType.None => CalvelixContracts.Scanning.Models.ScanType.None,
+            Domain.Antivirus.ScanType.Quick => CalvelixContracts.Scanning.Models.ScanType.Quick,
+            Domain.Antivirus.ScanType.Full => CalvelixContracts.Scanning.Models.ScanType.Full,
+            Domain.Antivirus.ScanType.SelectedFiles => CalvelixContracts.Scanning.Models.ScanType.SelectedFiles,
+            Domain.Antivirus.ScanType.ExternalDevice => CalvelixContracts.Scanning.Models.ScanType.ExternalDevice,
+            Domain.Antivirus.ScanType.RealtimeProtection => CalvelixContracts.Scanning.Models.ScanType.RealtimeProtection,
             _ => throw new InvalidEnumArgumentException(nameof(scanType), (int) scanType, scanType.GetType())
         };
     }

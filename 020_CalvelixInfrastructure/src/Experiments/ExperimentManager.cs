@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Microsoft.Extensions.Caching.Memory;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.API.Clients;
 using Calvelix.API.Models.Experiments;
 using Calvelix.Domain.Analytics;

@@ -28,6 +28,7 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
 
         private readonly ITCPListener _tcpListener;
         private ExternalAuthenticationParameters _parameters;
+        private CancellationTokenSource _cancellationTokenSource;
 
         protected ExternalAuthentication(
             IAuthorizationClient authorizationClient,
@@ -47,6 +48,22 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
         }
 
         /// <summary>
+        /// Captures the code in the browser, then exchanges it for tokens; Cancel stops the wait.
+        /// </summary>
+        public async Task Authenticate()
+        {
+            _cancellationTokenSource = new CancellationTokenSource();
+            await Authenticate(_cancellationTokenSource);
+            await LoginExternal();
+        }
+
+        public Task Cancel()
+        {
+            _cancellationTokenSource?.Cancel();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
         /// Must finish before LoginExternal, which sends the parameters stored here; calling
         /// LoginExternal first sends null parameters.
         /// </summary>
@@ -63,14 +80,14 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
                 var challenge = HashGenerator.Sha256Base46String(codeVerifier);
                 // The state comes from the server, so it ties the browser round trip to this port
                 // and challenge.
-                var state = await _authorizationClient.GetState(challenge, _properties.ProviderName, redirectPortNumber);
+                var state = (await _authorizationClient.GetState(challenge, _properties.ProviderName, redirectPortNumber)).Value;
                 var code = await _externalAuthenticatorAwaiter.WaitForExternalAuthentication(
                     state,
                     redirectPortNumber,
                     _properties.AuthorizationEndpoint,
                     GetAuthParameters(state, challenge),
                     _properties.ResponseString,
-                    cts);
+                    cts.Token);
                 // Overwritten on each successful run; a failed run leaves the previous parameters
                 // in place.
                 _parameters = new ExternalAuthenticationParameters(
@@ -105,7 +122,7 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
 
                 // An unsuccessful result without an exception is dropped silently; no tokens are
                 // saved and nothing is thrown.
-                if (result.Success)
+                if (result.IsSuccess)
                 {
                     await SaveTokens(Map(result.Value));
                 }
@@ -133,7 +150,7 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
             {
                 var result = await _authorizationClient.Login(_parameters);
 
-                if (result.Success)
+                if (result.IsSuccess)
                 {
                     await SaveTokens(Map(result.Value));
                 }

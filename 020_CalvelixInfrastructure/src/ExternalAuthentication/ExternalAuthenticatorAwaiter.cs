@@ -30,8 +30,8 @@ public sealed class ExternalAuthenticatorAwaiter : IExternalAuthenticatorAwaiter
 	{
 		string uri = HttpListenerClient.BuildUri(authorizationEndpoint, authParameters);
 
-		string url = await _httpListenerClient.GetHttpListenerResponse(uri, responseString, randomPort, token);
+		var response = await _httpListenerClient.GetHttpListenerResponse(uri, responseString, randomPort, token);
 
-		return HttpListenerClient.ExtractCode(url, state);
+		return HttpListenerClient.ExtractCode(response, state);
 	}
 }

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.API.Clients;
 using Calvelix.Domain.Authentication.Events;
 using Calvelix.Domain.Features.FeaturesAvailability;

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.API.Clients;
 using Calvelix.API.Http.Handlers;
 using Calvelix.API.Models;
@@ -94,7 +95,7 @@ namespace Calvelix.Infrastructure.Feedback
             // BuildAdditionalField reads the protocol, state and drop flag from them.
             _currentProtocol = message.CurrentProtocol;
             _currentVpnState = message.State;
-            _isConnectedAfterDrop = message.ConnectionReason == ConnectionReason.Drop;
+            _isConnectedAfterDrop = message.ConnectionReason == ConnectionReason.ReconnectAfterDrop;
 
             // Only a disconnect produces a report. Each one replaces the previous report and
             // starts with like false and no feedback or tag.
@@ -103,9 +104,37 @@ namespace Calvelix.Infrastructure.Feedback
                 // ConnectedToServer is null when the message carries no location.
                 var report = await BuildConnectionRatingReport(
                     like: false,
-                    message.Location?.ConnectionName);
+                    message.Location.HasValue ? message.Location.Value.ConnectionName : null);
                 _connectionRatingReport = report;
             }
+        }
+
+        /// <summary>
+        /// In the experiment's B variant the report built at the last disconnect is sent with the
+        /// user's answer filled in; otherwise a report is built now. Failures are logged, not thrown.
+        /// </summary>
+        public async Task SendReport(bool like, string connectedToServer, string? feedback = null, string? tag = null, bool allowContact = false)
+        {
+            try
+            {
+                var report = _shouldReportAfterDisconnect && _connectionRatingReport != null
+                    ? UpdateDynamicReportProperties(_connectionRatingReport, feedback, allowContact, like, tag)
+                    : await BuildConnectionRatingReport(like, connectedToServer, feedback, tag, allowContact);
+                var clientId = await _deviceInfoProvider.GetDeviceId();
+
+                using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(30));
+                await _feedbackClient.PostConnectionRating(clientId, report, cancellationToken: cts.Token);
+            }
+            catch (Exception e) when (e.IsApiException())
+            {
+                _logger.Debug(e, $"Rating post failed ({e.GetBaseException().Message})");
+            }
+            catch (Exception e)
+            {
+                _logger.Error(e, "Unexpected error on step: RatingPost");
+            }
+
+            FeedbackSubmitted?.Invoke(new FeedbackData { Like = like, Feedback = feedback, Tag = tag });
         }
 
         private async Task<ConnectionRatingReport> BuildConnectionRatingReport(bool like, string connectedToServer, string feedback = null, string tag = null, bool allowContact = false)
@@ -155,7 +184,7 @@ namespace Calvelix.Infrastructure.Feedback
 
         private async Task<string> GetCurrentIp()
         {
-            var result = await _externalUserDataProvider.GetExternalUserData();
+            var result = await _externalUserDataProvider.GetExternalUserData(1);
             return result.IsSuccess && result.Value.Secured ? result.Value.Ip : string.Empty;
         }
 

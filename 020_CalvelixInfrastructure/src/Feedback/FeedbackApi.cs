@@ -34,6 +34,48 @@ namespace Calvelix.Infrastructure.Feedback
             return feedbacks.Select(Map).ToList();
         }
 
+        public async Task SendFeedback(Guid feedbackId, string language, int satisfaction, string answer,
+            bool allowContact, CancellationToken cancellationToken)
+        {
+            try
+            {
+                var clientId = await _deviceInfoProvider.GetDeviceId();
+                await _feedbackClient.SendFeedback(feedbackId, language, satisfaction, answer, clientId, allowContact,
+                    cancellationToken);
+            }
+            catch (Exception e) when (e.IsApiException())
+            {
+                _logger.Warn(e, "Failed to send feedback.");
+            }
+        }
+
+        public async Task RejectFeedback(Guid feedbackId, string language, int? satisfaction, bool allowContact,
+            CancellationToken cancellationToken)
+        {
+            try
+            {
+                var clientId = await _deviceInfoProvider.GetDeviceId();
+                await _feedbackClient.RejectFeedback(feedbackId, language, satisfaction, clientId, allowContact,
+                    cancellationToken);
+            }
+            catch (Exception e) when (e.IsApiException())
+            {
+                _logger.Warn(e, "Failed to reject feedback.");
+            }
+        }
+
+        public async Task PostponeFeedback(Guid feedbackId, CancellationToken cancellationToken)
+        {
+            try
+            {
+                await _feedbackClient.PostponeFeedback(feedbackId, cancellationToken);
+            }
+            catch (Exception e) when (e.IsApiException())
+            {
+                _logger.Warn(e, "Failed to postpone feedback.");
+            }
+        }
+
         /// <summary>
         /// Question and Segment must be non-null on every item, or the mapping throws. The delay is
         /// taken from the segment, not from the feedback itself.

@@ -12,13 +12,13 @@ public interface ILocationFile
     /// <summary>
     /// Type defaults to General, so omitting it reads or writes the general list.
     /// </summary>
-    Task<List<LocationModel>> RetrieveLocationsFromFile(LocationType type = LocationType.General);
+    Task<List<LocationModel>> RetrieveLocationsFromFile(LocationType type = LocationType.Generic);
     Task<List<LocationModel>> RetrieveAllLocationsFromFile();
     /// <summary>
     /// The pick is random, so repeated calls may return different locations.
     /// </summary>
     Task<DomainLocation> GetRandomOptimalLocationFromFile(OptimalLocationType type);
-    Task StoreLocationsToFile(List<LocationModel> locations, LocationType type = LocationType.General);
+    Task StoreLocationsToFile(List<LocationModel> locations, LocationType type = LocationType.Generic);
     Task<List<DomainLocation>> GetValidObfuscatedLocationsFromFile();
     Task<List<DomainLocation>> GetValidStaticLocationsFromFile();
     Task<List<DomainLocation>> GetValidGenericLocationsFromFile();

@@ -28,14 +28,14 @@ public class JsonToFileLocationsCache
     /// <summary>
     /// Each location type has its own file; unlisted types share the general file.
     /// </summary>
-    public void Store(List<Location> objectToStore, LocationType type = LocationType.General)
+    public void Store(List<Location> objectToStore, LocationType type = LocationType.Generic)
     {
         // StreamWriter truncates any existing file, so each Store replaces the previous list.
         using var sw = new StreamWriter(GetFilePath(type));
         _jsonSerializer.Serialize(sw, objectToStore);
     }
 
-    public List<Location> Retrieve(LocationType type = LocationType.General)
+    public List<Location> Retrieve(LocationType type = LocationType.Generic)
     {
         // A missing file means nothing is cached yet, so an empty list is returned.
         if (!File.Exists(GetFilePath(type)))
@@ -58,8 +58,8 @@ public class JsonToFileLocationsCache
     {
         return type switch
         {
-            LocationType.DoubleDedicatedIp => _doubleFileName,
-            LocationType.StaticIp => _staticFileName,
+            LocationType.MultiHop => _doubleFileName,
+            LocationType.Static => _staticFileName,
             LocationType.Obfuscated => _obfuscatedFileName,
             _ => _generalFileName
         };

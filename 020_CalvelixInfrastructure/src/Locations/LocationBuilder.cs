@@ -37,13 +37,13 @@ public class LocationBuilder : ILocationBuilder
         // before building.
         var optimalLocations = optimalLocationBundle.Optimal
             .Where(IsApiLocationValid)
-            .Select(l => BuildOptimalLocation(OptimalLocationType.Optimal, l, locations));
+            .Select(l => BuildOptimalLocation(OptimalLocationType.Fastest, l, locations));
 
         var foreignLocations = optimalLocationBundle.Foreign
             .Where(IsApiLocationValid);
 
         var locationList = optimalLocations
-            .Concat(foreignLocations.Select(l => BuildOptimalLocation(OptimalLocationType.Foreign, l, locations)));
+            .Concat(foreignLocations.Select(l => BuildOptimalLocation(OptimalLocationType.Nearest, l, locations)));
 
         return locationList
             .ToList();
@@ -87,7 +87,7 @@ public class LocationBuilder : ILocationBuilder
         {
             // We only want to use entry static location if it's currently available.
             // Otherwise we want to use entry location type.
-            Location? entryLocation = data.EntryLocationType == OptimalLocationType.Static
+            Location? entryLocation = data.EntryLocationType == OptimalLocationType.None
                 ? genericLocations.FirstOrDefault(l => l.Id == data.EntryLocationId)
                 : new OptimalLocation(data.EntryLocationType);
 
@@ -198,9 +198,8 @@ public class LocationBuilder : ILocationBuilder
             // entries. A single-city country keeps its city name and an empty Cities list.
             if (group.Count() > 1)
             {
-                // A multi-city country entry is named after OptimalLocationType.Optimal rather
-                // than a city.
-                name = OptimalLocationType.Optimal.ToString();
+                // A multi-city country entry is named "Optimal" rather than after a city.
+                name = "Optimal";
                 foreach (var city in group.ToList())
                 {
                     var c = new GeneralLocation(city, city.Name, new List<Location>(), false, true, city.IsFavorite);
@@ -354,7 +353,7 @@ public class LocationBuilder : ILocationBuilder
             "double" => LocationType.MultiHop,
             "static" => LocationType.Static,
             "obfuscated" => LocationType.Obfuscated,
-            _ => LocationType.Normal,
+            _ => LocationType.Generic,
         };
     }
 

@@ -33,7 +33,7 @@ namespace Calvelix.Infrastructure.Locations
             _builder = builder;
         }
 
-        public async Task<List<Location>> RetrieveLocationsFromFile(LocationType type = LocationType.Default)
+        public async Task<List<Location>> RetrieveLocationsFromFile(LocationType type = LocationType.Generic)
         {
             try
             {
@@ -60,7 +60,7 @@ namespace Calvelix.Infrastructure.Locations
                 // always reads the Default type.
                 using (await _cacheLock.LockAsync())
                 {
-                    return await Task.Run(() => _jsonToFileLocationsCache.Retrieve(LocationType.Default));
+                    return await Task.Run(() => _jsonToFileLocationsCache.Retrieve(LocationType.Generic));
                 }
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
@@ -81,7 +81,7 @@ namespace Calvelix.Infrastructure.Locations
         }
 
         public async Task StoreLocationsToFile(List<Location> locations,
-            LocationType type = LocationType.Default)
+            LocationType type = LocationType.Generic)
         {
             try
             {

@@ -45,9 +45,9 @@ namespace Calvelix.Infrastructure.Locations
             {
                 case LocationFallbackType.AlreadyPrefetchedOrRandom:
                     return await GetAlreadyPrefetchedOrRandom(optimalType, networkLocations);
-                case LocationFallbackType.RandomLocation:
+                case LocationFallbackType.Random:
                     return await GetRandomLocation(optimalType);
-                case LocationFallbackType.OptimalLocation:
+                case LocationFallbackType.UnresolvedOptimal:
                     // Returns a generic optimal location for the type without consulting the cache
                     // or the network list.
                     return new OptimalLocation(optimalType);

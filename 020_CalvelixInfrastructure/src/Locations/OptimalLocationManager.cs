@@ -115,10 +115,10 @@ namespace Calvelix.Infrastructure.Locations
 
 		public async Task<Location> GetPrefetchedOrUnresolvedOptimal(OptimalLocationType type)
 		{
-			return await TryGetExistingOrCached(type, l => l.First(), LocationFallbackType.LastAvailable);
+			return await TryGetExistingOrCached(type, l => l.First(), LocationFallbackType.UnresolvedOptimal);
 		}
 
-		public async Task<Location> TryGetExistingOrCached(OptimalLocationType type, Func<IEnumerable<Location>, Location> filter, LocationFallbackType fallbackType = LocationFallbackType.None)
+		public async Task<Location> TryGetExistingOrCached(OptimalLocationType type, Func<IEnumerable<Location>, Location> filter, LocationFallbackType fallbackType = LocationFallbackType.AlreadyPrefetchedOrRandom)
 		{
 			// Valid cached locations are returned whatever their age; a forced prefetch happens
 			// only when none are valid.
@@ -131,13 +131,13 @@ namespace Calvelix.Infrastructure.Locations
 			return await Get(type, filter, fallbackType, forcePrefetch: true);
 		}
 
-		public async Task<Location> Get(OptimalLocationType type, Func<IEnumerable<Location>, Location> filter, LocationFallbackType fallbackType = LocationFallbackType.None, bool forcePrefetch = false)
+		public async Task<Location> Get(OptimalLocationType type, Func<IEnumerable<Location>, Location> filter, LocationFallbackType fallbackType = LocationFallbackType.AlreadyPrefetchedOrRandom, bool forcePrefetch = false)
 		{
 			var locations = await GetAll(type, fallbackType, forcePrefetch);
 			return filter(locations);
 		}
 
-		public async Task<IEnumerable<Location>> GetAll(OptimalLocationType type, LocationFallbackType fallbackType = LocationFallbackType.None, bool forcePrefetch = false)
+		public async Task<IEnumerable<Location>> GetAll(OptimalLocationType type, LocationFallbackType fallbackType = LocationFallbackType.AlreadyPrefetchedOrRandom, bool forcePrefetch = false)
 		{
 			await TryStartPrefetching(forcePrefetch);
 
@@ -238,8 +238,8 @@ namespace Calvelix.Infrastructure.Locations
 			try
 			{
 				var vpnConnectionManager = GetVpnConnectionManager();
-				// Unavailable also counts as not connected.
-				return vpnConnectionManager.VpnState == VpnState.Disconnected || vpnConnectionManager.VpnState == VpnState.Unavailable;
+				// Disabled also counts as not connected.
+				return vpnConnectionManager.VpnState == VpnState.Disconnected || vpnConnectionManager.VpnState == VpnState.Disabled;
 			}
 			catch
 			{

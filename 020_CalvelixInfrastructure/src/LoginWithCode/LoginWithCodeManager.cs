@@ -126,10 +126,10 @@ public class LoginWithCodeManager : ILoginWithCode
             var error = result.Errors.FirstOrDefault();
 
             if (error is TwoFactorAuthRequiredError)
-                throw new DomainException(DomainExceptionTypes.TwoFactorAuthRequired);
+                throw new DomainException(DomainExceptionTypes.TwoFactorAuthenticationRequired);
 
-            if (error is HttpError httpError && httpError.StatusCode == System.Net.HttpStatusCode.TooManyRequests)
-                throw new DomainException(DomainExceptionTypes.TooManyRequests);
+            if (error is HttpError httpError && httpError.StatusCode == global::System.Net.HttpStatusCode.TooManyRequests)
+                throw new DomainException(DomainExceptionTypes.ApiTooManyRequests);
         }
         catch (DomainException e)
         {

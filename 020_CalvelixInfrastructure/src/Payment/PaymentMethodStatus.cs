@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.API.Clients;
 using Calvelix.API.Http.Handlers;
 using Calvelix.Domain.Application;
@@ -75,14 +76,14 @@ namespace Calvelix.Infrastructure.Payment
 
         private static PaymentNotificationType Map(string type)
         {
-            // Unknown type strings map to NONE, so a new server value does not throw.
+            // Unknown type strings map to None, so a new server value does not throw.
             return type switch
             {
-                "turned_off_renewal_and_support_provider" => PaymentNotificationType.PAYMENT_METHOD_EXPIRING, 
-                "turned_off_renewal_and_not_support_provider" => PaymentNotificationType.PAYMENT_METHOD_EXPIRING_NOT_SUPPORTED, 
-                "renewal_and_before_expired" => PaymentNotificationType.SUBSCRIPTION_EXPIRING, 
-                "did_not_charge" => PaymentNotificationType.SUBSCRIPTION_EXPIRED, 
-                _ => PaymentNotificationType.NONE, 
+                "turned_off_renewal_and_support_provider" => PaymentNotificationType.TurnOnAutoRenewal, 
+                "turned_off_renewal_and_not_support_provider" => PaymentNotificationType.UpdatePaymentMethod, 
+                "renewal_and_before_expired" => PaymentNotificationType.PaymentMethodExpired, 
+                "did_not_charge" => PaymentNotificationType.PaymentFailed, 
+                _ => PaymentNotificationType.None, 
             };
         }
     }

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.Domain.Ports;
 using Calvelix.Domain.Ports.Events;
 using Calvelix.Domain.Resiliency;
@@ -13,7 +14,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
-using Port = Calvelix.Domain.Ports.Port;
+using Port = Calvelix.Infrastructure.Networking.Ports.Port;
 
 namespace Calvelix.Infrastructure.Ports
 {

@@ -317,7 +317,7 @@ namespace Calvelix.Infrastructure.Settings
                 .Field(x => x.ClickedUrl, nameof(InAppEventMetadata.ClickedUrl))
                 .Ctor(doc => new InAppEventMetadata(
                     doc["_id"],
-                    ParseEnum(doc[nameof(InAppEventMetadata.EventType)], InAppEventType.Received),
+                    ParseEnum(doc[nameof(InAppEventMetadata.EventType)], InAppEventType.Delivery),
                     doc[nameof(InAppEventMetadata.MessageId)],
                     doc[nameof(InAppEventMetadata.CreationDate)].AsInt64,
                     doc[nameof(InAppEventMetadata.ClickedUrl)]));
@@ -627,10 +627,10 @@ namespace Calvelix.Infrastructure.Settings
         public async Task<MultiHopLocationData> FindMultiHopLocationData(OptimalLocationType entryLocationType, Guid entryLocationId, Guid exitLocationId)
         {
             MultiHopLocationData data = null;
-            // The entry location id only takes part in the match for Custom entries. For every
+            // The entry location id only takes part in the match for None (a chosen location). For every
             // other entry type the search uses Guid.Empty, whatever id was passed. Saved records
             // for non-custom entries must therefore hold Guid.Empty, or they are never found.
-            entryLocationId = entryLocationType == OptimalLocationType.Custom ? entryLocationId : Guid.Empty;
+            entryLocationId = entryLocationType == OptimalLocationType.None ? entryLocationId : Guid.Empty;
             await SafelyExecuteDbOperationAsync(() =>
             {
                 data = _db.GetCollection<MultiHopLocationData>(MultiHopLocationDataCollection).FindOne(d =>
@@ -1020,11 +1020,11 @@ namespace Calvelix.Infrastructure.Settings
                 return null;
 
             return new NotificationCenterFeatureFilters(
-                killswitch: Parse(nameof(NotificationCenterFeatureFilters.RequiredKillSwitchState)),
-                cleanWeb: Parse(nameof(NotificationCenterFeatureFilters.RequiredCleanWebState)),
-                noBorders: Parse(nameof(NotificationCenterFeatureFilters.RequiredNoBordersState)),
-                autoConnect: Parse(nameof(NotificationCenterFeatureFilters.RequiredAutoConnectState)),
-                ipRotator: Parse(nameof(NotificationCenterFeatureFilters.RequiredIpRotatorState))
+                Parse(nameof(NotificationCenterFeatureFilters.RequiredKillSwitchState)),
+                Parse(nameof(NotificationCenterFeatureFilters.RequiredCleanWebState)),
+                Parse(nameof(NotificationCenterFeatureFilters.RequiredNoBordersState)),
+                Parse(nameof(NotificationCenterFeatureFilters.RequiredAutoConnectState)),
+                Parse(nameof(NotificationCenterFeatureFilters.RequiredIpRotatorState))
             );
         }
 

@@ -55,13 +55,13 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork
             MultiHopState = newMultiHopState;
             switch (newMultiHopState)
             {
-                case MultiHopState.Enabled:
+                case MultiHopState.ConnectedToExit:
                     CurrentConnectedLocation = location;
                     _previousMultiHopLocation = null;
                     break;
                 // On failure, fall back to the exit saved before the last switch if there is one,
                 // else to the transit location.
-                case MultiHopState.Failed:
+                case MultiHopState.ConnectToExitFailed:
                     if (_previousMultiHopLocation != null)
                     {
                         CurrentConnectedLocation = _previousMultiHopLocation;
@@ -71,7 +71,7 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork
                         CurrentConnectedLocation = location.TransitLocation.Value;
                     }
                     break;
-                case MultiHopState.Disabled:
+                case MultiHopState.NotConnected:
                     _previousMultiHopLocation = null;
                     CurrentConnectedLocation = location.TransitLocation.Value;
                     break;
@@ -91,8 +91,8 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork
                 return;
             }
 
-            _currentMultiHopState = MultiHopState.Disabled;
-            _previousMultiHopState = MultiHopState.Disabled;
+            _currentMultiHopState = MultiHopState.NotConnected;
+            _previousMultiHopState = MultiHopState.NotConnected;
             if (isEnabled && location.HasValue)
             {
                 // Keep the old exit so a later Failed can restore it.
@@ -146,16 +146,16 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork
         /// </summary>
         private bool ShouldHandleNewState(MultiHopState newMultiHopState) =>
             MultiHopState != newMultiHopState &&
-            !(newMultiHopState == MultiHopState.Pending &&
-              _previousMultiHopState != MultiHopState.Disabled) &&
-             !(newMultiHopState == MultiHopState.Failed && (_currentMultiHopState == MultiHopState.Disabled || _currentMultiHopState == MultiHopState.Failed) && _previousMultiHopState != MultiHopState.Disabled);
+            !(newMultiHopState == MultiHopState.ConnectingToExit &&
+              _previousMultiHopState != MultiHopState.NotConnected) &&
+             !(newMultiHopState == MultiHopState.ConnectToExitFailed && (_currentMultiHopState == MultiHopState.NotConnected || _currentMultiHopState == MultiHopState.ConnectToExitFailed) && _previousMultiHopState != MultiHopState.NotConnected);
 
         private bool ShouldNotHandleNewState(bool isEnabled, Option<Location> location)
         {
             var isLocationValid = isEnabled && location.HasValue;
             // Skipping is only possible right after a reset, when both states are Disabled;
             // otherwise the change is always announced.
-            if (!(_currentMultiHopState == MultiHopState.Disabled && _previousMultiHopState == MultiHopState.Disabled))
+            if (!(_currentMultiHopState == MultiHopState.NotConnected && _previousMultiHopState == MultiHopState.NotConnected))
             {
                 return false;
             }

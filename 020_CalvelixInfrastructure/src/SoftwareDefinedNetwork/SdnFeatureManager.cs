@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.Domain.Locations;
 using Calvelix.Domain.Locations.Events;
 using Calvelix.Domain.Settings.Events;
@@ -74,8 +75,8 @@ public class SdnFeatureManager :
 
     public Task HandleAsync(VpnStateChanged message, CancellationToken cancellationToken)
     {
-        // Pending is ignored, so a connection in progress neither starts nor resets a feature.
-        if (message.State == VpnState.Pending)
+        // Connecting is ignored, so a connection in progress neither starts nor resets a feature.
+        if (message.State == VpnState.Connecting)
         {
             return Task.CompletedTask;
         }

@@ -12,6 +12,7 @@ using Calvelix.Infrastructure.SoftwareDefinedNetwork.SdnFeatures.IpRotator;
 using Calvelix.Infrastructure.SoftwareDefinedNetwork.SdnFeatures.MultiHop;
 using Calvelix.Utilities.Functional;
 using NLog;
+using LogManager = NLog.LogManager;
 
 namespace Calvelix.Infrastructure.SoftwareDefinedNetwork;
 

@@ -37,12 +37,12 @@ public class SdnFeatureRunner : ISdnFeatureRunner
         }
 
         _logger.Info("SDN feature health check timer has been started.");
-        // runInstantly makes the first check run at once. The callback captures the token, so
+        // executeAtStart makes the first check run at once. The callback captures the token, so
         // after SetNewCurrentFeature cancels it each tick returns early.
         _sdnFeatureSelfHealTimer.Start(
             _options.FeatureSelfHealDelay,
             () => SelfHealSdnFeature(sdnFeature, location, cancellationToken),
-            runInstantly: true);
+            executeAtStart: true);
     }
 
     public void StopSdnFeature()

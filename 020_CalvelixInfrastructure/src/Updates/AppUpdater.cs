@@ -138,10 +138,8 @@ public class AppUpdater : IAppUpdater
 
     private static UpdateInfo Map(Calvelix.Update.UpdateInfo newestUpdate, ReleaseStage releaseStage)
     {
-        return new UpdateInfo
+        return new UpdateInfo(newestUpdate.Title, newestUpdate.Description)
         {
-            Title = newestUpdate.Title,
-            Description = newestUpdate.Description,
             ReleaseStage = releaseStage
         };
     }

@@ -65,11 +65,11 @@ namespace Calvelix.Infrastructure.VPN
             var allNetworkInterfaces = await _networkInterfaceProvider.GetAll();
             return allNetworkInterfaces
                 .Where(a => a.OperationalStatus == OperationalStatus.Up)
-                .Where(a => (a.Description.Contains("tap", System.StringComparison.InvariantCultureIgnoreCase) ||
+                .Where(a => (a.Description.Contains("tap", global::System.StringComparison.InvariantCultureIgnoreCase) ||
                             a.Description.Contains("tun") ||
-                            a.Description.Contains("wireguard", System.StringComparison.InvariantCultureIgnoreCase) ||
-                            a.Description.Contains("data channel offload", System.StringComparison.InvariantCultureIgnoreCase)) &&
-                            !a.Description.Contains("Microsoft ISATAP Adapter", System.StringComparison.InvariantCultureIgnoreCase));
+                            a.Description.Contains("wireguard", global::System.StringComparison.InvariantCultureIgnoreCase) ||
+                            a.Description.Contains("data channel offload", global::System.StringComparison.InvariantCultureIgnoreCase)) &&
+                            !a.Description.Contains("Microsoft ISATAP Adapter", global::System.StringComparison.InvariantCultureIgnoreCase));
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Net.NetworkInformation;
 using System.Threading.Tasks;
 using NLog;
 using Polly;
-using Calvelix.Utilities.System;
 
 namespace Calvelix.Infrastructure.VPN
 {

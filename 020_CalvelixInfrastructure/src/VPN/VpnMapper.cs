@@ -68,7 +68,7 @@ namespace Calvelix.Infrastructure.VPN
 
             // Dedicated locations stay a plain Location so that IsStatic and DedicatedIpId are
             // kept.
-            if (l.Type.ToDomain() == LocationType.Dedicated)
+            if (l.Type.ToDomain() == LocationType.DedicatedIp)
             {
                 return new Location(
                     l.Id,

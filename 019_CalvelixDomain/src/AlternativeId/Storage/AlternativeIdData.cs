@@ -16,4 +16,9 @@ public class AlternativeIdData
     }
 
     public IEnumerable<AlternativeIdPhoneNumber> PhoneNumbers { get; set; }
+
+    /// <summary>
+    /// Set once the user has opened the alternative identity product.
+    /// </summary>
+    public bool WasAlternativeIdOpened { get; set; }
 }

@@ -63,6 +63,18 @@ namespace Calvelix.Infrastructure.AlternativeId.Storage
             });
         }
 
+        public async Task<bool> GetWasAlternativeIdOpened()
+        {
+            var data = await _alternativeIdStorage.GetAlternativeIdData();
+
+            return data!.WasAlternativeIdOpened;
+        }
+
+        public async Task MarkAlternativeIdAsOpened()
+        {
+            await Save(data => data.WasAlternativeIdOpened = true);
+        }
+
         public AlternativeIdRepository(IAlternativeIdStorage alternativeIdStorage)
         {
             _alternativeIdStorage = alternativeIdStorage;

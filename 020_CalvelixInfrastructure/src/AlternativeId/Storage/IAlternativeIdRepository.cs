@@ -14,4 +14,6 @@ public interface IAlternativeIdRepository
     Task<IEnumerable<AlternativeIdProfile>> GetAlternativeIdProfiles();
     Task SaveAlternativeIdPhoneNumbers(IEnumerable<AlternativeIdPhoneNumber> phoneNumbers);
     Task<IEnumerable<AlternativeIdPhoneNumber>> GetAlternativeIdPhoneNumbers();
+    Task<bool> GetWasAlternativeIdOpened();
+    Task MarkAlternativeIdAsOpened();
 }

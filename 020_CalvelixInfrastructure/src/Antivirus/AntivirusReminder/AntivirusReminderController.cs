@@ -41,8 +41,11 @@ public class AntivirusReminderController : IAntivirusReminderController
     public async Task<Option<Domain.Antivirus.AntivirusReminder.AntivirusReminder>> UpdateAntivirusReminder(DateTime reminderDateTime)
     {
         using CancellationTokenSource cancellationTokenSource = CreateCancellationTokenSource();
+        // The server reminder is addressed by the id of the reminder stored locally.
+        var storedReminder = await _settingsStorage.GetAntivirusReminder();
+        var reminderId = storedReminder.HasValue ? storedReminder.Value.Id : Guid.Empty;
         Option<Domain.Antivirus.AntivirusReminder.AntivirusReminder> reminder = Map(await _antivirusClient.UpdateAntivirusReminder(
-            new API.Models.AntivirusReminder { ReminderDate = reminderDateTime }, cancellationTokenSource.Token));
+            reminderId, reminderDateTime, cancellationTokenSource.Token));
         await SaveAntivirusReminder(reminder);
         // Unlike GetAntivirusReminder, no past-date filter is applied to the value returned here.
         return reminder;

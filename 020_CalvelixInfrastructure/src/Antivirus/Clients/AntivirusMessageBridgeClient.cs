@@ -1,7 +1,5 @@
 using System.Text.Json;
-using Calvelix.AntivirusService.Contracts.Messaging.Abstractions;
 using Calvelix.AntivirusService.Contracts.Messaging.Events;
-using Calvelix.AntivirusService.Contracts.Messaging.Extensions;
 using Calvelix.Utilities.Logging;
 
 namespace Calvelix.Infrastructure.Antivirus.Clients;

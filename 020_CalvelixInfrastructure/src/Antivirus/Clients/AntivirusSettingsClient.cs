@@ -22,26 +22,26 @@ public class AntivirusSettingsClient : IAntivirusSettingsClient
     /// </summary>
     public async Task<Result<bool>> IsNewAntivirusService()
     {
-        return await _antivirusConnection.SettingsHub.Get(exp: h => h.IsNewAntivirusService());
+        return await _antivirusConnection.SettingsHub.Get(h => h.IsNewAntivirusService());
     }
 
     public async Task<Result<DateTime?>> GetCurrentVersionFirstStartDate()
     {
-        return await _antivirusConnection.SettingsHub.Get(exp: h => h.GetCurrentVersionFirstStartDate());
+        return await _antivirusConnection.SettingsHub.Get(h => h.GetCurrentVersionFirstStartDate());
     }
 
     public async Task<Result> SetSubscriptionExpirationDate(DateTime? expiresAt)
     {
-        return await _antivirusConnection.SettingsHub.Invoke(exp: h => h.SetSubscriptionExpirationDate(expiresAt));
+        return await _antivirusConnection.SettingsHub.Invoke(h => h.SetSubscriptionExpirationDate(expiresAt));
     }
 
     public async Task<Result> ApproveRootCertificate()
     {
-        return await _antivirusConnection.SettingsHub.Invoke(exp: h => h.ApproveRootCertificate());
+        return await _antivirusConnection.SettingsHub.Invoke(h => h.ApproveRootCertificate());
     }
 
     public async Task<Result> RejectRootCertificate()
     {
-        return await _antivirusConnection.SettingsHub.Invoke(exp: h => h.RejectRootCertificate());
+        return await _antivirusConnection.SettingsHub.Invoke(h => h.RejectRootCertificate());
     }
 }

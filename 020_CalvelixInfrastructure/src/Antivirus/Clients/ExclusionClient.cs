@@ -21,32 +21,32 @@ public class ExclusionClient : IExclusionClient
         // Await binds before ??, so only a null Result object is replaced. FluentResults' implicit
         // conversion turns it into a successful result holding an empty list; a failed result
         // passes through.
-        return await _antivirusConnection.ExclusionHub.Get(exp: h => h.GetScanExclusions()) ?? new List<ScanExclusion>();
+        return await _antivirusConnection.ExclusionHub.Get(h => h.GetScanExclusions()) ?? new List<ScanExclusion>();
     }
 
     public async Task<Result> AddScanExclusions(ScanExclusion[] exclusions)
     {
-        return await _antivirusConnection.ExclusionHub.Invoke(exp: h => h.AddScanExclusions(exclusions));
+        return await _antivirusConnection.ExclusionHub.Invoke(h => h.AddScanExclusions(exclusions));
     }
 
     public async Task<Result> RemoveScanExclusion(string exclusionPath)
     {
-        return await _antivirusConnection.ExclusionHub.Invoke(exp: h => h.RemoveScanExclusion(exclusionPath));
+        return await _antivirusConnection.ExclusionHub.Invoke(h => h.RemoveScanExclusion(exclusionPath));
     }
 
     public async Task<Result<bool>> IsWebExclusionAdded(string address, WebExclusionType exclusionType)
     {
-        return await _antivirusConnection.ExclusionHub.Get(exp: h => h.IsWebExclusionAdded(address, exclusionType));
+        return await _antivirusConnection.ExclusionHub.Get(h => h.IsWebExclusionAdded(address, exclusionType));
     }
 
     public async Task<Result<List<WebExclusion>>> GetWebExclusions()
     {
-        return await _antivirusConnection.ExclusionHub.Get(exp: h => h.GetWebExclusions());
+        return await _antivirusConnection.ExclusionHub.Get(h => h.GetWebExclusions());
     }
 
     public async Task<Result<int>> GetAllExclusionsCount()
     {
-        return await _antivirusConnection.ExclusionHub.Get(exp: h => h.GetAllExclusionsCount());
+        return await _antivirusConnection.ExclusionHub.Get(h => h.GetAllExclusionsCount());
     }
     
     /// <summary>
@@ -55,11 +55,11 @@ public class ExclusionClient : IExclusionClient
     /// </summary>
     public async Task<Result> AddWebExclusion(string address, WebExclusionType exclusionType, bool shouldNotifyWhenAdded)
     {
-        return await _antivirusConnection.ExclusionHub.Invoke(exp: h => h.AddWebExclusion(address, exclusionType, shouldNotifyWhenAdded));
+        return await _antivirusConnection.ExclusionHub.Invoke(h => h.AddWebExclusion(address, exclusionType, shouldNotifyWhenAdded));
     }
     
     public async Task<Result> RemoveWebExclusion(int id)
     {
-        return await _antivirusConnection.ExclusionHub.Invoke(exp: h => h.RemoveWebExclusion(id));
+        return await _antivirusConnection.ExclusionHub.Invoke(h => h.RemoveWebExclusion(id));
     }
 }

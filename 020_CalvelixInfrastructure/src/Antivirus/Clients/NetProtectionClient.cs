@@ -18,12 +18,12 @@ public class NetProtectionClient : INetProtectionClient
 
     public async Task<Result<NetProtectionStatus>> GetStatus()
     {
-        return await _antivirusConnection.NetProtectionHub.Get(exp: h => h.GetStatus());
+        return await _antivirusConnection.NetProtectionHub.Get(h => h.GetStatus());
     }
 
     public async Task<Result<bool>> IsInitialized()
     {
-        return await _antivirusConnection.NetProtectionHub.Get(exp: h => h.IsInitialized());
+        return await _antivirusConnection.NetProtectionHub.Get(h => h.IsInitialized());
     }
 
     /// <summary>
@@ -32,17 +32,17 @@ public class NetProtectionClient : INetProtectionClient
     /// </summary>
     public async Task<Result<bool>> Start()
     {
-        return await _antivirusConnection.NetProtectionHub.Get(exp: h => h.Start());
+        return await _antivirusConnection.NetProtectionHub.Get(h => h.Start());
     }
 
     public async Task<Result> ConfigureStartup(bool shouldStartOnStartup)
     {
-        return await _antivirusConnection.NetProtectionHub.Invoke(exp: h => h.ConfigureStartup(shouldStartOnStartup));
+        return await _antivirusConnection.NetProtectionHub.Invoke(h => h.ConfigureStartup(shouldStartOnStartup));
     }
 
     public async Task<Result> Stop()
     {
-        return await _antivirusConnection.NetProtectionHub.Invoke(exp: h => h.Stop());
+        return await _antivirusConnection.NetProtectionHub.Invoke(h => h.Stop());
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ public class NetProtectionClient : INetProtectionClient
     /// </summary>
     public async Task<Result> Pause(TimeSpan pauseTime)
     {
-        return await _antivirusConnection.NetProtectionHub.Invoke(exp: h => h.Pause(pauseTime));
+        return await _antivirusConnection.NetProtectionHub.Invoke(h => h.Pause(pauseTime));
     }
 
     /// <summary>
@@ -58,16 +58,16 @@ public class NetProtectionClient : INetProtectionClient
     /// </summary>
     public async Task<Result> AddDeniedAddress(string address)
     {
-        return await _antivirusConnection.NetProtectionHub.Invoke(exp: h => h.AddDeniedAddress(address));
+        return await _antivirusConnection.NetProtectionHub.Invoke(h => h.AddDeniedAddress(address));
     }
 
     public async Task<Result> RemoveDeniedAddress(string address)
     {
-        return await _antivirusConnection.NetProtectionHub.Invoke(exp: h => h.RemoveDeniedAddress(address));
+        return await _antivirusConnection.NetProtectionHub.Invoke(h => h.RemoveDeniedAddress(address));
     }
     
     public async Task<Result<List<string>>> GetDeniedAddresses()
     {
-        return await _antivirusConnection.NetProtectionHub.Get(exp: h => h.GetDeniedAddresses());
+        return await _antivirusConnection.NetProtectionHub.Get(h => h.GetDeniedAddresses());
     }
 }

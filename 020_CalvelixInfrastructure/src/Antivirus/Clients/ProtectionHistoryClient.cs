@@ -19,12 +19,12 @@ public class ProtectionHistoryClient : IProtectionHistoryClient
 
     public async Task<Result<GetProtectionHistoryItemsResponse>> GetAllProtectionHistoryItems()
     {
-        return await _antivirusConnection.ProtectionHistoryHub.Get(exp: h => h.GetAllProtectionHistoryItems());
+        return await _antivirusConnection.ProtectionHistoryHub.Get(h => h.GetAllProtectionHistoryItems());
     }
 
     public async Task<Result<GetProtectionHistoryItemsResponse>> GetProtectionHistoryItems(int count)
     {
-        return await _antivirusConnection.ProtectionHistoryHub.Get(exp: h => h.GetProtectionHistoryItems(count));
+        return await _antivirusConnection.ProtectionHistoryHub.Get(h => h.GetProtectionHistoryItems(count));
     }
 
     /// <summary>
@@ -32,16 +32,16 @@ public class ProtectionHistoryClient : IProtectionHistoryClient
     /// </summary>
     public async Task<Result<GetProtectionHistoryItemsResponse>> GetProtectionHistoryItemsFrom(long fromId, int count)
     {
-        return await _antivirusConnection.ProtectionHistoryHub.Get(exp: h => h.GetProtectionHistoryItemsFrom(fromId, count));
+        return await _antivirusConnection.ProtectionHistoryHub.Get(h => h.GetProtectionHistoryItemsFrom(fromId, count));
     }
 
     public async Task<Result<int>> GetProtectionHistoryItemsCount()
     {
-        return await _antivirusConnection.ProtectionHistoryHub.Get(exp: h => h.GetProtectionHistoryItemsCount());
+        return await _antivirusConnection.ProtectionHistoryHub.Get(h => h.GetProtectionHistoryItemsCount());
     }
 
     public async Task<Result> ClearProtectionHistoryItems()
     {
-        return await _antivirusConnection.ProtectionHistoryHub.Invoke(exp: h => h.ClearProtectionHistoryItems());
+        return await _antivirusConnection.ProtectionHistoryHub.Invoke(h => h.ClearProtectionHistoryItems());
     }
 }

@@ -22,11 +22,11 @@ public class ProtectionStatisticsClient : IProtectionStatisticsClient
     /// </summary>
     public async Task<Result> RefreshStatistics()
     {
-        return await _antivirusConnection.ProtectionStatisticsHub.Invoke(exp: h => h.RefreshStatistics());
+        return await _antivirusConnection.ProtectionStatisticsHub.Invoke(h => h.RefreshStatistics());
     }
 
     public async Task<Result<ProtectionStatisticsResponse>> GetCurrentStatistics()
     {
-        return await _antivirusConnection.ProtectionStatisticsHub.Get(exp: h => h.GetCurrentStatistics());
+        return await _antivirusConnection.ProtectionStatisticsHub.Get(h => h.GetCurrentStatistics());
     }
 }

@@ -15,7 +15,7 @@ public class ProtectionStatusClient : IProtectionStatusClient
 
     public async Task<Result<ProtectionStatusResponse>> GetProtectionStatus()
     {
-        return await _antivirusConnection.ProtectionStatusHub.Get(exp: h => h.GetProtectionStatus());
+        return await _antivirusConnection.ProtectionStatusHub.Get(h => h.GetProtectionStatus());
     }
 
     /// <summary>
@@ -24,6 +24,6 @@ public class ProtectionStatusClient : IProtectionStatusClient
     /// </summary>
     public async Task StartTurningOnAllProtections()
     {
-        await _antivirusConnection.ProtectionStatusHub.Invoke(exp: h => h.StartTurningOnAllProtections());
+        await _antivirusConnection.ProtectionStatusHub.Invoke(h => h.StartTurningOnAllProtections());
     }
 }

@@ -19,7 +19,7 @@ public class RealtimeProtectionClient : IRealtimeProtectionClient
 
     public async Task<Result<RealtimeProtectionStatus>> GetRealtimeProtectionStatus()
     {
-        return await _antivirusConnection.RealtimeProtectionHub.Get(exp: h => h.GetRealtimeProtectionStatus());
+        return await _antivirusConnection.RealtimeProtectionHub.Get(h => h.GetRealtimeProtectionStatus());
     }
 
     /// <summary>
@@ -27,21 +27,21 @@ public class RealtimeProtectionClient : IRealtimeProtectionClient
     /// </summary>
     public async Task<Result<bool>> StartScanning()
     {
-        return await _antivirusConnection.RealtimeProtectionHub.Get(exp: h => h.StartOnAccessScanning());
+        return await _antivirusConnection.RealtimeProtectionHub.Get(h => h.StartOnAccessScanning());
     }
 
     public async Task<Result> StopScanning()
     {
-        return await _antivirusConnection.RealtimeProtectionHub.Invoke(exp: h => h.StopOnAccessScanning());
+        return await _antivirusConnection.RealtimeProtectionHub.Invoke(h => h.StopOnAccessScanning());
     }
 
     public async Task<Result> Pause(TimeSpan pauseTime)
     {
-        return await _antivirusConnection.RealtimeProtectionHub.Invoke(exp: h => h.Pause(pauseTime));
+        return await _antivirusConnection.RealtimeProtectionHub.Invoke(h => h.Pause(pauseTime));
     }
 
     public async Task<Result> ConfigureStartup(bool shouldStartOnStartup)
     {
-        return await _antivirusConnection.RealtimeProtectionHub.Invoke(exp: h => h.ConfigureStartup(shouldStartOnStartup));
+        return await _antivirusConnection.RealtimeProtectionHub.Invoke(h => h.ConfigureStartup(shouldStartOnStartup));
     }
 }

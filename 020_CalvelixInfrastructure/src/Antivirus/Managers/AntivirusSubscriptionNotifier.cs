@@ -36,8 +36,7 @@ public class AntivirusSubscriptionNotifier : IListenFeatureAvailabilityChanged, 
     {
         // A missing subscription becomes null, which leaves the last sent date at the service
         // untouched.
-        _expirationDate = e.Subscription
-            .Match(s => new System.DateTime?(s.ExpiresAt), () => default);
+        _expirationDate = e.Subscription.HasValue ? e.Subscription.Value.ExpiresAt : null;
 
         await NotifyExpirationDate();
     }

@@ -49,7 +49,7 @@ namespace Calvelix.Infrastructure.Antivirus.Managers
         /// </summary>
         private async void SubscriptionRetrieved(object? sender, SubscriptionEventArgs e)
         {
-            _expirationDate = e.Subscription?.ExpiresAt;
+            _expirationDate = e.Subscription.HasValue ? e.Subscription.Value.ExpiresAt : null;
             await NotifyExpirationDate();
         }
 

@@ -94,9 +94,9 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
     public SetupReason SetupReason { get; private set; }
 
     /// <summary>
-    /// Repair counts as an update here as well; only NoReason does not.
+    /// Repair counts as an update here as well; only Install does not.
     /// </summary>
-    public bool IsUpdate => SetupReason != SetupReason.NoReason;
+    public bool IsUpdate => SetupReason != SetupReason.Install;
 
     public bool IsSetupInProgress => _isSetupInProgress.Value;
 
@@ -128,7 +128,7 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
 
     public async Task StartInstallProcess()
     {
-        await StartProcess(InitializeSetupSteps(), SetupReason.NoReason);
+        await StartProcess(InitializeSetupSteps(), SetupReason.Install);
     }
 
     public async Task StartUpdateProcess(LicenseType licenseType, bool isRootCertificateApproved)
@@ -138,7 +138,7 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
 
     public async Task StartOnboardingInstallProcess()
     {
-        await StartProcess(InitializeOnboardingSetupSteps(), SetupReason.NoReason);
+        await StartProcess(InitializeOnboardingSetupSteps(), SetupReason.Install);
     }
 
     public async Task StartRepairProcess(
@@ -195,22 +195,22 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
         // notifier, which is built on the message bridge client.
         var messageBridgeSetupFinishedNotifier = new AntivirusSetupFinishedNotifier(_messageBridgeClient);
 
-        var antivirusPrepareStep = CreateStep(AntivirusSetupStep.Preparation, AntivirusSetupPreparationStep);
+        var antivirusPrepareStep = CreateStep(AntivirusSetupStep.PrepareAntivirusInstall, AntivirusSetupPreparationStep);
 
-        // A fresh install always uses the Slim license, and the root certificate is passed as
+        // A fresh install always uses the Limited license, and the root certificate is passed as
         // approved.
         var downloadInstallerStep = CreateStep(
-            AntivirusSetupStep.DownloadInstaller,
-            notifier => DownloadAntivirusCoreInstallerStep(notifier, LicenseType.Slim));
+            AntivirusSetupStep.AntivirusDownload,
+            notifier => DownloadAntivirusCoreInstallerStep(notifier, LicenseType.Limited));
 
         var installAntivirusStep =
             CreateStep(
-                AntivirusSetupStep.Install,
-                () => InstallAntivirusCoreStep(true, LicenseType.Slim),
+                AntivirusSetupStep.AntivirusInstall,
+                () => InstallAntivirusCoreStep(true, LicenseType.Limited),
                 messageBridgeSetupFinishedNotifier);
 
         // Only the fresh install starts protection. Update and repair leave it as it is.
-        var startProtectionStep = CreateStep(AntivirusSetupStep.StartProtection, StartProtection);
+        var startProtectionStep = CreateStep(AntivirusSetupStep.ProtectionStart, StartProtection);
 
         SetupStep[] steps =
         {
@@ -231,15 +231,15 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
     {
         var messageBridgeSetupFinishedNotifier = new AntivirusSetupFinishedNotifier(_messageBridgeClient);
 
-        var antivirusPrepareStep = CreateStep(AntivirusSetupStep.Preparation, AntivirusSetupPreparationStep);
+        var antivirusPrepareStep = CreateStep(AntivirusSetupStep.PrepareAntivirusInstall, AntivirusSetupPreparationStep);
 
         var downloadInstallerStep = CreateStep(
-            AntivirusSetupStep.DownloadInstaller,
+            AntivirusSetupStep.AntivirusDownload,
             notifier => DownloadAntivirusCoreInstallerStep(notifier, licenseType));
 
         var installAntivirusStep =
             CreateStep(
-                AntivirusSetupStep.Install,
+                AntivirusSetupStep.AntivirusInstall,
                 () => InstallAntivirusCoreStep(isRootCertificateApproved, licenseType),
                 messageBridgeSetupFinishedNotifier);
 
@@ -261,15 +261,15 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
     {
         var messageBridgeSetupFinishedNotifier = new AntivirusSetupFinishedNotifier(_messageBridgeClient);
 
-        var antivirusPrepareStep = CreateStep(AntivirusSetupStep.Preparation, AntivirusSetupPreparationStep);
+        var antivirusPrepareStep = CreateStep(AntivirusSetupStep.PrepareAntivirusInstall, AntivirusSetupPreparationStep);
 
         var downloadInstallerStep = CreateStep(
-            AntivirusSetupStep.DownloadInstaller,
+            AntivirusSetupStep.AntivirusDownload,
             notifier => DownloadAntivirusCoreInstallerStep(notifier, licenseType));
 
         var repairAntivirusStep =
             CreateStep(
-                AntivirusSetupStep.Install,
+                AntivirusSetupStep.AntivirusInstall,
                 () => RepairAntivirusCoreStep(isRootCertificateApproved, licenseType),
                 messageBridgeSetupFinishedNotifier);
 
@@ -289,20 +289,20 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
     {
         var messageBridgeSetupFinishedNotifier = new AntivirusSetupFinishedNotifier(_messageBridgeClient);
 
-        var antivirusPrepareStep = CreateStep(AntivirusSetupStep.Preparation, AntivirusSetupPreparationStep);
+        var antivirusPrepareStep = CreateStep(AntivirusSetupStep.PrepareAntivirusInstall, AntivirusSetupPreparationStep);
 
         var downloadInstallerStep = CreateStep(
-            AntivirusSetupStep.DownloadInstaller,
-            notifier => DownloadAntivirusCoreInstallerStep(notifier, LicenseType.Slim));
+            AntivirusSetupStep.AntivirusDownload,
+            notifier => DownloadAntivirusCoreInstallerStep(notifier, LicenseType.Limited));
 
         var installAntivirusStep =
             CreateStep(
-                AntivirusSetupStep.Install,
-                () => InstallAntivirusCoreStep(true, LicenseType.Slim),
+                AntivirusSetupStep.AntivirusInstall,
+                () => InstallAntivirusCoreStep(true, LicenseType.Limited),
                 messageBridgeSetupFinishedNotifier);
 
         // Onboarding runs a quick scan where a fresh install would start protection.
-        var startScanStep = CreateStep(AntivirusSetupStep.StartScan, StartScanStep);
+        var startScanStep = CreateStep(AntivirusSetupStep.ScanStart, StartScanStep);
 
         SetupStep[] steps =
         {
@@ -362,7 +362,7 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
         // The license is not downloaded when the engine installer fails.
         if (result.IsFailed)
         {
-            notifier.InvokeFinishedWithFailure(FailureReason.EngineInstaller);
+            notifier.InvokeFinishedWithFailure(FailureReason.Unknown);
 
             return;
         }

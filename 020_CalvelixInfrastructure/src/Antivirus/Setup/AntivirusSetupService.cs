@@ -37,13 +37,13 @@ public class AntivirusSetupService : IAntivirusSetupService
             return SetupState.NotSetup;
         }
 
-        // When the client gives no value, Unknown is used. Every state other than the two listed,
-        // Unknown included, maps to Setup.
-        var state = (await _setupClient.GetSetupState()).GetValueOrDefault(EngineSetupState.Unknown);
+        // When the client gives no value, Setup is used. Every state other than the two listed
+        // maps to Setup.
+        var state = (await _setupClient.GetSetupState()).GetValueOrDefault(EngineSetupState.Setup);
         return state switch
         {
             EngineSetupState.NotSetup => SetupState.NotSetup,
-            EngineSetupState.SetupRepairRequired => SetupState.SetupRepairRequired,
+            EngineSetupState.RepairNeeded => SetupState.SetupRepairRequired,
             _ => SetupState.Setup,
         };
     }

@@ -28,11 +28,11 @@ public class DebugAntivirusSetupService : IAntivirusSetupService
             return SetupState.NotSetup;
         }
         
-        var state = (await _setupClient.GetSetupState()).GetValueOrDefault(EngineSetupState.Unknown);
+        var state = (await _setupClient.GetSetupState()).GetValueOrDefault(EngineSetupState.Setup);
         return state switch
         {
             EngineSetupState.NotSetup => SetupState.NotSetup,
-            EngineSetupState.SetupRepairRequired => SetupState.SetupRepairRequired,
+            EngineSetupState.RepairNeeded => SetupState.SetupRepairRequired,
             _ => SetupState.Setup,
         };
     }

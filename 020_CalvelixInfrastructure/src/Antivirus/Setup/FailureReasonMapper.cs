@@ -6,24 +6,20 @@ namespace Calvelix.Infrastructure.Antivirus.Setup;
 
 /// <summary>
 /// Converts engine and installer result codes into the domain FailureReason. Unlisted values fall
-/// back to UnknownReason.
+/// back to Unknown.
 /// </summary>
 public static class FailureReasonMapper
 {
     public static FailureReason MapToFailureReason(this EngineInstallationResult engineInstallationResult)
     {
-        // A restart-needed success and an engine-side user cancel both count as no failure. In the
-        // installer mapping below, a cancel maps to CancelledByUser instead.
+        // A success that still needs a restart counts as no failure.
         return engineInstallationResult switch
         {
             EngineInstallationResult.Success => FailureReason.None,
-            EngineInstallationResult.SuccessRestartNeeded => FailureReason.None,
-            EngineInstallationResult.CancelledByUser => FailureReason.None,
-            EngineInstallationResult.FailureUnknown => FailureReason.UnknownReason,
-            EngineInstallationResult.FailureDatalss => FailureReason.UnknownReason,
-            EngineInstallationResult.FailureInCertificateValidation => FailureReason.SignatureMissmatch,
-            EngineInstallationResult.FailureInFileReading => FailureReason.DetailsMissmatch,
-            _ => FailureReason.UnknownReason,
+            EngineInstallationResult.SuccessRebootNeeded => FailureReason.None,
+            EngineInstallationResult.ErrorSystemDoesNotSupportAcs => FailureReason.AcsNotSupported,
+            EngineInstallationResult.ErrorOutOfDiskSpace => FailureReason.OutOfDiskSpace,
+            _ => FailureReason.Unknown,
         };
     }
 
@@ -32,10 +28,10 @@ public static class FailureReasonMapper
         return serviceInstallationResult switch
         {
             ServiceInstallationResult.Success => FailureReason.None,
-            ServiceInstallationResult.FailureCancelledByUser => FailureReason.CancelledByUser,
-            ServiceInstallationResult.FailureInvalidInstaller => FailureReason.UnknownReason,
-            ServiceInstallationResult.FailureUnknown => FailureReason.UnknownReason,
-            _ => FailureReason.UnknownReason,
+            ServiceInstallationResult.FailureCancelledByUser => FailureReason.AdminRightsRejected,
+            ServiceInstallationResult.FailureInvalidInstaller => FailureReason.Unknown,
+            ServiceInstallationResult.FailureUnknown => FailureReason.Unknown,
+            _ => FailureReason.Unknown,
         };
     }
 }

@@ -78,7 +78,7 @@ public class SetupStep : ISetupStep
             {
                 WasSuccess = false,
                 IsRebootNeeded = false,
-                Reason = FailureReason.UnknownReason,
+                Reason = FailureReason.Unknown,
                 Exception = exception,
             });
         }

@@ -47,13 +47,13 @@ public class VpnTolerantHubProxy : IHubProxy, IBackgroundService, IDisposable
     /// <summary>
     /// Never throws; callers cannot tell success from a logged failure.
     /// </summary>
-    public async Task Invoke(string method, params object[] args)
+    public async Task Invoke(string method, object?[] args, CancellationToken token)
     {
         try
         {
             if (await WaitUntilAvailable())
             {
-                await _innerProxy.Invoke(method, args);
+                await _innerProxy.Invoke(method, args, token);
                 return;
             }
 
@@ -87,13 +87,13 @@ public class VpnTolerantHubProxy : IHubProxy, IBackgroundService, IDisposable
     /// Returns default(T) after a timeout or any caught exception, so a null or zero result may
     /// mean failure.
     /// </summary>
-    public async Task<T?> Invoke<T>(string method, params object[] args)
+    public async Task<T> Invoke<T>(string method, object?[] args, CancellationToken token)
     {
         try
         {
             if (await WaitUntilAvailable())
             {
-                return await _innerProxy.Invoke<T>(method, args);
+                return await _innerProxy.Invoke<T>(method, args, token);
             }
 
             // Throws, so control always reaches a catch block rather than falling through.
@@ -118,23 +118,23 @@ public class VpnTolerantHubProxy : IHubProxy, IBackgroundService, IDisposable
             _logger.Error(e, "Exception on method: " + method);
         }
 
-        return default;
+        return default!;
     }
 
     /// <summary>
     /// Subscriptions skip the availability wait and are passed straight through.
     /// </summary>
-    public IDisposable? Subscribe(string eventName, Func<Task> handler)
+    public IDisposable Subscribe(string eventName, Func<Task> handler)
     {
         return _innerProxy.Subscribe(eventName, handler);
     }
 
-    public IDisposable? Subscribe<T1>(string eventName, Func<T1, Task> handler)
+    public IDisposable Subscribe<T1>(string eventName, Func<T1, Task> handler)
     {
         return _innerProxy.Subscribe(eventName, handler);
     }
 
-    public IDisposable? Subscribe<T1, T2>(string eventName, Func<T1, T2, Task> handler)
+    public IDisposable Subscribe<T1, T2>(string eventName, Func<T1, T2, Task> handler)
     {
         return _innerProxy.Subscribe(eventName, handler);
     }

@@ -62,28 +62,25 @@ public abstract class ServiceExternalAuthenticationStrategyBase : IExternalAuthe
 	}
 
 	/// <summary>
-	/// UserCancel becomes OperationCanceledException rather than a DomainException. The two-factor
-	/// and registration-token cases carry the tokens or email needed to continue.
+	/// Cancelled becomes OperationCanceledException rather than a DomainException. The two-factor
+	/// case carries the tokens needed to continue.
 	/// </summary>
 	private static Exception MapToException(ExternalLoginResponse? response) => response?.Error switch
 	{
-		ExternalLoginError.UserCancel => new OperationCanceledException(),
-		ExternalLoginError.Error => new DomainException(DomainExceptionTypes.ExternalLoginError),
-		ExternalLoginError.Unverified => new DomainException(
-			DomainExceptionTypes.ExternalLoginUnverified),
-		ExternalLoginError.AlreadyRegistered => new DomainException(
-			DomainExceptionTypes.ExternalLoginUserExits),
-		ExternalLoginError.TokenExtraction => new DomainException(DomainExceptionTypes.ExternalLoginExtractToken),
-		ExternalLoginError.DataExtraction => new DomainException(DomainExceptionTypes.ExternalLoginExtractData),
-		ExternalLoginError.Registration => new DomainException(DomainExceptionTypes.ExternalLoginRegistration),
-		ExternalLoginError.RegistrationToken => new DomainException(
-			DomainExceptionTypes.ExternalRegistrationTokenError, response?.RegistrationToken, response?.UserEmail),
-		ExternalLoginError.TwoFactorAuth => new DomainException(
-			DomainExceptionTypes.ExternalTwoFactorAuthRequired, response?.AuthToken, response?.RenewToken),
-		ExternalLoginError.BrowserClosed => new DomainException(DomainExceptionTypes.ExternalBrowserClosed),
-		ExternalLoginError.AuthorizationTimeout => new DomainException(
-			DomainExceptionTypes.ExternalAuthorizationTimeout),
-		ExternalLoginError.InvalidState => new DomainException(DomainExceptionTypes.ExternalAccessDenied),
+		ExternalLoginError.Cancelled => new OperationCanceledException(),
+		ExternalLoginError.TwoFactorAuthenticationRequired => new DomainException(
+			DomainExceptionTypes.TwoFactorAuthenticationRequired, response?.AuthToken, response?.RenewToken),
+		ExternalLoginError.TooMannyAttempts => new DomainException(DomainExceptionTypes.ApiTooManyRequests),
+		ExternalLoginError.BadRequest => new DomainException(DomainExceptionTypes.BadRequest),
+		ExternalLoginError.UserNotFound => new DomainException(DomainExceptionTypes.UserNotFound),
+		ExternalLoginError.LockIssue => new DomainException(DomainExceptionTypes.LockIssue),
+		ExternalLoginError.ExternalAuthenticationProviderException => new DomainException(
+			DomainExceptionTypes.ExternalAuthenticationProviderException),
+		ExternalLoginError.CreateAccountUserNotFound => new DomainException(
+			DomainExceptionTypes.CreateAccountUserNotFound),
+		ExternalLoginError.ApiException => new DomainException(DomainExceptionTypes.ApiException),
+		ExternalLoginError.NoLoginCode => new DomainException(DomainExceptionTypes.NoLoginCode),
+		ExternalLoginError.StateMismatch => new DomainException(DomainExceptionTypes.StateMismatch),
 		_ => new DomainException(DomainExceptionTypes.ExternalLoginUnknown),
 	};
 

@@ -60,7 +60,7 @@ namespace Calvelix.Infrastructure.Features.Bypasser
             // Raised for success and failure alike, so subscribers must check the code or the
             // exception.
             SplitTunnelingChanged?.Invoke(this, new SplitTunnelingChangedEventArgs(message.IsOn, resultCode, exception));
-            return System.Threading.Tasks.Task.CompletedTask;
+            return global::System.Threading.Tasks.Task.CompletedTask;
         }
     }
 }

@@ -6,6 +6,7 @@ namespace Calvelix.Infrastructure.Features.Bypasser
     using global::System.Linq;
     using Domain.Features.SplitTunneling;
     using Utilities;
+    using Utilities.Environments;
 
     /// <summary>
     /// A fixed list of candidate apps, filtered down to the ones present on disk.

@@ -12,7 +12,7 @@ public static class DedicatedIpExtensions
         // one.
         return new (info.Location.Id, info.Location.Location, info.Location.ConnectionName, 
             new List<string> { info.Location.DedicatedServer.Ip}, info.Location.CountryCode, info.Location.Country,  
-                       info.Location.Region, info.Location.Load, true, info.Location.Tags, LocationType.Dedicated, false,
+                       info.Location.Region, info.Location.Load, true, info.Location.Tags, LocationType.DedicatedIp, false,
                         info.Location.PublicKey, Guid.Empty, false, false, String.Empty, 0,dedicatedIpId);
     }
 }

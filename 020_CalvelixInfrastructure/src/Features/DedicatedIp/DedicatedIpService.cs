@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 
 using NLog;
+using LogManager = NLog.LogManager;
 
 using Calvelix.API.Clients;
 using Calvelix.API.Models;
@@ -28,13 +29,13 @@ using Calvelix.Domain.Settings.Interfaces;
 using Calvelix.Domain.Subscriptions;
 using Calvelix.Domain.Wireguard;
 using Calvelix.Infrastructure.Features.DedicatedIp.Mappers;
-using Calvelix.Persistence.Contracts.Settings;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Security;
 using Calvelix.Utilities.Timing;
 using Calvelix.Utilities.Windows.Analytics;
 using Location = Calvelix.Domain.Locations.Location;
 using User = Calvelix.Domain.Authentication.User;
+using ServiceCredentials = Calvelix.Domain.Settings.ServiceCredentials;
 
 namespace Calvelix.Infrastructure.Features.DedicatedIp
 {
@@ -101,7 +102,7 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
         public event EventHandler<DedicatedIpStatusChangedEventArgs> StatusChanged = null!;
 
         /// <inheritdoc/>
-        public DedicatedIpStatuses Status { get; private set; } = DedicatedIpStatuses.Disabled;
+        public DedicatedIpStatuses Status { get; private set; } = DedicatedIpStatuses.FeatureNotAvailable;
 
         /// <inheritdoc/>
         public bool LocationSynchronized { get; private set; }
@@ -115,15 +116,15 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
             try
             {
                 // Runs before the feature check, so a user who has lost the feature has their
-                // stored token and locations removed before the status becomes Disabled.
+                // stored token and locations removed before the status becomes FeatureNotAvailable.
                 await DeleteExpiredDedicatedIpData(user);
                 if (!user.HasDedicatedIpFeature)
                 {
-                    SetStatus(DedicatedIpStatuses.Disabled);
+                    SetStatus(DedicatedIpStatuses.FeatureNotAvailable);
                     return;
                 }
 
-                SetStatus(DedicatedIpStatuses.Initializing);
+                SetStatus(DedicatedIpStatuses.FeatureAvailable);
                 await SyncTokenData(user);
 
                 if (await _dedicatedIpSettingsStorage.GetDedicatedIpLocationSyncRequired())
@@ -152,7 +153,7 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
             try
             {
                 // The token must be persisted first, because the location, keys and credentials
-                // that follow are stored under the row id it assigns. A failed insert sets Invalid
+                // that follow are stored under the row id it assigns. A failed insert sets TokenImportError
                 // and skips all of them.
                 await ImportTokenForActivation(data)
                     .OnSuccessAsync(async _ =>
@@ -162,22 +163,22 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
                         await ValidateAndRefreshWireguardKeys(data);
                         await ImportOpenVpnServiceCredentials(data);
 
-                        SetStatus(DedicatedIpStatuses.Activated, data);
+                        SetStatus(DedicatedIpStatuses.AnonymousReadyFirstTime, data);
                     })
                     .OnFailureAsync(_ =>
                     {
-                        SetStatus(DedicatedIpStatuses.Invalid);
+                        SetStatus(DedicatedIpStatuses.TokenImportError);
                         return Task.CompletedTask;
                     });
             }
             catch (InvalidTokenException ex)
             {
-                SetStatus(DedicatedIpStatuses.Invalid, ex);
+                SetStatus(DedicatedIpStatuses.TokenImportError, ex);
             }
             catch (Exception ex)
             {
                 _logger.Error(ex, "Error on activating a dedicated ip token");
-                SetStatus(DedicatedIpStatuses.Invalid, new UnexpectedTokenImportException());
+                SetStatus(DedicatedIpStatuses.TokenImportError, new UnexpectedTokenImportException());
             }
         }
 
@@ -185,8 +186,8 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
         public async Task DeleteToken(int dedicatedIpId)
         {
             await DeleteAllDedicatedIpData(dedicatedIpId);
-            // After deletion the status is Initializing, not Disabled.
-            SetStatus(DedicatedIpStatuses.Initializing);
+            // After deletion the status is FeatureAvailable, not FeatureNotAvailable.
+            SetStatus(DedicatedIpStatuses.FeatureAvailable);
         }
 
         /// <inheritdoc />
@@ -310,7 +311,7 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
             }
             catch (TokenNotFoundException)
             {
-                SetStatus(DedicatedIpStatuses.Enabled);
+                SetStatus(DedicatedIpStatuses.TokenNotFound);
             }
             catch (Exception ex)
             {
@@ -361,8 +362,8 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
                 data = new DedicatedIpSensitiveData(user.Id, token) { IsAnonymous = !string.IsNullOrWhiteSpace(token) };
             }
 
-            // Anonymous records report ActiveOnAnotherDevice, all others report Active.
-            var status = data.IsAnonymous ? DedicatedIpStatuses.ActiveOnAnotherDevice : DedicatedIpStatuses.Active;
+            // Anonymous records report AnonymousReady, all others report NonAnonymousReady.
+            var status = data.IsAnonymous ? DedicatedIpStatuses.AnonymousReady : DedicatedIpStatuses.NonAnonymousReady;
             return (data, status);
         }
 

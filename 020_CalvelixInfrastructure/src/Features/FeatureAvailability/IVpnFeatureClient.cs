@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Calvelix.Communication.Internal.Client.SignalR.Exceptions;
 using Calvelix.ServiceContracts.FeaturesAvailability.Models;
 
 namespace Calvelix.Infrastructure.Features.FeatureAvailability;

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using FluentResults;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.Communication.Internal.Client.SignalR.Connections;
 using Calvelix.Communication.Internal.Client.SignalR.EventArguments;
 using Calvelix.Domain.Authentication.Events;
@@ -66,7 +67,7 @@ public class KillSwitchClient :
     {
         // Only a pause with an established connection lifts the block; other pause states leave it
         // as it is.
-        if (message.State != PauseStates.ConnectionEstablished)
+        if (message.State != PauseStates.Paused)
         {
             return;
         }
@@ -138,7 +139,7 @@ public class KillSwitchClient :
         // the query fails, this step is skipped.
         await (await IsStrictKillSwitchEnabledAsync()).OnSuccessAsync(async isStrictKillSwitchEnabled =>
         {
-            if (isStrictKillSwitchEnabled && _vpnConnectionManager.PauseVpnState != PauseStates.ConnectionEstablished)
+            if (isStrictKillSwitchEnabled && _vpnConnectionManager.PauseVpnState != PauseStates.Paused)
             {
                 await EnableInternetKillAsync(_currentProtocol);
             }
@@ -180,7 +181,7 @@ public class KillSwitchClient :
             {
                 // While a pause connection is up, the block is lifted only when the VPN is
                 // connected; otherwise it is left as it is.
-                if (_vpnConnectionManager.PauseVpnState != PauseStates.ConnectionEstablished)
+                if (_vpnConnectionManager.PauseVpnState != PauseStates.Paused)
                 {
                     await EnableInternetKillAsync(_currentProtocol);
                 }
@@ -254,14 +255,13 @@ public class KillSwitchClient :
         VpnState vpnState,
         VpnProtocol currentProtocol,
         bool isDoneWithIntent = false,
-        ConnectionReason connectionReason = ConnectionReason.NewConnection)
+        ConnectionReason connectionReason = ConnectionReason.Regular)
     {
         try
         {
             var pauseVpnState = _vpnConnectionManager.PauseVpnState;
-            // Attempting also counts as paused, so while connected a pause in progress leaves the
-            // block untouched.
-            var isPauseEnabled = pauseVpnState is PauseStates.Attempting or PauseStates.ConnectionEstablished;
+            // While connected, a pause leaves the block untouched.
+            var isPauseEnabled = pauseVpnState is PauseStates.Paused;
             if (vpnState is VpnState.Connected && isPauseEnabled)
             {
                 return;

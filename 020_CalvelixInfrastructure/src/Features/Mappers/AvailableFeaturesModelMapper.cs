@@ -14,12 +14,12 @@ public static class AvailableFeaturesModelMapper
     {
         { "vpn", AvailableFeature.Vpn },
         { "search", AvailableFeature.Search },
-        { "identity", AvailableFeature.Identity },
+        { "identity", AvailableFeature.Alert },
         { "antivirus", AvailableFeature.Antivirus },
         { "dedicated_ip", AvailableFeature.DedicatedIp },
         { "alternative_id", AvailableFeature.AlternativeId },
-        { "alternative_id_number", AvailableFeature.AlternativeIdNumber },
-        { "web_blocker", AvailableFeature.WebBlocker },
+        { "alternative_id_number", AvailableFeature.AlternativeIdPhoneNumber },
+        { "web_blocker", AvailableFeature.WebContentBlocker },
         { "email_scam_checker", AvailableFeature.EmailScamChecker }
     };
 

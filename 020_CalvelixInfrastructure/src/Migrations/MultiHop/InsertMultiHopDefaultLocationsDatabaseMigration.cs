@@ -30,7 +30,7 @@ public class InsertMultiHopDefaultLocationsDatabaseMigration : IInsertMultiHopDe
     {
         // The resource is looked up in the entry assembly, not in this library.
         var assembly = Assembly.GetEntryAssembly();
-        var multiHopLocations = _resourceRepository.GetDeserializedResource<System.Collections.Generic.List<MultiHopLocationData>>(MultiHopLocationsResource, assembly);
+        var multiHopLocations = _resourceRepository.GetDeserializedResource<global::System.Collections.Generic.List<MultiHopLocationData>>(MultiHopLocationsResource, assembly);
 
         // The flag stays unset here, so WasMigrated keeps returning false and the migration runs
         // again.

@@ -79,7 +79,7 @@ namespace Calvelix.Infrastructure.NotificationCenter.Controllers
                         // On 401 the authorization info is refreshed before the next attempt. The
                         // error is logged on every retry.
                         if (ex is HttpRequestException httpEx &&
-                            httpEx.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                            httpEx.StatusCode == global::System.Net.HttpStatusCode.Unauthorized)
                         {
                             await _authInfoProvider.TryRefreshAuthorizationInfo();
                         }

@@ -109,7 +109,7 @@ namespace Calvelix.Infrastructure.NotificationCenter.Controllers
                 InAppEventType.Delivery => await _client.PostInAppDeliveryEvent(apiKey, metadata, ctx),
                 InAppEventType.Open => await _client.PostInAppOpenEvent(apiKey, metadata, ctx),
                 InAppEventType.Close => await _client.PostInAppCloseEvent(apiKey, metadata, ctx),
-                InAppEventType.Click => await _client.PostInAppClickEvent(apiKey, metadata, ctx),
+                InAppEventType.UrlClick => await _client.PostInAppClickEvent(apiKey, metadata, ctx),
                 _ => false
             };
         }

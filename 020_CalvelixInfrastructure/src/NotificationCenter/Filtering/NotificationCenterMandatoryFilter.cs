@@ -3,7 +3,7 @@ using Calvelix.API.NotificationCenter.Models;
 using Calvelix.Utilities;
 using Calvelix.Utilities.AppVersion;
 using Calvelix.Utilities.OperatingSystem;
-using Calvelix.Utilities.Parsing.VersionParsing;
+using Calvelix.Infrastructure.NotificationCenter.Parsing;
 
 namespace Calvelix.Infrastructure.NotificationCenter.Filtering
 {
@@ -66,9 +66,9 @@ namespace Calvelix.Infrastructure.NotificationCenter.Filtering
 
             // Whitespace is removed before parsing, and a condition that cannot be parsed rejects
             // the notification rather than passing it.
-            var conditionParseResult = VersionParser.ParseVersionCondition(condition.RemoveWhitespace());
+            var conditionParseResult = VersionConditionParser.ParseVersionCondition(condition.RemoveWhitespace());
 
-            if (conditionParseResult.IsFailed)
+            if (!conditionParseResult.Success)
             {
                 return false;
             }

@@ -38,7 +38,7 @@ namespace Calvelix.Infrastructure.NotificationCenter.InAppEvents
 
         public async Task TrackInAppClick(string messageId, string url)
         {
-            await TrackInAppEvent(InAppEventType.Click, messageId, GetCurrentTimeUnixTimestamp(), url);
+            await TrackInAppEvent(InAppEventType.UrlClick, messageId, GetCurrentTimeUnixTimestamp(), url);
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace Calvelix.Infrastructure.NotificationCenter.Mapping
                     x.CreationDate.ConvertUnixTimestampInMillisecondsToDateTime(),
                     x.ExpirationDate.ConvertUnixTimestampInMillisecondsToDateTime(),
                     x.Content.HtmlContent,
-                    x.CustomPayload.Parse(),
+                    FeatureFiltersParser.Parse(x.CustomPayload),
                     x.IsRead)).ToList();
         }
     }

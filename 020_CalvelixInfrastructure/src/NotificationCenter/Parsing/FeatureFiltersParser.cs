@@ -10,7 +10,7 @@ namespace Calvelix.Infrastructure.NotificationCenter.Parsing
     {
         /// <summary>
         /// No payload or no conditions gives null, meaning no filters at all. A single missing
-        /// condition gives IGNORE for that feature.
+        /// condition gives NotApplicable for that feature.
         /// </summary>
         public static NotificationCenterFeatureFilters Parse(InAppNotificationCustomPayload payload)
         {
@@ -27,14 +27,14 @@ namespace Calvelix.Infrastructure.NotificationCenter.Parsing
         {
             if (value == null)
             {
-                return FeatureState.IGNORE;
+                return FeatureState.NotApplicable;
             }
-            // Compared after removing whitespace and lower-casing, so "On" and " ON" both give ON.
+            // Compared after removing whitespace and lower-casing, so "On" and " ON" both give On.
             // Any other text gives default(FeatureState).
             return value.RemoveWhitespace()?.ToLower(CultureInfo.InvariantCulture) switch
             {
-                "on" => FeatureState.ON, 
-                "off" => FeatureState.OFF, 
+                "on" => FeatureState.On, 
+                "off" => FeatureState.Off, 
                 _ => default, 
             };
         }

@@ -64,9 +64,8 @@ namespace Calvelix.Infrastructure.Notifications.Repositories
             using ((await _lock.LockAsync()))
             {
                 List<NotificationCategory> list = await _userSettingsStorage.GetNotificationCategories();
-                // Every enum value except NONE is expected to have a category.
+                // Every enum value is expected to have a category.
                 IEnumerable<NotificationCategoryType> enumerable = from NotificationCategoryType t in Enum.GetValues(typeof(NotificationCategoryType))
-                    where t != NotificationCategoryType.NONE
                     select t;
                 // Types that are not stored are added from legacy settings at the end of the list.
                 // They are returned but not saved.

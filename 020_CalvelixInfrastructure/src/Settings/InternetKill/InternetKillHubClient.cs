@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
+using LogManager = NLog.LogManager;
 using Calvelix.Communication.Internal.Client.SignalR.Connections;
 using Calvelix.Communication.Internal.Client.SignalR.EventArguments;
 using Calvelix.Domain.Authentication;
@@ -38,7 +39,7 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
 
         public async Task EnableKillSwitch()
         {
-            await _vpnHubConnection.CalvelixSettingsHub.Invoke(settingsService => settingsService.SetKillSwitch(true));
+            await _vpnHubConnection.KillSwitchHub.Invoke(settingsService => settingsService.SetKillSwitch(true));
             _logger.Info("Killswitch successfully enabled");
             OnKillSwitchChanged?.Invoke(this, true);
 
@@ -51,7 +52,7 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
 
             // Strict mode blocks even while disconnected, unless the pause is being removed
             // through a service disconnect.
-            if (await IsStrictKillSwitchEnabledAsync() && (_vpnConnectionManager.PauseVpnState != PauseStates.RemovePauseServiceDisconnect))
+            if (await IsStrictKillSwitchEnabledAsync() && (_vpnConnectionManager.PauseVpnState != PauseStates.Disabling))
             {
                 await EnableInternetKillAsync();
             }
@@ -59,7 +60,7 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
 
         public async Task DisableKillSwitch()
         {
-            await _vpnHubConnection.CalvelixSettingsHub.Invoke(settingsService => settingsService.SetKillSwitch(false));
+            await _vpnHubConnection.KillSwitchHub.Invoke(settingsService => settingsService.SetKillSwitch(false));
 
             _logger.Info("Killswitch successfully disabled");
             OnKillSwitchChanged?.Invoke(this, false);
@@ -74,13 +75,13 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
 
         public async Task SetStrictKillSwitch()
         {
-            await _vpnHubConnection.CalvelixSettingsHub.Invoke(settingsService => settingsService.SetStrictKillSwitch(enabled: true));
+            await _vpnHubConnection.KillSwitchHub.Invoke(settingsService => settingsService.SetStrictKillSwitch(true));
             if (await IsKillSwitchEnabledAsync())
             {
                 // Strict mode adds the block unless the pause is ending through a service
                 // disconnect. In that case the block is lifted only if the VPN is already
                 // disconnected.
-                if (_vpnConnectionManager.PauseVpnState != PauseStates.RemovePauseServiceDisconnect)
+                if (_vpnConnectionManager.PauseVpnState != PauseStates.Disabling)
                 {
                     await EnableInternetKillAsync();
                 }
@@ -95,7 +96,7 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
 
         public async Task SetSoftKillSwitch()
         {
-            await _vpnHubConnection.CalvelixSettingsHub.Invoke(settingsService => settingsService.SetStrictKillSwitch(enabled: false));
+            await _vpnHubConnection.KillSwitchHub.Invoke(settingsService => settingsService.SetStrictKillSwitch(false));
             // Soft mode lifts the block only while disconnected, so a connected session keeps it.
             if (await IsKillSwitchEnabledAsync() && _vpnConnectionManager.VpnState == VpnState.Disconnected)
             {
@@ -107,7 +108,7 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
 
         public async Task DisableInternetKillAsync()
         {
-            await _vpnHubConnection.CalvelixSettingsHub.Invoke(settingsService => settingsService.DisableInternetKill());
+            await _vpnHubConnection.KillSwitchHub.Invoke(settingsService => settingsService.DisableInternetKill());
 
             OnInternetKillChanged?.Invoke(this, false);
         }
@@ -116,23 +117,23 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
         {
             // Sends the last protocol seen from a state change or protocol change event. Before
             // either arrives it is the enum default.
-            await _vpnHubConnection.CalvelixSettingsHub.Invoke(settingsService => settingsService.EnableInternetKill((int)_currentProtocol));
+            await _vpnHubConnection.KillSwitchHub.Invoke(settingsService => settingsService.EnableInternetKill((int)_currentProtocol));
             OnInternetKillChanged?.Invoke(this, true);
         }
 
         public async Task<bool> IsKillSwitchEnabledAsync()
         {
-            return await _vpnHubConnection.CalvelixSettingsHub.Get<bool>(settingsService => settingsService.IsKillSwitchEnabled());
+            return (await _vpnHubConnection.KillSwitchHub.Get<bool>(settingsService => settingsService.IsKillSwitchEnabled())).ValueOrDefault;
         }
 
         public async Task<bool> IsInternetKillEnabledAsync()
         {
-            return await _vpnHubConnection.CalvelixSettingsHub.Get<bool>(settingsService => settingsService.IsInternetKillEnabled());
+            return (await _vpnHubConnection.KillSwitchHub.Get<bool>(settingsService => settingsService.IsInternetKillEnabled())).ValueOrDefault;
         }
 
         public async Task<bool> IsStrictKillSwitchEnabledAsync()
         {
-            return await _vpnHubConnection.CalvelixSettingsHub.Get<bool>(settingsService => settingsService.IsStrictKillSwitchEnabled());
+            return (await _vpnHubConnection.KillSwitchHub.Get<bool>(settingsService => settingsService.IsStrictKillSwitchEnabled())).ValueOrDefault;
         }
 
         /// <summary>
@@ -142,7 +143,7 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
         /// </summary>
         public async void OnPauseVpnStateChange(StateChanged args)
         {
-            var pauseVpnOnForInternetKill = args.State == PauseStates.PausedGeneric;
+            var pauseVpnOnForInternetKill = args.State == PauseStates.Paused;
             if (pauseVpnOnForInternetKill)
             {
                 pauseVpnOnForInternetKill = await IsKillSwitchEnabledAsync();
@@ -159,7 +160,7 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
             }
             else
             {
-                if (args.State == PauseStates.RemovePauseServiceDisconnect)
+                if (args.State == PauseStates.Disabling)
                 {
                     await DisableInternetKillAsync();
                 }
@@ -201,13 +202,13 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
             await ToggleInternetKillAsync(message.State, message.IsDoneWithIntent, message.ConnectionReason);
         }
         
-        private async Task ToggleInternetKillAsync(VpnState vpnState, bool isDoneWithIntent = false, ConnectionReason connectionReason = ConnectionReason.UserAction)
+        private async Task ToggleInternetKillAsync(VpnState vpnState, bool isDoneWithIntent = false, ConnectionReason connectionReason = ConnectionReason.Regular)
         {
             try
             {
                 // Both paused states count as paused here, so a disconnect caused by pausing
                 // leaves the internet block as it is instead of lifting it.
-                var isVpnPaused = _vpnConnectionManager.PauseVpnState is PauseStates.PausedGeneric or PauseStates.RemovePauseServiceDisconnect;
+                var isVpnPaused = _vpnConnectionManager.PauseVpnState is PauseStates.Paused or PauseStates.Disabling;
                 if (vpnState == VpnState.Disconnected && isVpnPaused)
                 {
                     return;

@@ -3,6 +3,7 @@ using System.Linq.Expressions;
 using Caliburn.Micro;
 
 using NLog;
+using LogManager = NLog.LogManager;
 
 using Calvelix.Domain;
 using Calvelix.Domain.Errors;

@@ -17,30 +17,25 @@ namespace Calvelix.Infrastructure.Settings.PasswordChange
         }
 
         /// <summary>
-        /// On success, returns the credentials from the server's response for reauthentication. On
-        /// failure, logs every error message and returns the first handled error code, or none when
-        /// the result has no errors.
+        /// The service names a refusal by a PasswordChangeFailedReason member; a failed call or an
+        /// unknown name gives the reason None. Every failure is logged.
         /// </summary>
         public async Task<PasswordChangeResult> ChangePassword(string oldPassword, string newPassword)
         {
             var result = await _authenticationClient.ChangePassword(oldPassword, newPassword);
 
-            if (result.IsSuccess)
+            if (result.IsSuccess && result.Value.IsSuccess)
             {
-                return new PasswordChangeResult
-                {
-                    IsSuccessful = true,
-                    ReauthenticationCredentials = new ReauthenticationCredentials(result.Value.Username, result.Value.Password)
-                };
+                return new PasswordChangeResult(true);
             }
 
-            _logger.Error($"Password was not changed. Reason - {string.Join(", ", result.Errors.Select(x => x.Message))}");
+            var error = result.IsSuccess ? result.Value.Error : string.Join(", ", result.Errors.Select(x => x.Message));
+            _logger.Error($"Password was not changed. Reason - {error}");
 
-            return new PasswordChangeResult
-            {
-                IsSuccessful = false,
-                Error = result.Errors.Select(x => x.HandledErrorCode()).FirstOrNone()
-            };
+            var reason = result.IsSuccess && Enum.TryParse<PasswordChangeFailedReason>(result.Value.Error, out var parsed)
+                ? parsed
+                : PasswordChangeFailedReason.None;
+            return new PasswordChangeResult(false, reason);
         }
         private readonly IAuthenticationClient _authenticationClient;
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();

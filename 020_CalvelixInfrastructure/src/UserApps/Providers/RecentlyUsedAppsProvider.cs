@@ -53,6 +53,11 @@ namespace Calvelix.Infrastructure.UserApps.Providers
             }
         }
 
+        public global::System.Collections.Generic.List<UserApplication> GetUserApps()
+        {
+            return GetApps().Select(Map).ToList();
+        }
+
         private static bool IsRegistryAccessException(Exception ex)
         {
             return ex is ArgumentNullException

@@ -44,6 +44,11 @@ namespace Calvelix.Infrastructure.UserApps.Sources
             }
         }
 
+        public global::System.Collections.Generic.List<UserApplication> GetUserApps()
+        {
+            return GetApps().Select(Map).ToList();
+        }
+
         private static bool IsRegistryAccessException(Exception exception)
         {
             return exception is ArgumentNullException

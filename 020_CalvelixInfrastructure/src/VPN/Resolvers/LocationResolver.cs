@@ -66,7 +66,7 @@ namespace Calvelix.Infrastructure.VPN.Resolvers
                 return location.ConnectionIps.First(x => x.IsIpAddress());
             }
 
-            if (location.Type == LocationType.Dedicated
+            if (location.Type == LocationType.DedicatedIp
                 && location.ConnectionIps.Any(x => x.IsIpAddress()))
             {
                 _logger.Info("Returning ip from connection ips, for dedicated ip");

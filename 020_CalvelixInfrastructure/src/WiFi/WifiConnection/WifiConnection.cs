@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using ManagedNativeWifi;
 using NLog;
-using Calvelix.ServiceContracts.Network;
 
 namespace Calvelix.Infrastructure.WiFi.WifiConnection
 {

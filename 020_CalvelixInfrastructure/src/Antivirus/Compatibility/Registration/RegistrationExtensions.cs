@@ -1,5 +1,6 @@
 using Autofac;
 
+using Calvelix.Utilities.Environments;
 using Calvelix.Infrastructure.Antivirus.Compatibility.Strategies;
 using Calvelix.Utilities;
 

@@ -36,7 +36,7 @@ public class StepFinishedNotifier : IActionFinishedNotifier
         {
             WasSuccess = wasSuccess,
             IsRebootNeeded = false,
-            Reason = FailureReason.UnknownReason,
+            Reason = FailureReason.Unknown,
         });
     }
 

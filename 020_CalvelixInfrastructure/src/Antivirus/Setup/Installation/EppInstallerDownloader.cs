@@ -73,21 +73,12 @@ public class EppInstallerDownloader : IAntivirusInstallerDownloader
 
     private async Task<long> GetInstallerSize()
     {
-        return _environment.Is64BitOperatingSystem()
-            ? await _client.GetInstallerX64Size()
-            : await _client.GetInstallerX86Size();
+        return await _client.GetInstallerSize();
     }
 
     private async Task DownloadInstallerTo(string path)
     {
-        if (_environment.Is64BitOperatingSystem())
-        {
-            await _client.GetInstallerX64To(path);
-        }
-        else
-        {
-            await _client.GetInstallerX86To(path);
-        }
+        await _client.GetInstallerTo(path);
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Calvelix.Domain.Settings;
-using Calvelix.Domain.Settings.PersistedSettings;
 
 // ReSharper disable once CheckNamespace
 namespace Calvelix.Infrastructure.Antivirus.Setup.Legacy;

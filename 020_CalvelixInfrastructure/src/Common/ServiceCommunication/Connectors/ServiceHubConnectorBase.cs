@@ -74,7 +74,7 @@ public abstract class ServiceHubConnectorBase : IServiceHubConnector, IAsyncDisp
                     return;
                 }
 
-                await _connection.Connect(reconnect: false);
+                await _connection.Connect(isRecovery: false);
             }
         }
         catch (Exception e)
@@ -123,7 +123,7 @@ public abstract class ServiceHubConnectorBase : IServiceHubConnector, IAsyncDisp
                     await service.WaitUntilRunningOrStopped(_options.ServiceStartTimeout);
                 }
 
-                await _connection.Connect(reconnect: false);
+                await _connection.Connect(isRecovery: false);
 
                 return Result.Ok();
             }
@@ -173,7 +173,7 @@ public abstract class ServiceHubConnectorBase : IServiceHubConnector, IAsyncDisp
             if (_serviceProvider.IsServiceRunning(_options.ServiceName))
             {
                 await RetryPolicy.Retry(
-                    () => _connection.Connect(reconnect: true),
+                    () => _connection.Connect(isRecovery: true),
                     _options.RetryConnectionCount,
                     OnReconnectError);
             }

@@ -8,6 +8,7 @@ using Caliburn.Micro;
 using FluentResults;
 
 using NLog;
+using LogManager = NLog.LogManager;
 
 using Calvelix.API.Clients;
 using Calvelix.Communication.Internal.Client.Exceptions;
@@ -16,6 +17,7 @@ using Calvelix.Domain.Errors;
 using Calvelix.Domain.Settings;
 using Calvelix.Infrastructure.Features.Authentication.Clients;
 using Calvelix.Infrastructure.Features.Authentication.Errors;
+using Calvelix.Infrastructure.Features.Authentication.Mappers;
 using Calvelix.Infrastructure.Features.Authentication.Providers;
 using Calvelix.ServiceContracts.Authentication.Responses;
 using Calvelix.Utilities.Functional;
@@ -71,7 +73,7 @@ public class UserAuthenticationManager : IUserAuthenticationManager
 
 	public async Task<bool> VerifyTwoFactorAuthentication(Tokens tokens, string code)
 	{
-		Result<bool> verify = await _authenticationClient.VerifyTwoFactorAuthentication(tokens.AccessToken, tokens.RenewToken, code);
+		Result<bool> verify = await _authenticationClient.VerifyTwoFactorAuthentication(tokens.AuthenticationToken, tokens.RenewalToken, code);
 		if (verify.IsFailed)
 		{
 			_logger.Error("Failed to verify two factor authentication with message: '{Error}'",
@@ -129,7 +131,7 @@ public class UserAuthenticationManager : IUserAuthenticationManager
 		using var cancellationToken = new CancellationTokenSource(TimeSpan.FromSeconds(30));
 		API.Models.User user = await _userClient.GetUser(cancellationToken.Token);
 
-		var userData = new User(user.FirstName, user.LastName, user.Email, user.Subscription, user.TwoFactorAuth, user.ExpirationDate, user.IsVerified, _eventAggregator);
+		var userData = user.ToDomain();
 
 		// Each successful fetch overwrites the cached user that GetUserDetails reads back when the
 		// API fails.
@@ -173,9 +175,9 @@ public class UserAuthenticationManager : IUserAuthenticationManager
 	/// </summary>
 	private static IError MapToApiError(LoginResponse loginResponse) => loginResponse.Error switch
 	{
-		ServiceContracts.Authentication.Models.LoginError.TwoFactorAuthRequired =>
+		ServiceContracts.Authentication.Models.LoginError.TwoFactorAuthenticationRequired =>
 			new TwoFactorAuthRequiredError(loginResponse.AuthToken!, loginResponse.RenewToken!),
-		ServiceContracts.Authentication.Models.LoginError.TooManyRequests => new TooManyRequestsError(),
+		ServiceContracts.Authentication.Models.LoginError.TooManyAttempts => new TooManyRequestsError(),
 		ServiceContracts.Authentication.Models.LoginError.NetworkUnreachable => new Calvelix.API.Errors.NetworkUnreachableError(),
 		_ => new Error("Unknown error on login"),
 	};

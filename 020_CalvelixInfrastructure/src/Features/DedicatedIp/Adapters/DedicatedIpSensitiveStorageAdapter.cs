@@ -48,12 +48,12 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp.Adapters
         /// </summary>
         public async Task UpdateWireGuardKeyPair(int id, Domain.Wireguard.KeyPair keyPair)
         {
-            await _sensitiveStorageClient.UpdateWireGuardKeyPair(id, MapWireguardKeyPair(keyPair));
+            await _sensitiveStorageClient.UpdateWireGuardKeyPair(id, keyPair.MapWireguardKeyPair());
         }
 
         public async Task UpdateOpenVpnCredentials(int id, ServiceCredentials serviceCredentials)
         {
-            await _sensitiveStorageClient.UpdateOpenVpnCredentials(id, MapOpenVpnCredentials(serviceCredentials));
+            await _sensitiveStorageClient.UpdateOpenVpnCredentials(id, serviceCredentials.MapOpenVpnCredentials());
         }
 
         public async Task UpdateExpirationDate(int id, DateTime expirationDate)
@@ -92,7 +92,7 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp.Adapters
                 return null;
             }
 
-            return Map(arguments);
+            return arguments.Map();
         }
     }
 }

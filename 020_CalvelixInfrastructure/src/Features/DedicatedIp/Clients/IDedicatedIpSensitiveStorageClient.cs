@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using FluentResults;
-using Calvelix.Communication.Internal.Client.SignalR.Exceptions;
 using Calvelix.ServiceContracts.DedicatedIp.Models;
 using Calvelix.ServiceContracts.VPN.OpenVPN.Models;
 using Calvelix.ServiceContracts.VPN.Wireguard;

@@ -118,7 +118,7 @@ public class VpnConnectionAdapter : IVpnConnectionAdapter
         // their string form.
         var dnsHosts = (isEnabled
                 ? CleanWebServers.CleanWebDomains
-                : Array.Empty<System.Net.IPAddress>())
+                : Array.Empty<global::System.Net.IPAddress>())
             .Select(a => a.ToString());
 
         return dnsHosts.ToArray();

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using FluentResults;
-using Calvelix.Communication.Internal.Client.SignalR.Exceptions;
 using Calvelix.ServiceContracts.VpnConnection.Models;
 
 namespace Calvelix.Infrastructure.Features.VpnConnection.Clients;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Calvelix.Communication.Internal.Client.SignalR.Exceptions;
 using Calvelix.ServiceContracts.WebContentBlocker.Models;
 
 namespace Calvelix.Infrastructure.Features.WebContentBlocker.Clients;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using FluentResults;
-using Calvelix.Communication.Internal.Client.SignalR.Exceptions;
 using Calvelix.ServiceContracts.WebContentBlocker.Models;
 
 namespace Calvelix.Infrastructure.Features.WebContentBlocker.Clients;

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using NLog;
 using Calvelix.Domain.Locations;
-using Calvelix.Domain.Locations.Extensions;
 using Calvelix.Infrastructure.SoftwareDefinedNetwork.Contract;
 using Calvelix.Infrastructure.SoftwareDefinedNetwork.Contract.Models;
 using Calvelix.Utilities.Functional;

@@ -3,11 +3,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using Calvelix.Domain.Concurrency;
-using Calvelix.Domain.Diagnostics;
 using Calvelix.Domain.ExternalUserData;
 using Calvelix.Domain.Settings.Events;
 using Calvelix.Domain.VPN;
-using Calvelix.Domain.VPN.MultiHop;
 using Calvelix.Infrastructure.SoftwareDefinedNetwork.Contract;
 using Calvelix.Infrastructure.SoftwareDefinedNetwork.Contract.Models;
 using Calvelix.Infrastructure.SoftwareDefinedNetwork.InternalDistributionAccessCenter;
@@ -204,7 +202,7 @@ public class IpRotatorStatus : IIpRotatorStatus, IHandle<ListenIpRotatorChanged>
         _exitLocationStateObserver.StateChanged += async (sender, eventArgs) =>
         {
             // Every exit-location state except Connected triggers a refresh.
-            if (eventArgs.MultiHopState == MultiHopState.Connected)
+            if (eventArgs.MultiHopState == MultiHopState.ConnectedToExit)
             {
                 return;
             }

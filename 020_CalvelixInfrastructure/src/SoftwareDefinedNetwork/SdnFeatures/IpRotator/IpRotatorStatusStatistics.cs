@@ -74,7 +74,7 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.SdnFeatures.IpRotator
                 {
                     if (_wasIpRotatorEnabledDuringVpnSession)
                     {
-                        _analyticsController.TriggerVpnStateEvent("RotatingIpErrors", MapLocationType(_lastLocation), _ipRotatorErrorCount, isDisconnected: true);
+                        _analyticsController.TriggerVpnStateEvent("RotatingIpErrors", MapLocationType(_lastLocation), _ipRotatorErrorCount);
                     }
 
                     _wasIpRotatorEnabledDuringVpnSession = false;
@@ -97,19 +97,16 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.SdnFeatures.IpRotator
         }
         
         /// <summary>
-        /// IsStatic is checked before the type. Virtual locations also map to Static, and a missing
-        /// or unmatched location maps to NoneIntent.
+        /// IsStatic is checked before the type; a missing location maps to Unknown and any other
+        /// type to the general list.
         /// </summary>
         private static ConnectionChangeIntent MapLocationType(Option<Location> location) =>
           location switch
           { 
-              { HasValue: false } => ConnectionChangeIntent.NoneIntent,
-              { Value.IsStatic: true } => ConnectionChangeIntent.Static,
-              { Value.Type: LocationType.Fastest } => ConnectionChangeIntent.Fastest,
-              { Value.Type: LocationType.Country } => ConnectionChangeIntent.Country,
-              { Value.Type: LocationType.Virtual } => ConnectionChangeIntent.Static,
-              { Value.Type: LocationType.City } => ConnectionChangeIntent.City,
-              _ => ConnectionChangeIntent.NoneIntent
+              { HasValue: false } => ConnectionChangeIntent.Unknown,
+              { Value.IsStatic: true } => ConnectionChangeIntent.LocationTypeStaticIp,
+              { Value.Type: LocationType.MultiHop } => ConnectionChangeIntent.LocationTypeMultiHop,
+              _ => ConnectionChangeIntent.LocationTypeGeneral
           };
     }
 }

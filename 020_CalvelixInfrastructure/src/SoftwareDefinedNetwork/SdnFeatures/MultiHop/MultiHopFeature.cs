@@ -3,7 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using NLog;
 using Calvelix.Domain.Locations;
-using Calvelix.Domain.Locations.Extensions;
 using Calvelix.Domain.VPN;
 using Calvelix.Infrastructure.SoftwareDefinedNetwork.Contract;
 using Calvelix.Infrastructure.SoftwareDefinedNetwork.Contract.Models;
@@ -40,8 +39,8 @@ public class MultiHopFeature : SdnFeatureBase, IMultiHopFeature
         _exitLocationStateObserver.Handle(
             location,
             sdnStatus.StatusReplyStatus == StatusReplyStatus.Disabled
-                ? MultiHopState.Disabled
-                : MultiHopState.Enabled);
+                ? MultiHopState.NotConnected
+                : MultiHopState.ConnectedToExit);
 
         return Task.CompletedTask;
     }
@@ -64,15 +63,15 @@ public class MultiHopFeature : SdnFeatureBase, IMultiHopFeature
         _exitLocationStateObserver.Handle(
             location,
             success
-                ? MultiHopState.Enabled
-                : MultiHopState.Failed);
+                ? MultiHopState.ConnectedToExit
+                : MultiHopState.ConnectToExitFailed);
 
         return Task.CompletedTask;
     }
 
     protected override Task HandleRerouteToSdnUnitRequest(Location location, CancellationToken cancellationToken)
     {
-        _exitLocationStateObserver.Handle(location, MultiHopState.Pending);
+        _exitLocationStateObserver.Handle(location, MultiHopState.ConnectingToExit);
 
         return Task.CompletedTask;
     }

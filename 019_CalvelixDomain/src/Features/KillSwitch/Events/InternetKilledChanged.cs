@@ -1,4 +1,4 @@
-namespace Calvelix.Domain.Settings.InternetKill.Events;
+namespace Calvelix.Domain.Features.KillSwitch.Events;
 
 /// <summary>
 /// Mutable record raised when the internet-blocked state changes.

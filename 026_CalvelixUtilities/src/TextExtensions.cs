@@ -1,8 +1,7 @@
 namespace Calvelix.Utilities;
 
 /// <summary>
-/// String and string-collection helpers the antivirus service calls. Their namespace is 026's
-/// (Calvelix.Utilities); they stand here until 026 holds them.
+/// String helpers the antivirus service calls.
 /// </summary>
 public static class TextExtensions
 {
@@ -14,10 +13,5 @@ public static class TextExtensions
     {
         var index = text.LastIndexOf(separator);
         return index < 0 ? [text] : [text[..index], text[(index + 1)..]];
-    }
-
-    public static bool ContainsIgnoringCase(this IEnumerable<string> values, string value)
-    {
-        return values.Contains(value, StringComparer.OrdinalIgnoreCase);
     }
 }
