@@ -7,17 +7,20 @@ namespace Calvelix.Infrastructure.Tests;
 
 /// <summary>
 /// Stands where the SignalR hub proxy would be: records each call and answers Invoke&lt;T&gt;
-/// with the value given for that method.
+/// with the value given for that method (or fails every invoke with Failure); keeps the
+/// two-argument event handlers so a test can play the service's part.
 /// </summary>
 public sealed class RecordingHubProxy : IHubProxy
 {
     public List<(string Method, object?[] Args)> Calls { get; } = new();
     public Dictionary<string, object?> Answers { get; } = new();
+    public Dictionary<string, Delegate> Handlers { get; } = new();
+    public Exception? Failure { get; set; }
 
     public Task Invoke(string method, object?[] args, CancellationToken token)
     {
         Calls.Add((method, args));
-        return Task.CompletedTask;
+        return Failure == null ? Task.CompletedTask : Task.FromException(Failure);
     }
 
     public Task<T> Invoke<T>(string method, object?[] args, CancellationToken token)
@@ -28,7 +31,11 @@ public sealed class RecordingHubProxy : IHubProxy
 
     public IDisposable Subscribe(string eventName, Func<Task> handler) => new NoSubscription();
     public IDisposable Subscribe<T1>(string eventName, Func<T1, Task> handler) => new NoSubscription();
-    public IDisposable Subscribe<T1, T2>(string eventName, Func<T1, T2, Task> handler) => new NoSubscription();
+    public IDisposable Subscribe<T1, T2>(string eventName, Func<T1, T2, Task> handler)
+    {
+        Handlers[eventName] = handler;
+        return new NoSubscription();
+    }
 
     private sealed class NoSubscription : IDisposable
     {

@@ -34,7 +34,7 @@ namespace Calvelix.Infrastructure.VPN
                     l.Region,
                     l.Load,
                     l.IsCountryUnique,
-                    isOptimal: true,
+                    isResolved: true,
                     l.Tags,
                     l.Type.ToDomain(),
                     l.OptimalType.ToDomain(),
@@ -60,9 +60,7 @@ namespace Calvelix.Infrastructure.VPN
                     Map(l.TransitLocation),
                     l.WireguardPublicKey,
                     l.ExitLocationId,
-                    isStatic: false,
-                    isOptimal: false,
-                    l.IpAddress
+                    resolvedIp: l.IpAddress
                 );
             }
 
@@ -84,7 +82,8 @@ namespace Calvelix.Infrastructure.VPN
                     l.Type.ToDomain(),
                     isStatic: l.IsStatic,
                     l.WireguardPublicKey,
-                    ipAddress: l.IpAddress,
+                    l.ExitLocationId,
+                    resolvedIp: l.IpAddress,
                     dedicatedIpId: l.DedicatedIpId
                 );
             }
@@ -106,14 +105,12 @@ namespace Calvelix.Infrastructure.VPN
                     l.Type.ToDomain(),
                     l.IsStatic,
                     l.WireguardPublicKey,
-                    ipAddress: l.IpAddress,
+                    l.ExitLocationId,
+                    resolvedIp: l.IpAddress,
                     dedicatedIpId: l.DedicatedIpId
                 ),
                 l.Name,
-                new(),
-                hasStaticOption: false,
-                hasMultiHopOption: false,
-                hasVirtualOption: false
+                new()
             );
         }
 
