@@ -9,6 +9,7 @@ using Calvelix.Domain.Concurrency;
 using System;
 using System.Threading;
 using Calvelix.Application.Resources;
+using ITimer = Calvelix.Domain.Concurrency.ITimer;
 
 namespace TelleRen
 {

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
-using LogManager = NLog.LogManager;
 
 namespace Calvelix.Common;
 

@@ -37,7 +37,7 @@ public interface IDialogManager
 
     Task ShowSubscriptionExpired(bool isTrial);
 
-    Task ShowFeedback(Feedback feedback, DateTime? postponedUntil);
+    Task ShowFeedback(Domain.Feedback.Feedback feedback, DateTime? postponedUntil);
 
     void ShowAsDialog(Screen screen);
 

@@ -27,7 +27,7 @@ public interface ILegacyDialogManager : IDialogManagerBase
     /// <summary>
     /// A null postponedUntil means the feedback request carries no postponement.
     /// </summary>
-    Task LegacyShowFeedback(Feedback feedback, DateTime? postponedUntil);
+    Task LegacyShowFeedback(Domain.Feedback.Feedback feedback, DateTime? postponedUntil);
     Task LegacyShowKillSwitchNotification();
     Task LegacyShowScanResult(ScanResultModel scanResult);
     Task LegacyShowIpRotatorInfo();

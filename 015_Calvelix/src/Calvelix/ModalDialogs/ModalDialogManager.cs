@@ -1,11 +1,12 @@
 using Caliburn.Micro;
 using Calvelix.Domain;
 using Calvelix.Domain.Settings;
-using Calvelix.Languages;
+using Calvelix.Application.Languages;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
 using Action = System.Action;
+using Calvelix.Domain.Analytics;
 
 namespace Calvelix.ModalDialogs
 {

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Calvelix.Application;
 using Calvelix.Domain.Errors;
-using Calvelix.Languages;
+using Calvelix.Application.Languages;
 using Calvelix.Settings.Messages;
 
 namespace Calvelix.ModalDialogs

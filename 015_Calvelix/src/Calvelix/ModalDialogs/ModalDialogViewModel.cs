@@ -4,8 +4,9 @@ using System.ComponentModel;
 using System.Linq;
 using Caliburn.Micro;
 using Calvelix.Domain;
-using Calvelix.Languages;
+using Calvelix.Application.Languages;
 using Calvelix.Utilities;
+using Calvelix.Domain.Analytics;
 
 namespace Calvelix.ModalDialogs
 {

@@ -1,6 +1,7 @@
 using Calvelix.Application;
 using Calvelix.Domain.Analytics;
 using Calvelix.Utilities.Scheduling;
+using Caliburn.Micro;
 
 namespace Calvelix.ToastNotifications
 {

@@ -19,6 +19,9 @@ using Calvelix.Utilities;
 
 namespace TelleRen.Analytics;
 
+using Scan = Calvelix.AntivirusService.Contracts.Scanning.Models.Scan;
+using ScanType = Calvelix.AntivirusService.Contracts.Scanning.Models.ScanType;
+
 /// <summary>
 /// Turns antivirus UI actions and service events into analytics events. Every send is
 /// fire-and-forget through Forget, so no analytics failure reaches the caller or the event handler.

@@ -3,6 +3,8 @@ using Calvelix.Domain.Antivirus;
 
 namespace TelleRen.Analytics;
 
+using ScanType = Calvelix.AntivirusService.Contracts.Scanning.Models.ScanType;
+
 /// <summary>
 /// Analytics hooks for the antivirus screens; the tray flags let events from the tray icon be told
 /// apart from those raised in the main window.

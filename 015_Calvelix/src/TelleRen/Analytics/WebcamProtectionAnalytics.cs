@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using Calvelix.AntivirusService.Contracts.WebcamProtection.Events;
 using Calvelix.Domain.Analytics;
-using Calvelix.Domain.Antivirus.Analytics;
 using Calvelix.Domain.Antivirus.Events;
 using Calvelix.Domain.Concurrency;
 using Calvelix.Infrastructure.Antivirus.Clients;

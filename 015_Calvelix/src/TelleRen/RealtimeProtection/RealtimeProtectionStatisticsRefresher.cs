@@ -8,6 +8,7 @@ using Calvelix.AntivirusService.Contracts.RealtimeProtection.Models;
 using Calvelix.Domain.Concurrency;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities;
+using ITimer = Calvelix.Domain.Concurrency.ITimer;
 
 namespace TelleRen.RealtimeProtection;
 

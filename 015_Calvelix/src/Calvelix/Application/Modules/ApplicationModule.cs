@@ -16,11 +16,14 @@ using Calvelix.Application.Initialization;
 using Calvelix.Application.Languages;
 using Calvelix.Application.Processes;
 using Calvelix.Application.Processes.Strategies;
+using Calvelix.Application.ServerIncident;
+using Calvelix.Application.Utilities;
 using Calvelix.Common.Analytics.Registration;
 using Calvelix.Common.Browsing.Registration;
 using Calvelix.Common.DeepLinks.Registration;
 using Calvelix.Common.FeatureStatusDiagnostics.Registration;
 using Calvelix.Common.Logging.Providers;
+using Calvelix.Common.Notifications.CustomNotifications.Registration;
 using Calvelix.Common.Notifications.Dialogs.Registration;
 using Calvelix.Common.ProcessMessaging.Registration;
 using Calvelix.Common.Routing.Registration;
@@ -133,6 +136,24 @@ namespace Calvelix.Application.Modules
                 .SingleInstance();
             builder.RegisterType<WindowsPreferredLanguagesProvider>()
                 .AsImplementedInterfaces()
+                .SingleInstance();
+            builder.RegisterType<AppService>()
+                .As<IAppService>()
+                .SingleInstance();
+            builder.RegisterType<UserInterfaceThreadExecutor>()
+                .As<IUserInterfaceThreadExecutor>()
+                .SingleInstance();
+            builder.RegisterType<FileDialogManager>()
+                .As<IFileDialogManager>()
+                .SingleInstance();
+            builder.RegisterType<DirectoryManager>()
+                .As<IDirectoryManager>()
+                .SingleInstance();
+            builder.RegisterType<ServerIncidentInfoProvider>()
+                .AsImplementedInterfaces()
+                .SingleInstance();
+            builder.RegisterType<VpnService>()
+                .AsSelf()
                 .SingleInstance();
             CreateWindowManagerRules(builder);
             // This call uses the base-class Configuration while other calls use _configuration.
@@ -357,6 +378,7 @@ namespace Calvelix.Application.Modules
             builder.RegisterShutdown();
             builder.RegisterAnalytics();
             builder.RegisterDialogComponents();
+            builder.RegisterCustomNotifications();
             RegisterDynamicOnboarding(builder);
             builder.RegisterExternalUserData(Configuration);
             builder.RegisterAutoConnect();

@@ -263,6 +263,7 @@ namespace Calvelix.Application.Modules
             RegisterServiceChecker(builder);
             RegisterHubs(builder);
 
+            builder.RegisterOptions<VpnServiceStartUpMonitorOptions>(Configuration, VpnServiceStartUpMonitorOptions.ConfigurationSection);
             builder.Register(_ => new EventLogServiceStartNotifier(_.Resolve<VpnServiceStartUpMonitorOptions>(), _.Resolve<Caliburn.Micro.IEventAggregator>()))
                 .Named<EventLogServiceStartNotifier>(nameof(EventLogServiceStartNotifier))
                 .AsSelf()

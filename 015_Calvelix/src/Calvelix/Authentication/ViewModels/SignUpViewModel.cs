@@ -15,6 +15,7 @@ namespace Calvelix.Authentication.ViewModels
     using Calvelix.Languages;
     using Calvelix.ModalDialogs;
     using Calvelix.Settings.Messages;
+    using Calvelix.Domain.Analytics;
 
     public class SignUpViewModel : AppScreen, IListenUserLoginLogout
     {

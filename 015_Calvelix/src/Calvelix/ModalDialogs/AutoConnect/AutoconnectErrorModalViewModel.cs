@@ -3,6 +3,7 @@ using Calvelix.Domain;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.VPN;
 using Calvelix.Locations.Messages;
+using Calvelix.Domain.Analytics;
 
 namespace Calvelix.ModalDialogs.AutoConnect
 {

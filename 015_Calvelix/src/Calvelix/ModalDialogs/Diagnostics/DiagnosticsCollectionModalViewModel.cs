@@ -1,7 +1,7 @@
 using Caliburn.Micro;
 using Calvelix.Domain;
 using Calvelix.Domain.Settings;
-using Calvelix.Languages;
+using Calvelix.Application.Languages;
 using Calvelix.Settings;
 using Calvelix.Settings.Messages;
 using System;
@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Calvelix.Domain.Authentication;
 using Calvelix.Domain.Errors;
 using Calvelix.Domain.Utils;
+using Calvelix.Domain.Analytics;
 
 namespace Calvelix.ModalDialogs.Diagnostics
 {

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls.Primitives;
+using Hardcodet.Wpf.TaskbarNotification;
 using NLog;
 using Calvelix.Features.DynamicOnboarding.Managers;
 using Calvelix.TrayPopUp.Extensions;

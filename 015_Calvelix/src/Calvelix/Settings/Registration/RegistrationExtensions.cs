@@ -2,12 +2,14 @@ using Autofac;
 using Calvelix.Common.Registration;
 using Calvelix.Common.StateTracking.Registration;
 using Calvelix.Settings.DesignSystem.ViewModels;
+using Calvelix.Settings.Observers;
 using Calvelix.Settings.StateTrackers;
 using Calvelix.Settings.StateTrackers.States;
 using Calvelix.Settings.ViewModels;
 using Calvelix.Settings.VpnSettings.AutoConnect.StateTrackers;
 using Calvelix.Settings.VpnSettings.AutoConnect.StateTrackers.States;
 using Calvelix.Settings.VpnSettings.AutoConnect.ViewModels;
+using Calvelix.Subscriptions;
 
 namespace Calvelix.Settings.Registration;
 
@@ -52,6 +54,20 @@ public static class RegistrationExtensions
         // type arguments must match.
         builder.RegisterStateTracker<TrustedNetworksStateTracker, TrustedNetworksState>();
         builder.RegisterStateTracker<AppSettingsStateTracker, AppSettingsState>();
+
+        // The observers keep the current settings for the screens; each reads its value at startup
+        // and follows the change events, so each is one shared instance.
+        builder.RegisterType<AppAppearanceObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<CultureObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<AppUpdateObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<AutoConnectObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<AutoStartObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<CleanWebObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<IpRotatorObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<LocalNetworkObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<NoBordersObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<StatusNotificationsObserver>().AsImplementedInterfaces().SingleInstance();
+        builder.RegisterType<SubscriptionObserver>().AsImplementedInterfaces().SingleInstance();
 
         return builder;
     }

@@ -1,6 +1,7 @@
 using Calvelix.Domain.Analytics;
 using Calvelix.ToastNotifications.Models;
 using Calvelix.Utilities.Scheduling;
+using Caliburn.Micro;
 
 namespace Calvelix.ToastNotifications.ViewModels
 {

@@ -3,6 +3,7 @@ using Calvelix.Features.Localization.Models;
 using Calvelix.ToastNotifications.Models;
 using Calvelix.Utilities.Scheduling;
 using System.Globalization;
+using Caliburn.Micro;
 
 namespace Calvelix.ToastNotifications.ViewModels
 {

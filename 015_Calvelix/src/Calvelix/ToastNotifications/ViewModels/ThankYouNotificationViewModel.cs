@@ -1,5 +1,6 @@
 using Calvelix.Domain.Analytics;
 using Calvelix.Utilities.Scheduling;
+using Caliburn.Micro;
 
 namespace Calvelix.ToastNotifications.ViewModels
 {

@@ -28,6 +28,7 @@ using Calvelix.Utilities;
 using System.Windows;
 using System.Windows.Input;
 using System;
+using Caliburn.Micro;
 
 namespace Calvelix.TrayPopUp.ViewModels
 {

@@ -1,6 +1,7 @@
 using Calvelix.Application;
 using Calvelix.Domain.Analytics;
 using Calvelix.TrayPopUp.Messages;
+using Caliburn.Micro;
 
 namespace Calvelix.TrayPopUp.ViewModels
 {

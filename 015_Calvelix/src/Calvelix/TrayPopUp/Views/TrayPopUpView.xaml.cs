@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
+using Hardcodet.Wpf.TaskbarNotification;
 using Calvelix.Common.Notifications.Dialogs.Messages;
 using Calvelix.Notifications;
 using Calvelix.TrayPopUp.Extensions;

@@ -3,16 +3,14 @@ using System.Threading.Tasks;
 using CommunityToolkit.Mvvm.Input;
 using MediatR;
 using Reactive.Bindings;
-using Reactive.Bindings.Disposables;
+using System.Reactive.Disposables;
 using Reactive.Bindings.Extensions;
 using TelleRen.Common.Options;
 using Calvelix.Application;
 using Calvelix.Common.NavigationScreens.Models;
 using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Domain.Analytics;
-using Calvelix.Infrastructure.Messaging.Contracts;
 using Calvelix.Features.EmailScamChecker.Queries;
-using Calvelix.Settings.Models;
 using Calvelix.Settings.ViewModels;
 using Caliburn.Micro;
 

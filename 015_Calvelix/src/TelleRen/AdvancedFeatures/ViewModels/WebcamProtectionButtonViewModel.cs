@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using CommunityToolkit.Mvvm.Input;
 using TelleRen.Settings.ViewModels;
-using TelleRen.WebcamProtection.Extensions;
 using TelleRen.WebcamProtection.Models;
 using Calvelix.Application;
 using Calvelix.Application.Languages;

@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using TelleRen.Home.ViewModels;
-using Calvelix.Common.PowerProfile.Events;
 using Calvelix.Common.PowerProfile.Models;
 using Calvelix.Common.Shutdown.Events;
 using Calvelix.Domain.Analytics;

@@ -1,5 +1,4 @@
 using TelleRen.Common.Subscription.DeepLinks.Requirements;
-using Calvelix.Anonymous.Authentication.DeepLinks.Requirements;
 using TelleRen.Setup.DeepLinks.Requirements;
 using TelleRen.Scan.DeepLinks.Requirements;
 using TelleRen.Common.Connection.DeepLinks.Requirements;

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using TelleRen.Common.Service.Events;
 using Calvelix.Infrastructure.Antivirus.Setup.Options;
 using System;
 using System.Diagnostics.Eventing.Reader;

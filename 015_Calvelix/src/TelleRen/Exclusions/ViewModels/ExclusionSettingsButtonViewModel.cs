@@ -4,7 +4,6 @@ using Caliburn.Micro;
 using Calvelix.AntivirusService.Contracts.Exclusions.Events;
 using Calvelix.Application;
 using Calvelix.Application.Languages;
-using Calvelix.Application.Resources.Generated;
 using Calvelix.Common.Routing.Services;
 using Calvelix.Domain.Analytics;
 using Calvelix.Infrastructure.Antivirus.Clients;

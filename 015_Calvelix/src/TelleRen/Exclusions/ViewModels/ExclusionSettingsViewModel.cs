@@ -7,7 +7,6 @@ using Caliburn.Micro;
 using Calvelix.AntivirusService.Contracts.Exclusions.Models;
 using Calvelix.Application;
 using Calvelix.Application.Languages;
-using Calvelix.Application.Resources.Generated;
 using Calvelix.Common.NavigationScreens.Models;
 using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Domain.Analytics;

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Calvelix.AntivirusService.Contracts.Exclusions.Models;
 using Calvelix.Application;
-using Calvelix.Application.Resources.Generated;
 using Calvelix.Common.NavigationScreens.Models;
 using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Domain.Analytics;

@@ -7,7 +7,6 @@ using Calvelix.Application.Resources;
 using Calvelix.AntivirusService.Contracts.Scanning.Events;
 using TelleRen.ExternalDevices.Models;
 using Calvelix.Common.Notifications.CustomNotifications.Configurators;
-using Calvelix.Common.Notifications.CustomNotifications.Constants;
 using Calvelix.Common.Notifications.CustomNotifications.Models;
 using Calvelix.Common.Notifications.CustomNotifications.Providers;
 using Calvelix.Common.Notifications.CustomNotifications.ViewModels;

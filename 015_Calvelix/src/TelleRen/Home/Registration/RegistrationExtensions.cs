@@ -1,6 +1,5 @@
 using Autofac;
 using TelleRen.Home.DeepLinks.Actions;
-using Calvelix.Anonymous.Authentication.DeepLinks.Requirements;
 using Calvelix.Common.DeepLinks.Registration;
 
 namespace TelleRen.Home.Registration;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Calvelix.Application;
-using TelleRen.NetProtection.Dialogs;
 using Calvelix.Common.Notifications.Dialogs.Managers;
 using Calvelix.Common.Notifications.Dialogs.Rules;
 using Calvelix.Dialogs;

@@ -9,7 +9,6 @@ using Calvelix.Dialogs;
 using Calvelix.Dialogs.Feedback.Models;
 using Calvelix.Domain.Analytics;
 using Calvelix.FeatureFeedback.Models;
-using Calvelix.FeatureFeedback.ViewModels;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Scheduling;
 

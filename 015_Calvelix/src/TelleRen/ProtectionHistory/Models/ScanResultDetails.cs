@@ -3,6 +3,8 @@ using Calvelix.AntivirusService.Contracts.Scanning.Models;
 
 namespace TelleRen.ProtectionHistory.Models;
 
+using Scan = Calvelix.AntivirusService.Contracts.Scanning.Models.Scan;
+
 /// <summary>
 /// Scan details for a history entry. Both members are required, so an object initializer must set
 /// each one or it won't compile.

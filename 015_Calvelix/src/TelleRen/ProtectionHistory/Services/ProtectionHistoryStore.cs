@@ -6,7 +6,6 @@ using Calvelix.AntivirusService.Contracts.ProtectionHistory.Models;
 using Calvelix.Domain.Antivirus.Events;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities;
-using Calvelix.Utilities.DataStructures;
 using TelleRen.ProtectionHistory.Mappers;
 using TelleRen.ProtectionHistory.Messages;
 using TelleRen.ProtectionHistory.Models;

@@ -7,8 +7,6 @@ using Calvelix.Application;
 using Calvelix.Application.Languages;
 using Calvelix.Application.Languages.Extensions;
 using Calvelix.Application.Resources;
-using Calvelix.Application.Resources.Extensions;
-using Calvelix.Application.Resources.Languages.Extensions;
 using Calvelix.AntivirusService.Contracts.Exclusions.Models;
 using Calvelix.AntivirusService.Contracts.ProtectionHistory.Models;
 using Calvelix.AntivirusService.Contracts.NetProtection.Models;

@@ -6,7 +6,6 @@ using TelleRen.ProtectionHistory.Options;
 using TelleRen.ProtectionHistory.Services;
 using Calvelix.Application;
 using Calvelix.Common.Routing.Services;
-using Calvelix.Common.Validation.Behaviours.Handlers;
 using Calvelix.Domain.Analytics;
 using Calvelix.Routing.Models;
 using Calvelix.Utilities;

@@ -7,7 +7,6 @@ using TelleRen.ProtectionStatistics.ViewModels;
 using Calvelix.Application;
 using Calvelix.Common.NavigationScreens.Models;
 using Calvelix.Common.NavigationScreens.ViewModels;
-using Calvelix.Common.Validation.Behaviours.Handlers;
 using Calvelix.Domain.Analytics;
 
 namespace TelleRen.ProtectionHistory.ViewModels;

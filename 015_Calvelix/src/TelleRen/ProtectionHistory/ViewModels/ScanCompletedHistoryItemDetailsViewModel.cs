@@ -6,11 +6,8 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Reactive.Bindings;
 using Reactive.Bindings.Extensions;
-using TelleRen.Common.Mappers;
 using TelleRen.ProtectionHistory.Models;
 using TelleRen.Quarantine.ViewModels;
-using TelleRen.Scanning.Mappers;
-using TelleRen.Scanning.Models;
 using TelleRen.Threats.Mappers;
 using TelleRen.Threats.Models;
 using Calvelix.Application;
@@ -27,6 +24,8 @@ using Calvelix.Utilities;
 using Threat = TelleRen.Threats.Models.Threat;
 
 namespace TelleRen.ProtectionHistory.ViewModels;
+
+using Scan = Calvelix.AntivirusService.Contracts.Scanning.Models.Scan;
 
 /// <summary>
 /// Detail screen for one finished, stopped or failed scan, built from a ScanResultDetails snapshot;

@@ -6,8 +6,6 @@ using Caliburn.Micro;
 using TelleRen.Common.Options;
 using TelleRen.ProtectionHistory.Models;
 using TelleRen.ProtectionHistory.ViewModels;
-using TelleRen.Scanning.Mappers;
-using TelleRen.Scanning.Models;
 using Calvelix.Application;
 using Calvelix.Application.Languages;
 using Calvelix.AntivirusService.Contracts.ProtectionHistory.Models;

@@ -2,12 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Calvelix.Application.Languages;
 using Calvelix.Application.Resources;
-using Calvelix.Application.Resources.Extensions;
-using Calvelix.Application.Resources.Images.Source;
-using Calvelix.Application.Resources.Languages.Extensions;
-using Calvelix.Common.Extensions;
-using Calvelix.Common.Stores.Services;
-using Calvelix.Controls.Controls;
 
 namespace TelleRen.ProtectionHistory.Views
 {

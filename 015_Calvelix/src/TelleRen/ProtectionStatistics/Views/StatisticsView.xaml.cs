@@ -1,5 +1,4 @@
 using Calvelix.Controls.DesignSystem;
-using Calvelix.Controls.DesignSystem.Animations;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;

@@ -1,5 +1,4 @@
 using Calvelix.Controls.DesignSystem.Dialogs;
-using Calvelix.Controls.DesignSystem.Dialogs.Models;
 
 namespace TelleRen.RealtimeProtection.Views;
 

@@ -7,7 +7,6 @@ using Calvelix.Common.Browsing.Messages;
 using Calvelix.Common.Notifications.CustomNotifications.Configurators;
 using Calvelix.Common.Notifications.CustomNotifications.Providers;
 using Calvelix.Common.Notifications.CustomNotifications.ViewModels;
-using Calvelix.Common.Notifications.CustomNotifications.Constants;
 using Calvelix.Common.Notifications.CustomNotifications.Models;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Antivirus.Events;

@@ -8,7 +8,6 @@ using Calvelix.Application.Initialization;
 using Calvelix.Common.Notifications.CustomNotifications.ViewModels;
 using TelleRen.Restart.Commands;
 using Calvelix.Common.Notifications.CustomNotifications.Configurators;
-using Calvelix.Common.Notifications.CustomNotifications.Constants;
 using Calvelix.Common.Notifications.CustomNotifications.Models;
 using Calvelix.Common.Notifications.CustomNotifications.Providers;
 using Calvelix.Common.Routing.Services;

@@ -3,10 +3,6 @@ using System.Windows.Controls;
 using TelleRen.Scan.Models;
 using Calvelix.Application.Languages;
 using Calvelix.Application.Resources;
-using Calvelix.Application.Resources.Extensions;
-using Calvelix.Application.Resources.Images.Source;
-using Calvelix.Application.Resources.Languages.Extensions;
-using Calvelix.Controls.Controls;
 
 namespace TelleRen.Scan.Controls
 {

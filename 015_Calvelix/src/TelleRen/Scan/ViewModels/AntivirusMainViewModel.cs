@@ -1,9 +1,6 @@
 using Caliburn.Micro;
-using Calvelix.Analytics.Events;
 using TelleRen.Analytics;
 using TelleRen.Home.ViewModels;
-using TelleRen.Paywall.ViewModels;
-using TelleRen.PermissionError.ViewModels;
 using TelleRen.Restart.ViewModels;
 using TelleRen.Scan.DragAndDrop;
 using TelleRen.Scan.Models;

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using CommunityToolkit.Mvvm.Input;
-using Calvelix.Analytics.Events;
 using TelleRen.Analytics;
 using TelleRen.Scan.Messages;
 using TelleRen.Scan.Models;

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using CommunityToolkit.Mvvm.Input;
-using Calvelix.Analytics.Events;
 using TelleRen.Scan.Models;
 using Calvelix.Application;
 using Calvelix.Application.Languages;

@@ -4,7 +4,6 @@ using Calvelix.API.Clients;
 using Calvelix.Application.Languages;
 using Calvelix.Domain.Analytics;
 using Calvelix.FeatureFeedback.Models;
-using Calvelix.FeatureFeedback.ViewModels;
 using Calvelix.Analytics;
 using Calvelix.Dialogs;
 using Calvelix.Dialogs.Feedback.Models;

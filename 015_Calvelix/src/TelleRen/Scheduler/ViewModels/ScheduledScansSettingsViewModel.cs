@@ -1,3 +1,11 @@
+using Caliburn.Micro;
+using Calvelix.Application;
+using Calvelix.Application.Languages;
+using Calvelix.Application.Resources;
+using Calvelix.Common.NavigationScreens.Models;
+using Calvelix.Common.NavigationScreens.ViewModels;
+using Calvelix.Domain.Analytics;
+
 namespace TelleRen.Scheduler.ViewModels;
 
 /// <summary>

@@ -13,8 +13,6 @@ using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.ToastNotifications;
 using Calvelix.Utilities;
 using System.Linq;
-using TelleRen.Scheduler.Mappers;
-using TelleRen.Scheduler.Models;
 using Calvelix.Infrastructure.Antivirus;
 
 namespace TelleRen.Scheduler.ViewModels;

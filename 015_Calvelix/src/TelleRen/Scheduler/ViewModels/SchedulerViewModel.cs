@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using TelleRen.Scheduler.Mappers;
-using TelleRen.Scheduler.Models;
 using Calvelix.AntivirusService.Contracts.ScheduledScans.Models;
 using Calvelix.Application;
 using Calvelix.Common.NavigationScreens.Models;

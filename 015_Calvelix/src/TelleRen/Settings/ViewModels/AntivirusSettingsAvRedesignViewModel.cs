@@ -1,3 +1,15 @@
+using Caliburn.Micro;
+using Calvelix.Application;
+using Calvelix.Common.NavigationScreens.Models;
+using Calvelix.Common.NavigationScreens.ViewModels;
+using Calvelix.Domain.Analytics;
+using TelleRen.Exclusions.ViewModels;
+using TelleRen.ExternalDevices.ViewModels;
+using TelleRen.NetProtection.ViewModels;
+using TelleRen.Quarantine.ViewModels;
+using TelleRen.Scheduler.ViewModels;
+using TelleRen.VirusDatabase.ViewModels;
+
 namespace TelleRen.Settings.ViewModels;
 
 /// <summary>

@@ -3,7 +3,6 @@ using TelleRen.Analytics;
 using TelleRen.RealtimeProtection.ViewModels;
 using Calvelix.AntivirusService.Contracts.RealtimeProtection.Events;
 using Calvelix.AntivirusService.Contracts.RealtimeProtection.Models;
-using TelleRen.Settings.Messages;
 using Calvelix.Application;
 using Calvelix.Dialogs;
 using Calvelix.Domain.Analytics;

@@ -1,5 +1,7 @@
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.Antivirus.Clients;
+using Caliburn.Micro;
+using Calvelix.Domain.Analytics;
 
 namespace TelleRen.Settings.ViewModels;
 

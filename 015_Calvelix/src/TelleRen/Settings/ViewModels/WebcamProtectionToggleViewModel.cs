@@ -6,6 +6,8 @@ using Calvelix.AntivirusService.Contracts.WebcamProtection.Events;
 using TelleRen.WebcamProtection.ViewModels;
 using Calvelix.AntivirusService.Contracts.WebcamProtection.Models;
 using Calvelix.Utilities.Device;
+using Caliburn.Micro;
+using Calvelix.Domain.Analytics;
 
 namespace TelleRen.Settings.ViewModels;
 

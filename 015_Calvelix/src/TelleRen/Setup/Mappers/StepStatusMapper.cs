@@ -4,7 +4,6 @@ using TelleRen.Setup.Analytics;
 using Calvelix.Domain.Antivirus;
 using Calvelix.Domain.Antivirus.Setup;
 using Calvelix.Infrastructure.Antivirus.Compatibility;
-using Calvelix.Infrastructure.Antivirus.Setup.Enums;
 using Calvelix.Infrastructure.Antivirus.Setup.Models;
 
 namespace TelleRen.Setup.Mappers;

@@ -8,7 +8,6 @@ using Calvelix.Application.Resources;
 using Calvelix.Common.Browsing.Enums;
 using Calvelix.Common.Browsing.Messages;
 using Calvelix.Common.Models;
-using Calvelix.Common.Notifications.Analytics;
 using Calvelix.Common.Notifications.CustomNotifications.Models;
 using Calvelix.Common.Notifications.Dialogs.Models;
 using Calvelix.Common.Notifications.Models;

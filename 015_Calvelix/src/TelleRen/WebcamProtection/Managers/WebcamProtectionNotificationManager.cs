@@ -6,7 +6,6 @@ using TelleRen.TrustedApps.Models;
 using TelleRen.WebcamProtection.Models;
 using TelleRen.WebcamProtection.Notifications;
 using Calvelix.Application.Resources;
-using Calvelix.Application.Resources.RTF;
 using Calvelix.AntivirusService.Contracts.WebcamProtection.Events;
 using Calvelix.AntivirusService.Contracts.WebcamProtection.Models;
 using Calvelix.Common.Browsing.Enums;

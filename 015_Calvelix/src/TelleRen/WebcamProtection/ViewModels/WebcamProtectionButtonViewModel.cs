@@ -4,7 +4,6 @@ using Autofac;
 using Caliburn.Micro;
 using CommunityToolkit.Mvvm.Input;
 using TelleRen.WebcamProtection.Views;
-using Calvelix.AntivirusService.Contracts.WebcamProtection.Commands;
 using Calvelix.AntivirusService.Contracts.WebcamProtection.Events;
 using Calvelix.Application;
 using Calvelix.Common.Routing.Services;

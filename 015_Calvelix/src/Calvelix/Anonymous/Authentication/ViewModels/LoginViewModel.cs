@@ -37,7 +37,6 @@ using Calvelix.Utilities;
 using Calvelix.Utilities.Browsing;
 using Calvelix.Utilities.Reactive;
 using Calvelix.Vpn.ServiceRestart.Notifiers;
-using LogManager = NLog.LogManager;
 
 namespace Calvelix.Anonymous.Authentication.ViewModels;
 

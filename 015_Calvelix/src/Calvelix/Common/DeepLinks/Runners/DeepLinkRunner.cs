@@ -1,3 +1,8 @@
+using FluentResults;
+using NLog;
+using Calvelix.Common.DeepLinks.Links;
+using Calvelix.Utilities.Windows.Analytics;
+
 namespace Calvelix.Common.DeepLinks.Runners;
 
 public class DeepLinkRunner : IDeepLinkRunner

@@ -1,3 +1,7 @@
+using Caliburn.Micro;
+using Calvelix.Domain.Settings.Events;
+using Calvelix.Infrastructure.Networking.DnsService.Providers;
+
 namespace Calvelix.Common.Dns.Managers;
 
 /// <summary>

@@ -1,3 +1,8 @@
+using Caliburn.Micro;
+using Calvelix.Common.Dns.Events;
+using Calvelix.Infrastructure.Networking.DnsService.Models;
+using Calvelix.Infrastructure.Networking.DnsService.Resolvers.Notifiers;
+
 namespace Calvelix.Common.Dns.Notifiers;
 
 /// <summary>

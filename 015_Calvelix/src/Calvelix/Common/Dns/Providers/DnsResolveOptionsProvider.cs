@@ -1,3 +1,10 @@
+using Microsoft.Extensions.Caching.Memory;
+using Calvelix.Utilities.Extensions;
+using Calvelix.Common.Dns.ExperimentConfigs;
+using Calvelix.Domain.Experiments;
+using Calvelix.Infrastructure.Networking.DnsService.Options;
+using Calvelix.Infrastructure.Networking.DnsService.Providers;
+
 namespace Calvelix.Common.Dns.Providers;
 
 public class DnsResolveOptionsProvider : IDnsResolveOptionsProvider

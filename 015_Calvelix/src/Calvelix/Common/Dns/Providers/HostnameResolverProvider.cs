@@ -1,3 +1,6 @@
+using Calvelix.API.Providers;
+using Calvelix.Infrastructure.Networking.DnsService.Resolvers;
+
 namespace Calvelix.Common.Dns.Providers;
 
 /// <summary>

@@ -1,3 +1,12 @@
+using Calvelix.Common.FeatureStatusDiagnostics.Queries;
+using System.Globalization;
+using System.ComponentModel;
+using System.Text;
+using MediatR;
+using NLog;
+using Calvelix.Common.Logging.Providers;
+using Calvelix.Common.Models;
+
 namespace Calvelix.Common.FeatureStatusDiagnostics.Logging;
 
 [Localizable(false)]

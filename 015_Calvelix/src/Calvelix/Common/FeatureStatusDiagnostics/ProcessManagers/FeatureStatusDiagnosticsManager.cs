@@ -1,3 +1,8 @@
+using Caliburn.Micro;
+using Calvelix.AntivirusService.Contracts.ProxyMonitoring.Events;
+using Calvelix.Common.FeatureStatusDiagnostics.Logging;
+using Calvelix.Common.Models;
+
 namespace Calvelix.Common.FeatureStatusDiagnostics.ProcessManagers;
 
 /// <summary>

@@ -14,7 +14,6 @@ using Calvelix.Domain.Settings;
 using Calvelix.Domain.VPN;
 using Calvelix.Utilities;
 using Execute = Caliburn.Micro.Execute;
-using LogManager = NLog.LogManager;
 
 namespace Calvelix.Common.Shutdown.Managers;
 

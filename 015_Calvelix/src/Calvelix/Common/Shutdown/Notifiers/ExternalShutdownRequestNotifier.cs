@@ -6,7 +6,6 @@ using NLog;
 using Calvelix.Common.Shutdown.Messages;
 using Calvelix.Common.Shutdown.Models;
 using Calvelix.Utilities;
-using LogManager = NLog.LogManager;
 
 namespace Calvelix.Common.Shutdown.Notifiers;
 

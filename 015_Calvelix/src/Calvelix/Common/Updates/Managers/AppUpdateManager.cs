@@ -15,7 +15,6 @@ using Calvelix.Utilities.Windows.Analytics;
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
-using LogManager = NLog.LogManager;
 
 namespace Calvelix.Common.Updates.Managers;
 

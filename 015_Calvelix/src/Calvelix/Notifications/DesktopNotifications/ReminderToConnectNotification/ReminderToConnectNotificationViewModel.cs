@@ -21,6 +21,7 @@ using Calvelix.Domain.VPN.Events;
 using Calvelix.Domain.WiFi;
 using Calvelix.Settings.Observers;
 using Calvelix.Utilities;
+using ITimer = Calvelix.Domain.Concurrency.ITimer;
 
 namespace Calvelix.Notifications.DesktopNotifications.ReminderToConnectNotification
 {

@@ -1,3 +1,9 @@
+using Calvelix.Common.FeatureStatusDiagnostics.Queries;
+using Calvelix.Utilities;
+using MediatR;
+using Calvelix.Domain.Settings;
+using Calvelix.Infrastructure.Antivirus.Clients;
+
 namespace Calvelix.Common.FeatureStatusDiagnostics.Queries.Handlers;
 
 /// <summary>

@@ -1,10 +1,12 @@
 using System;
 using Calvelix.Common.Models;
 using Calvelix.Common.Notifications.CustomNotifications.Models;
-using Persistence = Calvelix.Domain.Settings.Notifications;
 
 namespace Calvelix.Common.Notifications.CustomNotifications.Mappers
 {
+    // Declared inside the namespace so that it wins over the Calvelix.Persistence namespace.
+    using Persistence = Calvelix.Domain.Settings.Notifications;
+
     /// <summary>
     /// Converts notification categories between the in-app enum and the stored settings enum, and
     /// links each category to the product it belongs to. The three switches must list the same
