@@ -215,7 +215,7 @@ namespace TelleRen
             return step switch
             {
                 InitializationStep.CheckingDb => Texts.Antivirus_Initialization_Step_CheckingDb,
-                InitializationStep.Updating => Texts.Antivirus_Initialization_Step_Updating,
+                InitializationStep.UpdatingDb => Texts.Antivirus_Initialization_Step_Updating,
                 InitializationStep.Initializing => Texts.Antivirus_Initialization_Step_Initializing,
                 InitializationStep.Scanning => Texts.Antivirus_Initialization_Step_Scanning,
                 InitializationStep.Preparing => Texts.Antivirus_Initialization_Step_Scanning,

@@ -14,7 +14,7 @@ using Calvelix.Domain.Subscriptions;
 using Calvelix.Domain.Subscriptions.Events;
 using Calvelix.Utilities;
 using NLog;
-using static Calvelix.Dialogs.DialogTemplate;
+using Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Payment
 {

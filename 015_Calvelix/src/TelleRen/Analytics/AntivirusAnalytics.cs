@@ -83,7 +83,7 @@ public class AntivirusAnalytics :
     {
         // A pause with no end time is reported as switching protection off, so it shares the
         // "RealtimeProtection" Off label rather than getting a pause label.
-        if (pauseOption == PauseOptions.PauseTillNextContinue)
+        if (pauseOption == PauseOptions.Manual)
         {
             TriggerRealtimeToggleEvent(false, isCalledFromTray);
             return;
@@ -188,7 +188,7 @@ public class AntivirusAnalytics :
     {
         // Only real-time detections are counted one by one here. Threats from other scans are
         // counted in bulk from the scan statistics after the scan finishes.
-        if (message.ScanType == ScanType.Realtime)
+        if (message.ScanType == ScanType.RealtimeProtection)
         {
             TriggerThreatsTypeEvent(message.Type, 1);
         }
@@ -200,10 +200,10 @@ public class AntivirusAnalytics :
     {
         switch (message.ResolveType)
         {
-            case ResolveType.Resolve:
+            case ResolveType.Remove:
                 TriggerThreatsResolvedEvent(message.SuccessfullyResolvedThreatIds.Length);
                 return Task.CompletedTask;
-            case ResolveType.RestoreAndExclude:
+            case ResolveType.Restore:
                 TriggerThreatsRestoreAndExcludedEvent(message.SuccessfullyResolvedThreatIds.Length);
                 return Task.CompletedTask;
             // Other resolve types are not reported.
@@ -369,7 +369,7 @@ public class AntivirusAnalytics :
     {
         // Real-time scans get a plain type label without a "Scheduled" or "Manual" prefix or a
         // tray marker.
-        if (scan.Type == ScanType.Realtime)
+        if (scan.Type == ScanType.RealtimeProtection)
         {
             return FormatScanType(scan.Type);
         }
@@ -396,9 +396,9 @@ public class AntivirusAnalytics :
     {
         ScanType.Full => "Full",
         ScanType.Quick => "Quick",
-        ScanType.Custom => "SelectedFiles",
+        ScanType.SelectedFiles => "SelectedFiles",
         ScanType.ExternalDevice => "ExternalDevice",
-        ScanType.Realtime => "Realtime",
+        ScanType.RealtimeProtection => "Realtime",
         _ => string.Empty
     };
 
@@ -406,7 +406,7 @@ public class AntivirusAnalytics :
     {
         ScanType.Full => "Full",
         ScanType.Quick => "Quick",
-        ScanType.Custom => "Custom",
+        ScanType.SelectedFiles => "Custom",
         _ => string.Empty
     };
 

@@ -77,7 +77,7 @@ public class RealtimeProtectionStatisticsRefresher : IRealtimeProtectionStatisti
             // client.
             var status = realtimeProtectionStatus ?? await _realtimeProtectionClient.GetRealtimeProtectionStatus();
 
-            if (status == RealtimeProtectionStatus.Enabled)
+            if (status == RealtimeProtectionStatus.On)
             {
                 StartTimer();
                 return;

@@ -11,6 +11,7 @@ using Calvelix.Infrastructure.Dialogs;
 using Calvelix.Notifications.AntivirusNotifications;
 using Calvelix.Routing.Events;
 using Calvelix.Dialogs;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace TelleRen.Scan;
 

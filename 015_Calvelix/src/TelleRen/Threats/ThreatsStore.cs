@@ -95,7 +95,7 @@ namespace TelleRen.Threats
 
             // Scheduled scans do not count toward the latest scan list; their threats still join
             // the full list through AddThreatAndNotify.
-            if (message.ScanType != AntivirusServiceContracts.Scanning.Models.ScanType.Scheduled)
+            if (!message.IsScheduledScan)
             {
                 _latestScanThreats.Insert(0, threatModel);
             }

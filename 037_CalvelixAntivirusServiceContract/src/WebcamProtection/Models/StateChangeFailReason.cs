@@ -7,5 +7,7 @@ public enum StateChangeFailReason {
     Unknown,
     FailedToStart,
     FailedToStop,
-    ExpiredSubscription
+    ExpiredSubscription,
+    VpnDriverNotInstalled,
+    WebcamAccessNotGranted
 }

@@ -9,6 +9,7 @@ using Calvelix.Domain.Settings;
 using Calvelix.Dialogs;
 using Calvelix.Dialogs.DialogTemplate;
 using Calvelix.Utilities;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Application.EventSubscriptions
 {

@@ -13,6 +13,7 @@ using Calvelix.Routing.Models;
 using Calvelix.Utilities;
 using Calvelix.Locations.ViewModels;
 using Texts = Calvelix.Application.Resources.Texts;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Application.EventSubscriptions
 {

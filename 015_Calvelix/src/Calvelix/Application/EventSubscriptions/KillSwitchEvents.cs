@@ -11,6 +11,7 @@ using Calvelix.Domain.Features.KillSwitch.Events;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 
 namespace Calvelix.Application.EventSubscriptions;

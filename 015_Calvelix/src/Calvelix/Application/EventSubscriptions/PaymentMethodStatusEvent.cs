@@ -9,6 +9,7 @@ using Calvelix.Domain.Settings;
 using Calvelix.Payment;
 using Calvelix.Payment.Messages;
 using Calvelix.Utilities;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Application.EventSubscriptions;
 

@@ -7,6 +7,7 @@ using Calvelix.Domain.Settings;
 using Calvelix.Dialogs;
 using Calvelix.Application.Languages;
 using Calvelix.Application.Resources;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Application.EventSubscriptions
 {

@@ -6,6 +6,7 @@ using Calvelix.Domain.Settings;
 using Calvelix.Domain.Settings.Languages;
 using System;
 using System.Threading.Tasks;
+using Calvelix.Common.Browsing.Messages;
 
 namespace Calvelix.Dialogs.LanguageRemovalDialog;
 

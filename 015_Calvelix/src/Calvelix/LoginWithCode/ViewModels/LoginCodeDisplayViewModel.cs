@@ -24,6 +24,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.LoginWithCode.ViewModels
 {

@@ -8,6 +8,7 @@ using Calvelix.ToastNotifications;
 using Calvelix.ToastNotifications.Models;
 using Calvelix.ToastNotifications.ViewModels;
 using Calvelix.AntivirusService.Contracts.Update.Events;
+using Calvelix.AntivirusService.Contracts.Exclusions.Events;
 
 namespace Calvelix.Notifications.AntivirusNotifications;
 

@@ -18,6 +18,7 @@ using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Settings;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Timing;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Settings.ViewModels;
 

@@ -15,6 +15,7 @@ using Calvelix.Common.Routing.Services;
 using Calvelix.Domain.Analytics;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities;
+using TelleRen.WebcamProtection.ViewModels;
 
 namespace TelleRen.AdvancedFeatures.ViewModels;
 

@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using Calvelix.Common.Service.Events;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
+using TelleRen.Common.Service.Events;
 
 namespace TelleRen.Common.Connection;
 

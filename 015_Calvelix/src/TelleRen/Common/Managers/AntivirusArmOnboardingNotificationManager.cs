@@ -88,7 +88,7 @@ public class AntivirusArmOnboardingNotificationManager :
         // Availability is read from the logged-in user's feature list here, not from the feature
         // availability provider.
         var features = AvailableFeaturesModelMapper.MapFeatures(message.User.AvailableFeatures);
-        var isAvAvailable = features.Contains(AvailableFeature.Av);
+        var isAvAvailable = features.Contains(AvailableFeature.Antivirus);
         if (await WasOnboardingNotificationShown() || isAvAvailable is false)
         {
             return;

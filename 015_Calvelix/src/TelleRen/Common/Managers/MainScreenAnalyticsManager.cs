@@ -16,6 +16,7 @@ using Calvelix.Routing.Models;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Reactive;
 using Calvelix.Utilities.Timing;
+using Calvelix.Common.PowerProfile.Events;
 
 namespace TelleRen.Common.Managers;
 

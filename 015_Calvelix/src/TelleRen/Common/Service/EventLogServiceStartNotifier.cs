@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics.Eventing.Reader;
 using System.Threading;
 using NLog;
+using TelleRen.Common.Service.Events;
 
 namespace TelleRen.Common.Service
 {

@@ -8,6 +8,7 @@ using Calvelix.Domain.Analytics;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities.Network;
 using Calvelix.Utilities.Parsing;
+using Resources = Calvelix.Application.Resources;
 
 namespace TelleRen.Exclusions.ViewModels;
 
@@ -111,12 +112,12 @@ public class ExcludeWebsiteDialogViewModel : ValidationScreen
         // box ticked.
         if (input.IsValidIPv4())
         {
-            return WebExclusionType.Ip;
+            return WebExclusionType.IPv4;
         }
 
         if (allSubdomainCheckboxValue)
         {
-            return WebExclusionType.IncludeSubDomains;
+            return WebExclusionType.SubDomain;
         }
 
         // Without a path the input is treated as a whole domain; with one it is a single URL.

@@ -8,6 +8,7 @@ using Calvelix.Common.Routing.Services;
 using Calvelix.Domain.Analytics;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities;
+using Translations = Calvelix.Application.Resources.Texts;
 
 namespace TelleRen.Exclusions.ViewModels;
 

@@ -13,6 +13,8 @@ using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Antivirus;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities.FileSystem;
+using Dialogs = Calvelix.Dialogs;
+using Translations = Calvelix.Application.Resources.Texts;
 
 namespace TelleRen.Exclusions.ViewModels;
 
@@ -83,8 +85,8 @@ public class ExclusionSettingsViewModel : AppScreen, IWithHeader, IWithFooter
         // Any other type yields an empty array, which is still passed to AddScanExclusions.
         var exclusions = ExclusionsViewModel.ExclusionType switch
         {
-            ExclusionType.Files => SelectFilesForExclusion(),
-            ExclusionType.Folders => SelectedDirectoriesForExclusion(),
+            ExclusionType.File => SelectFilesForExclusion(),
+            ExclusionType.Folder => SelectedDirectoriesForExclusion(),
             _ => Array.Empty<ScanExclusion>()
         };
 

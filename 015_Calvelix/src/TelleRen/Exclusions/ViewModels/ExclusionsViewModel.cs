@@ -12,6 +12,8 @@ using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Antivirus;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities.FileSystem;
+using Dialogs = Calvelix.Dialogs;
+using Translations = Calvelix.Application.Resources.Texts;
 
 namespace TelleRen.Exclusions.ViewModels;
 
@@ -71,8 +73,8 @@ public class ExclusionsViewModel : AppScreen, IWithHeader
         // Any other type yields an empty array, which is still passed to AddScanExclusions.
         var exclusions = ExclusionListViewModel.ExclusionType switch
         {
-            ExclusionType.Files => SelectFilesForExclusion(),
-            ExclusionType.Folders => SelectedDirectoriesForExclusion(),
+            ExclusionType.File => SelectFilesForExclusion(),
+            ExclusionType.Folder => SelectedDirectoriesForExclusion(),
             _ => Array.Empty<ScanExclusion>()
         };
 

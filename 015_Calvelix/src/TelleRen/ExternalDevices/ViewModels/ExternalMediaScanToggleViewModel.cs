@@ -1,3 +1,4 @@
+using Calvelix.Utilities;
 namespace TelleRen.ExternalDevices.ViewModels
 {
     using Calvelix.Infrastructure.Antivirus.Clients;

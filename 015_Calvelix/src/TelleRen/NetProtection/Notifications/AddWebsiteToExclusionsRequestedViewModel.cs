@@ -52,12 +52,12 @@ public class AddWebsiteToExclusionsRequestedViewModel: CustomNotificationViewMod
         {
             // A plain IP has no parent domain, so the whole-domain choice is ignored for it and
             // the detected type is used.
-            if (_shouldExcludeWholeDomain && _exclusionType != WebExclusionType.PlainIp)
+            if (_shouldExcludeWholeDomain && _exclusionType != WebExclusionType.IPv4)
             {
                 // The domain entry is added without a confirmation so that only the subdomain call
                 // that follows raises one, giving the user a single notice for the pair.
                 await _client.AddWebExclusion(Url, WebExclusionType.Domain, false);
-                await _client.AddWebExclusion(Url, WebExclusionType.Subdomain);
+                await _client.AddWebExclusion(Url, WebExclusionType.SubDomain);
             }
             else
                 await _client.AddWebExclusion(Url, _exclusionType);

@@ -35,7 +35,7 @@ public class NetProtectionNotificationManager : IHandle<FileBlocked>, IHandle<In
     {
         // An IPv4 literal cannot be excluded as a domain, so it is recorded as a plain IP; the
         // add-to-exclusions dialog then never offers the whole-domain option for it.
-        var exclusionType = message.Domain.IsValidIPv4() ? WebExclusionType.PlainIp : WebExclusionType.Domain;
+        var exclusionType = message.Domain.IsValidIPv4() ? WebExclusionType.IPv4 : WebExclusionType.Domain;
         await NotifyWebsiteBlocked(CreateWebProtectionItemModel(message.Domain, exclusionType));
     }
 

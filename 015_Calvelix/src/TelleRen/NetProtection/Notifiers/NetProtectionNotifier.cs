@@ -9,6 +9,7 @@ using Calvelix.Domain.Application;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Notifications.AntivirusNotifications;
 using Calvelix.Settings.Observers;
+using Calvelix.AntivirusService.Contracts.Exclusions.Events;
 
 namespace TelleRen.NetProtection.Notifiers
 {
@@ -76,7 +77,7 @@ namespace TelleRen.NetProtection.Notifiers
                 {
                     // Runs only when the user presses the tertiary button, so the exclusion is
                     // added for the exact URL that was blocked, captured here by the closure.
-                    await _client.AddWebExclusion( url, false, true );
+                    await _client.AddWebExclusion( url, WebExclusionType.Url, true );
                 } )
             } );
         }

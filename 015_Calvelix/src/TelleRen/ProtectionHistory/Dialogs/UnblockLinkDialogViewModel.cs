@@ -59,7 +59,7 @@ public class UnblockLinkDialogViewModel : DialogViewModel
         // The dialog closes before the exclusion request, so it is gone whether the request
         // succeeds or fails; only success brings a toast.
         await TryCloseAsync();
-        await _exclusionClient.AddWebExclusion(_url, WebExclusionType.Site)
+        await _exclusionClient.AddWebExclusion(_url, WebExclusionType.Domain)
             .OnSuccessAsync(async () =>
             {
                 // The toast text is a translation key, not display text.

@@ -65,7 +65,7 @@ public class UnblockWebsiteDialogViewModel : DialogViewModel
 
         if (!IsAppliedToAllSubdomains)
         {
-            await _exclusionClient.AddWebExclusion(_url, WebExclusionType.Site)
+            await _exclusionClient.AddWebExclusion(_url, WebExclusionType.Domain)
                 .OnSuccessAsync(async () =>
                 {
                     await NotifyExclusionAdded();
@@ -75,7 +75,7 @@ public class UnblockWebsiteDialogViewModel : DialogViewModel
 
         // Host is added first and Domain only if Host succeeded; if Domain then fails, the Host
         // exclusion stays and no toast is shown.
-        await _exclusionClient.AddWebExclusion(_url, WebExclusionType.Host)
+        await _exclusionClient.AddWebExclusion(_url, WebExclusionType.Domain)
             .Bind(() => _exclusionClient.AddWebExclusion(_url, WebExclusionType.Domain))
             .OnSuccessAsync(async () =>
             {

@@ -13,6 +13,7 @@ using TelleRen.ProtectionHistory.Options;
 using TelleRen.ProtectionHistory.ViewModels;
 using System.Collections.Generic;
 using System.Linq;
+using Calvelix.Utilities.DataStructures;
 
 namespace TelleRen.ProtectionHistory.Services
 {

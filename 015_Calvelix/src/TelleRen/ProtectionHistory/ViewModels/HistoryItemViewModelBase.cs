@@ -40,6 +40,8 @@ namespace TelleRen.ProtectionHistory.ViewModels
 
         public IAsyncRelayPipelineCommand ClickCommand { get; }
 
+        public Func<Task>? ClickAction => IsClickable ? OpenDetails : null;
+
         public string Description { get; }
     }
 }

@@ -94,7 +94,7 @@ namespace TelleRen.ProtectionHistory.ViewModels
             // calls to the exclusion client are skipped. A domain match, for example, makes only
             // one call.
             var alreadyHasDomainExclusion = await IsExcluded(url, WebExclusionType.Domain);
-            var alreadyHasFullUrlExclusion = !alreadyHasDomainExclusion && await IsExcluded(url, WebExclusionType.FullUrl);
+            var alreadyHasFullUrlExclusion = !alreadyHasDomainExclusion && await IsExcluded(url, WebExclusionType.Url);
             var alreadyHasSubDomainExclusion = !alreadyHasDomainExclusion && !alreadyHasFullUrlExclusion && await IsExcluded(url, WebExclusionType.SubDomain);
 
             if (alreadyHasDomainExclusion || alreadyHasFullUrlExclusion || alreadyHasSubDomainExclusion)
@@ -105,7 +105,7 @@ namespace TelleRen.ProtectionHistory.ViewModels
             }
 
             // The dialog receives the URL as its parameter and is left to perform the unblock.
-            await _userNotifier.ShowDialog<UnblockWebsiteDialogViewModel>(url);
+            await _userNotifier.ShowDialog<UnblockWebsiteDialogViewModel>([url]);
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace TelleRen.ProtectionHistory.ViewModels
         {
             // A failed or empty result counts as not excluded, so on error the confirmation dialog
             // opens rather than the toast.
-            if ((await _exclusionClient.IsWebExclusionAdded(url, WebExclusionType.Restriction)).GetValueOrDefault(false))
+            if ((await _exclusionClient.IsWebExclusionAdded(url, WebExclusionType.Url)).GetValueOrDefault(false))
             {
                 // The url is already allowed, so only a toast is shown and no dialog opens.
                 await _toastNotificationService.ShowInActive<TextNotificationViewModel, TextNotificationModel>
@@ -78,7 +78,7 @@ namespace TelleRen.ProtectionHistory.ViewModels
             }
             else
             {
-                await _userNotifier.ShowDialog<UnblockLinkDialogViewModel>(url);
+                await _userNotifier.ShowDialog<UnblockLinkDialogViewModel>([url]);
             }
         }
     }

@@ -56,8 +56,8 @@ public class NetProtectionStatusChangedHistoryItemViewModel : AppScreen, IProtec
         // is being constructed.
         return item.Status switch
         {
-            NetProtectionStatus.TurnedOn => GetTranslation("Antivirus_ProtectionHistory_WebProtectionTurnedOn_Title"),
-            NetProtectionStatus.Off or NetProtectionStatus.TurnedOff => GetTranslation("Antivirus_ProtectionHistory_WebProtectionTurnedOff_Title"),
+            NetProtectionStatus.On => GetTranslation("Antivirus_ProtectionHistory_WebProtectionTurnedOn_Title"),
+            NetProtectionStatus.Off or NetProtectionStatus.Off => GetTranslation("Antivirus_ProtectionHistory_WebProtectionTurnedOff_Title"),
             _ => throw EnumExtensions.InvalidEnumException(item.Status),
         };
     }

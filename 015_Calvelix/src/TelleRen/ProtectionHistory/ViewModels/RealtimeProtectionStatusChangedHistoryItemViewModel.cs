@@ -56,8 +56,8 @@ public class RealtimeProtectionStatusChangedHistoryItemViewModel : AppScreen, IP
         // so that entry cannot be built.
         return item.Status switch
         {
-            RealtimeProtectionStatus.TurnedOn => GetTranslation("Antivirus_ProtectionHistory_RealtimeProtectionTurnedOn_Title"),
-            RealtimeProtectionStatus.Off or RealtimeProtectionStatus.TurnedOff => GetTranslation("Antivirus_ProtectionHistory_RealtimeProtectionTurnedOff_Title"),
+            RealtimeProtectionStatus.On => GetTranslation("Antivirus_ProtectionHistory_RealtimeProtectionTurnedOn_Title"),
+            RealtimeProtectionStatus.Off or RealtimeProtectionStatus.Off => GetTranslation("Antivirus_ProtectionHistory_RealtimeProtectionTurnedOff_Title"),
             _ => throw EnumExtensions.InvalidEnumException(item.Status),
         };
     }

@@ -94,7 +94,7 @@ public class ScanCompletedHistoryItemDetailsViewModel : AppScreen, IWithHeader, 
     internal override async Task ScreenOpened()
     {
         var result = await _threatClient.GetScanThreats(_scanResultDetails.Scan.Id);
-        ScanThreats.Value = result.GetValueOrDefault(Array.Empty<AntivirusService.Contracts.Quarantine.Models.Threat>())
+        ScanThreats.Value = result.GetValueOrDefault(Array.Empty<Calvelix.AntivirusService.Contracts.Quarantine.Models.Threat>())
             .Select(a => a.ToInternal()).ToArray();
     }
 
@@ -170,25 +170,25 @@ public class ScanCompletedHistoryItemDetailsViewModel : AppScreen, IWithHeader, 
 
         switch (itemScanType)
         {
-            case ScanType.QuickScan:
+            case ScanType.Quick:
                 if (scanCompleted)
                     return GetTranslation("Antivirus_ProtectionHistory_QuickScanCompleted_Header", date);
                 if (!scanCompleted)
                     return GetTranslation("Antivirus_ProtectionHistory_QuickScanStopped_Header", date);
                 break;
-            case ScanType.FullScan:
+            case ScanType.Full:
                 if (scanCompleted)
                     return GetTranslation("Antivirus_ProtectionHistory_FullScanCompleted_Header", date);
                 if (!scanCompleted)
                     return GetTranslation("Antivirus_ProtectionHistory_FullScanStopped_Header", date);
                 break;
-            case ScanType.CustomScan:
+            case ScanType.SelectedFiles:
                 if (scanCompleted)
                     return GetTranslation("Antivirus_ProtectionHistory_CustomScanCompleted_Header", date);
                 if (!scanCompleted)
                     return GetTranslation("Antivirus_ProtectionHistory_CustomScanStopped_Header", date);
                 break;
-            case ScanType.ExternalStorage:
+            case ScanType.ExternalDevice:
                 if (scanCompleted)
                     return GetTranslation("Antivirus_ProtectionHistory_ExternalStorageScanCompleted_Header", date);
                 if (!scanCompleted)

@@ -125,10 +125,10 @@ public class ScanCompletedHistoryItemViewModel : AppScreen, IProtectionHistoryIt
    {
       return item.ScanType switch
       {
-         ScanType.QuickScan => GetQuickScanTranslation(item.TotalThreatsFound),
-         ScanType.FullScan => GetFullScanTranslation(item.TotalThreatsFound),
-         ScanType.CustomScan => GetCustomScanTranslation(item.TotalThreatsFound),
-         ScanType.ExternalStorage => GetExternalScanTranslation(item.TotalThreatsFound),
+         ScanType.Quick => GetQuickScanTranslation(item.TotalThreatsFound),
+         ScanType.Full => GetFullScanTranslation(item.TotalThreatsFound),
+         ScanType.SelectedFiles => GetCustomScanTranslation(item.TotalThreatsFound),
+         ScanType.ExternalDevice => GetExternalScanTranslation(item.TotalThreatsFound),
          _ => throw EnumExtensions.InvalidEnumException(item.ScanType)
       };
    }
@@ -177,7 +177,7 @@ public class ScanCompletedHistoryItemViewModel : AppScreen, IProtectionHistoryIt
             ? GetTranslation(keys.CancelledThreats, args)
             : GetTranslation(keys.CancelledNoThreats, args),
 
-         ScanState.Failed or ScanState.Unknown => GetTranslation(keys.Failed, args),
+         ScanState.FailedToStart or ScanState.Unknown => GetTranslation(keys.Failed, args),
 
          _ => throw EnumExtensions.InvalidEnumException(_item.ScanState)
       };

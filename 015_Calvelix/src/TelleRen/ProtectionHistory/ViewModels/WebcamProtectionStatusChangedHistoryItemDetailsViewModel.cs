@@ -6,6 +6,7 @@ using Calvelix.AntivirusService.Contracts.ProtectionHistory.Models;
 using Calvelix.Common.NavigationScreens.Models;
 using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Domain.Analytics;
+using TelleRen.Settings.ViewModels;
 
 namespace TelleRen.ProtectionHistory.ViewModels;
 

@@ -104,7 +104,7 @@ public class StatisticsViewModel : AppScreen, IHandle<ProtectionStatisticsReport
     {
         // Only a successful check moves the update time; any other result leaves the last shown
         // age in place.
-        if (message.Result is UpdaterResult.Updated or UpdaterResult.UpToDate)
+        if (message.Result is UpdaterResult.Success or UpdaterResult.NothingToUpdate)
         {
             SetTimeAgoVirusDbUpdated(message.FinishedAt);
         }

@@ -60,7 +60,7 @@ public class ProtectionStatusModel : PropertyChangedBase, IProtectionStatusModel
             IsWebProtectionOn = false,
             IsScheduledFullScanOn = false,
             IsScheduledQuickScanOn = false,
-            ProtectionState = ProtectionState.ProtectionFailed
+            ProtectionState = ProtectionState.ProtectionOff
         });
 
         SetProtectionStatus(

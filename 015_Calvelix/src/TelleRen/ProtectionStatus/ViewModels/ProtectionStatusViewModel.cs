@@ -31,21 +31,21 @@ public class ProtectionStatusViewModel : AppScreen
     private readonly IProtectionStatusClient _protectionStatusClient;
     private readonly IAppNavigator _appNavigator;
 
-    private readonly ITranslation _turnOnProtectionsTranslation = GetTranslation("Antivirus_ProtectionStatus_TurnOnProtections");
-    private readonly ITranslation _turnOnProtectionTranslation = GetTranslation("Antivirus_ProtectionStatus_TurnOnProtection");
+    private readonly ITranslation _turnOnProtectionsTranslation;
+    private readonly ITranslation _turnOnProtectionTranslation;
 
-    private readonly ITranslation _allProtectionsOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleAllProtectionsOff");
-    private readonly ITranslation _allProtectionsOnTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateProtectionsOn");
-    private readonly ITranslation _someProtectionsOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleSomeProtectionsOff");
-    private readonly ITranslation _realtimeOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleRealtimeOff");
-    private readonly ITranslation _webProtectionOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleWebProtectionOff");
-    private readonly ITranslation _scheduledScansOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleScheduledScansOff");
-    private readonly ITranslation _turningOnScheduledScansTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleTurningOnScheduledScans");
-    private readonly ITranslation _turningOnWebProtectionTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleTurningOnWebProtection");
-    private readonly ITranslation _turningOnRealtimeProtectionTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleTurningOnRealtimeProtection");
+    private readonly ITranslation _allProtectionsOffTranslation;
+    private readonly ITranslation _allProtectionsOnTranslation;
+    private readonly ITranslation _someProtectionsOffTranslation;
+    private readonly ITranslation _realtimeOffTranslation;
+    private readonly ITranslation _webProtectionOffTranslation;
+    private readonly ITranslation _scheduledScansOffTranslation;
+    private readonly ITranslation _turningOnScheduledScansTranslation;
+    private readonly ITranslation _turningOnWebProtectionTranslation;
+    private readonly ITranslation _turningOnRealtimeProtectionTranslation;
 
-    private readonly ITranslation _turningOnProtectionsTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateDescriptionTurningOnProtections");
-    private readonly ITranslation _protectionsOnTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateDescriptionProtectionsOn");
+    private readonly ITranslation _turningOnProtectionsTranslation;
+    private readonly ITranslation _protectionsOnTranslation;
 
     private ITranslation _realtimeProtectionStatusTranslation = default!;
     private ITranslation _webProtectionStatusTranslation = default!;
@@ -66,6 +66,19 @@ public class ProtectionStatusViewModel : AppScreen
         ProtectionStatusesViewModel protectionStatuses
         ) : base(eventAggregator, analyticsController)
     {
+        _turnOnProtectionsTranslation = GetTranslation("Antivirus_ProtectionStatus_TurnOnProtections");
+        _turnOnProtectionTranslation = GetTranslation("Antivirus_ProtectionStatus_TurnOnProtection");
+        _allProtectionsOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleAllProtectionsOff");
+        _allProtectionsOnTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateProtectionsOn");
+        _someProtectionsOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleSomeProtectionsOff");
+        _realtimeOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleRealtimeOff");
+        _webProtectionOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleWebProtectionOff");
+        _scheduledScansOffTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleScheduledScansOff");
+        _turningOnScheduledScansTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleTurningOnScheduledScans");
+        _turningOnWebProtectionTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleTurningOnWebProtection");
+        _turningOnRealtimeProtectionTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateTitleTurningOnRealtimeProtection");
+        _turningOnProtectionsTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateDescriptionTurningOnProtections");
+        _protectionsOnTranslation = GetTranslation("Antivirus_ProtectionStatus_SafetyStateDescriptionProtectionsOn");
         _dialogManager = dialogManager;
         _antivirusProductsProvider = antivirusProductsProvider;
         _appNavigator = appNavigator;
@@ -143,8 +156,8 @@ public class ProtectionStatusViewModel : AppScreen
     /// </summary>
     private ITranslation? GetProtectionStatusDescriptionTranslation() => ProtectionStatus.SafetyState switch
     {
-        ProtectionState.ProtectionOn => _protectionsOnTranslation,
-        ProtectionState.TurningRealtimeProtectionOn or ProtectionState.TurningWebProtectionOn or ProtectionState.TurningScheduledScansOn => _turningOnProtectionsTranslation,
+        ProtectionState.Safe => _protectionsOnTranslation,
+        ProtectionState.TurningOnRealtimeProtection or ProtectionState.TurningOnWebProtection or ProtectionState.TurningOnScheduledScans => _turningOnProtectionsTranslation,
         _ => null
     };
 
@@ -154,8 +167,8 @@ public class ProtectionStatusViewModel : AppScreen
     /// </summary>
     private ITranslation? GetTurnOnProtectionsTranslation() => ProtectionStatus.SafetyState switch
     {
-        ProtectionState.SomeProtectionsDisabled => _turnOnProtectionTranslation,
-        ProtectionState.AllProtectionsDisabled or ProtectionState.ProtectionFailed => _turnOnProtectionsTranslation,
+        ProtectionState.SomeProtectionsOff => _turnOnProtectionTranslation,
+        ProtectionState.AllProtectionsOff or ProtectionState.ProtectionOff => _turnOnProtectionsTranslation,
         _ => null
     };
 
@@ -167,16 +180,16 @@ public class ProtectionStatusViewModel : AppScreen
     /// </summary>
     private ITranslation GetProtectionStatusTranslation()
     {
-        if (ProtectionStatus.SafetyState == ProtectionState.TurningRealtimeProtectionOn)
+        if (ProtectionStatus.SafetyState == ProtectionState.TurningOnRealtimeProtection)
             return _turningOnRealtimeProtectionTranslation;
 
-        if (ProtectionStatus.SafetyState == ProtectionState.TurningWebProtectionOn)
+        if (ProtectionStatus.SafetyState == ProtectionState.TurningOnWebProtection)
             return _turningOnWebProtectionTranslation;
 
-        if (ProtectionStatus.SafetyState == ProtectionState.TurningScheduledScansOn)
+        if (ProtectionStatus.SafetyState == ProtectionState.TurningOnScheduledScans)
             return _turningOnScheduledScansTranslation;
 
-        if (ProtectionStatus.SafetyState == ProtectionState.ProtectionOn)
+        if (ProtectionStatus.SafetyState == ProtectionState.Safe)
             return _allProtectionsOnTranslation;
 
         if(ProtectionStatus is

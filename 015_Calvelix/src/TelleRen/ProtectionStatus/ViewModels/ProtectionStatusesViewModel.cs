@@ -13,11 +13,11 @@ namespace TelleRen.ProtectionStatus.ViewModels;
 /// </summary>
 public class ProtectionStatusesViewModel : AppScreen
 {
-    private readonly ITranslation _protectionStateOnTranslation = GetTranslation("Antivirus_ProtectionStatus_ProtectionStateOn");
-    private readonly ITranslation _protectionStateOffTranslation = GetTranslation("Antivirus_ProtectionStatus_ProtectionStateOff");
-    private readonly ITranslation _scheduledScansTitleTranslation = GetTranslation("Antivirus_ProtectionStatus_ScheduledScans");
-    private readonly ITranslation _scheduledFullScanTranslation = GetTranslation("Antivirus_ProtectionStatus_ScheduledFullScan");
-    private readonly ITranslation _scheduledQuickScanTranslation = GetTranslation("Antivirus_ProtectionStatus_ScheduledQuickScan");
+    private readonly ITranslation _protectionStateOnTranslation;
+    private readonly ITranslation _protectionStateOffTranslation;
+    private readonly ITranslation _scheduledScansTitleTranslation;
+    private readonly ITranslation _scheduledFullScanTranslation;
+    private readonly ITranslation _scheduledQuickScanTranslation;
     private ITranslation _realtimeProtectionStatusTranslation = default!;
     private ITranslation _webProtectionStatusTranslation = default!;
     private ITranslation _scheduledScanStatusTranslation = default!;
@@ -29,6 +29,13 @@ public class ProtectionStatusesViewModel : AppScreen
         IProtectionStatusModel protectionStatusModel
         ) : base(eventAggregator, analyticsController)
     {
+        _protectionStateOnTranslation = GetTranslation("Antivirus_ProtectionStatus_ProtectionStateOn");
+        _protectionStateOffTranslation = GetTranslation("Antivirus_ProtectionStatus_ProtectionStateOff");
+        _scheduledScansTitleTranslation = GetTranslation("Antivirus_ProtectionStatus_ScheduledScans");
+        _scheduledFullScanTranslation = GetTranslation("Antivirus_ProtectionStatus_ScheduledFullScan");
+        _scheduledQuickScanTranslation = GetTranslation("Antivirus_ProtectionStatus_ScheduledQuickScan");
+        RealtimeProtectionTranslation = GetTranslation("Antivirus_ProtectionStatus_RealtimeProtection");
+        WebProtectionTranslation = GetTranslation("Antivirus_ProtectionStatus_WebProtection");
         ProtectionStatus = protectionStatusModel;
         // The handler is never detached, so the model keeps this view model alive for as long as
         // the model lives.
@@ -36,8 +43,8 @@ public class ProtectionStatusesViewModel : AppScreen
     }
 
     public IProtectionStatusModel ProtectionStatus { get; }
-    public ITranslation RealtimeProtectionTranslation { get; } = GetTranslation("Antivirus_ProtectionStatus_RealtimeProtection");
-    public ITranslation WebProtectionTranslation { get; } = GetTranslation("Antivirus_ProtectionStatus_WebProtection");
+    public ITranslation RealtimeProtectionTranslation { get; }
+    public ITranslation WebProtectionTranslation { get; }
     public ITranslation ScheduledScansTranslation { get => _scheduledScansTranslation; set => Set(ref _scheduledScansTranslation, value); }
     public ITranslation RealtimeProtectionStatusTranslation { get => _realtimeProtectionStatusTranslation; set => Set(ref _realtimeProtectionStatusTranslation, value); }
     public ITranslation WebProtectionStatusTranslation { get => _webProtectionStatusTranslation; set => Set(ref _webProtectionStatusTranslation, value); }

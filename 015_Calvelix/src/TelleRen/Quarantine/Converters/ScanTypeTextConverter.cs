@@ -7,6 +7,8 @@ using Calvelix.AntivirusService.Contracts.Scanning.Models;
 
 namespace TelleRen.Quarantine.Converters
 {
+    using ScanDetails = TelleRen.Threats.Models.ScanDetails;
+
     internal class ScanTypeTextConverter : IValueConverter
     {
         public object Convert(object? value, Type targetType, object parameter, CultureInfo culture)
@@ -19,7 +21,7 @@ namespace TelleRen.Quarantine.Converters
             var type = scanDetails.Type;
             // Realtime detections have the same label whether or not they are scheduled, so this
             // check comes before IsScheduled.
-            if (type is ScanType.Realtime)
+            if (type is ScanType.RealtimeProtection)
             {
                 return Texts.Antivirus_Quarantine_ScanTypeRealtimeProtection;
             }
@@ -49,8 +51,7 @@ namespace TelleRen.Quarantine.Converters
                 case ScanType.Quick:
                     return Texts.Antivirus_Quarantine_ScanTypeQuickScan;
 
-                case ScanType.Custom:
-                case ScanType.CustomFolder:
+                case ScanType.SelectedFiles:
                     return Texts.Antivirus_Quarantine_ScanTypeCustomScan;
 
                 default:

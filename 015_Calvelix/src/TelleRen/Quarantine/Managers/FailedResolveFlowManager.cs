@@ -140,7 +140,7 @@ namespace TelleRen.Quarantine.Managers
             // Other resolve types show no dialog, but Clear still runs afterwards.
             switch (resolveType)
             {
-                case ResolveType.Delete:
+                case ResolveType.Remove:
                     await ShowSomeThreatsDeletionFailed(_failedToRestoreThreats.Count, retryDelete);
                     break;
 
@@ -221,7 +221,7 @@ namespace TelleRen.Quarantine.Managers
 
             // Only access-denied failures can be offered a restore to another directory.
             var threatsCanBeRestored = failedToResolveThreats
-                .Where(q => q.Error == ResolveError.AccessDenied)
+                .Where(q => q.Error == ResolveError.Unknown)
                 .Select(s => s.ThreatId)
                 .ToArray();
 
@@ -244,7 +244,7 @@ namespace TelleRen.Quarantine.Managers
 
             // A generic failure cancels any pending prompt for that id, even one queued by an
             // earlier access-denied failure.
-            foreach (var failedToResolveThreat in failedToResolveThreats.Where(y => y.Error == ResolveError.Generic))
+            foreach (var failedToResolveThreat in failedToResolveThreats.Where(y => y.Error == ResolveError.Unknown))
             {
                 newThreatsAskToRestore.Remove(failedToResolveThreat.ThreatId);
             }

@@ -13,6 +13,7 @@ using Calvelix.Infrastructure.Onboarding;
 using TelleRen.Scan.ViewModels;
 using TelleRen.Quarantine.ViewModels;
 using Calvelix.Routing.Events;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace TelleRen.Quarantine.Onboarding;
 

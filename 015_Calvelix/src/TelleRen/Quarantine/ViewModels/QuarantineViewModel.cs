@@ -18,6 +18,7 @@ using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Common.Routing.Services;
 using Calvelix.Domain.Analytics;
 using Calvelix.Dialogs;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace TelleRen.Quarantine.ViewModels
 {

@@ -6,6 +6,7 @@ using Calvelix.Common.NavigationScreens.Models;
 using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Domain.Analytics;
 using Calvelix.Application.Languages;
+using TelleRen.Settings.ViewModels;
 
 namespace TelleRen.RealtimeProtection.ViewModels;
 

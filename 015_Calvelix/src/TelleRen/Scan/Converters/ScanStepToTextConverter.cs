@@ -15,9 +15,9 @@ public class ScanStepToTextConverter : IValueConverter
 
         return scanStep switch
         {
-            InitializationStep.PreInitialization => Texts.Antivirus_ScanInProgress_PreparingToScanTitle,
-            InitializationStep.Initialization => Texts.Antivirus_ScanInProgress_ScanningTitle,
-            InitializationStep.InitializationCompleted => Texts.Antivirus_ScanInProgress_ScanningTitle,
+            InitializationStep.UpdatingDb => Texts.Antivirus_ScanInProgress_PreparingToScanTitle,
+            InitializationStep.Scanning => Texts.Antivirus_ScanInProgress_ScanningTitle,
+            InitializationStep.Complete => Texts.Antivirus_ScanInProgress_ScanningTitle,
             _ => string.Empty
         };
     }

@@ -17,8 +17,8 @@ public class ScanTypeToTextConverter : IValueConverter
         {
             ScanType.Full => Texts.Antivirus_ScanDetails_ScanTypeFull,
             ScanType.Quick => Texts.Antivirus_ScanDetails_ScanTypeQuick,
-            ScanType.Custom => Texts.Antivirus_ScanDetails_ScanTypeCustom,
-            ScanType.ExternalStorage => Texts.Antivirus_ScanDetails_ScanTypeExternalStorage,
+            ScanType.SelectedFiles => Texts.Antivirus_ScanDetails_ScanTypeCustom,
+            ScanType.ExternalDevice => Texts.Antivirus_ScanDetails_ScanTypeExternalStorage,
             _ => string.Empty
         };
     }

@@ -102,7 +102,7 @@ public class ScanDataModel : PropertyChangedBase,
     public Task HandleAsync(ScanInitializationStarted message, CancellationToken token)
     {
         ScanInitializationStarted(message.ScheduleId.HasValue, message.StartedAt, message.ScanType,
-            InitializationStep.Updating);
+            InitializationStep.UpdatingDb);
         return Task.CompletedTask;
     }
 
@@ -172,7 +172,7 @@ public class ScanDataModel : PropertyChangedBase,
     private async Task<InitializationStep> GetCurrentScanState()
     {
         var isUpdateRunning = (await _updateClient.IsUpdateRunning()).ValueOrDefault;
-        return isUpdateRunning ? InitializationStep.Updating : InitializationStep.Scanning;
+        return isUpdateRunning ? InitializationStep.UpdatingDb : InitializationStep.Scanning;
     }
 
     /// <summary>
@@ -198,7 +198,7 @@ public class ScanDataModel : PropertyChangedBase,
     private void ScanCompleted()
     {
         IsScanInProgress = false;
-        ScanState = InitializationStep.InitializationCompleted;
+        ScanState = InitializationStep.Complete;
         _timer.Stop();
         NotifyPropertiesChanged();
     }
@@ -208,7 +208,7 @@ public class ScanDataModel : PropertyChangedBase,
     {
         // Passing InitializationCompleted records the start data without marking a scan as
         // running.
-        IsScanInProgress = scanState != InitializationStep.InitializationCompleted;
+        IsScanInProgress = scanState != InitializationStep.Complete;
         ScanState = scanState;
         IsScheduledScan = isScheduledScan;
         _scanStartedAt = scanStartedAt;
@@ -267,8 +267,8 @@ public class ScanDataModel : PropertyChangedBase,
         // caller keeps its current text.
         return scanState switch
         {
-            InitializationStep.Updating => Texts.Antivirus_Initialization_Step_Updating,
-            InitializationStep.Scanning or InitializationStep.InitializationCompleted => Texts.Antivirus_Initialization_Step_Scanning,
+            InitializationStep.UpdatingDb => Texts.Antivirus_Initialization_Step_Updating,
+            InitializationStep.Scanning or InitializationStep.Complete => Texts.Antivirus_Initialization_Step_Scanning,
             _ => null
         };
     }

@@ -163,12 +163,12 @@ public class AntivirusMainViewModel : MainConductorViewModelBase, IHandle<Antivi
         // Any status other than Closed or Connecting falls through to the scan checks.
         switch (connectionStatus)
         {
-            case ServiceConnectionStatus.Closed:
+            case ServiceConnectionStatus.Disconnected:
                 await Router.StartFrom<AntivirusServiceRestartViewModel>();
                 return;
             // While connecting, the current screen is left in place; a later
             // AntivirusServiceAvailabilityChanged event routes again.
-            case ServiceConnectionStatus.Connecting:
+            case ServiceConnectionStatus.Reconnecting:
                 return;
         }
 
@@ -211,10 +211,10 @@ public class AntivirusMainViewModel : MainConductorViewModelBase, IHandle<Antivi
         var antivirusCompatibility = _antivirusCompatibilityChecker.AntivirusCompatibilityStatus;
         switch (antivirusCompatibility)
         {
-            case AntivirusCompatibilityStatus.Compatible:
+            case AntivirusCompatibilityStatus.Supported:
                 await OpenSetupRequired();
                 break;
-            case AntivirusCompatibilityStatus.InsufficientSystemVersion:
+            case AntivirusCompatibilityStatus.WindowsVersionNotSupported:
             case AntivirusCompatibilityStatus.DotNetNotInstalled:
             case AntivirusCompatibilityStatus.DotNetInstallationFailed:
                 await Router.StartFrom<WindowsUpdateRequiredAntivirusViewModel>();
@@ -232,7 +232,7 @@ public class AntivirusMainViewModel : MainConductorViewModelBase, IHandle<Antivi
     private async Task OpenSetupRequired()
     {
         SetupState state = await _antivirusSetupProcessManager.GetSetupState();
-        if (state == SetupState.Corrupted)
+        if (state == SetupState.SetupRepairRequired)
         {
             await Router.StartFrom<AntivirusRepairRequiredViewModel>();
             return;

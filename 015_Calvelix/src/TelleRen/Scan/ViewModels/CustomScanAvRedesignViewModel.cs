@@ -99,7 +99,7 @@ namespace TelleRen.Scan.ViewModels
             // index 0.
             await _scanClient.StartCustomScan(Paths.Select(a => a.FullPath).ToArray());
             await NavigateToScanInProgressView();
-            _antivirusAnalytics.TriggerManualScanEvent(ScanType.Custom);
+            _antivirusAnalytics.TriggerManualScanEvent(ScanType.SelectedFiles);
         }
 
         private async Task NavigateToScanInProgressView()

@@ -18,6 +18,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Tran = Calvelix.Application.Resources.Texts;
 
 namespace TelleRen.Scan.ViewModels;
 
@@ -98,7 +99,7 @@ public class CustomScanViewModel : AppScreen, IWithHeader, IHandle<FileDropped>
         // The scan is started before navigating, so the progress screen opens on a running scan.
         await _scanClient.StartCustomScan(Paths.Select(a => a.FullPath).ToArray());
         await NavigateToScanInProgressView();
-        _antivirusAnalytics.TriggerManualScanEvent(ScanType.Custom, ignoreHash: false);
+        _antivirusAnalytics.TriggerManualScanEvent(ScanType.SelectedFiles, ignoreHash: false);
     }
 
     private async Task NavigateToScanInProgressView()

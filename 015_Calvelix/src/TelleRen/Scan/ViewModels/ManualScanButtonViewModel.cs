@@ -8,6 +8,7 @@ using Calvelix.Domain.Analytics;
 using Calvelix.Routing.Models;
 using Calvelix.Utilities;
 using System.Threading.Tasks;
+using Tran = Calvelix.Application.Resources.Texts;
 
 namespace TelleRen.Scan.ViewModels;
 

@@ -149,8 +149,8 @@ namespace TelleRen.Scan.ViewModels
             {
                 ScanType.Full => _fullScanTranslation,
                 ScanType.Quick => _quickScanTranslation,
-                ScanType.Custom => _customScanTranslation,
-                ScanType.ExternalStorage => _externalStorageTranslation,
+                ScanType.SelectedFiles => _customScanTranslation,
+                ScanType.ExternalDevice => _externalStorageTranslation,
                 _ => Translation.Empty
             };
         }

@@ -45,7 +45,7 @@ public class ScanViewModel : AppScreen,
         _customScanViewModel = customScanViewModel;
         // The status screen is deactivated whenever this host is deactivated.
         antivirusStatusViewModel.DeactivateWith(this);
-        _router = globalRouter.CreateRouter(RouterType.AntivirusScan,
+        _router = globalRouter.CreateRouter(RouterType.AntivirusMain,
             this,
             OnScreenOpened,
             OnScreenClosed,

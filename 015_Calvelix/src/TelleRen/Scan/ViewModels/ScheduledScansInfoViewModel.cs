@@ -17,6 +17,7 @@ using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities.Timing;
 using Calvelix.Common.Routing.Services;
 using Calvelix.Routing.Models;
+using TelleRen.Scheduler.ViewModels;
 
 namespace TelleRen.Scan.ViewModels;
 

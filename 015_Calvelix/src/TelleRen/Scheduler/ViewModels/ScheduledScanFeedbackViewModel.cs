@@ -9,6 +9,7 @@ using Calvelix.Dialogs;
 using Calvelix.Dialogs.Feedback.Models;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Scheduling;
+using Calvelix.FeatureFeedback.ViewModels;
 
 namespace TelleRen.Scheduler.ViewModels;
 

@@ -14,6 +14,8 @@ using Calvelix.ToastNotifications;
 using Calvelix.Utilities;
 using System.Linq;
 using Calvelix.Infrastructure.Antivirus;
+using TelleRen.Scheduler.Mappers;
+using TelleRen.Scheduler.Models;
 
 namespace TelleRen.Scheduler.ViewModels;
 

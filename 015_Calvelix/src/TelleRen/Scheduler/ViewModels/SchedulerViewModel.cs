@@ -12,6 +12,8 @@ using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Antivirus;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities;
+using TelleRen.Scheduler.Mappers;
+using TelleRen.Scheduler.Models;
 
 namespace TelleRen.Scheduler.ViewModels;
 
@@ -153,7 +155,7 @@ public class SchedulerViewModel : AppScreen, IWithHeader, IWithFooter
     {
         // Conditions are checked in order, and the clash check calls the service only when the
         // earlier ones pass. An empty day set is never savable.
-        CanSave = ScheduledScan.ScanType != ScanType.Undefined &&
+        CanSave = ScheduledScan.ScanType != ScanType.None &&
                   ScheduledScan.Days.Any() &&
                   IsTimeValid &&
                   !await HasOtherScheduledScansAtTime();

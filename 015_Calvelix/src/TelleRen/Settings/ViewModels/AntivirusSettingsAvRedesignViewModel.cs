@@ -9,6 +9,7 @@ using TelleRen.NetProtection.ViewModels;
 using TelleRen.Quarantine.ViewModels;
 using TelleRen.Scheduler.ViewModels;
 using TelleRen.VirusDatabase.ViewModels;
+using TelleRen.RealtimeProtection.ViewModels;
 
 namespace TelleRen.Settings.ViewModels;
 
@@ -36,7 +37,7 @@ public sealed class AntivirusSettingsAvRedesignViewModel(
     public VirusDatabaseSettingsButtonViewModel VirusDatabaseSettingsButtonViewModel { get; } = virusDatabaseSettingsButtonViewModel;
     public QuarantineSettingsButtonViewModel QuarantineSettingsButtonViewModel { get; } = quarantineSettingsButtonViewModel;
 
-    public NavigationScreenHeaderModel HeaderModel { get; } = new()
+    public NavigationScreenHeaderModel HeaderModel => field ??= new()
     {
         HeaderText = GetTranslation("AntivirusSettings_HeaderText")
     };

@@ -12,6 +12,7 @@ using Calvelix.Utilities.Antivirus;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using TelleRen.Settings.Messages;
 
 namespace TelleRen.Settings.ViewModels
 {

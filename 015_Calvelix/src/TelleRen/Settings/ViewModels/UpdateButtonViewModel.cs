@@ -2,6 +2,14 @@ using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Caliburn.Micro;
 using Calvelix.Domain.Analytics;
+using Calvelix.Application;
+using Calvelix.Dialogs;
+using Calvelix.Domain.Network;
+using Calvelix.Domain.Network.Events;
+using Calvelix.Utilities.Timing;
+using Calvelix.AntivirusService.Contracts.Scanning.Events;
+using Calvelix.AntivirusService.Contracts.Update.Events;
+using Calvelix.Utilities;
 
 namespace TelleRen.Settings.ViewModels;
 

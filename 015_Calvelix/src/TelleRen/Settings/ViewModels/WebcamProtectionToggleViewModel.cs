@@ -8,6 +8,13 @@ using Calvelix.AntivirusService.Contracts.WebcamProtection.Models;
 using Calvelix.Utilities.Device;
 using Caliburn.Micro;
 using Calvelix.Domain.Analytics;
+using Calvelix.Application;
+using Calvelix.ToastNotifications;
+using TelleRen.Analytics;
+using Calvelix.Dialogs;
+using Calvelix.Common.Routing.Services;
+using Calvelix.Domain.Settings;
+using Calvelix.Utilities;
 
 namespace TelleRen.Settings.ViewModels;
 

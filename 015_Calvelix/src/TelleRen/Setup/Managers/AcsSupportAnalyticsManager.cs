@@ -76,7 +76,7 @@ public class AcsSupportAnalyticsManager : IHandle<AppStarting>, IHandle<Antiviru
         }
 
         // Any compatibility status other than Incompatible is recorded as supported.
-        var isAcsSupported = _antivirusCompatibilityChecker.AntivirusCompatibilityStatus != CompatibilityStatus.Incompatible;
+        var isAcsSupported = _antivirusCompatibilityChecker.AntivirusCompatibilityStatus != CompatibilityStatus.AcsNotSupported;
 
         await HandleAvSupportAnalytics(isAcsSupported);
     }

@@ -89,6 +89,6 @@ public class AntivirusLicenseUpdateManager : IHandle<LicenseIsExpiring>, IHandle
 
     private static LicenseType SelectLicenseType(LicenseType licenseType)
     {
-        return licenseType == LicenseType.Full ? LicenseType.Full : LicenseType.Basic;
+        return licenseType == LicenseType.Full ? LicenseType.Full : LicenseType.Limited;
     }
 }

@@ -76,7 +76,7 @@ public class AntivirusSetupFlowManager : IHandle<AntivirusSetupFinished>, IHandl
             await _scanClient.AddEmptyScan();
         // The second argument is true for every setup reason except FirstTimeSetup.
         await _antivirusSetupResultHandler.HandleAntivirusSetupSuccessful(message.IsRebootNeeded,
-            message.SetupReason != SetupReason.FirstTimeSetup);
+            message.SetupReason != SetupReason.Install);
     }
 
     private async Task ShowAntivirusSetupIsNeededDialog()

@@ -14,6 +14,7 @@ using Calvelix.Routing.Models;
 using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Models;
 using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Providers;
 using Calvelix.Utilities.Timing;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace TelleRen.Setup.Managers;
 

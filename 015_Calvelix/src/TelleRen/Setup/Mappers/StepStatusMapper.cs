@@ -19,8 +19,8 @@ public static class StepStatusMapper
         return status switch
         {
             StepStatus.NotStarted => ProgressCheckBoxState.NotStarted,
-            StepStatus.Started => ProgressCheckBoxState.Started,
-            StepStatus.Completed => ProgressCheckBoxState.Completed,
+            StepStatus.InProgress => ProgressCheckBoxState.InProgress,
+            StepStatus.Succeed => ProgressCheckBoxState.Completed,
             StepStatus.Failed => ProgressCheckBoxState.Failed,
             _ => throw new InvalidEnumArgumentException("Invalid enum value", (int)status, typeof(StepStatus))
         };

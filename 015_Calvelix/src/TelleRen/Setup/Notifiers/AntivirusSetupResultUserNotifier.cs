@@ -22,6 +22,7 @@ using Calvelix.Utilities.Device;
 using Calvelix.Utilities.SystemProcesses;
 
 using IAppService = Calvelix.Application.Initialization.IAppService;
+using Calvelix.Common.Notifications.Analytics;
 
 namespace TelleRen.Setup.Notifiers
 {

@@ -87,7 +87,7 @@ public class AntivirusSetupResultHandler : IAntivirusSetupResultHandler
             return;
         }
 
-        if (setupFailedModel.Reason == FailureReason.InsufficientSpace)
+        if (setupFailedModel.Reason == FailureReason.OutOfDiskSpace)
         {
             await _userNotifier.ShowSetupFailedNotEnoughSpace(failedNotificationContext);
             return;
@@ -101,7 +101,7 @@ public class AntivirusSetupResultHandler : IAntivirusSetupResultHandler
 
         // Any failure during download that did not match an earlier reason is reported as a
         // missing internet connection.
-        if (setupFailedModel.FailureStep == AntivirusSetupStep.Download)
+        if (setupFailedModel.FailureStep == AntivirusSetupStep.AntivirusDownload)
         {
             await _userNotifier.ShowSetupFailedNoInternetConnection(failedNotificationContext);
             return;

@@ -164,8 +164,8 @@ namespace TelleRen.Setup.ViewModels
         public Task HandleAsync(AntivirusSetupStepFinished message, CancellationToken cancellationToken)
         {
             var status = message.WasSuccess
-                ? ProgressCheckBoxState.Success
-                : ProgressCheckBoxState.Failure;
+                ? ProgressCheckBoxState.Completed
+                : ProgressCheckBoxState.Failed;
             UpdateStepStatus(message.Step, status);
 
             return Task.CompletedTask;
@@ -310,9 +310,9 @@ namespace TelleRen.Setup.ViewModels
             return _antivirusSetupManager.GetSteps()
                 .Select(a => a.Step switch
                 {
-                    AntivirusSetupStep.Preparation => new SetupStepModel(a.Step, _translationForPrepare),
-                    AntivirusSetupStep.Download => new SetupStepModel(a.Step, _translationForDownload),
-                    AntivirusSetupStep.Install => new SetupStepModel(a.Step, _translationForInstall),
+                    AntivirusSetupStep.PrepareAntivirusInstall => new SetupStepModel(a.Step, _translationForPrepare),
+                    AntivirusSetupStep.AntivirusDownload => new SetupStepModel(a.Step, _translationForDownload),
+                    AntivirusSetupStep.AntivirusInstall => new SetupStepModel(a.Step, _translationForInstall),
                     AntivirusSetupStep.ProtectionStart => new SetupStepModel(a.Step, _translationForProtectionStart),
                     AntivirusSetupStep.Reboot => new SetupStepModel(a.Step, new EmptyTranslation()),
                     _ => throw new ArgumentOutOfRangeException()

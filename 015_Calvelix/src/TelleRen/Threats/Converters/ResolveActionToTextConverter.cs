@@ -21,7 +21,7 @@ public class ResolveActionToTextConverter : IValueConverter
 
         return resolveAction switch
         {
-            ThreatResolveAction.Quarantine => Texts.Antivirus_Common_Quarantined,
+            ThreatResolveAction.None => Texts.Antivirus_Common_Quarantined,
             ThreatResolveAction.Delete => Texts.Common_Deleted,
             ThreatResolveAction.Restore => Texts.Common_Restored,
             _ => string.Empty

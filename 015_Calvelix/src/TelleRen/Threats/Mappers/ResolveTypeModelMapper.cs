@@ -12,8 +12,8 @@ namespace TelleRen.Threats.Mappers
         {
             switch (resolveType)
             {
-                case QuarantineServiceContracts.ResolveType.Deleted: return QuarantineServiceContracts.ThreatResolveAction.Deleted;
-                case QuarantineServiceContracts.ResolveType.RestoredAsSafe: return QuarantineServiceContracts.ThreatResolveAction.RestoredAsSafe;
+                case QuarantineServiceContracts.ResolveType.Remove: return QuarantineServiceContracts.ThreatResolveAction.Delete;
+                case QuarantineServiceContracts.ResolveType.Restore: return QuarantineServiceContracts.ThreatResolveAction.Restore;
                 default: return QuarantineServiceContracts.ThreatResolveAction.None;
             }
         }

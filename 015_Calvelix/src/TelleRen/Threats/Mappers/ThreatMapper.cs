@@ -1,5 +1,6 @@
 using TelleRen.Threats.Models;
 using QuarantineServiceContracts = Calvelix.AntivirusService.Contracts.Quarantine;
+using System.IO;
 
 namespace TelleRen.Threats.Mappers
 {

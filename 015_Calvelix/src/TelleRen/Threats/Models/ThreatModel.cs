@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using AntivirusServiceContracts = Calvelix.AntivirusService.Contracts;
+using System.IO;
 
 namespace TelleRen.Threats.Models
 {

@@ -71,7 +71,7 @@ namespace TelleRen.VirusDatabase.ViewModels
         {
             // Only results that actually updated now refresh the time; other results keep the
             // previous value.
-            if (message.Result is UpdaterResult.UpdatedNow or UpdaterResult.UpdatedNowAlreadyChecked)
+            if (message.Result is UpdaterResult.Success or UpdaterResult.NothingToUpdate)
                 SetTimeAgoVirusDbUpdated(message.FinishedAt);
 
             return Task.CompletedTask;

@@ -12,6 +12,7 @@ using Calvelix.Common.Browsing.Enums;
 using Calvelix.Common.Browsing.Messages;
 using Calvelix.Common.Notifications.CustomNotifications.Notifiers;
 using Calvelix.Dialogs;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace TelleRen.WebcamProtection.Managers
 {

@@ -13,6 +13,8 @@ using Calvelix.Infrastructure.UserApps;
 using Calvelix.Infrastructure.UserApps.Models;
 using Calvelix.Notifications.WebcamProtectionNotifications.Models;
 using Calvelix.Notifications.WebcamProtectionNotifications.ViewModels;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
+using Calvelix.Common.Browsing.Messages;
 
 namespace TelleRen.WebcamProtection.Notifiers
 {

@@ -10,6 +10,7 @@ using Calvelix.Common.Routing.Services;
 using Calvelix.Domain.Analytics;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities;
+using Languages = Calvelix.Application.Languages;
 
 namespace TelleRen.WebcamProtection.ViewModels;
 

@@ -9,6 +9,7 @@ using Calvelix.Domain.Analytics;
 using Calvelix.FeatureFeedback.Models;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Scheduling;
+using Calvelix.FeatureFeedback.ViewModels;
 
 namespace TelleRen.WebcamProtection.ViewModels
 {

@@ -14,6 +14,7 @@ using Calvelix.Dialogs;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Settings;
 using Calvelix.Payment.Messages;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Anonymous.Authentication.ViewModels;
 

@@ -13,6 +13,7 @@ using Calvelix.Domain.Authentication;
 using Calvelix.Domain.Resiliency;
 using Calvelix.Domain.Settings;
 using Calvelix.Headers;
+using Calvelix.Common.Browsing.Messages;
 
 namespace Calvelix.Anonymous.Authentication.ViewModels
 {

@@ -11,6 +11,7 @@ using Calvelix.Dialogs.DialogTemplate;
 using Calvelix.Utilities;
 using Calvelix.Dialogs.GenericDialog;
 using Calvelix.Domain.Settings.Languages;
+using Calvelix.Common.Browsing.Messages;
 
 namespace Calvelix.Dialogs.Diagnostics.ViewModels
 {

@@ -20,6 +20,7 @@ using Calvelix.Infrastructure.Antivirus.Compatibility;
 using Calvelix.Routing.Models;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Functional;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Features.Antivirus.ViewModels;
 

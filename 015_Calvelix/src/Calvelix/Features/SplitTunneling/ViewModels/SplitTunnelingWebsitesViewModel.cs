@@ -19,6 +19,7 @@ using Calvelix.Domain.Features.SplitTunneling;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.Settings.Events;
 using Calvelix.Domain.Settings.Languages;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Features.SplitTunneling.ViewModels;
 

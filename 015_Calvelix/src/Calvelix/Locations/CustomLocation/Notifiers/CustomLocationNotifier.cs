@@ -7,7 +7,7 @@ using Calvelix.Application.Resources;
 using Calvelix.ToastNotifications.Models;
 using Calvelix.ToastNotifications.ViewModels;
 using System.Threading.Tasks;
-using static Calvelix.Dialogs.DialogTemplate;
+using Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Locations.CustomLocation.Notifiers
 {

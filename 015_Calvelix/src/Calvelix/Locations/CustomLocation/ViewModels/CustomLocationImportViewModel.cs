@@ -15,6 +15,7 @@ using Calvelix.Infrastructure.CustomLocation;
 using Calvelix.Infrastructure.CustomLocation.Options;
 using Calvelix.Infrastructure.CustomLocation.Repository;
 using Location = Calvelix.Domain.Locations.CustomLocation;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Locations.CustomLocation.ViewModels
 {

@@ -9,6 +9,7 @@ using Calvelix.Domain.Errors;
 using Calvelix.Domain.Settings.InternetKill;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Notifications.DesktopNotifications.KillSwitchOnNotification
 {

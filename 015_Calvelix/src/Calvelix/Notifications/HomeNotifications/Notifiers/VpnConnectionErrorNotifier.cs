@@ -17,6 +17,7 @@ using Calvelix.Routing.Models;
 using Calvelix.ServiceContracts.PauseVpn;
 using Calvelix.Vpn.ServiceRestart.Notifiers;
 using System;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.Notifications.HomeNotifications.Notifiers;
 

@@ -14,6 +14,7 @@ using Calvelix.Domain.Features.KillSwitch;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
 using Calvelix.Dialogs.KillSwitch;
+using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace Calvelix.VPN.KillSwitch.Managers
 {

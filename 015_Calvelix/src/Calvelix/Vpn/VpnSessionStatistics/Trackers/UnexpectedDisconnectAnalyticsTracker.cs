@@ -4,6 +4,7 @@ using Caliburn.Micro;
 using Calvelix.Domain.VPN.Events;
 using Calvelix.Persistence.Contracts.VpnSessionAnalytics;
 using Calvelix.Utilities.Timing;
+using Calvelix.Domain.Analytics.Sessions.Events;
 
 namespace Calvelix.Vpn.VpnSessionStatistics.Trackers;
 

@@ -35,7 +35,7 @@ public class AcsNotSupportedBadgeTrigger : BadgeTriggerBase, IHandle<AntivirusSe
     {
         // Every finished setup overwrites the status. IncompatibleAcs turns the badge on; any
         // other reason turns it off.
-        bool acsNotSupported = message.Reason == FailureReason.IncompatibleAcs;
+        bool acsNotSupported = message.Reason == FailureReason.AcsNotSupported;
         UpdateStatusTo(acsNotSupported);
         return Task.CompletedTask;
     }

@@ -81,7 +81,7 @@ public class AntivirusAvailableOnArm64BadgeTrigger : BadgeTriggerBase, IHandle<U
     
     private static bool IsAntivirusFeatureAvailable(string[] availableFeatures) => 
         AvailableFeaturesModelMapper.MapFeatures(availableFeatures)
-            .Contains(AvailableFeature.TelleRen);
+            .Contains(AvailableFeature.Antivirus);
 
     private async Task<bool> IsNewApplication()
     {

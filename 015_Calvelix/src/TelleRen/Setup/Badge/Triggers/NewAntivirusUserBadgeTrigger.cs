@@ -88,6 +88,6 @@ public class NewAntivirusUserBadgeTrigger : AntivirusRequiredBadgeTriggerBase,  
 
     private async Task<bool> IsAntivirusFeatureUnavailable()
     {
-        return !(await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.TelleRen));
+        return !(await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Antivirus));
     }
 }

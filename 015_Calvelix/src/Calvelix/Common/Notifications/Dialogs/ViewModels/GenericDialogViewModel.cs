@@ -4,12 +4,13 @@ using Caliburn.Micro;
 using CommunityToolkit.Mvvm.Input;
 using Calvelix.Common.Notifications.Dialogs.Models;
 using Calvelix.Domain.Analytics;
+using Calvelix.Utilities;
 
 namespace Calvelix.Common.Notifications.Dialogs.ViewModels;
 
 /// <summary>
 /// A dialog built from a DialogModel: an icon, texts and up to three actions. Each action closes
-/// the dialog and then runs.
+/// the dialog and then runs; showing it sends the model's dialog analytics event.
 /// </summary>
 public class GenericDialogViewModel : DialogViewModel
 {
@@ -43,6 +44,11 @@ public class GenericDialogViewModel : DialogViewModel
 
     internal override async Task ActivateAsync()
     {
+        if (_model.Analytics is { } analytics)
+        {
+            AnalyticsController.TriggerDialogEvent(analytics.Label).Forget();
+        }
+
         if (_model.ActivateAction != null)
         {
             await _model.ActivateAction();

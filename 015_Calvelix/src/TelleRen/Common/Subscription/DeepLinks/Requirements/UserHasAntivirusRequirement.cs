@@ -21,7 +21,7 @@ public class UserHasAntivirusRequirement : IDeepLinkRequirement
     }
 
     public async Task<bool> IsSatisfied()
-        => await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Av);
+        => await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Antivirus);
 
     public async Task FallbackAction()
         => await _appNavigator.GoToRouter(RouterType.AntivirusMain);

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Dialogs.KillSwitch;
+
+public partial class KillSwitchNotificationDialogView : UserControl
+{
+    public KillSwitchNotificationDialogView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,8 @@
+using MediatR;
+
+namespace Calvelix.Features.WebContentBlocker.Commands;
+
+/// <summary>
+/// Restarts the web content blocker.
+/// </summary>
+public record RestartWebContentBlockerCommand : IRequest;

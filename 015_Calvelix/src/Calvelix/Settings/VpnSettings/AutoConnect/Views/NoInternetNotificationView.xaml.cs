@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Settings.VpnSettings.AutoConnect.Views;
+
+public partial class NoInternetNotificationView : UserControl
+{
+    public NoInternetNotificationView()
+    {
+        InitializeComponent();
+    }
+}
