@@ -32,7 +32,7 @@ public class DynamicMultiHopAnalytics
     {
         // Every state other than Down is ignored, so recovery of an exit location is never
         // reported.
-        if (newState.MultiHopState != MultiHopState.Down) return;
+        if (newState.MultiHopState != MultiHopState.ConnectToExitFailed) return;
 
         // Two events are fired and not awaited, so a slow or failing analytics call does not hold
         // up the observer's event.

@@ -73,7 +73,7 @@ public class UnexpectedDisconnectAnalytics : IHandle<WindowStateChanged>, IHandl
         // All conditions must hold: VPN on when hidden, now Blocked, user logged in, and the
         // current Wi-Fi not trusted. The Wi-Fi check runs last and only when the others pass.
         var isDisconnectInOpenedApp = _wasVpnOnWhenAppMinimizedOrClosed
-                                      && _vpnConnectionManager.VpnState == VpnState.Blocked
+                                      && _vpnConnectionManager.VpnState == VpnState.Disabled
                                       && _userManager.IsUserLoggedIn()
                                       && !await _wiFiManager.IsCurrentWifiTrusted();
 

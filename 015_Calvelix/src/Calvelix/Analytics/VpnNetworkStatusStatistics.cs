@@ -76,7 +76,7 @@ public class VpnNetworkStatusStatistics : IHandle<VpnStateChanged>, IHandle<VpnC
             // Counters are not reset here, so Blocked followed by Disconnected reports the same
             // checks twice unless Connected comes in between.
             case Domain.VPN.VpnState.Disconnected:
-            case Domain.VPN.VpnState.Blocked:
+            case Domain.VPN.VpnState.Disabled:
             {
                 var noNetRate = GetNoNetRate();
                 // -1 means no checks were made, and then nothing is sent.

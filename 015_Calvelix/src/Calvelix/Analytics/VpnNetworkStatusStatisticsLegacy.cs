@@ -45,8 +45,8 @@ public class VpnNetworkStatusStatisticsLegacy : IHandle<VpnStateChanged>
                 var noNetRate = GetNoNetRate();
                 if (noNetRate >= 0)
                 {
-                    _analyticsController.TriggerVpnStateEvent("NoNetRate", ConnectionChangeIntent.NO_NET_RATE, noNetRate, false, true).Forget();
-                    _analyticsController.TriggerVpnStateEvent("NoNetRateLocation", ConnectionChangeIntent.NO_NET_RATE, noNetRate, true, false).Forget();
+                    _analyticsController.TriggerVpnStateEvent("NoNetRate", ConnectionChangeIntent.ConnectionTest, noNetRate, false, true).Forget();
+                    _analyticsController.TriggerVpnStateEvent("NoNetRateLocation", ConnectionChangeIntent.ConnectionTest, noNetRate, true, false).Forget();
                 }
 
                 // Pausing ends the session without a disconnect event, so no duration is reported.

@@ -39,7 +39,7 @@ public class LocationsFilter : PropertyChangedBase, IDisposable
 	/// </summary>
 	public bool IsFavoritesEmpty => !_locationsList.Items.Any(location => location.IsFavorite) && IsFilterTextEmpty && _isFavorites;
 	
-	public bool IsMultihopEmpty => _locationsList.Items.All(location => location.Type != LocationType.Doublehop);
+	public bool IsMultihopEmpty => _locationsList.Items.All(location => location.Type != LocationType.MultiHop);
 	
 	public bool IsStaticEmpty => _locationsList.Items.All(location => location.Type != LocationType.Static);
 	
@@ -111,10 +111,10 @@ public class LocationsFilter : PropertyChangedBase, IDisposable
 	}
 
 	private static void CheckForFavoriteLocation(FilterEventArgs e) => e.Accepted = ((Location)e.Item).IsFavorite;
-	private static void CheckForDoubleLocation(FilterEventArgs e) => e.Accepted = ((Location)e.Item).Type == LocationType.Doublehop;
+	private static void CheckForDoubleLocation(FilterEventArgs e) => e.Accepted = ((Location)e.Item).Type == LocationType.MultiHop;
 	private static void CheckForStaticLocation(FilterEventArgs e) => e.Accepted = ((Location)e.Item).Type == LocationType.Static;
 	private static void CheckForPhysicalLocation(FilterEventArgs e) =>
-		e.Accepted = ((Location)e.Item).Type == LocationType.Physical || ((Location)e.Item).Type == LocationType.Fast;
+		e.Accepted = ((Location)e.Item).Type == LocationType.Generic || ((Location)e.Item).Type == LocationType.Obfuscated;
 
 	private void CheckFilterForLocation(FilterEventArgs e)
 	{

@@ -104,7 +104,7 @@ public class LocationsList :
 
     public Task HandleAsync(DoubleLocationsChanged message, CancellationToken cancellationToken)
     {
-        UpdateList(Items.Where(a => a.Type == LocationType.Double).ToList(), message.Locations.ToList());
+        UpdateList(Items.Where(a => a.Type == LocationType.MultiHop).ToList(), message.Locations.ToList());
         _cancellationTokenSource.Cancel();
 
         return Task.CompletedTask;
@@ -114,7 +114,7 @@ public class LocationsList :
     {
         // Optimal regular entries are left out of the set being replaced, so they stay in Items
         // across general list updates.
-        UpdateList(Items.Where(a => a.Type == LocationType.Regular && !a.IsOptimal).ToList(),
+        UpdateList(Items.Where(a => a.Type == LocationType.Generic && !a.IsOptimal).ToList(),
             message.Locations.ToList());
         _cancellationTokenSource.Cancel();
 

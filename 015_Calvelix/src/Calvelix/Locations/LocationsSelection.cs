@@ -76,7 +76,7 @@ public class LocationsSelection : IHandle<LocationResultMessage>
     private async Task Connect(Location location, ConnectionChangeIntent overrideIntent)
     {
         // Every connect from this class passes ConnectionReason.None.
-        await _vpnService.TryConnect(location, overrideIntent, ConnectionReason.None);
+        await _vpnService.TryConnect(location, overrideIntent, ConnectionReason.Regular);
     }
 
     /// <summary>

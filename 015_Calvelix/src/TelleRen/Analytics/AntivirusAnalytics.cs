@@ -245,8 +245,8 @@ public class AntivirusAnalytics :
     {
         // Each exclusion falls in exactly one of the two counts, so files plus folders equals the
         // total. With no exclusions, both events are still sent with 0.
-        var excludedFilesCount = exclusions.Count(s => !s.FilePath.IsDirectory());
-        var excludedFoldersCount = exclusions.Count(t => t.FilePath.IsDirectory());
+        var excludedFilesCount = exclusions.Count(s => !PathExtensions.IsDirectory(s.FilePath));
+        var excludedFoldersCount = exclusions.Count(t => PathExtensions.IsDirectory(t.FilePath));
         _analyticsController.TriggerAntivirusScanStateEvent("AntivirusExcludeItem", "ExcludeFiles", excludedFilesCount).Forget();
         _analyticsController.TriggerAntivirusScanStateEvent("AntivirusExcludeItem", "ExcludeFolders", excludedFoldersCount).Forget();
 

@@ -75,7 +75,7 @@ public class RealtimeProtectionStatisticsRefresher : IRealtimeProtectionStatisti
         {
             // When no status is passed (Enable/Disable), the current status is fetched from the
             // client.
-            var status = realtimeProtectionStatus ?? await _realtimeProtectionClient.GetRealtimeProtectionStatus();
+            var status = realtimeProtectionStatus ?? (await _realtimeProtectionClient.GetRealtimeProtectionStatus()).GetValueOrDefault(RealtimeProtectionStatus.Unknown);
 
             if (status == RealtimeProtectionStatus.On)
             {

@@ -257,7 +257,7 @@ namespace TelleRen.Threats
         {
             var result = await _threatClient.MarkAllThreatsForDeletion();
 
-            result.OnSuccess(_ =>
+            await result.OnSuccessAsync(() =>
             {
                 SetIsMarkedForDeletionForAllThreats(true);
                 return Task.CompletedTask;
@@ -268,7 +268,7 @@ namespace TelleRen.Threats
         {
             var result = await _threatClient.UnmarkAllThreatsForDeletion();
 
-            result.OnSuccess(_ =>
+            await result.OnSuccessAsync(() =>
             {
                 SetIsMarkedForDeletionForAllThreats(false);
                 return Task.CompletedTask;

@@ -354,6 +354,12 @@ namespace Calvelix.Application.Modules
 
             builder.RegisterType<TransferredDataManager>().AsSelf().AsImplementedInterfaces();
             builder.RegisterType<LocalNetworkHubClient>().AsImplementedInterfaces().SingleInstance();
+            // The service's tunnel hubs, one client a protocol, and the connection that switches between
+            // them (the VPN connection manager drives it).
+            builder.RegisterType<Calvelix.Infrastructure.Features.VpnConnection.Adapters.VpnConnectionAdapter>().AsImplementedInterfaces().SingleInstance();
+            builder.RegisterType<Calvelix.Infrastructure.VPN.WireguardConnectionHubClient>().AsImplementedInterfaces().SingleInstance();
+            builder.RegisterType<Calvelix.Infrastructure.VPN.OpenVpnConnectionHubClient>().AsImplementedInterfaces().SingleInstance();
+            builder.RegisterType<Calvelix.Domain.VPN.CompositeVpnConnection>().As<Calvelix.Domain.VPN.ICompositeVpnConnection>().SingleInstance();
             builder.RegisterType<DiagnosticsHubClient>().As<IDiagnosticsClient>().SingleInstance();
             builder.RegisterType<ExperimentManager>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<Referral>().As<IReferral>().AsSelf().SingleInstance();
@@ -773,6 +779,16 @@ namespace Calvelix.Application.Modules
                 })
                 .Named<HttpClient>(HttpClientNames.WidgetClient)
                 .SingleInstance();
+            // The named clients that the API and infrastructure clients resolve: CoreClient is the core API
+            // pipeline without a token; Basic and DohClient are plain clients (the DoH resolver must not
+            // go through the DNS-resolving handler that calls it); the analytics sessions go to the core
+            // API; the notification center to its own address from the settings.
+            a.Register(_ => CreateCoreApiHttpClient(_, baseUrl)).Named<HttpClient>(HttpClientNames.CoreClient).SingleInstance();
+            a.Register(_ => _.Resolve<IHttpClientFactory>().Create(new HttpClientHandler())).Named<HttpClient>(HttpClientNames.Basic).SingleInstance();
+            a.Register(_ => _.Resolve<IHttpClientFactory>().Create(new HttpClientHandler())).Named<HttpClient>(HttpClientNames.DohClient).SingleInstance();
+            a.Register(_ => CreateCoreApiHttpClient(_, baseUrl)).Named<HttpClient>(HttpClientNames.AnalyticsClient).SingleInstance();
+            a.Register(_ => _.Resolve<IHttpClientFactory>().Create(Configuration.GetValue<string>("NotificationCenterApiOptions:BaseUrl"), new HttpClientHandler(), CreateResiliencyHandler(_), new LoggingHandler(), new ExceptionHandler()))
+                .Named<HttpClient>(HttpClientNames.NotificationCenterClient).SingleInstance();
             a.RegisterType<NotificationCenterAuthorizationInfoProvider>().AsImplementedInterfaces().AsSelf().SingleInstance();
             // Both TokenClient registrations expose the same type. Resolving a single TokenClient
             // gives the later one, built on CoreClient, and resolving IEnumerable<TokenClient>

@@ -81,12 +81,12 @@ public class ChangeExitLocationButtonViewModel :
     {
         // None and Connecting are in-between states, so the handler stays attached and waits for a
         // final state.
-        if (args.MultiHopState == MultiHopState.None || args.MultiHopState == MultiHopState.Connecting)
+        if (args.MultiHopState == MultiHopState.NotConnected || args.MultiHopState == MultiHopState.ConnectingToExit)
         {
             return;
         }
 
-        if (args.MultiHopState == MultiHopState.Connected)
+        if (args.MultiHopState == MultiHopState.ConnectedToExit)
         {
             // Logged only on Connected; any other final state just detaches the handler.
             AnalyticsController.TriggerButtonClickEvent("DynamicMultihopChangeExit", args.ExitConnectionName).Forget();

@@ -64,7 +64,7 @@ public class ConnectButtonViewModel : AppScreen,
         SettingsStorage settingsStorage, 
         AppOptions appOptions,
         IDialogNotifier dialogNotifier,
-        ConnectionChangeIntent analyticsLabel = ConnectionChangeIntent.Disconnecting)
+        ConnectionChangeIntent analyticsLabel = ConnectionChangeIntent.Home)
         : base(eventAggregator, analyticsController)
     {
         _vpnConnectionManager = vpnConnectionManager;
@@ -117,15 +117,15 @@ public class ConnectButtonViewModel : AppScreen,
         {
             // An indefinite pause counts only while Paused; in Disconnected it falls through to
             // quick connect.
-            case VpnState.Paused when PauseVpnState is PauseStates.Time or PauseStates.Indefinitely:
-            case VpnState.Disconnected when PauseVpnState == PauseStates.Time:
-            case VpnState.Connected when PauseVpnState == PauseStates.Time:
+            case VpnState.Paused when PauseVpnState is PauseStates.Paused:
+            case VpnState.Disconnected when PauseVpnState == PauseStates.Paused:
+            case VpnState.Connected when PauseVpnState == PauseStates.Paused:
                 await _vpnConnectionManager.CancelPauseAsync(false);
                 _pauseVpnAnalytics.TriggerDisconnectEvent();
                 break;
             
             case VpnState.Paused or VpnState.Disconnected:
-                await _vpnService.QuickConnect(_analyticsLabel == ConnectionChangeIntent.Disconnecting ? ConnectionChangeIntent.Connecting : _analyticsLabel);
+                await _vpnService.QuickConnect(_analyticsLabel == ConnectionChangeIntent.Home ? ConnectionChangeIntent.QuickConnect : _analyticsLabel);
                 break;
             
             case VpnState.Connected:

@@ -68,13 +68,13 @@ public class PauseButtonViewModel :
     {
         switch (PauseVpnState)
         {
-            case PauseStates.Unpaused:
+            case PauseStates.Disabled:
                 // The window is brought forward first so the dialog is not shown behind other
                 // windows.
                 AppSingleInstance.FireBringToFront();
                 await _dialogManager.Show<PauseVpnDialogViewModel>();
                 break;
-            case PauseStates.Running:
+            case PauseStates.Pausing:
             case PauseStates.Paused:
                 await _vpnConnectionManager.DisablePauseAsync();
                 break;
@@ -99,5 +99,5 @@ public class PauseButtonViewModel :
     private void SetVisibility()
       => IsVisible = _vpnState == VpnState.Connected
                      || _vpnState.IsDisconnectedOrDisconnecting()
-                     && PauseVpnState is PauseStates.Running or PauseStates.Paused;
+                     && PauseVpnState is PauseStates.Pausing or PauseStates.Paused;
 }

@@ -75,7 +75,7 @@ public class VpnConnectionControlViewModel :
     {
         // Any state other than Unpaused, including the five-hour and connecting-while-paused
         // states, shows the pause button.
-        IsPauseButtonVisible = message.State != PauseStates.Unpaused;
+        IsPauseButtonVisible = message.State != PauseStates.Disabled;
         return Task.CompletedTask;
     }
 

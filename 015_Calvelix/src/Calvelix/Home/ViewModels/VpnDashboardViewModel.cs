@@ -134,12 +134,12 @@ public class VpnDashboardViewModel :
         switch (message.State)
         {
             // These pause states fall back to the normal VPN-state title and safety state.
-            case PauseStates.Unpaused:
-            case PauseStates.Paused5hours:
-            case PauseStates.ConnectingWhilePaused:
+            case PauseStates.Disabled:
+            case PauseStates.Disabling:
+            case PauseStates.Resuming:
                 UpdateProtectionStatus(VpnState);
                 break;
-            case PauseStates.Running:
+            case PauseStates.Pausing:
             case PauseStates.Paused:
                 SetPauseStatus();
                 break;
@@ -168,7 +168,7 @@ public class VpnDashboardViewModel :
 
     public async Task ConnectTo(Location location, ConnectionChangeIntent label)
     {
-        await _vpn.TryConnect(location, label, ConnectionReason.Manual);
+        await _vpn.TryConnect(location, label, ConnectionReason.Regular);
     }
 
     public async Task VpnDashboardViewLoaded()
@@ -186,8 +186,8 @@ public class VpnDashboardViewModel :
                 break;
             // Disconnected titles are set only when unpaused; during a pause the pause title is
             // left in place.
-            case VpnState.Disconnected when PauseState == PauseStates.Unpaused:
-            case VpnState.Disconnected5Hours when PauseState == PauseStates.Unpaused:
+            case VpnState.Disconnected when PauseState == PauseStates.Disabled:
+            case VpnState.Disconnected5Hours when PauseState == PauseStates.Disabled:
                 Title.SetTitle(_titleConnect, _titleToStaySafe);
                 break;
         }

@@ -11,8 +11,8 @@ public class GeneralLocationFilters
 {
     public static bool IsGeneralLocation(object obj)
     {
-        if (!(obj is Location { Type: LocationType.General
-               or LocationType.GeneralSmartRouting })) 
+        if (!(obj is Location { Type: LocationType.Generic
+               or LocationType.Obfuscated })) 
         {
             return false;
         }
@@ -25,13 +25,13 @@ public class GeneralLocationFilters
     public static bool IsFavoriteGeneralLocation(object obj)
     {
         return obj is Location
-                   { IsFavorite: true, Type: LocationType.General or LocationType.GeneralSmartRouting };
+                   { IsFavorite: true, Type: LocationType.Generic or LocationType.Obfuscated };
     }
 
     public static bool IsSearchGeneralLocation(object obj)
     {
-        if (!(obj is Location { Type: LocationType.General
-               or LocationType.GeneralSmartRouting })) 
+        if (!(obj is Location { Type: LocationType.Generic
+               or LocationType.Obfuscated })) 
         {
             return false;
         }

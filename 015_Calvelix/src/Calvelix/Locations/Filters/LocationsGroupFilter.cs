@@ -30,13 +30,13 @@ public class LocationsGroupFilter : PropertyChangedBase, ILocationsGroupFilter
     {
         switch (type)
         {
-            case LocationType.General:
+            case LocationType.Generic:
             // Smart-routing uses the same general filters, which accept both types.
-            case LocationType.GeneralSmartRouting:
+            case LocationType.Obfuscated:
                 FilteredList.Filter = GeneralLocationFilters.IsGeneralLocation;
                 FilteredFavoritesList.Filter = GeneralLocationFilters.IsFavoriteGeneralLocation;
                 break;
-            case LocationType.StaticIp:
+            case LocationType.Static:
                 FilteredList.Filter = StaticIpLocationFilters.IsStaticIpLocation;
                 FilteredFavoritesList.Filter = StaticIpLocationFilters.IsFavoriteStaticIpLocation;
                 break;

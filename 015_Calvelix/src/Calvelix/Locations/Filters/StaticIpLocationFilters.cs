@@ -14,12 +14,12 @@ public class StaticIpLocationFilters
             return false;
         }
 
-        return location.Type == LocationType.StaticIp;
+        return location.Type == LocationType.Static;
     }
 
     public static bool IsFavoriteStaticIpLocation(object obj)
     {
         // Both favourite and static-IP type are required.
-        return obj is Location location && location.IsFavorite && location.Type == LocationType.StaticIp;
+        return obj is Location location && location.IsFavorite && location.Type == LocationType.Static;
     }
 }

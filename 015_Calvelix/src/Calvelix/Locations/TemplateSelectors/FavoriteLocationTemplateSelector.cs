@@ -15,8 +15,8 @@ public class FavoriteLocationTemplateSelector : LocationTemplateSelectorBase
         return item switch
         {
             GeneralLocation when isMultihopPurpose => "MultihopCreationFavoriteLocationTemplate",
-            Location { Type: LocationType.BridgeLocation } when isMultihopPurpose => "MultihopCreationFavoriteLocationTemplate",
-            Location { Type: LocationType.BridgeLocation } when !isMultihopPurpose => "MultihopFavoriteLocationTemplate",
+            Location { Type: LocationType.MultiHop } when isMultihopPurpose => "MultihopCreationFavoriteLocationTemplate",
+            Location { Type: LocationType.MultiHop } when !isMultihopPurpose => "MultihopFavoriteLocationTemplate",
             Location => "FavoriteLocationTemplateNew",
             _ => null
         };

@@ -31,12 +31,12 @@ public class LocationTemplateSelector : LocationTemplateSelectorBase
                             return "MultihopLocationTemplate";
                         }
 
-                        return x.Type == LocationType.BridgeLocation ? "MultihopLocationWithoutDeleteTemplate" : "GeneralLocationTemplateNew";
+                        return x.Type == LocationType.MultiHop ? "MultihopLocationWithoutDeleteTemplate" : "GeneralLocationTemplateNew";
                 }
             default:
                 return null;
         }
     }
 
-    private static bool ShouldHaveDeleteButton(LocationPurpose? purpose, Location location) => purpose == LocationPurpose.Regular && location.Type == LocationType.BridgeLocation;
+    private static bool ShouldHaveDeleteButton(LocationPurpose? purpose, Location location) => purpose == LocationPurpose.Connection && location.Type == LocationType.MultiHop;
 }

@@ -225,7 +225,7 @@ namespace Calvelix.Locations.ViewModels
 
         private static bool IsQuickConnectVisible(VpnState vpnState, PauseStates pauseState)
         {
-            return vpnState.IsDisconnectedOrDisconnecting() && pauseState == PauseStates.Resumed;
+            return vpnState.IsDisconnectedOrDisconnecting() && pauseState == PauseStates.Resuming;
         }
 
         private void UpdateLocationView(Location location)

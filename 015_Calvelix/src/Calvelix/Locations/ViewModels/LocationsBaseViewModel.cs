@@ -95,12 +95,12 @@ namespace Calvelix.Locations.ViewModels
             MultiHopSelectedLocations = multiHopSelectedLocationsFactory.Invoke(isMultiHopConnection, multiHopEditorLocation);
 
             GeneralList = locationsListFactory.Invoke(
-                LocationType.General,
+                LocationType.Generic,
                 isMultiHopConnection,
                 IsMultiHopEditMode,
                 multiHopEditorLocation);
 
-            StaticIpList = locationsListFactory.Invoke(LocationType.StaticIp, false, false);
+            StaticIpList = locationsListFactory.Invoke(LocationType.Static, false, false);
             MultihopList = locationsListFactory.Invoke(LocationType.MultiHop, false, false);
             Search = locationSearchFactory.Invoke(purpose, multiHopEditorLocation);
             NotificationCenterButton = notificationCenterButton;
@@ -224,7 +224,7 @@ namespace Calvelix.Locations.ViewModels
         /// lists.
         /// </summary>
         public bool IsLatencyButtonEnabled => 
-            (ActiveLocationTabType is LocationType.General or LocationType.StaticIp || !IsSearchTermEmpty) &&
+            (ActiveLocationTabType is LocationType.Generic or LocationType.Static || !IsSearchTermEmpty) &&
             _vpnConnectionManager.VpnState == VpnState.Connected;
 
         public Task HandleAsync(IsRestrictedOrAreAllPortsBlockedChanged message, CancellationToken cancellationToken)
@@ -321,13 +321,13 @@ namespace Calvelix.Locations.ViewModels
 
         public async Task SelectLocationFromFavorites(object sender, object locationObject)
         {
-            await PublishLocationResultAndSetMultiHopStep(locationObject, ConnectionChangeIntent.FavoriteList);
+            await PublishLocationResultAndSetMultiHopStep(locationObject, ConnectionChangeIntent.ConnectFromFavorites);
         }
 
         public async Task SelectLocation(object sender, object locationObject)
         {
             await PublishLocationResultAndSetMultiHopStep(locationObject,
-                IsSearchTermEmpty ? null : ConnectionChangeIntent.Search);
+                IsSearchTermEmpty ? null : ConnectionChangeIntent.ConnectFromSearch);
         }
 
         public void SendAnalyticsOnExpandedLocation()
@@ -383,7 +383,7 @@ namespace Calvelix.Locations.ViewModels
                 {
                     // After the user confirms, the VPN disconnects first if it is on this route,
                     // and only then is the route deleted.
-                    await _vpnConnectionManager.TryDisconnectFrom(location, ConnectionChangeIntent.LocationListMultihopDelete);
+                    await _vpnConnectionManager.TryDisconnectFrom(location, ConnectionChangeIntent.MultiHop);
                     await PublishMessageSilently(new DeleteMultiHopLocationMessage(location));
                 },
                 null,
@@ -447,9 +447,9 @@ namespace Calvelix.Locations.ViewModels
         {
             return location.OptimalType switch
             {
-                OptimalLocationType.Fastest => ConnectionChangeIntent.FastestOptimalServerButton,
-                OptimalLocationType.Closest => ConnectionChangeIntent.ClosestOptimalServerButton,
-                _ => ConnectionChangeIntent.LocationListConnect
+                OptimalLocationType.Fastest => ConnectionChangeIntent.ConnectFromFastest,
+                OptimalLocationType.Nearest => ConnectionChangeIntent.ConnectFromNearest,
+                _ => ConnectionChangeIntent.ConnectFromLocationList
             };
         }
 
@@ -464,13 +464,13 @@ namespace Calvelix.Locations.ViewModels
 
             if (generalLocation.IsCity)
             {
-                AnalyticsController.TriggerVpnStateEvent("VpnConnectIntent", ConnectionChangeIntent.LocationListConnectSingle).Forget();
+                AnalyticsController.TriggerVpnStateEvent("VpnConnectIntent", ConnectionChangeIntent.ConnectFromLocationList).Forget();
                 return;
             }
 
             if (generalLocation.AreCitiesAvailable)
             {
-                AnalyticsController.TriggerVpnStateEvent("VpnConnectIntent", ConnectionChangeIntent.LocationListConnectSingle).Forget();
+                AnalyticsController.TriggerVpnStateEvent("VpnConnectIntent", ConnectionChangeIntent.ConnectFromLocationList).Forget();
             }
         }
 
@@ -481,11 +481,11 @@ namespace Calvelix.Locations.ViewModels
         {
             switch (locationType)
             {
-                case LocationType.General:
+                case LocationType.Generic:
                     return "Locations";
                 case LocationType.MultiHop:
                     return "MultiHop";
-                case LocationType.StaticIp:
+                case LocationType.Static:
                     return "StaticIP";
                 case LocationType.DedicatedIp:
                     return "DedicatedIP";
@@ -535,7 +535,7 @@ namespace Calvelix.Locations.ViewModels
             return purpose switch
             {
                 LocationPurpose.AutoConnectSelection => GetTranslation("ConnectivitySettingsScreen_ButtonText_ToggleAutoConnect_Header"),
-                LocationPurpose.QuickConnect or LocationPurpose.CustomLocationOnMap => GetTranslation("QuickConnect"),
+                LocationPurpose.QuickConnectSelection or LocationPurpose.QuickConnectUnavailableLocationSelection => GetTranslation("QuickConnect"),
                 _ => new EmptyTranslation()
             };
         }

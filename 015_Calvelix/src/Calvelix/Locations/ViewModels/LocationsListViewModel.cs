@@ -182,12 +182,12 @@ namespace Calvelix.Locations.ViewModels
         {
             switch (listType)
             {
-                case LocationType.Regular:
+                case LocationType.Generic:
                     HeaderName = Texts.LocationType_Locations;
                     HeaderAutomationId = "locations_header";
                     IsOptimalVisible = true;
                     break;
-                case LocationType.StaticIp:
+                case LocationType.Static:
                     HeaderName = Texts.LocationType_Static;
                     HeaderAutomationId = "static_ip_header";
                     IsOptimalVisible = false;
@@ -220,11 +220,11 @@ namespace Calvelix.Locations.ViewModels
         {
             switch (ListType)
             {
-                case LocationType.Regular:
+                case LocationType.Generic:
                     HeaderName = Texts.LocationType_Locations;
                     HeaderAutomationId = "locations_header";
                     break;
-                case LocationType.StaticIp:
+                case LocationType.Static:
                     HeaderName = Texts.LocationType_Static;
                     HeaderAutomationId = "static_ip_header";
                     break;
@@ -275,12 +275,12 @@ namespace Calvelix.Locations.ViewModels
 
             // The dedicated IP entry appears only on the regular list outside the multi-hop
             // editor; custom and recent locations appear on every regular list.
-            if (ListType == LocationType.Regular && IsMultiHopEditorList == false)
+            if (ListType == LocationType.Generic && IsMultiHopEditorList == false)
             {
                 LocationListCollection.Add(DedicatedIpLocation);
             }
 
-            if (ListType == LocationType.Regular)
+            if (ListType == LocationType.Generic)
             {
                 LocationListCollection.Add(CustomLocations);
                 LocationListCollection.Add(RecentLocations);

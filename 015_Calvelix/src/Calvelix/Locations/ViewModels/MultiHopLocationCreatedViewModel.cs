@@ -42,7 +42,7 @@ namespace Calvelix.Locations.ViewModels
             // connection starts once this popup has left.
             await Close();
 
-            await _vpn.TryConnect(MultiHopLocation, ConnectionChangeIntent.PopupMultiHopLocationCreated, ConnectionReason.UserRequested);
+            await _vpn.TryConnect(MultiHopLocation, ConnectionChangeIntent.MultiHop, ConnectionReason.Regular);
         }
 
         public async Task Close()

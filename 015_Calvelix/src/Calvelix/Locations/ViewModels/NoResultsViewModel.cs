@@ -21,8 +21,8 @@ namespace Calvelix.Locations.ViewModels
         private bool _isEntryLocationSelected;
         private string _noResultsDescriptionText;
 
-        public Location FastestServer { get; } = new OptimalLocation(OptimalLocationType.FastestServer);
-        public Location NearestCountry { get; } = new OptimalLocation(OptimalLocationType.NearestCountry);
+        public Location FastestServer { get; } = new OptimalLocation(OptimalLocationType.Fastest);
+        public Location NearestCountry { get; } = new OptimalLocation(OptimalLocationType.Nearest);
 
         public NoResultsViewModel(IEventAggregator eventAggregator,
                                   IAnalyticsController analyticsController,
@@ -80,10 +80,10 @@ namespace Calvelix.Locations.ViewModels
             // Only the two optimal types get popup intents; any other optimal type is treated like
             // NearestCountry, and non-optimal locations get None.
             var connectionChangeIntent = location.IsOptimal
-                ? location.OptimalType == OptimalLocationType.FastestServer
-                    ? ConnectionChangeIntent.PopupFastestServer
-                    : ConnectionChangeIntent.PopupNearestCountry
-                : ConnectionChangeIntent.None;
+                ? location.OptimalType == OptimalLocationType.Fastest
+                    ? ConnectionChangeIntent.ConnectFromFastest
+                    : ConnectionChangeIntent.ConnectFromNearest
+                : ConnectionChangeIntent.Unknown;
 
             // The result is published before navigating back, so the previous screen's handlers
             // receive the location as it reappears.

@@ -72,6 +72,6 @@ public class RecentLocationsViewModel : AppScreen, IHandle<RecentLocationsChange
     {
         // Tagged as a manual tap on a recent location, so analytics can tell it from other
         // connects.
-        await _vpn.TryConnect(location, ConnectionChangeIntent.TappedRecentLocation, ConnectionReason.Manual);
+        await _vpn.TryConnect(location, ConnectionChangeIntent.RecentLocation, ConnectionReason.Regular);
     }
 }

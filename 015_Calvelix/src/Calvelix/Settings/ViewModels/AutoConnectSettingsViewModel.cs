@@ -84,7 +84,7 @@ public class AutoConnectSettingsViewModel : AppScreen, IWithHeader, IHandle<Auto
 
         // If the user has a private location but restricted mode on, we won't be able to connect, so we pretend as if the user has optimal selected
         // This won't happen with e.g. a non restricted mode to restricted one restart, because the setting is only changed on successful connect
-        if (_restrictedModeState.IsRestricted && location.Type == LocationType.Private)
+        if (_restrictedModeState.IsRestricted && location.Type == LocationType.DedicatedIp)
         {
             AutoConnectLocation = new OptimalLocation();
         }

@@ -253,7 +253,7 @@ namespace Calvelix.SpeedTest.ViewModels
             var locations = await _locationsManager.GetInitialLocationsFromFiles();
             // Static and virtual location types are excluded from speed testing.
             _list.AddRange(
-                locations.Where(a => a.Type != LocationType.Static && a.Type != LocationType.Virtual)
+                locations.Where(a => a.Type != LocationType.Static && a.Type != LocationType.DedicatedIp)
                     .Select(a => new SpeedTestLocation(a, _speedTest))
             );
         }
@@ -261,7 +261,7 @@ namespace Calvelix.SpeedTest.ViewModels
         private async Task GetOptimalLocations()
         {
             _optimal.Clear();
-            var locations = (await _optimalManager.GetAll(OptimalLocationType.QuickConnect)).ToList();
+            var locations = (await _optimalManager.GetAll(OptimalLocationType.Fastest)).ToList();
             _optimal.AddRange(locations);
         }
     }

@@ -291,7 +291,7 @@ public class CustomFeatureControlViewModel :
 
     public async Task ConnectTo(Location location)
     {
-        await _vpn.TryConnect(location, ConnectionChangeIntent.TrayPopUp);
+        await _vpn.TryConnect(location, ConnectionChangeIntent.TrayPopup);
     }
 
     public async Task ShowPersonalization()

@@ -258,7 +258,7 @@ namespace Calvelix.TrayPopUp.ViewModels
 
         public async Task ConnectTo(Location location)
         {
-            await HomeViewModel.ConnectTo(location, ConnectionChangeIntent.TrayPopupLocationPressed);
+            await HomeViewModel.ConnectTo(location, ConnectionChangeIntent.TrayPopup);
         }
 
         public async Task OpenLogInScreen()

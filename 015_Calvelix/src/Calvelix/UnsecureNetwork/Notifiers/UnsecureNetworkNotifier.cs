@@ -83,10 +83,10 @@ public class UnsecureNetworkNotifier : IHandle<UserLoggedIn>, IHandle<UserLogged
     {
         switch (message.State)
         {
-            case VpnState.ConnectionInProgress:
+            case VpnState.Connecting:
                 // Remembered here because the Connected event is not used to carry the reason; it
                 // is copied over once the connection succeeds.
-                _isCausedByUnsecureNetwork = message.ConnectionReason == ConnectionReason.UnsecureNetworkChange;
+                _isCausedByUnsecureNetwork = message.ConnectionReason == ConnectionReason.UnsecureNetwork;
                 break;
 
             case VpnState.Connected:
@@ -95,7 +95,7 @@ public class UnsecureNetworkNotifier : IHandle<UserLoggedIn>, IHandle<UserLogged
 
             // Both disconnect states can arrive for one disconnect. The flags are cleared after
             // the first, so the dialog can show at most once.
-            case VpnState.Disconnected or VpnState.DisconnectionInProgress:
+            case VpnState.Disconnected or VpnState.Disconnecting:
                 if (await ShouldShowUnsecureNetworkRecommendationDialog(message.IsDoneWithIntent))
                     await _dialogManager.ShowUnsecureNetworkRecommendationDialog();
                 _isCausedByUnsecureNetwork = false;
@@ -110,7 +110,7 @@ public class UnsecureNetworkNotifier : IHandle<UserLoggedIn>, IHandle<UserLogged
 
     private static bool IsVpnStateConnectedOrConnecting(VpnState state)
     {
-        return state is VpnState.Connected or VpnState.ConnectionInProgress;
+        return state is VpnState.Connected or VpnState.Connecting;
     }
 
     private async Task<bool> ShouldShowUnsecureNetworkNotification(string? currentWifiSsid)

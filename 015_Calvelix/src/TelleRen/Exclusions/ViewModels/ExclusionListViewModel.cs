@@ -57,7 +57,7 @@ public class ExclusionListViewModel : AppScreen, IHandle<ScanExclusionsAdded>, I
     {
         // A new filtered collection is built on every read, so items added to it are not kept;
         // changes must go to the backing list and then UpdateUi.
-        get => ExclusionType == ExclusionType.Folders ? GetExcludedFolders().ToObservableCollection() : GetExcludedFiles().ToObservableCollection();
+        get => ExclusionType == ExclusionType.Folder ? GetExcludedFolders().ToObservableCollection() : GetExcludedFiles().ToObservableCollection();
         set => Set(ref _excludedFiles, value);
     }
 
@@ -145,7 +145,7 @@ public class ExclusionListViewModel : AppScreen, IHandle<ScanExclusionsAdded>, I
         // each type starts on Files.
         await RefreshExclusions();
 
-        ExclusionType = ExclusionType.Files;
+        ExclusionType = ExclusionType.File;
     }
 
     private IEnumerable<ScanExclusion> GetExcludedFolders()

@@ -1,3 +1,4 @@
+using Calvelix.Utilities;
 namespace TelleRen.ExternalDevices.Notifiers
 {
     using System.Threading;
@@ -53,7 +54,7 @@ namespace TelleRen.ExternalDevices.Notifiers
 
         private async Task<bool> IsScanning()
         {
-            return await _scanClient.IsScanning();
+            return (await _scanClient.IsScanning()).GetValueOrDefault(false);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace TelleRen.Feedbacks.Notifiers
         private async Task<bool> CanShowFeedbackForm()
         {
             return _isAntivirusScreenOpen && !IsScanFinishedDialogOpen() &&
-                   !_threatsStore.HasThreatsToReview && !await _scanClient.IsScanning();
+                   !_threatsStore.HasThreatsToReview && !(await _scanClient.IsScanning()).GetValueOrDefault(false);
         }
 
         private bool IsScanFinishedDialogOpen()

@@ -95,7 +95,7 @@ public class AntivirusRedesignOnboardingManager : IInitialization, IHandle<Antiv
     /// </summary>
     public async Task HandleAsync(ScreenOpened message, CancellationToken cancellationToken)
     {
-        if (message.NewScreen is not Antivirus.Home.ViewModels.AntivirusHomeViewModel)
+        if (message.NewScreen is not Home.ViewModels.AntivirusHomeViewModel)
         {
             return;
         }
@@ -120,8 +120,8 @@ public class AntivirusRedesignOnboardingManager : IInitialization, IHandle<Antiv
         // The conditions are checked again when the delay ends, because the home screen may have
         // been opened or the notice shown while waiting.
         _scheduler.ExecuteAfter(
-            delayMs: _antivirusOptions.AntivirusRedesignNotificationDelay,
-            method: async () =>
+            _antivirusOptions.AntivirusRedesignNotificationDelay,
+            async () =>
             {
                 var shouldShow = await ShouldShowNotification();
                 if (!shouldShow)

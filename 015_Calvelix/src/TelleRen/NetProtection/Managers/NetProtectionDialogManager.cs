@@ -7,6 +7,7 @@ using Calvelix.Dialogs;
 using Calvelix.Dialogs.DialogTemplate;
 using Calvelix.Domain.Settings;
 using Texts = Calvelix.Application.Resources.Texts;
+using TelleRen.NetProtection.Dialogs;
 
 namespace TelleRen.NetProtection.Managers;
 

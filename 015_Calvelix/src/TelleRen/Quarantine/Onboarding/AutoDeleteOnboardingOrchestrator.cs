@@ -139,8 +139,9 @@ public class AutoDeleteOnboardingOrchestrator :
     {
         var response = await _threatClient.GetQuarantineDetails();
 
-        // Fractional days are truncated: a period of 29.9 days is shown as 29.
-        return (int)response.ThreatRetentionPeriod.TotalDays;
+        // Fractional days are truncated: a period of 29.9 days is shown as 29. A failed request
+        // counts as 0 days.
+        return (int)(response.ValueOrDefault?.ThreatRetentionPeriod ?? TimeSpan.Zero).TotalDays;
     }
 
     private Task ShowDialogForExistingUsers(int autoDeleteDays) => _dialogManager.Show(

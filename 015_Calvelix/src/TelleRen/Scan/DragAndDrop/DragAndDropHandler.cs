@@ -89,7 +89,7 @@ public class DragAndDropHandler : PropertyChangedBase, IDragAndDropHandler
         var dropPaths = args.ExtractDragAndDropPaths();
         // A null path list counts as invalid; extension-less files that are not directories reject
         // the whole drop, not just that path.
-        bool areAllPathsValid = dropPaths?.All(p => Path.HasExtension(p) || p.IsDirectory()) == true;
+        bool areAllPathsValid = dropPaths?.All(p => Path.HasExtension(p) || PathExtensions.IsDirectory(p)) == true;
 
         if (!areAllPathsValid)
         {

@@ -29,6 +29,7 @@ using Calvelix.Utilities;
 using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
+using TelleRen.Paywall.ViewModels;
 
 namespace TelleRen.Scan.ViewModels;
 

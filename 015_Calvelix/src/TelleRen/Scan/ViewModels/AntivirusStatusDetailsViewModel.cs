@@ -67,7 +67,7 @@ public class AntivirusStatusDetailsViewModel(
         //REALTIME PROTECTION
         var safetyState = isRealtimeProtectionOn
             ? SafetyState.Safe
-            : SafetyState.Error;
+            : SafetyState.Unsafe;
 
         RealtimeProtectionStatusDetail.SetValue(realtimeProtectionStatus, safetyState);
         // The status row shows only when realtime protection is off, and the scanned-files row
@@ -81,7 +81,7 @@ public class AntivirusStatusDetailsViewModel(
             : default(TimeSpan?);
 
         var deviceScanSafetyState = isScanNeeded
-            ? SafetyState.Error
+            ? SafetyState.Unsafe
             : SafetyState.Safe;
 
         DeviceScannedDetail.SetValue(timeSinceLastScan, deviceScanSafetyState);

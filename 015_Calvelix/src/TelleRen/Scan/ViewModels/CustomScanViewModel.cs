@@ -99,7 +99,7 @@ public class CustomScanViewModel : AppScreen, IWithHeader, IHandle<FileDropped>
         // The scan is started before navigating, so the progress screen opens on a running scan.
         await _scanClient.StartCustomScan(Paths.Select(a => a.FullPath).ToArray());
         await NavigateToScanInProgressView();
-        _antivirusAnalytics.TriggerManualScanEvent(ScanType.SelectedFiles, ignoreHash: false);
+        _antivirusAnalytics.TriggerManualScanEvent(ScanType.SelectedFiles, isFromTray: false);
     }
 
     private async Task NavigateToScanInProgressView()

@@ -45,8 +45,8 @@ public class ManualScanButtonViewModel : AppScreen
     {
         // Analytics is fire and forget, so opening the screen does not wait on it.
         AnalyticsController.TriggerButtonClickEvent(
-            feature: "ManualScans",
-            value: null).Forget();
+            action: "ManualScans",
+            label: null).Forget();
 
         // A running scan opens as a modal over the current screen, and the manual scan list is
         // opened on the default router. This way no second scan is offered while one is in

@@ -139,7 +139,7 @@ namespace TelleRen.Scan.ViewModels
         private void RefreshSafetyState()
         {
             // Based only on threats from the latest scan, not on all stored threats.
-            SafetyState = ThreatsStore.HasLatestScanThreats ? SafetyState.ThreatsFound : SafetyState.NoThreatsFound;
+            SafetyState = ThreatsStore.HasLatestScanThreats ? SafetyState.Unsafe : SafetyState.Safe;
         }
 
         private ITranslation GetScanTypeTranslation(ScanType scanType)

@@ -25,7 +25,7 @@ namespace TelleRen.Settings.Managers
         {
             // The label text comes from LabelExtensions; the event name is fixed.
             var onOff = LabelExtensions.ToOnOff(message.IsOn);
-            await _analyticsController.TriggerSettingsChangeEvent("ExternalMediaEvent", onOff);
+            await _analyticsController.TriggerSettingsChangeEvent(new EventData { Action = "ExternalMediaEvent", Label = onOff });
         }
     }
 }

@@ -13,6 +13,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using TelleRen.Settings.Messages;
+using Calvelix.Utilities;
 
 namespace TelleRen.Settings.ViewModels
 {
@@ -65,7 +66,7 @@ namespace TelleRen.Settings.ViewModels
 
         internal override async Task ActivateAsync()
         {
-            UpdateRealtimeProtectionStatus(await _realtimeProtectionClient.GetRealtimeProtectionStatus());
+            (await _realtimeProtectionClient.GetRealtimeProtectionStatus()).OnSuccess(UpdateRealtimeProtectionStatus);
         }
 
         public async Task ToggleRealTimeProtection(bool isEnabled, bool isCalledFromTray = false)
@@ -115,7 +116,7 @@ namespace TelleRen.Settings.ViewModels
             // Leaving the paused state by any route counts as an unpause for analytics.
             if (IsRealtimePaused && message.Status is not RealtimeProtectionStatus.Paused)
             {
-                _antivirusAnalytics.TriggerRealtimeUnpauseEvent();
+                _antivirusAnalytics.TriggerRealtimeUnpauseEvent(isTriggeredByUser: false);
             }
 
             if (message.Status is RealtimeProtectionStatus.Off)

@@ -10,6 +10,8 @@ using Calvelix.Utilities.Timing;
 using Calvelix.AntivirusService.Contracts.Scanning.Events;
 using Calvelix.AntivirusService.Contracts.Update.Events;
 using Calvelix.Utilities;
+using Calvelix.AntivirusService.Contracts.Update.Models;
+using Calvelix.Application.Resources;
 
 namespace TelleRen.Settings.ViewModels;
 
@@ -92,7 +94,7 @@ public sealed class UpdateButtonViewModel(IEventAggregator eventAggregator,
     {
         // A failed update keeps the previous age, so the label never jumps to "just now" for an
         // update that did not happen.
-        if (message.Result != UpdateResult.Failed)
+        if (message.Result != UpdaterResult.Error)
         {
             SetTimeAgoVirusDbUpdated(message.FinishedAt);
         }

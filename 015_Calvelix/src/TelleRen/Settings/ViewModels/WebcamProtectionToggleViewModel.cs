@@ -177,7 +177,7 @@ public sealed class
     private async Task ShowInstallFailedDialogIfNeeded()
     {
         if (!await _settingsStorage.GetWasNotifiedAboutFailedWebcamProtectionInstallation() &&
-            WebcamProtectionStatus == WebcamProtectionStatus.Failed)
+            WebcamProtectionStatus == WebcamProtectionStatus.FailedToInstall)
         {
             // The flag is saved before the dialog opens, so the failure dialog appears at most
             // once even if showing it fails.

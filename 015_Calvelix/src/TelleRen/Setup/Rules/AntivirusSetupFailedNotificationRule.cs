@@ -38,12 +38,12 @@ public class AntivirusSetupFailedNotificationRule : ICustomNotificationNotifierR
             return Task.FromResult(true);
         }
 
-        if (Time.IsIntervalPassed(_timeProvider, context.PreviousSetupDetails.Date,
+        if (Time.IsIntervalPassed(_timeProvider, context.PreviousSetupDetails.When,
                 _options.FailingUpdateNotificationInterval))
         {
             return Task.FromResult(true);
         }
 
-        return Task.FromResult(context.Reason != context.PreviousSetupDetails.FailureReason);
+        return Task.FromResult(context.Reason != context.PreviousSetupDetails.Reason);
     }
 }

@@ -133,7 +133,7 @@ public class ApplicationShutdownProcessManager : IHandle<ApplicationShutdownRequ
     private static ConnectionChangeIntent GetDisconnectReason(ShutdownReason reason) =>
         reason switch
         {
-            ShutdownReason.ApplicationUpdate => ConnectionChangeIntent.UPDATE,
-            _ => ConnectionChangeIntent.CLOSE,
+            ShutdownReason.ApplicationUpdate => ConnectionChangeIntent.AppUpdate,
+            _ => ConnectionChangeIntent.AppClose,
         };
 }

@@ -59,7 +59,7 @@ namespace Calvelix.Dialogs.ConnectivityIssues.ViewModels
         public async Task Reconnect()
         {
             await Close();
-            await _vpnConnectionManager.Connect(CurrentLocation, ConnectionChangeIntent.QuickConnectNoSplitTunneling);
+            await _vpnConnectionManager.Connect(CurrentLocation, ConnectionChangeIntent.QuickConnect);
         }
 
         /// <summary>
@@ -68,12 +68,12 @@ namespace Calvelix.Dialogs.ConnectivityIssues.ViewModels
         public async Task ConnectToOptimalLocation()
         {
             await Close();
-            await _vpnConnectionManager.Disconnect(ConnectionChangeIntent.ReconnectionAfterFeedback);
+            await _vpnConnectionManager.Disconnect(ConnectionChangeIntent.ReconnectToCurrentAfterConnectivityIssues);
             var locations = await _optimalManager.GetAll(OptimalLocationType.Fastest);
             // Prefers the fastest location that differs from the current one. If the list is empty
             // or contains only the current location, it reconnects there.
             var location = locations.FirstOrDefault(a => a.ConnectionName != CurrentLocation.ConnectionName) ?? CurrentLocation;
-            await _vpnConnectionManager.Connect(location, ConnectionChangeIntent.ReconnectionAfterFeedback);
+            await _vpnConnectionManager.Connect(location, ConnectionChangeIntent.ReconnectToCurrentAfterConnectivityIssues);
         }
 
         public async Task OpenConnectionIssuesGuide()

@@ -50,7 +50,7 @@ public class DynamicOnboardingStateManager : IDynamicOnboardingStateManager,
         SetOnboardingState(false);
         // A reset sends the user to the server list of the locations tab. It is published on the
         // UI thread because it drives navigation.
-        await _eventAggregator.PublishOnUIThreadAsync(new NavigateToLocationsTab { LocationType = LocationType.Server }, cancellationToken);
+        await _eventAggregator.PublishOnUIThreadAsync(new NavigateToLocationsTab { LocationType = LocationType.Generic }, cancellationToken);
     }
 
     public Task HandleAsync(OnboardingSurveyCompleted message, CancellationToken cancellationToken)

@@ -37,8 +37,8 @@ namespace Calvelix.Features.ManualConnect.Models
             // empty string.
             return protocol switch
             {
-                VpnProtocol.OpenVpn_Tcp => UntranslatableTexts.ProtocolSettingsScreen_ProtocolName_OpenVpn_Tcp,
-                VpnProtocol.OpenVpn_Udp => UntranslatableTexts.ProtocolSettingsScreen_ProtocolName_OpenVpn_Udp,
+                VpnProtocol.OpenVpnTcp => UntranslatableTexts.ProtocolSettingsScreen_ProtocolName_OpenVpn_Tcp,
+                VpnProtocol.OpenVpnUdp => UntranslatableTexts.ProtocolSettingsScreen_ProtocolName_OpenVpn_Udp,
                 _ => string.Empty,
             };
         }

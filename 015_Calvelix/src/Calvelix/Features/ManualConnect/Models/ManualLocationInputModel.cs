@@ -131,8 +131,8 @@ namespace Calvelix.Features.ManualConnect.Models
         {
             return protocol switch
             {
-                VpnProtocol.OpenVpn_Tcp => 1443.ToString(CultureInfo.InvariantCulture),
-                VpnProtocol.OpenVpn_Udp => 1194.ToString(CultureInfo.InvariantCulture),
+                VpnProtocol.OpenVpnTcp => 1443.ToString(CultureInfo.InvariantCulture),
+                VpnProtocol.OpenVpnUdp => 1194.ToString(CultureInfo.InvariantCulture),
                 _ => string.Empty,
             };
         }

@@ -110,7 +110,7 @@ public class ConnectedViewModel : AppScreen, IHandle<ExternalUserDataChanged>, I
 
         // Disconnect completes before returning to the previous screen, so that screen opens
         // without the connection.
-        await _vpnConnectionManager.Disconnect(ConnectionChangeIntent.OfflineConnectionDisconnect);
+        await _vpnConnectionManager.Disconnect(ConnectionChangeIntent.ManualConnection);
         await _appNavigator.GoToPreviousScreen();
     }
 }

@@ -78,7 +78,7 @@ namespace Calvelix.Features.ManualConnect.ViewModels
 
             // FirstOrDefault yields null if OpenVPN_UDP were ever filtered out, and the port
             // subscription below would then dereference null.
-            var defaultProtocol = VpnProtocolList.FirstOrDefault(a => a.Protocol == VpnProtocol.OpenVPN_UDP);
+            var defaultProtocol = VpnProtocolList.FirstOrDefault(a => a.Protocol == VpnProtocol.OpenVpnUdp);
 
             SelectedProtocol = new ReactiveProperty<ManualConnectionProtocol>(defaultProtocol)
                 .AddTo(_compositeDisposable);
@@ -253,7 +253,7 @@ namespace Calvelix.Features.ManualConnect.ViewModels
                 SelectedProtocol.Value.Protocol,
                 1);
 
-            await _vpnService.TryConnectManually(CurrentLocation, ConnectionChangeIntent.ManualManualConnect);
+            await _vpnService.TryConnectManually(CurrentLocation, ConnectionChangeIntent.ManualConnection);
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace Calvelix.Features.ManualConnect.ViewModels
 
         private async Task Disconnect(bool isUserInput = false)
         {
-            await _vpnConnectionManager.Disconnect(ConnectionChangeIntent.ManualManualConnect, isUserInput, ConnectionReason.UserCancelled);
+            await _vpnConnectionManager.Disconnect(ConnectionChangeIntent.ManualConnection, isUserInput, ConnectionReason.Regular);
         }
 
         private ValidatableReactiveProperty<string> InitializeValidatableReactiveProperty(Func<string, string> validator)
@@ -366,8 +366,8 @@ namespace Calvelix.Features.ManualConnect.ViewModels
         {
             return protocol switch
             {
-                VpnProtocol.OpenVPN_UDP => 1443.ToString(CultureInfo.InvariantCulture),
-                VpnProtocol.OpenVPN_TCP => 1194.ToString(CultureInfo.InvariantCulture),
+                VpnProtocol.OpenVpnUdp => 1443.ToString(CultureInfo.InvariantCulture),
+                VpnProtocol.OpenVpnTcp => 1194.ToString(CultureInfo.InvariantCulture),
                 _ => string.Empty
             };
         }

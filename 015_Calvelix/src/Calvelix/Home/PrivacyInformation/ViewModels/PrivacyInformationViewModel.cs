@@ -165,7 +165,7 @@ public class PrivacyInformationViewModel :
 
         if (VpnState == VpnState.Disconnected)
         {
-            await _vpnService.QuickConnect(ConnectionChangeIntent.New);
+            await _vpnService.QuickConnect(ConnectionChangeIntent.QuickConnect);
             // The event is sent after QuickConnect finishes. RotatingIp sends no quick connect
             // event.
             MapQuickConnectEvents();

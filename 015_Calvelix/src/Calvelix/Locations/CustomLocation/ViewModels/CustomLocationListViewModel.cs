@@ -54,7 +54,7 @@ namespace Calvelix.Locations.CustomLocation.ViewModels
         /// </summary>
         public async Task Connect(Location location)
         {
-            await _vpn.TryConnect(location, ConnectionChangeIntent.FromConfigs, ConnectionReason.Default);
+            await _vpn.TryConnect(location, ConnectionChangeIntent.CustomLocation, ConnectionReason.Regular);
         }
 
         internal override async Task InitializeAsync()

@@ -65,7 +65,7 @@ namespace Calvelix.Notifications.DesktopNotifications.KillSwitchOnNotification
                         _isReconnecting = false;
                     break;
 
-                case VpnState.Connecting when message.ConnectionReason == ConnectionReason.Reconnect:
+                case VpnState.Connecting when message.ConnectionReason == ConnectionReason.ReconnectAfterDrop:
                     _isReconnecting = true;
                     break;
             }

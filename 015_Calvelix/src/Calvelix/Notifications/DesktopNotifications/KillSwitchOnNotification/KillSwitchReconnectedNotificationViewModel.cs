@@ -48,7 +48,7 @@ namespace Calvelix.Notifications.DesktopNotifications.KillSwitchOnNotification
 
             // Only a Connected state reached by a reconnect counts. A connect the user started is
             // ignored.
-            if (message.State != VpnState.Connected || message.ConnectionReason != ConnectionReason.Reconnect)
+            if (message.State != VpnState.Connected || message.ConnectionReason != ConnectionReason.ReconnectAfterDrop)
                 return;
 
             if (!AppSingleInstance.IsWindowActive)

@@ -55,7 +55,7 @@ namespace Calvelix.Notifications.DesktopNotifications.KillSwitchOnNotification
             if (!await IsInternetKillOn())
                 return;
 
-            if (message.State != VpnState.Connecting || message.ConnectionReason != ConnectionReason.Reconnect)
+            if (message.State != VpnState.Connecting || message.ConnectionReason != ConnectionReason.ReconnectAfterDrop)
                 return;
 
             if (_showOnce)

@@ -96,7 +96,7 @@ namespace Calvelix.Notifications.DesktopNotifications.ReminderToConnectNotificat
                 return;
 
             AnalyticsController.TriggerButtonClickEvent(Screens.Notification, "VpnConnectionReminderConnect").Forget();
-            await _vpnService.QuickConnect(connectionReason: ConnectionReason.UserInitiated);
+            await _vpnService.QuickConnect(connectionReason: ConnectionReason.Regular);
             AppSingleInstance.FireBringToFront();
         }
 

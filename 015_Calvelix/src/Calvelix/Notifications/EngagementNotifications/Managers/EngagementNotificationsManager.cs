@@ -189,7 +189,7 @@ public class EngagementNotificationsManager :
     private static bool DidConnectionFinishIntentionally(ConnectionChangeIntent intent)
     { 
         // Any other intent counts as unintentional and suppresses the rating prompt.
-        return intent is ConnectionChangeIntent.FromTray or ConnectionChangeIntent.UserActionSwitch;
+        return intent is ConnectionChangeIntent.Tray or ConnectionChangeIntent.ManualConnection;
     }
 #pragma warning restore CA1416
 

@@ -27,23 +27,23 @@ public class ExitLocationStateChangeHeaderNotifier : IHandle<ExitLocationStateCh
         {
             // Recovery shows only after Connecting or Disconnected. Any other previous state
             // matches no case and publishes nothing.
-            case MultiHopState.Connected
-                when message.PreviousState == MultiHopState.Connecting || message.PreviousState == MultiHopState.Disconnected:
+            case MultiHopState.ConnectedToExit
+                when message.PreviousState == MultiHopState.ConnectingToExit || message.PreviousState == MultiHopState.NotConnected:
                 HandleHeaderNotification(isActive: true);
                 break;
             // Which notice shows depends on the location type. A location of neither type matches
             // no case.
-            case MultiHopState.Connecting when message.Location is MultiHopLocation:
+            case MultiHopState.ConnectingToExit when message.Location is MultiHopLocation:
                 HandleHeaderNotification(isMultiHopDisconnectedActive: true);
                 break;
-            case MultiHopState.Connecting when message.Location is Location:
+            case MultiHopState.ConnectingToExit when message.Location is Location:
                 HandleHeaderNotification(isStaticServerDisconnectedActive: true);
                 break;
-            case MultiHopState.Disconnected when message.PreviousState != MultiHopState.Disconnected:
+            case MultiHopState.NotConnected when message.PreviousState != MultiHopState.NotConnected:
                 HandleHeaderNotification(isMultiHopDisconnectedActive: true);
                 break;
             // A repeated Disconnected hides all three notices.
-            case MultiHopState.Disconnected when message.PreviousState == MultiHopState.Disconnected:
+            case MultiHopState.NotConnected when message.PreviousState == MultiHopState.NotConnected:
                 HandleHeaderNotification();
                 break;
         }

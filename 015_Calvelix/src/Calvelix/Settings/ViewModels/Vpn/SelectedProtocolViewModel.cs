@@ -53,7 +53,7 @@ namespace Calvelix.Settings.ViewModels.Vpn
         /// Starts as Auto, which maps to the default case and an empty label until a real protocol
         /// is known.
         /// </summary>
-        private VpnProtocol _currentConnectionProtocol = VpnProtocol.Auto;
+        private VpnProtocol _currentConnectionProtocol = VpnProtocol.Automatic;
         private VpnState _currentVpnState;
         private bool _isAutoProtocolSelected;
 
@@ -155,7 +155,7 @@ namespace Calvelix.Settings.ViewModels.Vpn
             // The field is written directly, bypassing the setter, so the incoming protocol is not
             // saved a second time.
             _selectedProtocol = _protocolUiModelFactory.Create(message.Protocol);
-            IsAutoProtocolSelected = SelectedProtocol.Protocol == VpnProtocol.Auto;
+            IsAutoProtocolSelected = SelectedProtocol.Protocol == VpnProtocol.Automatic;
             NotifyOfPropertyChange(nameof(SelectedProtocol));
             return Task.CompletedTask;
         }
@@ -166,7 +166,7 @@ namespace Calvelix.Settings.ViewModels.Vpn
             _currentVpnState = message.State;
             // A label is shown only for Auto while disconnected. Every other state clears it,
             // including Connected.
-            if (_currentVpnState == VpnState.Disconnected && _selectedProtocol?.Protocol == VpnProtocol.Auto)
+            if (_currentVpnState == VpnState.Disconnected && _selectedProtocol?.Protocol == VpnProtocol.Automatic)
             {
                 LocalizeCurrentlyConnectedTo();
                 return Task.CompletedTask;
@@ -181,7 +181,7 @@ namespace Calvelix.Settings.ViewModels.Vpn
             _currentConnectionProtocol = _currentProtocolProvider.GetCurrentVpnProtocol();
             // Reading SelectedProtocol below depends on this assignment having been made.
             _selectedProtocol = _protocolUiModelFactory.Create(await _settingsStorage.GetVpnProtocol());
-            IsAutoProtocolSelected = SelectedProtocol.Protocol == VpnProtocol.Auto;
+            IsAutoProtocolSelected = SelectedProtocol.Protocol == VpnProtocol.Automatic;
             _currentVpnState = _vpnConnectionManager.VpnState;
 
             InitializeVpnProtocols();
@@ -211,7 +211,7 @@ namespace Calvelix.Settings.ViewModels.Vpn
         {
             // The label is cleared when a non-Auto protocol is selected, or when the caller passes
             // true.
-            if (SelectedProtocol.Protocol != VpnProtocol.Auto || isAutoAndConnected)
+            if (SelectedProtocol.Protocol != VpnProtocol.Automatic || isAutoAndConnected)
             {
                 CurrentlyConnectedTo = string.Empty;
                 return;
@@ -219,13 +219,13 @@ namespace Calvelix.Settings.ViewModels.Vpn
 
             switch (_currentConnectionProtocol)
             {
-                case VpnProtocol.TCP:
+                case VpnProtocol.OpenVpnTcp:
                     CurrentlyConnectedTo = new LocalizedString("CurrentlyConnectedProtocol_Text2", UntranslatableTexts.ProtocolSettingsScreen_ProtocolName_OpenVpn_Tcp).ToString();
                     break;
-                case VpnProtocol.UDP:
+                case VpnProtocol.OpenVpnUdp:
                     CurrentlyConnectedTo = new LocalizedString("CurrentlyConnectedProtocol_Text2", UntranslatableTexts.ProtocolSettingsScreen_ProtocolName_OpenVpn_Udp).ToString();
                     break;
-                case VpnProtocol.Wireguard:
+                case VpnProtocol.WireGuard:
                     CurrentlyConnectedTo = new LocalizedString("CurrentlyConnectedProtocol_Text2", UntranslatableTexts.ProtocolSettingsScreen_ProtocolName_WireGuard).ToString();
                     break;
                 default:
@@ -269,7 +269,7 @@ namespace Calvelix.Settings.ViewModels.Vpn
                          "CheckAndSaveVpnProtocol_ChangeProtocol");
                     // This runs once Show has returned, after the dialog callbacks. Choosing Auto
                     // restores the label, and any other choice clears it.
-                    LocalizeCurrentlyConnectedTo(newValue != VpnProtocol.Auto);
+                    LocalizeCurrentlyConnectedTo(newValue != VpnProtocol.Automatic);
                     break;
                 default:
                     // This re-notifies before the error dialog so the view falls back to the

@@ -246,7 +246,7 @@ public sealed class VpnSettingsViewModel : AppScreen, IWithHeader, IHandle<Netwo
 
     public async Task Disconnect()
     {
-        await _vpnConnectionManager.Disconnect(Domain.Analytics.EventsParameters.VpnEvents.ConnectionChangeIntent.UiExplicitDisconnectButtonVpnSettings);
+        await _vpnConnectionManager.Disconnect(Domain.Analytics.EventsParameters.VpnEvents.ConnectionChangeIntent.ManualConnection);
     }
 
     /// <summary>

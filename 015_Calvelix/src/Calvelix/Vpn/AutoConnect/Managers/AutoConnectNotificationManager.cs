@@ -31,7 +31,7 @@ namespace Calvelix.VPN.AutoConnect.Managers
         /// </summary>
         public async Task HandleAsync(VpnStateChanged message, CancellationToken cancellationToken)
         {
-            if(message.ConnectionReason != ConnectionReason.AutoConnectOnTrustedNetwork)
+            if(message.ConnectionReason != ConnectionReason.AutoConnect)
             {
                 return;
             }

@@ -77,7 +77,7 @@ namespace Calvelix.Vpn.AutoRecovery.Managers
 
                     break;
                 // pause
-                case VpnState.TemporaryUnavailable:
+                case VpnState.Disabled:
                     // Only a deliberate pause while pausing is disabled clears recovery; an
                     // unintended drop keeps it enabled so the connection can be restored.
                     if (message.IsDoneWithIntent && _vpnConnectionManager.IsPauseVpnDisabled())

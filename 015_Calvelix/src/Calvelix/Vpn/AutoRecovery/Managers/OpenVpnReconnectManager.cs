@@ -114,8 +114,8 @@ namespace Calvelix.Vpn.AutoRecovery.Managers
             // Reconnects to the last used location, tagged so the reconnect can be told apart from
             // user actions.
             await _vpnConnectionManager.ConnectToRecentLocation(
-                ConnectionChangeIntent.OpenVpnReconnect,
-                ConnectionReason.OpenVpnMachineStateChanged);
+                ConnectionChangeIntent.ConnectAfterSleep,
+                ConnectionReason.ReconnectAfterDrop);
         }
 
         private bool IsReconnectRequiredAfterMachineActivated()

@@ -84,7 +84,7 @@ public class VpnConnectionErrorDialogViewModel :
         // The dialog closes before the reconnect is requested. The intent is taken from the error
         // code first.
         await TryCloseAsync();
-        await _vpnConnectionManager.ConnectToRecentLocation(changeIntent, ConnectionReason.VpnError);
+        await _vpnConnectionManager.ConnectToRecentLocation(changeIntent, ConnectionReason.ReconnectAfterDrop);
     }
     
     private async Task ShowSendDiagnosticsDialog()

@@ -93,9 +93,9 @@ namespace Calvelix.VPN.Connection.Managers
 		private Task ShowNotification(Location location, VpnState state, VpnState previousState, ConnectionReason connectionReason) => 
 			state switch
 			{
-				VpnState.Connecting when connectionReason is ConnectionReason.User or ConnectionReason.BackToPreviousServer 
+				VpnState.Connecting when connectionReason is ConnectionReason.Regular or ConnectionReason.ReconnectAfterDrop 
 					=> ShowVpnConnecting(),
-				VpnState.Connected when connectionReason is ConnectionReason.User or ConnectionReason.BackToPreviousServer 
+				VpnState.Connected when connectionReason is ConnectionReason.Regular or ConnectionReason.ReconnectAfterDrop 
 					=> ShowVpnConnected(location, previousState),
 				VpnState.Disconnected when connectionReason is ConnectionReason.BackToPreviousServer 
 					=> ShowVpnDisconnected(location),

@@ -146,8 +146,8 @@ public class VpnConnectionRatingDisplayManager :
     private static bool DidConnectionFinishIntentionally(ConnectionChangeIntent connectionChangeIntent)
     {
         // Only a menu click and a CLI stop count as deliberate.
-        return connectionChangeIntent is ConnectionChangeIntent.UserInitiatedClickFromMenu
-            or ConnectionChangeIntent.StopFromCliCommand;
+        return connectionChangeIntent is ConnectionChangeIntent.Home
+            or ConnectionChangeIntent.TrayPopup;
     }
 
     private record ConnectionRatingDisplayOptions

@@ -103,7 +103,7 @@ public class VpnConnectionErrorNotificationViewModel :
 
         await _vpnConnectionManager.ConnectToRecentLocation(
             connectionChangeIntent,
-            ConnectionReason.AppUi
+            ConnectionReason.Regular
         );
     }
 }

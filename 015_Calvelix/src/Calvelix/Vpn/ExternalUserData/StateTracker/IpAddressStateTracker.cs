@@ -38,7 +38,7 @@ public class IpAddressStateTracker : StateTrackerBase<IpAddressState>,
         // Transitional and unknown tunnel states keep the old address but mark it Refreshing;
         // Connected and Disconnected leave the state untouched and wait for the new lookup.
         await UpdateState(a =>
-            message.State is VpnState.Connecting or VpnState.Disconnecting or VpnState.Unknown or VpnState.LockedDown
+            message.State is VpnState.Connecting or VpnState.Disconnecting or VpnState.Disabled
             ? a with { Status = IpAddressStatus.Refreshing }
             : a);
     }

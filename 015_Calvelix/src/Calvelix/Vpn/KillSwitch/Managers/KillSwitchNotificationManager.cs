@@ -125,7 +125,7 @@ namespace Calvelix.VPN.KillSwitch.Managers
             _isReconnecting = state switch
             {
                 VpnState.Reconnecting => true,
-                VpnState.Connecting when reason == ConnectionReason.KillSwitch => true,
+                VpnState.Connecting when reason == ConnectionReason.ReconnectAfterDrop => true,
                 VpnState.Connected when _isReconnecting => false,
                 _ => _isReconnecting
             };
@@ -144,7 +144,7 @@ namespace Calvelix.VPN.KillSwitch.Managers
         {
             // Reconnects to the most recent location, tagged with the KillSwitch reason so
             // UpdateReconnectingState marks the attempt in progress again.
-            await _vpnConnectionManager.Connect(_vpnConnectionManager.MostRecentLocation, ConnectionChangeIntent.KillSwitchReconnect, ConnectionReason.KillSwitch);
+            await _vpnConnectionManager.Connect(_vpnConnectionManager.MostRecentLocation, ConnectionChangeIntent.ReconnectAfterUnexpectedDisconnect, ConnectionReason.ReconnectAfterDrop);
         }
 
         private async Task ShowKillSwitchInternetAccessCutNotification()

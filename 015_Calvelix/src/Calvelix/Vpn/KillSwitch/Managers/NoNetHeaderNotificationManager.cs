@@ -96,7 +96,7 @@ public class NoNetHeaderNotificationManager : IHandle<NetworkAvailabilityChanged
 
         if (!await ShouldShowKillSwitchNotification(message.State)) return;
 
-        if (message.ConnectionReason == ConnectionReason.Connected)
+        if (message.ConnectionReason == ConnectionReason.Regular)
         {
             await _notifier.Show(NotificationType.KillSwitchDrop);
             return;

@@ -156,7 +156,7 @@ namespace Calvelix.VPN.UnsecureNetwork.Managers
             // Brings the window forward before connecting so the user sees progress after clicking
             // the notification.
             AppSingleInstance.FireBringToFront();
-            await _vpnService.QuickConnect(ConnectionChangeIntent.QuickConnectFromNotification, ConnectionReason.UnsecureNetwork);
+            await _vpnService.QuickConnect(ConnectionChangeIntent.QuickConnect, ConnectionReason.UnsecureNetwork);
             _analyticsController.TriggerButtonClickEvent(
                     "Notification",
                     "UnsecureNetworkDetectedConnect")

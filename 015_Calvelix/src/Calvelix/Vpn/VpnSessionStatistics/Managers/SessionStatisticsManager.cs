@@ -27,7 +27,7 @@ public class SessionStatisticsManager : IHandle<VpnStateChanged>
     {
         // A pause also drives the state to Disconnected; those transitions are excluded so pausing
         // does not inflate the totals.
-        var pausedVpn = _vpnConnectionManager.PauseVpnState is PauseStates.Paused or PauseStates.ManualPause;
+        var pausedVpn = _vpnConnectionManager.PauseVpnState is PauseStates.Paused or PauseStates.Pausing;
         if (!pausedVpn && message.State == VpnState.Disconnected)
         {
             // Each disconnect here also ends a session, so both counters move together.

@@ -79,7 +79,7 @@ public class SessionStatisticsManagerNewFramework : IDisposable, IHandle<VpnConn
 
     private bool VpnIsNotPaused()
     {
-        var pausedVpn = _vpnConnectionManager.PauseVpnState is PauseStates.Paused or PauseStates.ManualPause;
+        var pausedVpn = _vpnConnectionManager.PauseVpnState is PauseStates.Paused or PauseStates.Pausing;
         return !pausedVpn;
     }
 
@@ -94,7 +94,7 @@ public class SessionStatisticsManagerNewFramework : IDisposable, IHandle<VpnConn
     /// </summary>
     private async Task IncreaseDisconnectedCount(VpnConnectionStateChanged a)
     {
-        if (a.ConnectionChangeIntent is ConnectionChangeIntent.Disconnection or ConnectionChangeIntent.FullDisconnection)
+        if (a.ConnectionChangeIntent is ConnectionChangeIntent.Home or ConnectionChangeIntent.TrayPopup)
         {
             await _settingsStorage.IncreaseTotalDisconnectCount();
         }

@@ -12,10 +12,10 @@ namespace Calvelix.VPN.VpnSessionStatistics.Mappers
         {
             return protocol switch
             {
-                VpnProtocol.Auto => "auto",
+                VpnProtocol.Automatic => "auto",
                 VpnProtocol.OpenVpnUdp => "openvpnudp",
                 VpnProtocol.OpenVpnTcp => "openvpntcp",
-                VpnProtocol.TurboUdp => "wireguard",
+                VpnProtocol.WireGuard => "wireguard",
                 _ => throw new ArgumentOutOfRangeException(nameof(protocol), protocol, null)
             };
         }

@@ -34,7 +34,7 @@ public class PauseAnalyticsTracker : AnalyticsTracker, IHandle<PauseVpnState>
     {
         switch (message.State)
         {
-            case PauseStates.Idle:
+            case PauseStates.Disabled:
             {
                 if (_pauseStartTimeStamp == null)
                 {

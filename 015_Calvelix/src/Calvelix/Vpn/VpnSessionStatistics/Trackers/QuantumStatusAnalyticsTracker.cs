@@ -103,7 +103,7 @@ namespace Calvelix.VPN.VpnSessionStatistics.Trackers
         {
             // Only connection errors on TurboUdp close out quantum time; errors on other protocols
             // leave the total unchanged.
-            if (message.VpnProtocol != VpnProtocol.TurboUdp)
+            if (message.VpnProtocol != VpnProtocol.WireGuard)
             {
                 return;
             }
@@ -126,7 +126,7 @@ namespace Calvelix.VPN.VpnSessionStatistics.Trackers
             {
                 // Compares against the report name of TurboUdp, "wireguard"; sessions on other
                 // protocols get no final duration added.
-                if (analytics.ConnectedProtocol != VpnProtocol.TurboUdp.ToAnalyticsProtocol())
+                if (analytics.ConnectedProtocol != VpnProtocol.WireGuard.ToAnalyticsProtocol())
                 {
                     return;
                 }

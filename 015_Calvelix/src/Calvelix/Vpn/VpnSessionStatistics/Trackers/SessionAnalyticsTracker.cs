@@ -77,9 +77,9 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
             // Only a pause that was being enabled and then fell back to NotActive closes the
             // session here. A pause that takes effect keeps the session open across Paused, so the
             // reconnect continues it.
-            if (_pauseState == PauseStates.EnablingPause && message.State == PauseStates.NotActive)
+            if (_pauseState == PauseStates.Pausing && message.State == PauseStates.Disabled)
             {
-                await FinishSession(ConnectionChangeIntent.Finish, false, _timeProvider.NowUtc());
+                await FinishSession(ConnectionChangeIntent.Pause, false, _timeProvider.NowUtc());
             }
 
             // The state is stored after the check, so the comparison above sees the previous pause
@@ -92,7 +92,7 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
             // Shutdown supplies its own session id, so the session is closed even when SessionId
             // was already cleared.
             SessionId = message.SessionId.ToString();
-            await FinishSession(ConnectionChangeIntent.Close, false, message.ShutDownAt);
+            await FinishSession(ConnectionChangeIntent.ShutDown, false, message.ShutDownAt);
         }
 
         public async Task HandleAsync(VpnSessionStarting message, CancellationToken cancellationToken)
@@ -115,7 +115,7 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
             {
                 case VpnState.Connected:
                     // Resuming from Paused is the same session, so no new record is started.
-                    if (message.PreviousState != VpnState.Paused)
+                    if (message.PreviousState != VpnState.Disconnected)
                     {
                         await HandleVpnConnected(message);
                     }
@@ -125,7 +125,7 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
                     // Disconnects during pause, unintended ones and connection errors leave the
                     // session open; only a deliberate disconnect finishes it.
                     if (message.IsDoneWithIntent && !message.EnablingPause &&
-                        message.ConnectionReason != ConnectionReason.ConnectionError)
+                        message.ConnectionReason != ConnectionReason.ReconnectAfterDrop)
                     {
                         await HandleVpnDisconnected(message);
                     }
@@ -197,7 +197,7 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
         private bool ShouldEndCurrentSession()
         {
             // Whitespace-only ids count as no session.
-            return !string.IsNullOrWhiteSpace(SessionId) && _pauseState == PauseStates.NotActive;
+            return !string.IsNullOrWhiteSpace(SessionId) && _pauseState == PauseStates.Disabled;
         }
 
         private async Task<VpnStatisticsModel<VpnSessionStatistics>> CreateSessionStats(string sessionId,

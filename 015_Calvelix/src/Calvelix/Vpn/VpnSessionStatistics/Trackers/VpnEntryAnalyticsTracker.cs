@@ -37,9 +37,9 @@ public class VpnEntryAnalyticsTracker : AnalyticsTracker, IHandle<VpnStateChange
                     // For transit locations the entry values come from the relay location rather
                     // than the location itself; a transit location without a relay records empty
                     // strings.
-                    a.EntryCountryCode = location.Type == LocationType.Transit ? GetTransitLocationCode(location) : location.Code;
-                    a.EntryLocationName = location.Type == LocationType.Transit ? GetTransitLocationName(location) : location.Name;
-                    a.EntryServerHostname = location.Type == LocationType.Transit ? GetTransitLocationHostname(location) : location.ConnectionName;
+                    a.EntryCountryCode = location.Type == LocationType.MultiHop ? GetTransitLocationCode(location) : location.Code;
+                    a.EntryLocationName = location.Type == LocationType.MultiHop ? GetTransitLocationName(location) : location.Name;
+                    a.EntryServerHostname = location.Type == LocationType.MultiHop ? GetTransitLocationHostname(location) : location.ConnectionName;
                 });
                 break;
             case VpnState.Connecting:

@@ -46,8 +46,8 @@ public class VpnExitAnalyticsTracker : AnalyticsTracker,
         {
             // Reconnecting counts only for a multi-hop location, and Disabled counts only when the
             // state actually changes, so repeated Disabled events are not counted twice.
-            case MultiHopState.Reconnecting when message.Location is MultiHopLocation:
-            case MultiHopState.Disabled when message.PreviousState != MultiHopState.Disabled:
+            case MultiHopState.ConnectingToExit when message.Location is MultiHopLocation:
+            case MultiHopState.NotConnected when message.PreviousState != MultiHopState.NotConnected:
                 // A second down event before Connected restarts the timer, so only the last
                 // stretch of the outage is measured.
                 _exitUnavailableFrom = _timeProvider.NowUtcWithOffset();
@@ -58,7 +58,7 @@ public class VpnExitAnalyticsTracker : AnalyticsTracker,
                 });
                 break;
             // Connected without a recorded outage start adds no duration.
-            case MultiHopState.Connected when _exitUnavailableFrom.HasValue:
+            case MultiHopState.ConnectedToExit when _exitUnavailableFrom.HasValue:
                 var unavailableDuration = _timeProvider.NowUtcWithOffset()
                     .Subtract(_exitUnavailableFrom.Value);
                 _exitUnavailableFrom = null;

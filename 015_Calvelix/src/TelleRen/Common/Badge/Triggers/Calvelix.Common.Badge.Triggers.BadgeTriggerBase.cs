@@ -1,18 +1,16 @@
 using System;
 using System.Threading.Tasks;
 using Calvelix.Common.Models;
-using Calvelix.Domain;
 using Calvelix.Persistence.Contracts.Application;
-using Calvelix.Utilities;
 
 namespace Calvelix.Common.Badge.Triggers;
 
 /// <summary>
 /// Holds a trigger's active flag and raises StatusChanged only on real transitions. A trigger given
-/// a badge trigger data repository also stores its flag under TriggerId, and Initialize restores
-/// the stored flag.
+/// a badge trigger data repository can also be disabled for good: the repository keeps, under
+/// TriggerId, whether the trigger is still enabled (a trigger with nothing stored is enabled).
 /// </summary>
-public abstract class BadgeTriggerBase : IBadgeTrigger, IInitialization
+public abstract class BadgeTriggerBase : IBadgeTrigger
 {
     private readonly IBadgeTriggerDataRepository _badgeTriggerDataRepository;
 
@@ -32,23 +30,9 @@ public abstract class BadgeTriggerBase : IBadgeTrigger, IInitialization
     public abstract ProductType Product { get; }
 
     /// <summary>
-    /// The key of the stored flag; only triggers with a repository need one.
+    /// The key under which the repository keeps whether this trigger is enabled.
     /// </summary>
     public virtual Guid TriggerId => Guid.Empty;
-
-    public async Task Initialize()
-    {
-        if (_badgeTriggerDataRepository == null)
-        {
-            return;
-        }
-
-        var storedStatus = await _badgeTriggerDataRepository.GetIsBadgeTriggerEnabled(TriggerId);
-        if (storedStatus.HasValue)
-        {
-            UpdateStatusTo(storedStatus.Value);
-        }
-    }
 
     protected void UpdateStatusTo(bool isActive)
     {
@@ -58,7 +42,16 @@ public abstract class BadgeTriggerBase : IBadgeTrigger, IInitialization
         }
 
         IsActive = isActive;
-        _badgeTriggerDataRepository?.SetBadgeTriggerStatus(TriggerId, isActive).Forget();
         StatusChanged?.Invoke();
+    }
+
+    protected async Task<bool> IsBadgeTriggerEnabled()
+    {
+        return (await _badgeTriggerDataRepository.GetIsBadgeTriggerEnabled(TriggerId)) ?? true;
+    }
+
+    protected Task DisableBadgeTrigger()
+    {
+        return _badgeTriggerDataRepository.SetBadgeTriggerStatus(TriggerId, false);
     }
 }

@@ -60,28 +60,28 @@ public static class ConcreteNotificationTypeToMessageMapper
             ConcreteNotificationType.VpnConnecting => new VpnStateChanged
             {
                 State = VpnState.Connecting,
-                ConnectionReason = ConnectionReason.User,
+                ConnectionReason = ConnectionReason.Regular,
                 Location = CreateFakeLocation(),
                 PreviousState = VpnState.Disconnected
             },
             ConcreteNotificationType.VpnConnected => new VpnStateChanged
             {
                 State = VpnState.Connected,
-                ConnectionReason = ConnectionReason.User,
+                ConnectionReason = ConnectionReason.Regular,
                 Location = CreateFakeLocation(),
                 PreviousState = VpnState.Connecting
             },
             ConcreteNotificationType.VpnAutoConnected => new VpnStateChanged
             {
                 State = VpnState.Connected,
-                ConnectionReason = ConnectionReason.Auto,
+                ConnectionReason = ConnectionReason.AutoConnect,
                 Location = CreateFakeLocation(),
                 PreviousState = VpnState.Connecting
             },
             ConcreteNotificationType.VpnDisconnected => new VpnStateChanged
             {
                 State = VpnState.Disconnected,
-                ConnectionReason = ConnectionReason.Disconnect,
+                ConnectionReason = ConnectionReason.Regular,
                 Location = CreateFakeLocation(),
                 PreviousState = VpnState.Connected
             },
@@ -108,7 +108,7 @@ public static class ConcreteNotificationTypeToMessageMapper
             2,
             true,
             new List<string>(),
-            LocationType.Normal,
+            LocationType.Generic,
             false,
             string.Empty,
             Guid.Empty,

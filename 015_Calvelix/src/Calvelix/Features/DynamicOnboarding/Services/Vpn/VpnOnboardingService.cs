@@ -160,9 +160,9 @@ public class VpnOnboardingService : IVpnOnboardingService
     {
         var vpnState = _vpnConnectionManager.VpnState;
 
-        if (vpnState is VpnState.Connecting or VpnState.Paused)
+        if (vpnState is VpnState.Connecting or VpnState.Disconnected)
         {
-            await _vpnConnectionManager.Disconnect(ConnectionChangeIntent.OnboardingError);
+            await _vpnConnectionManager.Disconnect(ConnectionChangeIntent.OnboardingTimeout);
         }
         SetCompletionStatus(ProductOnboardingCompletionStatus.PartiallyCompleted);
 
@@ -196,7 +196,7 @@ public class VpnOnboardingService : IVpnOnboardingService
     private void HandleVpnPauseStateChanged(PauseVpnState obj)
     {
         // An unpause only counts before any connection has started; after that it is ignored.
-        if (_isConnectionStarted || obj.State != PauseStates.Unpaused) return;
+        if (_isConnectionStarted || obj.State != PauseStates.Disabled) return;
         SetCompletionStatus(ProductOnboardingCompletionStatus.NotCompleted);
         _eventAggregator.PublishOnCurrentThreadAsync(new VpnPauseDisabled());
     }
@@ -249,14 +249,14 @@ public class VpnOnboardingService : IVpnOnboardingService
         switch (obj.State)
         {
             // Resuming from Paused to Connected is not treated as a new first connection.
-            case VpnState.Connected when obj.PreviousState != VpnState.Paused:
+            case VpnState.Connected when obj.PreviousState != VpnState.Disconnected:
                 StopScheduler();
                 SetCompletionStatus(ProductOnboardingCompletionStatus.Completed);
                 _eventAggregator.PublishOnCurrentThreadAsync(new VpnConnected());
                 break;
             // Only the first Connecting or Paused state of a round starts the timeout; later ones
             // do not restart it.
-            case VpnState.Connecting or VpnState.Paused when !_isConnectionStarted:
+            case VpnState.Connecting or VpnState.Disconnected when !_isConnectionStarted:
                 _eventAggregator.PublishOnCurrentThreadAsync(new ConnectionStarted());
                 _isConnectionStarted = true;
                 StartScheduler();

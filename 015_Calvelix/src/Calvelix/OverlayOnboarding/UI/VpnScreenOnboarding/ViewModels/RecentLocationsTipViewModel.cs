@@ -49,7 +49,7 @@ public class RecentLocationsTipViewModel : OverlayOnboardingTip,
 
     public Task HandleAsync(LocationsTabChanged message, CancellationToken cancellationToken)
     {
-        IsGeneralLocationsTabActive = message.ActiveTab == LocationType.General;
+        IsGeneralLocationsTabActive = message.ActiveTab == LocationType.Generic;
 
         return Task.CompletedTask;
     }

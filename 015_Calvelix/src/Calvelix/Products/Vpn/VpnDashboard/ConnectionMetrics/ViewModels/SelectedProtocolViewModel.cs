@@ -90,7 +90,7 @@ namespace Calvelix.Products.Vpn.VpnDashboard.ConnectionMetrics.ViewModels
             _isPostQuantumSecureEnabled = message.IsPostQuantumSecureEnabled;
             // For Auto the suffix comes from LocalizeSelectedProtocol, which reads the flag just
             // stored; replacing the model would lose the Auto selection.
-            if (SelectedProtocol.Protocol == VpnProtocol.Auto)
+            if (SelectedProtocol.Protocol == VpnProtocol.Automatic)
             {
                 LocalizeSelectedProtocol();
                 return Task.CompletedTask;
@@ -116,7 +116,7 @@ namespace Calvelix.Products.Vpn.VpnDashboard.ConnectionMetrics.ViewModels
                     // was actually negotiated; a fixed selection is replaced only when the
                     // connected protocol differs.
                     if (SelectedProtocol is null ||
-                        (SelectedProtocol.Protocol != VpnProtocol.Auto && SelectedProtocol.Protocol != message.CurrentProtocol))
+                        (SelectedProtocol.Protocol != VpnProtocol.Automatic && SelectedProtocol.Protocol != message.CurrentProtocol))
                     {
                         SelectedProtocol = CreateProtocolUiModel(message.CurrentProtocol);
                     }
@@ -155,7 +155,7 @@ namespace Calvelix.Products.Vpn.VpnDashboard.ConnectionMetrics.ViewModels
         /// </summary>
         private void LocalizeSelectedProtocol()
         {
-            if (SelectedProtocol.Protocol != VpnProtocol.Auto)
+            if (SelectedProtocol.Protocol != VpnProtocol.Automatic)
             {
                 return;
             }
