@@ -56,4 +56,11 @@ public static class StringExtensions
     /// </summary>
     public static bool EqualsIgnoringWhitespace(this string? value, string? other) =>
         string.Equals(value.RemoveWhitespace(), other.RemoveWhitespace(), StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>
+    /// The prefix and the value when the value has text; an empty or null value gives an empty
+    /// string, so no lone prefix is left behind.
+    /// </summary>
+    public static string WithPrefixIfNotEmpty(this string? value, string prefix) =>
+        string.IsNullOrEmpty(value) ? string.Empty : prefix + value;
 }

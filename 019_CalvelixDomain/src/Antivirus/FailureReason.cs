@@ -9,5 +9,6 @@ public enum FailureReason
     Unknown,
     AcsNotSupported,
     OutOfDiskSpace,
-    AdminRightsRejected
+    AdminRightsRejected,
+    LicenseDownloadError
 }

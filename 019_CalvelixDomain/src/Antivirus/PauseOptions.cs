@@ -8,5 +8,6 @@ public enum PauseOptions
     TenMinutes,
     FifteenMinutes,
     OneHour,
-    Manual
+    Manual,
+    Unpaused
 }

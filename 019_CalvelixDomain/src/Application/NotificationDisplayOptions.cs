@@ -22,4 +22,9 @@ public record NotificationDisplayOptions
     public required int NotificationShowRetryCount { get; init; }
 
     public required int TimesClosedBeforeSuggestingToTurnOff { get; init; }
+
+    /// <summary>
+    /// How many clean scheduled-scan results are skipped before the next one is shown.
+    /// </summary>
+    public int VisibleNoThreatsNotificationAfterCount { get; init; }
 }

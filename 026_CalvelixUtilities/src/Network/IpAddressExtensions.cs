@@ -7,6 +7,16 @@ namespace Calvelix.Utilities.Network
 {
     public static class IpAddressExtensions
     {
+        /// <summary>
+        /// True for a dotted IPv4 address of four parts, such as "192.168.0.1"; short forms that
+        /// IPAddress.Parse also reads ("10.1") and IPv6 addresses give false.
+        /// </summary>
+        public static bool IsValidIPv4(this string? value) =>
+            !string.IsNullOrWhiteSpace(value)
+            && value.Split('.').Length == 4
+            && IPAddress.TryParse(value, out var address)
+            && address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork;
+
         public static bool IsInRfc1918IpRange(this IPAddress? ipAddress)
         {
             if (ipAddress == null)

@@ -46,7 +46,7 @@ public class AlternativeIdResetter : IHandle<UserLoggedIn>, IHandle<UserLoggedOu
     {
         // When the feature is not available, stored profiles are left unchanged instead of being
         // cleared.
-        if (!await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.AlternativeIdUserProfiles))
+        if (!await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.AlternativeId))
         {
             return;
         }
@@ -56,7 +56,7 @@ public class AlternativeIdResetter : IHandle<UserLoggedIn>, IHandle<UserLoggedOu
 
     private async Task ResetAltPhoneNumber()
     {
-        if (!await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.AlternativeIdPhoneNumbers))
+        if (!await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.AlternativeIdPhoneNumber))
         {
             return;
         }

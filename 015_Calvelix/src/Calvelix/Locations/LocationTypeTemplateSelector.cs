@@ -61,6 +61,6 @@ namespace Calvelix.Locations
         /// Only custom locations in a regular list get a delete button; a null purpose means no
         /// delete.
         /// </summary>
-        private static bool ShouldHaveDeleteButton(LocationPurpose? purpose, Location location) => purpose.HasValue && purpose.Value == LocationPurpose.Connection && location.Type == LocationType.CustomLocation;
+        private static bool ShouldHaveDeleteButton(LocationPurpose? purpose, Location location) => purpose.HasValue && purpose.Value == LocationPurpose.Connection && location.Type == LocationType.Custom;
     }
 }

@@ -81,24 +81,24 @@ public class LocationsSelection : IHandle<LocationResultMessage>
 
     /// <summary>
     /// Saves the quick-connect default. An optimal location keeps its optimal type. Any other
-    /// location is stored as MultiHop, with the location itself saved as the preferred one.
+    /// location is stored as Preferred, with the location itself saved as the preferred one.
     /// </summary>
     private async Task ChangeOptimalLocation(Location location)
     {
-        OptimalLocationType optimalLocationType = location.IsOptimal ? location.OptimalType : OptimalLocationType.MultiHop;
-        if (optimalLocationType == OptimalLocationType.MultiHop)
+        OptimalLocationType optimalLocationType = location.IsOptimal ? location.OptimalType : OptimalLocationType.Preferred;
+        if (optimalLocationType == OptimalLocationType.Preferred)
         {
-            // The preferred location is only written for the MultiHop type, so an optimal choice
+            // The preferred location is only written for the Preferred type, so an optimal choice
             // leaves any earlier preferred location in storage.
             await _settingsStorage.SavePreferredLocation(location);
         }
 
         await _settingsStorage.SaveOptimalLocationType(optimalLocationType);
 
-        // The event value is the connection name for MultiHop, otherwise the type name, and falls
+        // The event value is the connection name for Preferred, otherwise the type name, and falls
         // back to "" when the name is null. The event is not awaited, so saving never waits on it.
         _analyticsController.TriggerEvent("ChangedSettings", "OptimalConnection",
-            (optimalLocationType == OptimalLocationType.MultiHop ? location.ConnectionName : optimalLocationType.ToString()) ?? "").Forget();
+            (optimalLocationType == OptimalLocationType.Preferred ? location.ConnectionName : optimalLocationType.ToString()) ?? "").Forget();
     }
 
     /// <summary>

@@ -59,7 +59,7 @@ namespace Calvelix.Payment
         {
             // Every notification type except AutoRenewalOptOff only opens the payment settings
             // page in the browser; no dialog or analytics event follows on that path.
-            if (type != PaymentNotificationType.AutoRenewalOptOff)
+            if (type != PaymentNotificationType.TurnOnAutoRenewal)
                 await _eventAggregator.PublishOnUIThreadAsync(new ShowBrowserMessage(
                         LinkType.PaymentSettings,
                         false,

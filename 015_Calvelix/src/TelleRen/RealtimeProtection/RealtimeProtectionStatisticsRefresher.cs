@@ -20,6 +20,7 @@ public class RealtimeProtectionStatisticsRefresher : IRealtimeProtectionStatisti
 {
     private readonly RealtimeProtectionsStatisticsOptions _options;
     private readonly IRealtimeProtectionClient _realtimeProtectionClient;
+    private readonly IProtectionStatisticsClient _protectionStatisticsClient;
     private readonly ITimer _refreshTimer;
     private readonly IAppService _appService;
 
@@ -32,11 +33,13 @@ public class RealtimeProtectionStatisticsRefresher : IRealtimeProtectionStatisti
 
     public RealtimeProtectionStatisticsRefresher(
         IRealtimeProtectionClient realtimeProtectionClient,
+        IProtectionStatisticsClient protectionStatisticsClient,
         ITimer refreshTimer,
         IAppService appService,
         RealtimeProtectionsStatisticsOptions options)
     {
         _realtimeProtectionClient = realtimeProtectionClient;
+        _protectionStatisticsClient = protectionStatisticsClient;
         _refreshTimer = refreshTimer;
         _appService = appService;
         _options = options;
@@ -113,6 +116,6 @@ public class RealtimeProtectionStatisticsRefresher : IRealtimeProtectionStatisti
             return;
         }
 
-        await _realtimeProtectionClient.RefreshStatistics();
+        await _protectionStatisticsClient.RefreshStatistics();
     }
 }

@@ -28,13 +28,13 @@ public class ScheduledScanMigrationNotifier :
     private readonly IAppService _appService;
     private readonly IAntivirusNotificationManager _notificationManager;
     private readonly IEventAggregator _eventAggregator;
-    private readonly IDialogManager _dialogManager;
+    private readonly ILegacyDialogManager _dialogManager;
     private readonly IDialogSettingsRepository _dialogSettings;
 
     public ScheduledScanMigrationNotifier(IAppService appService,
         IAntivirusNotificationManager notificationManager,
         IEventAggregator eventAggregator,
-        IDialogManager dialogManager,
+        ILegacyDialogManager dialogManager,
         IDialogSettingsRepository dialogSettings)
     {
         _appService = appService;
@@ -91,11 +91,11 @@ public class ScheduledScanMigrationNotifier :
         => await _dialogSettings.GetIsDialogShown("ScheduledScansUpdated") ?? true;
 
     private async Task SaveDialogShown()
-        => await _dialogSettings.SaveIsDialogShown("ScheduledScansUpdated", true);
+        => await _dialogSettings.SaveDialogShown("ScheduledScansUpdated");
 
     private async Task SaveDialogShouldBeShown()
     {
-        await _dialogSettings.SaveIsDialogShown("ScheduledScansUpdated", false);
+        await _dialogSettings.ResetDialogShown("ScheduledScansUpdated");
         await NotifyUnreadMessage();
     }
 
@@ -142,7 +142,7 @@ public class ScheduledScanMigrationNotifier :
             Texts.OkScreen_ButtonText_GotIt,
             null,
             null,
-            async () => await _dialogManager.CloseWindow(Texts.Antivirus_Dialog_ScheduledScansUpdated_Description),
+            async () => await _dialogManager.LegacyCloseWindow(Texts.Antivirus_Dialog_ScheduledScansUpdated_Description),
             null,
             null,
             null);

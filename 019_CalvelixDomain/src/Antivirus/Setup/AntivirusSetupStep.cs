@@ -9,5 +9,6 @@ public enum AntivirusSetupStep
     AntivirusDownload,
     AntivirusInstall,
     ProtectionStart,
-    ScanStart
+    ScanStart,
+    Reboot
 }

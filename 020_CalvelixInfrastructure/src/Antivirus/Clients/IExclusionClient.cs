@@ -15,6 +15,6 @@ public interface IExclusionClient
     Task<Result<bool>> IsWebExclusionAdded(string address, WebExclusionType exclusionType);
     Task<Result<List<WebExclusion>>> GetWebExclusions();
     Task<Result<int>> GetAllExclusionsCount();
-    Task<Result> AddWebExclusion(string address, WebExclusionType exclusionType, bool shouldNotifyWhenAdded);
+    Task<Result> AddWebExclusion(string address, WebExclusionType exclusionType, bool shouldNotifyWhenAdded = true);
     Task<Result> RemoveWebExclusion(int id);
 }

@@ -383,7 +383,7 @@ namespace Calvelix.AlternativeID.ViewModels
         {
             // Availability is known only after this await, so the UI is refreshed again afterwards
             // so that the phone sections and completion state see the result.
-            IsAltPhoneNumberFeatureAvailable = await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.PhoneNumbers);
+            IsAltPhoneNumberFeatureAvailable = await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.AlternativeIdPhoneNumber);
             UpdateUI();
             await base.OnViewAttachedAsync();
         }

@@ -4,10 +4,7 @@ using Calvelix.Domain.Antivirus.Events.Setup;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.Antivirus.Setup;
-using TelleRen.Events;
-using Calvelix.Infrastructure.Antivirus.Setup.Tasks;
 using Calvelix.Infrastructure.Common.ServiceCommunication.Events;
-using TelleRen.Messaging;
 
 namespace Calvelix.Application.EventSubscriptions
 {

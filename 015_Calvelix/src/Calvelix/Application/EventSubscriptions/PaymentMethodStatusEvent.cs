@@ -91,16 +91,16 @@ public class PaymentMethodStatusEvent
         // Types without a case here, including None, show nothing and save no snooze.
         switch (notificationType)
         {
-            case PaymentNotificationType.AutoRenewalOn:
+            case PaymentNotificationType.TurnOnAutoRenewal:
                 await ShowTurnOnAutoRenewal();
                 break;
-            case PaymentNotificationType.PaymentOutdated:
+            case PaymentNotificationType.UpdatePaymentMethod:
                 await ShowUpdatePaymentMethod();
                 break;
             case PaymentNotificationType.PaymentMethodExpired:
                 await ShowPaymentMethodHasExpired();
                 break;
-            case PaymentNotificationType.PaymenIssue:
+            case PaymentNotificationType.PaymentFailed:
                 await ShowPaymentFailed();
                 break;
         }
@@ -109,7 +109,7 @@ public class PaymentMethodStatusEvent
     private async Task ShowTurnOnAutoRenewal()
     {
         await ShowNotification(
-            PaymentNotificationType.AutoRenewalOn,
+            PaymentNotificationType.TurnOnAutoRenewal,
             DialogTemplate.DialogIconType.Warning,
             Texts.AutoRenewal_Off,
             Texts.AutoRenewal_TurningOnWillPreventInterruptions,
@@ -120,7 +120,7 @@ public class PaymentMethodStatusEvent
     private async Task ShowUpdatePaymentMethod()
     {
         await ShowNotification(
-            PaymentNotificationType.PaymentOutdated,
+            PaymentNotificationType.UpdatePaymentMethod,
             DialogTemplate.DialogIconType.Warning,
             Texts.AutoRenewal_Off,
             Texts.AutoRenewal_UpdatePaymentMethod,
@@ -142,7 +142,7 @@ public class PaymentMethodStatusEvent
     private async Task ShowPaymentFailed()
     {
         await ShowNotification(
-            PaymentNotificationType.PaymenIssue,
+            PaymentNotificationType.PaymentFailed,
             DialogTemplate.DialogIconType.Warning,
             Texts.PaymentScreen_PaymentFailed_Header,
             Texts.Payment_MethodOutdatedOrNotValid,
@@ -194,13 +194,13 @@ public class PaymentMethodStatusEvent
         {
             case PaymentNotificationType.None:
                 return "";
-            case PaymentNotificationType.AutoRenewalOn:
+            case PaymentNotificationType.TurnOnAutoRenewal:
                 return "AutoRenewalTurnOn";
-            case PaymentNotificationType.PaymentOutdated:
+            case PaymentNotificationType.UpdatePaymentMethod:
                 return "AutoRenewalUpdatePaymentMethod";
             case PaymentNotificationType.PaymentMethodExpired:
                 return "AutoRenewalPaymentMethodExpired";
-            case PaymentNotificationType.PaymenIssue:
+            case PaymentNotificationType.PaymentFailed:
                 return "AutoRenewalPaymentFailed";
             default:
                 return "";
@@ -225,13 +225,13 @@ public class PaymentMethodStatusEvent
         {
             case PaymentNotificationType.None:
                 return "";
-            case PaymentNotificationType.AutoRenewalOn:
+            case PaymentNotificationType.TurnOnAutoRenewal:
                 return "DialogAutoRenewalTurnOn";
-            case PaymentNotificationType.PaymentOutdated:
+            case PaymentNotificationType.UpdatePaymentMethod:
                 return "DialogAutoRenewalUpdatePaymentMethod";
             case PaymentNotificationType.PaymentMethodExpired:
                 return "DialogAutoRenewalPaymentMethodExpired";
-            case PaymentNotificationType.PaymenIssue:
+            case PaymentNotificationType.PaymentFailed:
                 return "DialogAutoRenewalPaymentFailed";
             default:
                 return "";
@@ -247,11 +247,11 @@ public class PaymentMethodStatusEvent
         {
             case PaymentNotificationType.None:
                 return "";
-            case PaymentNotificationType.AutoRenewalOn:
+            case PaymentNotificationType.TurnOnAutoRenewal:
                 return "TurnOn";
-            case PaymentNotificationType.PaymentOutdated:
+            case PaymentNotificationType.UpdatePaymentMethod:
             case PaymentNotificationType.PaymentMethodExpired:
-            case PaymentNotificationType.PaymenIssue:
+            case PaymentNotificationType.PaymentFailed:
                 return "Update";
             default:
                 return "";

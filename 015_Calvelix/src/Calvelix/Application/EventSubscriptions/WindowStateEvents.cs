@@ -2,7 +2,6 @@ using Autofac;
 using Caliburn.Micro;
 using Calvelix.Application.Initialization;
 using Calvelix.Application.Utilities;
-using Calvelix.Domain.Features.Onboarding.Events;
 using Calvelix.Domain.Window.Events;
 using Calvelix.Utilities;
 

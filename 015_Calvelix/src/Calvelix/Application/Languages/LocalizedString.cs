@@ -57,7 +57,7 @@ public class LocalizedString
     {
         return dt switch
         {
-            DomainExceptionTypes.Unknown => "",
+            DomainExceptionTypes.NotSpecified => "",
             DomainExceptionTypes.ApiException => nameof(Texts.ErrorScreen_ExceptionDetails_ApiException),
             DomainExceptionTypes.NoOptimalLocation => nameof(Texts.ErrorScreen_ExceptionDetails_NoOptimalLocation),
             DomainExceptionTypes.NoCurrentUser => nameof(Texts.ErrorScreen_ExceptionDetails_NoCurrentUser),
@@ -70,8 +70,8 @@ public class LocalizedString
             DomainExceptionTypes.ConflictingConfigWithArg => nameof(Texts.ErrorScreen_ExceptionDetails_ConflictingConfigWithArg),
             DomainExceptionTypes.ApiTooManyRequests => nameof(Texts.ErrorScreen_ExceptionDetails_ApiTooManyRequests),
             DomainExceptionTypes.NonExistingDomain => nameof(Texts.ErrorScreen_ExceptionDetails_NonExistingDomain),
-            DomainExceptionTypes.TwoFAIsRequired => nameof(Texts.ErrorScreen_ExceptionDetails_TwoFAIsRequired),
-            DomainExceptionTypes.UnknownUsernameOrPassword => nameof(Texts.ErrorScreen_ExceptionDetails_NoCurrentUser),
+            DomainExceptionTypes.TwoFactorAuthenticationRequired => nameof(Texts.ErrorScreen_ExceptionDetails_TwoFAIsRequired),
+            DomainExceptionTypes.UserNotFound => nameof(Texts.ErrorScreen_ExceptionDetails_NoCurrentUser),
             DomainExceptionTypes.ApiClientConsideredPotentialBrute => nameof(Texts.ErrorScreen_ExceptionDetails_ApiException),
             DomainExceptionTypes.VPNDriversMissing => nameof(Texts.ErrorScreen_ExceptionDetails_NoOptimalLocation),
             _ => dt.ToString()

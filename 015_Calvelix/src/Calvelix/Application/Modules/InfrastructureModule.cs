@@ -195,6 +195,7 @@ using Calvelix.Vpn.FeatureAvailability.Registration;
 using Calvelix.Vpn.VpnSessionStatistics.Registration;
 using Environment = System.Environment;
 using LocationResolver = Calvelix.Infrastructure.VPN.Resolvers.LocationResolver;
+using IHttpClientFactory = Calvelix.API.Http.IHttpClientFactory;
 using PowerStateManager = Calvelix.Common.PowerProfile.Managers.PowerStateManager;
 using PowerStateSyncManager = Calvelix.Common.PowerProfile.Managers.PowerStateSyncManager;
 using ResxProvider = Calvelix.Application.Languages.ResxProvider;

@@ -4,7 +4,6 @@ using Calvelix.FeatureFeedback.Models;
 using Calvelix.FeatureFeedback.Providers;
 using Calvelix.Infrastructure.Feedback;
 using Calvelix.ToastNotifications;
-using Calvelix.Utilities.Exceptions.Extensions;
 using Calvelix.Utilities.Timing;
 
 namespace Calvelix.FeatureFeedback.Notifiers;

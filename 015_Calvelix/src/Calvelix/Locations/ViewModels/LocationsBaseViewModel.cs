@@ -7,7 +7,6 @@ using System.Windows.Input;
 using Caliburn.Micro;
 using CommunityToolkit.Mvvm.Input;
 using Calvelix.Application;
-using Calvelix.Application.Customization;
 using Calvelix.Application.Languages;
 using Calvelix.Common.NavigationScreens.Models;
 using Calvelix.Common.NavigationScreens.ViewModels;

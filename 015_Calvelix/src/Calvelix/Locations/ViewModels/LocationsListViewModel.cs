@@ -202,9 +202,9 @@ namespace Calvelix.Locations.ViewModels
                     HeaderAutomationId = "dedicated_ip_header";
                     IsOptimalVisible = false;
                     break;
-                // All sets no header and leaves IsOptimalVisible at its initial true.
-                // RefreshHeaderNames has no All case, so a language change on an All list throws.
-                case LocationType.All:
+                // Custom sets no header and leaves IsOptimalVisible at its initial true.
+                // RefreshHeaderNames has no Custom case, so a language change on a Custom list throws.
+                case LocationType.Custom:
                     // display nothing
                     break;
                 default:

@@ -238,10 +238,10 @@ namespace Calvelix.LoginWithCode.ViewModels
 
             switch (args.DomainType)
             {
-                case DomainExceptionTypes.LoginWithCodeExceededAttempts:
+                case DomainExceptionTypes.ApiTooManyRequests:
                     await _dialogManager.LegacyShowTooManyAttemptsDiagnosticsCollection();
                     break;
-                case DomainExceptionTypes.ApiUnreachable:
+                case DomainExceptionTypes.ApiException:
                     await ShowApiUnreachableDialog();
                     break;
                 default:

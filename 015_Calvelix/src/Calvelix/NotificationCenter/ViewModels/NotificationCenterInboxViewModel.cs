@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using Calvelix.Controls.Notifications.InApp;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.NotificationCenter.Models;
 using Calvelix.Domain.Settings.Languages;

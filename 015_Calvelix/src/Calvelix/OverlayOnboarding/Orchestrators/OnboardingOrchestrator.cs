@@ -1,8 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using TelleRen.Localization.PageUknownDevices.Upgrade;
-using Calvelix.Communication.Client;
 using Caliburn.Micro;
 using Calvelix.OverlayOnboarding.Enums;
 using Calvelix.OverlayOnboarding.Messages;

@@ -20,7 +20,7 @@ namespace Calvelix.Payment.PaymentObserver
         public Task HandleAsync(PaymentNotificationDisabled message, CancellationToken cancellationToken)
         {
             // Disabling does not clear the value to the default; it sets Unknown explicitly.
-            CurrentPaymentNotificationType = PaymentNotificationType.Unknown;
+            CurrentPaymentNotificationType = PaymentNotificationType.None;
             return Task.CompletedTask;
         }
 

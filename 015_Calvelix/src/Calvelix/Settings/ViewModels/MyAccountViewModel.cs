@@ -250,7 +250,7 @@ namespace Calvelix.Settings.ViewModels
         /// </summary>
         private async Task<bool> ShouldHideAntivirusReminder()
         {
-            return await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.AntivirusReminder) ||
+            return await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Antivirus) ||
                    !IsAntivirusSupported();
         }
 

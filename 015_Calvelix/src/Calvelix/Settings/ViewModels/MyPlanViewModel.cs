@@ -243,13 +243,13 @@ namespace Calvelix.Settings.ViewModels
                         Texts.Payment_PaymentFailed_PaymentMethodOutdatedOrNotValid;
                     SubscriptionNotificationButtonText = Texts.NotificationsHeader_UpdateAvailable_ButtonText;
                     break;
-                case PaymentNotificationType.AutoRenewalOff:
+                case PaymentNotificationType.TurnOnAutoRenewal:
                     SubscriptionNotificationDescription =
                         Texts
                             .AutoRenewal_Off_TurningOnWillPreventInterruptions;
                     SubscriptionNotificationButtonText = Texts.TurnOn;
                     break;
-                case PaymentNotificationType.AutoRenewalOffUpdatePaymentMethod:
+                case PaymentNotificationType.UpdatePaymentMethod:
                     SubscriptionNotificationDescription =
                         Texts
                             .AutoRenewal_Off_UpdatePaymentMethod;
@@ -271,11 +271,11 @@ namespace Calvelix.Settings.ViewModels
         {
             switch (type)
             {
-                case PaymentNotificationType.AutoRenewalOff:
+                case PaymentNotificationType.TurnOnAutoRenewal:
                     _analyticsController.TriggerButtonClickEvent("SettingsAutoRenewalTurnOn")
                         .Forget();
                     break;
-                case PaymentNotificationType.AutoRenewalOffUpdatePaymentMethod:
+                case PaymentNotificationType.UpdatePaymentMethod:
                     _analyticsController
                         .TriggerButtonClickEvent("SettingsAutoRenewalUpdatePaymentMethod", "AutoRenewalOff")
                         .Forget();

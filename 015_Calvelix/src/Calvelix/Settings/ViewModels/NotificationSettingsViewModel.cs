@@ -174,7 +174,7 @@ public class NotificationSettingsViewModel : AppScreen, IWithHeader, IHandle<Not
         // only if all three hold.
         var isAvAvailable = _antivirusCompatibilityChecker.IsAntivirusCompatible()
                          && !await _antivirusSetupProcessManager.IsSetupRequired()
-                         && await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Av);
+                         && await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Antivirus);
 
         AvSettings = isAvAvailable
             ? new[]

@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using System.Windows.Shell;
 using Calvelix.Settings.ViewModels;
-using Calvelix.WinRT.Abstractions.Common;
-using Calvelix.WinRT.Abstractions.Desktop.Extensions;
 
 namespace Calvelix.Settings.Views
 {

@@ -1,5 +1,4 @@
 using Calvelix.Domain.Analytics;
-using Calvelix.Features.Localization.Models;
 using Calvelix.ToastNotifications.Models;
 using Calvelix.Utilities.Scheduling;
 using System.Globalization;

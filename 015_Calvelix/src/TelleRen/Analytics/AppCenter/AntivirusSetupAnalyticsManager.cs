@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using Calvelix.Domain.Antivirus.Events.Setup;
+using Calvelix.Domain.Antivirus.Setup.Models;
 using Calvelix.Utilities.Windows.Analytics;
 
 namespace TelleRen.Analytics.AppCenter;
@@ -49,7 +50,7 @@ public class AntivirusSetupAnalyticsManager :
             AnalyticsEvents.SetupFailed,
             new PropertyDictionary
             {
-                { "IsUpdate", message.IsUpdate.ToString() }
+                { "IsUpdate", (message.SetupReason != SetupReason.Install).ToString() }
             });
 
         return Task.CompletedTask;

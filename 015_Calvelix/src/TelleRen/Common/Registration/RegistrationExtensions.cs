@@ -4,6 +4,7 @@ using TelleRen.Scan.DeepLinks.Requirements;
 using TelleRen.Common.Connection.DeepLinks.Requirements;
 using Calvelix.Common.DeepLinks.Links;
 using Calvelix.Common.DeepLinks.Registration;
+using TelleRen.Common.DeepLinks.Requirements;
 
 namespace TelleRen.Common.Registration;
 

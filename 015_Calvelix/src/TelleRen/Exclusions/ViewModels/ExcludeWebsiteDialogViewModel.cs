@@ -8,6 +8,7 @@ using Calvelix.Domain.Analytics;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities.Network;
 using Calvelix.Utilities.Parsing;
+using Calvelix.Utilities.Validators;
 using Resources = Calvelix.Application.Resources;
 
 namespace TelleRen.Exclusions.ViewModels;

@@ -22,7 +22,7 @@ namespace TelleRen.Feedbacks.Notifiers
         IHandle<ScreenClosed>,
         IHandle<ScanResultDialogClosed>
     {
-        private readonly IDialogManager _dialogManager;
+        private readonly ILegacyDialogManager _dialogManager;
         private readonly IAntivirusRateSurveyService _surveyService;
         private readonly IScanClient _scanClient;
         private readonly IThreatsStore _threatsStore;
@@ -33,7 +33,7 @@ namespace TelleRen.Feedbacks.Notifiers
         /// </summary>
         private readonly AsyncLock _lock = new();
 
-        public AntivirusFeedbackNotifier( IDialogManager dialogManager, IAntivirusRateSurveyService surveyService, IScanClient scanClient,
+        public AntivirusFeedbackNotifier( ILegacyDialogManager dialogManager, IAntivirusRateSurveyService surveyService, IScanClient scanClient,
             IThreatsStore threatsStore )
         {
             _dialogManager = dialogManager;
@@ -83,7 +83,7 @@ namespace TelleRen.Feedbacks.Notifiers
                 // No survey available means nothing to ask.
                 if ( survey == null ) return;
 
-                await _dialogManager.ShowAntivirusFeedbackFormDialog( survey );
+                await _dialogManager.LegacyShowAntivirusFeedbackFormDialog( survey );
             }
         }
 

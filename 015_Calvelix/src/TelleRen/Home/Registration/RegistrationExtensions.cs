@@ -1,6 +1,7 @@
 using Autofac;
 using TelleRen.Home.DeepLinks.Actions;
 using Calvelix.Common.DeepLinks.Registration;
+using TelleRen.Common.DeepLinks.Requirements;
 
 namespace TelleRen.Home.Registration;
 

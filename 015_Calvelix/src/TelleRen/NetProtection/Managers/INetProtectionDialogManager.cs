@@ -11,4 +11,9 @@ public interface INetProtectionDialogManager
     Task ShowNetProtectionInitializationFailedDueToInternetConnection(Func<Task> tryAgain);
     Task ShowNetProtectionInitializationFailed(Func<Task> tryAgain);
     Task ShowNetProtectionInitializationFailedMultipleTimes(Func<Task> tryAgain, Func<Task> contactSupport);
+    /// <summary>
+    /// Offers web protection to a user who has not turned it on; startNetProtection runs when the
+    /// offer is taken.
+    /// </summary>
+    Task ShowNetProtectionOnboardingDialog(Func<Task> startNetProtection);
 }

@@ -92,4 +92,21 @@ public class NetProtectionDialogManager : DialogManagerBase, INetProtectionDialo
             }, null,
             "NetProtectionInitFailedMultipleTimes");
     }
+
+    public Task ShowNetProtectionOnboardingDialog(Func<Task> startNetProtection)
+    {
+        return Show(DialogIconType.Info,
+            Texts.Antivirus_NetProtection_Introduction_TitleText,
+            Texts.Antivirus_NetProtection_Introduction_DescriptionText,
+            null,
+            Texts.Antivirus_NetProtection_Introduction_ButtonText, null,
+            null,
+            async () =>
+            {
+                await startNetProtection();
+            }, null,
+            null,
+            null,
+            "NetProtectionOnboarding");
+    }
 }

@@ -170,7 +170,7 @@ namespace TelleRen.NetProtection.Managers
 
         private async Task SaveDialogShown()
         {
-            await _dialogSettingsRepository.SaveIsDialogShown( "NetProtectionOnboarding", true );
+            await _dialogSettingsRepository.SaveDialogShown( "NetProtectionOnboarding" );
         }
 
         private async Task StartNetProtection()

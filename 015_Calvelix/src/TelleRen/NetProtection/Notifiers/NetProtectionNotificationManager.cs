@@ -105,6 +105,7 @@ public class NetProtectionNotificationManager : IHandle<FileBlocked>, IHandle<In
         {
             Type = NotificationType.UnnecessaryAction,
             MainText = Texts.Antivirus_NetProtection_UrlExcludedMainText,
+            Description = null,
             PrimaryAction = (Texts.Antivirus_NetProtection_UrlExcludedPrimaryButton, null),
             CategoryType = NotificationCategoryType.Critical,
         });
@@ -115,6 +116,7 @@ public class NetProtectionNotificationManager : IHandle<FileBlocked>, IHandle<In
         {
             Type = NotificationType.UnnecessaryAction,
             MainText = Texts.Antivirus_NetProtection_WebsiteExcludedMainText,
+            Description = null,
             PrimaryAction = (Texts.Antivirus_NetProtection_WebsiteExcludedPrimaryButton, null),
             CategoryType = NotificationCategoryType.Critical,
         });
@@ -141,6 +143,7 @@ public class NetProtectionNotificationManager : IHandle<FileBlocked>, IHandle<In
             CategoryType = NotificationCategoryType.AvPauseEndingSoon,
             Type = NotificationType.UnnecessaryAction,
             MainText = string.Format(System.Globalization.CultureInfo.InvariantCulture, Texts.Antivirus_Notification_WebProtectionEndingSoon_MainText, message.ResumingIn.TotalMinutes),
+            Description = null,
             SecondaryAction = (Texts.Antivirus_Notification_WebProtectionPauseEndingSoon_PrimaryActionText,
                 async () => await _notificationNotifier.Show<DelayWebProtectionNotificationViewModel>(_netProtectionClient)),
             IsSuggestToTurnOffFeatureEnabled = true,

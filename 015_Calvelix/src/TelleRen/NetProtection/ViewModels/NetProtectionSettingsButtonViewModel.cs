@@ -69,7 +69,7 @@ public class NetProtectionSettingsButtonViewModel : AppScreen, IHandle<NetProtec
 	internal override async Task ScreenOpened()
 	{
 		// If the status request fails, the button shows Off instead of staying blank.
-		SetStatusTranslation(ResultExtensions.GetValueOrDefault<NetProtectionStatus>(await _netProtectionClient.GetStatus(), NetProtectionStatus.Off));
+		SetStatusTranslation(Calvelix.Utilities.ResultExtensions.GetValueOrDefault<NetProtectionStatus>(await _netProtectionClient.GetStatus(), NetProtectionStatus.Off));
 	}
 
 	private void SetStatusTranslation(NetProtectionStatus status)

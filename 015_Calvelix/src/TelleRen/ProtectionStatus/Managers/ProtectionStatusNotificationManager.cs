@@ -11,6 +11,7 @@ using Calvelix.Common.Notifications.Dialogs.Models;
 using Calvelix.Common.Notifications.Notifiers;
 using Calvelix.Common.Notifications.Models;
 using Calvelix.Infrastructure.Antivirus.Clients;
+using LinkType = Calvelix.Common.Browsing.Messages.LinkType;
 
 namespace TelleRen.ProtectionStatus.Managers;
 

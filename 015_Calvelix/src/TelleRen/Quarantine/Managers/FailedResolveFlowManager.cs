@@ -16,6 +16,7 @@ using Calvelix.Dialogs;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Utilities.Functional;
 using DialogIconType = Calvelix.Dialogs.DialogTemplate.DialogIconType;
+using LinkType = Calvelix.Common.Browsing.Messages.LinkType;
 
 namespace TelleRen.Quarantine.Managers
 {

@@ -19,6 +19,7 @@ using Calvelix.Common.Routing.Services;
 using Calvelix.Domain.Analytics;
 using Calvelix.Dialogs;
 using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
+using LinkType = Calvelix.Common.Browsing.Messages.LinkType;
 
 namespace TelleRen.Quarantine.ViewModels
 {

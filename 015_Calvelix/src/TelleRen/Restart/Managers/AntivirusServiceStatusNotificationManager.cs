@@ -30,8 +30,8 @@ namespace TelleRen.Restart.Managers
 
             await userNotifier
                 .ShowProductNotification<AntivirusServiceStoppedWorkingNotificationViewModel>(
-                    product: ProductType.Antivirus,
-                    categoryType: NotificationCategoryType.Critical
+                    ProductType.Antivirus,
+                    NotificationCategoryType.Critical
                 );
         }
 
@@ -45,8 +45,8 @@ namespace TelleRen.Restart.Managers
         {
             await userNotifier
                 .ShowProductNotification<AntivirusServiceCouldNotRestartNotificationViewModel>(
-                    product: ProductType.Antivirus,
-                    categoryType: NotificationCategoryType.Critical
+                    ProductType.Antivirus,
+                    NotificationCategoryType.Critical
                 );
         }
     }

@@ -62,7 +62,7 @@ namespace TelleRen.Restart.Notifications
         public Func<Task> GoToHelpCenter => async () =>
         {
             await _eventAggregator.PublishOnCurrentThreadAsync(
-                new ShowBrowserMessage(linkType: LinkType.ChatWithUs)
+                new ShowBrowserMessage(LinkType.ChatWithUs)
             );
 
             await TryCloseAsync();

@@ -14,6 +14,7 @@ using Calvelix.Common.Notifications.Dialogs.Models;
 using Calvelix.Common.Notifications.Dialogs.Notifiers;
 using Calvelix.Domain.Analytics;
 using Calvelix.Dialogs;
+using LinkType = Calvelix.Common.Browsing.Messages.LinkType;
 
 namespace TelleRen.Restart.ViewModels
 {
@@ -124,7 +125,7 @@ namespace TelleRen.Restart.ViewModels
         private async Task ChatWithUs()
         {
             await PublishMessageSilently(
-                new ShowBrowserMessage(linkType: LinkType.ChatWithUs)
+                new ShowBrowserMessage(LinkType.ChatWithUs)
             );
         }
     }

@@ -2,6 +2,7 @@ using TelleRen.Scan.Models;
 using Calvelix.Application.Resources;
 using Calvelix.Dialogs;
 using Calvelix.Utilities.Device;
+using Calvelix.Dialogs.DialogTemplate;
 
 namespace TelleRen.Scan.Handlers;
 
@@ -44,5 +45,14 @@ public partial class AntivirusFileScanResultHandler : IFileScanResultHandler
     public bool IsScanFailed(ScanResultModel scanResultModel)
     {
         return scanResultModel is { FailedToCancel: true, IsSystemAction: false } || scanResultModel.FailedToStart;
+    }
+
+    private async Task ShowScanStartFailedDialog()
+    {
+        await _dialogManager.Show(
+            DialogIconType.Warning,
+            Texts.Antivirus_ScanStartFailedDialog_Message,
+            Texts.Antivirus_ScanStartFailedDialog_Description,
+            analyticsName: "ScanStartFailed");
     }
 }

@@ -12,11 +12,11 @@ namespace TelleRen.Scan.Notifiers;
 public class ScanNotifier : IHandle<FileScanCompleted>
 {
     private readonly IDeviceService _deviceService;
-    private readonly IDialogManager _dialogManager;
+    private readonly ILegacyDialogManager _dialogManager;
     private readonly IAppService _appService;
 
     public ScanNotifier(IDeviceService deviceService,
-        IDialogManager dialogManager,
+        ILegacyDialogManager dialogManager,
         IAppService appService)
     {
         _deviceService = deviceService;
@@ -39,7 +39,7 @@ public class ScanNotifier : IHandle<FileScanCompleted>
         // the later branches.
         if (message.FailedToCancel && !message.IsSystemAction)
         {
-            await _dialogManager.ShowSomethingWentWrongDialog("ScanFailedToCancel");
+            await _dialogManager.LegacyShowSomethingWentWrongDialog("ScanFailedToCancel");
         }
         else if (message.FailedToStart)
         {
@@ -54,12 +54,22 @@ public class ScanNotifier : IHandle<FileScanCompleted>
                 return;
             }
 
-            await _dialogManager.ShowScanResult(new ScanResultModel(message.TotalFilesScanned, message.TotalThreatsFound, message.TimePassed, message.WasCancelled));
+            await _dialogManager.LegacyShowScanResult(new ScanResultModel
+            {
+                TotalFilesScanned = message.TotalFilesScanned,
+                TotalThreatsFound = message.TotalThreatsFound,
+                TimePassed = message.TimePassed,
+                WasCancelled = message.WasCancelled,
+                IsSystemAction = message.IsSystemAction,
+                FailedToCancel = message.FailedToCancel,
+                FailedToStart = message.FailedToStart,
+                WasScheduled = message.WasScheduled
+            });
         }
     }
 
     private async Task ShowScanStartFailedDialog()
     {
-        await _dialogManager.ShowSomethingWentWrongDialog(nameof(FileScanCompleted));
+        await _dialogManager.LegacyShowSomethingWentWrongDialog(nameof(FileScanCompleted));
     }
 }

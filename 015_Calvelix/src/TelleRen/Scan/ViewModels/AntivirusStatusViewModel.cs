@@ -211,8 +211,8 @@ namespace TelleRen.Scan.ViewModels
             => protectionState switch
             {
                 ProtectionState.Safe => SafetyState.Safe,
-                ProtectionState.ActionNeeded => SafetyState.ActionNeeded,
-                ProtectionState.Error => SafetyState.Error,
+                ProtectionState.SomeProtectionsOff => SafetyState.Unsafe,
+                ProtectionState.ProtectionOff => SafetyState.Unsafe,
                 _ => throw new InvalidEnumArgumentException(nameof(protectionState), (int)protectionState, protectionState.GetType())
             };
     }

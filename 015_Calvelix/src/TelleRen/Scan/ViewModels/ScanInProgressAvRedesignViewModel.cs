@@ -114,7 +114,8 @@ public class ScanInProgressAvRedesignViewModel : AppScreen, IMinimizable, IWithH
                 await _scanClient.CancelScan();
             }),
             SecondaryAction = (Texts.Antivirus_CancelScan_SecondaryText, () => { }),
-            MainText = Texts.Antivirus_ScanInProgress_CancelScanMessage
+            MainText = Texts.Antivirus_ScanInProgress_CancelScanMessage,
+            Description = null
         });
     };
 

@@ -8,7 +8,7 @@ using Calvelix.Dialogs;
 using Calvelix.Domain.Analytics;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.ToastNotifications;
-using Calvelix.Utilities.Antivirus;
+using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Providers;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;

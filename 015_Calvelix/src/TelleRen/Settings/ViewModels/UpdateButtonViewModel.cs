@@ -12,6 +12,7 @@ using Calvelix.AntivirusService.Contracts.Update.Events;
 using Calvelix.Utilities;
 using Calvelix.AntivirusService.Contracts.Update.Models;
 using Calvelix.Application.Resources;
+using Calvelix.Dialogs.DialogTemplate;
 
 namespace TelleRen.Settings.ViewModels;
 
@@ -24,7 +25,7 @@ public sealed class UpdateButtonViewModel(IEventAggregator eventAggregator,
     IAntivirusUpdateManager antivirusUpdateManager,
     INetworkObserver networkObserver,
     ITimeProvider timeProvider,
-    IDialogManager dialogManager,
+    ILegacyDialogManager dialogManager,
     IScanClient scanClient) :
     AppScreen(eventAggregator, analyticsController),
     IHandle<FileScanStarted>,
@@ -36,7 +37,7 @@ public sealed class UpdateButtonViewModel(IEventAggregator eventAggregator,
     private readonly IAntivirusUpdateManager _antivirusUpdateManager = antivirusUpdateManager;
     private readonly INetworkObserver _networkObserver = networkObserver;
     private readonly ITimeProvider _timeProvider = timeProvider;
-    private readonly IDialogManager _dialogManager = dialogManager;
+    private readonly ILegacyDialogManager _dialogManager = dialogManager;
     private readonly IScanClient _scanClient = scanClient;
     /// <summary>
     /// Stays null until a last-update time is known. After that it holds the age at the moment it

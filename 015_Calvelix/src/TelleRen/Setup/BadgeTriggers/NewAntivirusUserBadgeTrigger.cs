@@ -10,6 +10,7 @@ using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.Antivirus.Setup.Legacy;
 using System.Threading;
 using System.Threading.Tasks;
+using Calvelix.Utilities;
 
 namespace TelleRen.Setup.BadgeTriggers
 {
@@ -81,7 +82,7 @@ namespace TelleRen.Setup.BadgeTriggers
                 return false;
             }
 
-            return !await _scanClient.HasCompletedScan();
+            return !(await _scanClient.HasCompletedScan()).GetValueOrDefault(false);
         }
 
         private async Task<bool> IsAntivirusFeatureUnavailable()

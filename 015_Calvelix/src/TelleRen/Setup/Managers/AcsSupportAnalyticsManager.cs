@@ -51,7 +51,7 @@ public class AcsSupportAnalyticsManager : IHandle<AppStarting>, IHandle<Antiviru
 
     public async Task HandleAsync(AntivirusSetupStepFinished message, CancellationToken cancellationToken)
     {
-        if (message.Step != AntivirusSetupStep.LicenseDownload)
+        if (message.Step != AntivirusSetupStep.AntivirusDownload)
         {
             return;
         }

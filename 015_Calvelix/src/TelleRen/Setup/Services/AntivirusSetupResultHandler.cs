@@ -81,7 +81,7 @@ public class AntivirusSetupResultHandler : IAntivirusSetupResultHandler
             setupFailedModel.Reason,
             setupFailedModel.PreviousSetupDetails);
 
-        if (setupFailedModel.Reason == FailureReason.UpdateNeeded)
+        if (setupFailedModel.Reason == FailureReason.AcsNotSupported)
         {
             await _userNotifier.ShowWindowsUpdateNeeded(failedNotificationContext);
             return;

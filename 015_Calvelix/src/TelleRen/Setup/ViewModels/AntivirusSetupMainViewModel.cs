@@ -29,6 +29,7 @@ using Calvelix.Common.Browsing.Messages;
 using Calvelix.Infrastructure.Antivirus.Setup;
 using Calvelix.Infrastructure.Antivirus.Setup.Models;
 using Calvelix.Utilities;
+using LinkType = Calvelix.Common.Browsing.Messages.LinkType;
 
 namespace TelleRen.Setup.ViewModels
 {

@@ -15,6 +15,7 @@ using Calvelix.Notifications.WebcamProtectionNotifications.Models;
 using Calvelix.Notifications.WebcamProtectionNotifications.ViewModels;
 using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 using Calvelix.Common.Browsing.Messages;
+using LinkType = Calvelix.Common.Browsing.Messages.LinkType;
 
 namespace TelleRen.WebcamProtection.Notifiers
 {
@@ -82,7 +83,7 @@ namespace TelleRen.WebcamProtection.Notifiers
 
         private static UserApp CreateAppFromPath(string path)
         {
-            return new UserApp(name: Path.GetFileName(path), bundleId: path, filePath: path);
+            return new UserApp(Path.GetFileName(path), path, path);
         }
 
         private async Task ShowWebcamRequestedNotification(WebcamAccessRequestNotificationModel model, bool isAppUnknown)

@@ -9,6 +9,7 @@ using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Application;
 using Calvelix.Domain.Analytics;
 using System.Windows.Input;
+using LinkType = Calvelix.Common.Browsing.Messages.LinkType;
 
 namespace TelleRen.WebcamProtection.ViewModels;
 

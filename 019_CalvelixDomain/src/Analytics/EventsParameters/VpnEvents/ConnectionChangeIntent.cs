@@ -98,5 +98,19 @@ public enum ConnectionChangeIntent
     /// are ever stored.
     /// </summary>
     [Description("location_list_expand_country")] ConnectFromExpandedCountry,
-    [Description("service_running")] ServiceRunning
+    [Description("service_running")] ServiceRunning,
+    /// <summary>
+    /// The connection was changed by a service error code (the app's error dialogs reconnect with
+    /// these, see the client's ConnectionChangeIntentMapper).
+    /// </summary>
+    [Description("change_by_connection_lost")] ChangeByConnectionLost,
+    [Description("change_by_network_change")] ChangeByNetworkChange,
+    [Description("change_by_server_connection_failure")] ChangeByServerConnectionFailure,
+    [Description("change_by_server_connection_refusal")] ChangeByServerConnectionRefusal,
+    [Description("change_by_api_licence_error")] ChangeByApiLicenceError,
+    [Description("change_by_authentication_fail")] ChangeByAuthenticationFail,
+    [Description("change_by_kill_switch_error")] ChangeByKillSwitchError,
+    [Description("change_by_protocol_error")] ChangeByProtocolError,
+    [Description("change_by_technical_network_failure")] ChangeByTechnicalNetworkFailure,
+    [Description("change_by_other_error")] ChangeByOtherError
 }

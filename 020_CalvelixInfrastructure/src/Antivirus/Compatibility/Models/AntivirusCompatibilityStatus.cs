@@ -8,5 +8,7 @@ public enum AntivirusCompatibilityStatus
     Supported,
     AcsNotSupported,
     WindowsVersionNotSupported,
-    WindowsVersionUpdateRequired
+    WindowsVersionUpdateRequired,
+    DotNetNotInstalled,
+    DotNetInstallationFailed
 }

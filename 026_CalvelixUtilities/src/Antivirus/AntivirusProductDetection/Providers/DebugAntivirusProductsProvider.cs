@@ -1,6 +1,6 @@
-using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Models;
-
 namespace Calvelix.Utilities.Antivirus.AntivirusProductDetection.Providers;
+
+using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Models;
 
 public class DebugAntivirusProductsProvider : IAntivirusProductsProvider
 {

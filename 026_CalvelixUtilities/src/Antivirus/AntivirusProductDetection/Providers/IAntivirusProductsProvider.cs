@@ -1,7 +1,8 @@
 using System.Collections.Generic;
-using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Models;
 
 namespace Calvelix.Utilities.Antivirus.AntivirusProductDetection.Providers;
+
+using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Models;
 
 public interface IAntivirusProductsProvider
 {

@@ -4,11 +4,12 @@ using System.IO;
 using System.Linq;
 using FluentResults;
 using Microsoft.Management.Infrastructure;
-using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Models;
 using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Options;
 using Calvelix.Utilities.Cim;
 
 namespace Calvelix.Utilities.Antivirus.AntivirusProductDetection.Providers;
+
+using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Models;
 
 /// <summary>
 /// Lists antivirus products registered with Windows Security Center, drops names in the configured

@@ -296,7 +296,7 @@ public class LoginViewModel : ValidationScreen, IHandle<DarkModeChanged>, IHandl
     {
         switch (e.DomainType)
         {
-            case DomainExceptionTypes.RegistrationNotCompleted:
+            case DomainExceptionTypes.CreateAccountUserNotFound:
                 _logger.Info($"External login with '{provider}' failed. Account not created.");
                 await AnalyticsController.TriggerScreenViewEvent("LoginWithExternalAuthCreateNewAccount", provider);
                 // AdditionalArgs must hold at least two entries for this case, or the indexer
@@ -304,16 +304,16 @@ public class LoginViewModel : ValidationScreen, IHandle<DarkModeChanged>, IHandl
                 // tokens.
                 await PublishMessageSilently(new ShowRegisterAccountScreen(e.AdditionalArgs[0].ToString(), e.AdditionalArgs[1].ToString(), externalLogin));
                 break;
-            case DomainExceptionTypes.Needs2FaVerification:
+            case DomainExceptionTypes.TwoFactorAuthenticationRequired:
                 _logger.Info($"2FA verification for external login with '{provider}' needed");
                 // The same two-argument precondition on AdditionalArgs applies here.
                 await PublishMessageSilently(new ShowTwoFactorAuthenticationScreen(e.AdditionalArgs[0].ToString(), e.AdditionalArgs[1].ToString()));
                 break;
-            case DomainExceptionTypes.Forbidden:
+            case DomainExceptionTypes.ApiTooManyRequests:
                 _logger.Error(e, $"External login with '{provider}' failed. Too many attempts");
                 await _dialogManager.LegacyShowTooManyAttemptsDiagnosticsCollection();
                 break;
-            case DomainExceptionTypes.NotFound:
+            case DomainExceptionTypes.UserNotFound:
                 _logger.Error(e, $"External login with '{provider}' failed. User not found");
                 await ShowUserNotFoundDialog();
                 break;
@@ -470,8 +470,8 @@ public class LoginViewModel : ValidationScreen, IHandle<DarkModeChanged>, IHandl
         // Forbidden and ServiceUnavailable, map to 0.
         return type switch
         {
-            DomainExceptionTypes.Needs2FaVerification => 423,
-            DomainExceptionTypes.NotFound => 404,
+            DomainExceptionTypes.TwoFactorAuthenticationRequired => 423,
+            DomainExceptionTypes.UserNotFound => 404,
             DomainExceptionTypes.UnexpectedResponse => 424,
             DomainExceptionTypes.Conflict => 409,
             DomainExceptionTypes.BadRequest => 400,

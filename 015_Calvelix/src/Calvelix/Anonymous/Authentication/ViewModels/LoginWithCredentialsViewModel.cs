@@ -431,10 +431,10 @@ public class LoginWithCredentialsViewModel : ValidationScreen,
     {
         switch (e.DomainType)
         {
-            case DomainExceptionTypes.TooManyRequests:
+            case DomainExceptionTypes.ApiTooManyRequests:
                 await _dialogManager.LegacyShowTooManyAttemptsDiagnosticsCollection();
                 break;
-            case DomainExceptionTypes.TwoFactorAuthRequired:
+            case DomainExceptionTypes.TwoFactorAuthenticationRequired:
                 await PublishMessageSilently(
                     new ShowTwoFactorAuthenticationScreen(e.AdditionalArgs![0].ToString(), e.AdditionalArgs[1].ToString()));
                 break;

@@ -14,6 +14,7 @@ using Calvelix.Domain.Resiliency;
 using Calvelix.Domain.Settings;
 using Calvelix.Headers;
 using Calvelix.Common.Browsing.Messages;
+using GenericDialog = Calvelix.Dialogs.GenericDialog;
 
 namespace Calvelix.Anonymous.Authentication.ViewModels
 {

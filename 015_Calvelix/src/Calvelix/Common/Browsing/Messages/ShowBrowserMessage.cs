@@ -58,68 +58,68 @@ public sealed class ShowBrowserMessage
     /// </summary>
     private static string GetUrl(LinkType linkType) => linkType switch
     {
-        LinkType.Search => Application.API.DomainNames.SearchDomain ?? "",
-        LinkType.UpsellPayment => $"{Application.API.DomainNames.MyCalvelixDomain}/alert",
-        LinkType.Alert => $"{Application.API.DomainNames.MyCalvelixDomain}/alert",
-        LinkType.Credentials => $"{Application.API.DomainNames.MyCalvelixDomain}/vpn/manual-setup/main",
-        LinkType.Ip => $"{Application.API.DomainNames.BaseDomain}/what-is-my-ip",
-        LinkType.Referral => $"{Application.API.DomainNames.MyCalvelixDomain}/home/referrals",
-        LinkType.ForgotPassword => $"{Application.API.DomainNames.MyCalvelixDomain}/auth/reset",
-        LinkType.Subscription => $"{Application.API.DomainNames.MyCalvelixDomain}/account/subscription",
-        LinkType.TermsOfService => $"{Application.API.DomainNames.BaseDomain}/terms-of-service",
-        LinkType.PrivacyPolicy => $"{Application.API.DomainNames.BaseDomain}/privacy-policy",
-        LinkType.ContactUs => $"{Application.API.DomainNames.AccountDomain}/contact",
-        LinkType.ChatWithUs => $"{Application.API.DomainNames.SupportDomain}/hc/en-us",
+        LinkType.Search => Calvelix.Application.API.DomainNames.SearchDomain ?? "",
+        LinkType.UpsellPayment => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/alert",
+        LinkType.Alert => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/alert",
+        LinkType.Credentials => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/vpn/manual-setup/main",
+        LinkType.Ip => $"{Calvelix.Application.API.DomainNames.BaseDomain}/what-is-my-ip",
+        LinkType.Referral => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/home/referrals",
+        LinkType.ForgotPassword => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/auth/reset",
+        LinkType.Subscription => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/account/subscription",
+        LinkType.TermsOfService => $"{Calvelix.Application.API.DomainNames.BaseDomain}/terms-of-service",
+        LinkType.PrivacyPolicy => $"{Calvelix.Application.API.DomainNames.BaseDomain}/privacy-policy",
+        LinkType.ContactUs => $"{Calvelix.Application.API.DomainNames.AccountDomain}/contact",
+        LinkType.ChatWithUs => $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us",
         LinkType.HelpConnectionIssues =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360010710460-How-to-fix-connection-issues-on-Windows-",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360010710460-How-to-fix-connection-issues-on-Windows-",
         LinkType.HelpTutorials =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360009416914-Windows-Calvelix-app-tutorial",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360009416914-Windows-Calvelix-app-tutorial",
         LinkType.HelpConnectionSuccess =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360003089093-How-can-I-make-sure-if-my-connection-was-successful-",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360003089093-How-can-I-make-sure-if-my-connection-was-successful-",
         LinkType.HelpTwoFa =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360011448319-How-to-enable-2FA-on-your-Calvelix-account-",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360011448319-How-to-enable-2FA-on-your-Calvelix-account-",
         LinkType.HelpWhitelister =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360017349293-How-to-use-Whitelister-for-Windows-",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360017349293-How-to-use-Whitelister-for-Windows-",
         LinkType.HelpMoreGuides =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/sections/4412431021202-Surfschool",
-        LinkType.SubmitRequest => $"{Application.API.DomainNames.SupportDomain}/hc/requests/new",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/sections/4412431021202-Surfschool",
+        LinkType.SubmitRequest => $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/requests/new",
         LinkType.SlowSpeedTroubleshooting =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/articles/360012328620-Windows-slow-speed-troubleshooting",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/articles/360012328620-Windows-slow-speed-troubleshooting",
         LinkType.LanSettingsCouldNotBeChanged =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013148579-Auto-connect-Kill-Switch-LAN-settings-couldn-t-be-changed",
-        LinkType.WebcamProtection => $"{Application.API.DomainNames.BaseDomain}/blog/webcam-protection",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013148579-Auto-connect-Kill-Switch-LAN-settings-couldn-t-be-changed",
+        LinkType.WebcamProtection => $"{Calvelix.Application.API.DomainNames.BaseDomain}/blog/webcam-protection",
         LinkType.ServiceGuide =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013149359-Calvelix-background-service-is-not-running",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013149359-Calvelix-background-service-is-not-running",
         LinkType.TwoFactorAuthGuide =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013171019-Enter-2FA-code",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013171019-Enter-2FA-code",
         LinkType.ApiUnreachableGuide =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013145759-The-app-couldn-t-reach-Calvelix-systems-",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013145759-The-app-couldn-t-reach-Calvelix-systems-",
         LinkType.FixLoginIssuesGuide =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360010864959-How-to-fix-website-app-login-issues-",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360010864959-How-to-fix-website-app-login-issues-",
         LinkType.DotNetUpdate =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360019608120-How-to-install-or-update-NET-Framework-on-your-Windows-device-",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360019608120-How-to-install-or-update-NET-Framework-on-your-Windows-device-",
         LinkType.DeleteOtherAntivirusLeftovers =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/5896908600722-Calvelix-Antivirus-detects-another-antivirus-during-installation",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/5896908600722-Calvelix-Antivirus-detects-another-antivirus-during-installation",
         LinkType.VirusTypeInfo =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/6793860442386-Different-threat-types",
-        LinkType.PricingPage => $"{Application.API.DomainNames.BaseDomain}/deal/pricing",
-        LinkType.LoginCode => $"{Application.API.DomainNames.MyCalvelixDomain}/account/login-code",
-        LinkType.PaymentSettings => $"{Application.API.DomainNames.MyCalvelixDomain}/account/subscription/payment-settings",
-        LinkType.CreateAlternativeId => $"{Application.API.DomainNames.MyCalvelixDomain}/alternative-id/setup",
-        LinkType.Apps => $"{Application.API.DomainNames.MyCalvelixDomain}/home/apps/extension-store",
-        LinkType.OrderSubscription => $"{Application.API.DomainNames.OrderDomain}/subscription",
-        LinkType.OrderAltNumber => $"{Application.API.DomainNames.OrderDomain}/alternative-id-number",
-        LinkType.OrderDedicatedIp => $"{Application.API.DomainNames.OrderDomain}/dedicated-ip",
-        LinkType.SetupAltIdPhoneNumber => $"{Application.API.DomainNames.MyCalvelixDomain}/alternative-id/setup/number",
-        LinkType.RootCertificateImportance => $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/17153743754642",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/6793860442386-Different-threat-types",
+        LinkType.PricingPage => $"{Calvelix.Application.API.DomainNames.BaseDomain}/deal/pricing",
+        LinkType.LoginCode => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/account/login-code",
+        LinkType.PaymentSettings => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/account/subscription/payment-settings",
+        LinkType.CreateAlternativeId => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/alternative-id/setup",
+        LinkType.Apps => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/home/apps/extension-store",
+        LinkType.OrderSubscription => $"{Calvelix.Application.API.DomainNames.OrderDomain}/subscription",
+        LinkType.OrderAltNumber => $"{Calvelix.Application.API.DomainNames.OrderDomain}/alternative-id-number",
+        LinkType.OrderDedicatedIp => $"{Calvelix.Application.API.DomainNames.OrderDomain}/dedicated-ip",
+        LinkType.SetupAltIdPhoneNumber => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/alternative-id/setup/number",
+        LinkType.RootCertificateImportance => $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/17153743754642",
         LinkType.CollectDiagnosticsFailedGuide =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013147119-Collecting-diagnostics-failed-on-Windows",
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360013147119-Collecting-diagnostics-failed-on-Windows",
         LinkType.LoginWithCodeGuide =>
-            $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/4407687786386-How-to-log-in-with-code",
-        LinkType.UnableToConnectGuide => $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360021520620-How-to-fix-unable-to-connect-issues-on-Windows",
-        LinkType.WebContentBlockerGuide => $"{Application.API.DomainNames.SupportDomain}/hc/en-us/articles/29037513380498-Calvelix-Web-content-blocker",
-        LinkType.WebContentBlockerDeviceManagement => $"{Application.API.DomainNames.MyCalvelixDomain}/vpn/web-content-blocker",
-        LinkType.WebContentBlocker2Fa => $"{Application.API.DomainNames.MyCalvelixDomain}/account/settings/2fa?web_blocker_app=1",
-        _ => $"{Application.API.DomainNames.AccountDomain}/contact" // ContactUs
+            $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/4407687786386-How-to-log-in-with-code",
+        LinkType.UnableToConnectGuide => $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/360021520620-How-to-fix-unable-to-connect-issues-on-Windows",
+        LinkType.WebContentBlockerGuide => $"{Calvelix.Application.API.DomainNames.SupportDomain}/hc/en-us/articles/29037513380498-Calvelix-Web-content-blocker",
+        LinkType.WebContentBlockerDeviceManagement => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/vpn/web-content-blocker",
+        LinkType.WebContentBlocker2Fa => $"{Calvelix.Application.API.DomainNames.MyCalvelixDomain}/account/settings/2fa?web_blocker_app=1",
+        _ => $"{Calvelix.Application.API.DomainNames.AccountDomain}/contact" // ContactUs
     };
 }

@@ -1,5 +1,4 @@
 using NLog;
-using Calvelix.Common.Logging.Contracts;
 
 namespace Calvelix.Common.Logging.Providers
 {

@@ -6,6 +6,7 @@ using Calvelix.Domain.Settings;
 using Calvelix.Dialogs;
 using Calvelix.Features.Diagnostics.Models;
 using Calvelix.Utilities;
+using GenericDialog = Calvelix.Dialogs.GenericDialog;
 
 namespace Calvelix.Features.Diagnostics.Dialogs;
 

@@ -18,7 +18,6 @@ using Calvelix.Features.DynamicOnboarding.Models;
 using Calvelix.Infrastructure.DeviceInfo.Provider;
 using Calvelix.Infrastructure.Onboarding;
 using Calvelix.Utilities;
-using FluentResultExtension = Calvelix.Utilities.FluentResultExtension;
 
 namespace Calvelix.Features.DynamicOnboarding.Services;
 

@@ -73,7 +73,7 @@ namespace Calvelix.Features.ManualConnect.ViewModels
             // OpenVPN among them, can be picked here.
             VpnProtocolList = Enum.GetValues(typeof(VpnProtocol))
                 .OfType<VpnProtocol>()
-                .Where(a => a != VpnProtocol.IKEv2 && a != VpnProtocol.WireGuard)
+                .Where(a => a != VpnProtocol.WireGuard)
                 .Select(a => new ManualConnectionProtocol(a));
 
             // FirstOrDefault yields null if OpenVPN_UDP were ever filtered out, and the port

@@ -1,5 +1,3 @@
-using Calvelix.Domain.Community.Models;
-using Calvelix.Features.Referral.Analytics.Discord;
 
 namespace Calvelix.Features.Referral.Models;
 

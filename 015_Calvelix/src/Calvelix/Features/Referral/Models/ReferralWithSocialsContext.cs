@@ -1,4 +1,3 @@
-using Calvelix.Features.Referral.Analytics.Socials;
 
 namespace Calvelix.Features.Referral.Models;
 

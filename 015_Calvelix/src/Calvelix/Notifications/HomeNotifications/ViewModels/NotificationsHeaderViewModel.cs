@@ -7,7 +7,7 @@ using Calvelix.Domain.Authentication.Events;
 using Calvelix.Domain.Concurrency;
 using Calvelix.Notifications.HomeNotifications.Events;
 using Calvelix.Notifications.HomeNotifications.Types;
-using Calvelix.Notifications.HomeNotifications.Variations.HeaderNotifications;
+using Calvelix.Notifications.HomeNotifications.Variations;
 using Calvelix.Utilities;
 using Action = System.Action;
 

@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
-using Calvelix.Notifications.HomeNotifications.TimeoutNotificationHeader.ViewModels;
-using Calvelix.Notifications.HomeNotifications.UpdateStatusHeader.Models;
-using Calvelix.Routing.ViewModels;
 
 namespace Calvelix.Notifications.HomeNotifications.Views
 {

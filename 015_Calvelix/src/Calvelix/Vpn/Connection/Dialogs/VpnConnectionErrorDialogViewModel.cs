@@ -15,6 +15,7 @@ using Calvelix.Features.Diagnostics.Dialogs;
 using Calvelix.Features.Diagnostics.Models;
 using Calvelix.Utilities;
 using Calvelix.Vpn.Connection.Mappers;
+using GenericDialog = Calvelix.Dialogs.GenericDialog;
 
 namespace Calvelix.Vpn.Connection.Dialogs;
 

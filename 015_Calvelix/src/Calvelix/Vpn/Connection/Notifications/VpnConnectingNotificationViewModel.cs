@@ -1,4 +1,3 @@
-using Calvelix.Communication.Internal.Client.Models;
 using Calvelix.Common.Notifications.CustomNotifications.Models;
 using Caliburn.Micro;
 using Calvelix.Common.Notifications.CustomNotifications.Configurators;

@@ -1,7 +1,5 @@
 using System.Collections.Immutable;
 using Caliburn.Micro;
-using Calvelix.Application.BackendClient.FeatureAvailability;
-using Calvelix.Application.BackendClient.FeatureAvailability.Models;
 using Calvelix.Domain.Application.Events;
 using Calvelix.Domain.Experiments.Models;
 using Calvelix.Domain.Settings;

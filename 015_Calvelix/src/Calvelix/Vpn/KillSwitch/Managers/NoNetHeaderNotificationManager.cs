@@ -6,7 +6,6 @@ using Calvelix.Domain.Network;
 using Calvelix.Domain.Network.Events;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
-using Calvelix.Notifications.HeaderNotifications.Types;
 using Calvelix.Notifications.HomeNotifications.Types;
 
 

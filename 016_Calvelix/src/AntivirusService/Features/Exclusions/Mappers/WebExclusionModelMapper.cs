@@ -47,10 +47,5 @@ namespace Calvelix.AntivirusService.Features.Exclusions.Mappers {
         _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
       };
     }
-
-    /// <summary>
-    /// Only a full URL is excluded as a URL in the engine; every other type is an address.
-    /// </summary>
-    public static bool IsUrlExclusion(this WebExclusionType type) => type == WebExclusionType.Url;
   }
 }

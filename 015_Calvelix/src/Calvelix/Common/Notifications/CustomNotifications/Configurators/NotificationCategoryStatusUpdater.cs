@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using Calvelix.Common.Extensions;
 using Calvelix.Common.Mappers;
 using Calvelix.Common.Notifications.CustomNotifications.Events;
 using Calvelix.Common.Notifications.CustomNotifications.Mappers;

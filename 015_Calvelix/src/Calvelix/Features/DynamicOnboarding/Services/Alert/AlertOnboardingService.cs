@@ -101,7 +101,7 @@ public class AlertOnboardingService(
             // An address already registered but not confirmed gets its confirmation resent rather
             // than a second registration.
             if (Context.ExistingEmails.DoesEmailWithStatusExist(
-                [AlertEmailStatus.NotConfirmed], email, out var emailDetails))
+                [AlertEmailStatus.Pending], email, out var emailDetails))
             {
                 return await ResendConfirmationEmail(emailDetails!);
             }
@@ -109,7 +109,7 @@ public class AlertOnboardingService(
             // An address already confirmed or activated needs no verification, so onboarding
             // counts as complete straight away.
             if (Context.ExistingEmails.DoesEmailWithStatusExist(
-                [AlertEmailStatus.Confirmed, AlertEmailStatus.Activated], email, out var existingNotificationEmail))
+                [AlertEmailStatus.Active, AlertEmailStatus.Scanning], email, out var existingNotificationEmail))
             {
                 CompletionStatus = ProductOnboardingCompletionStatus.Completed;
                 return Result.Ok(existingNotificationEmail!);
@@ -162,7 +162,7 @@ public class AlertOnboardingService(
 
         // Only the signed-in user's own address counts, and only when confirmed or activated.
         return existingEmails.Any(emailDetails =>
-            emailDetails.Status is AlertEmailStatus.Confirmed or AlertEmailStatus.Activated &&
+            emailDetails.Status is AlertEmailStatus.Active or AlertEmailStatus.Scanning &&
             emailDetails.Email == currentUserEmail);
     }
 
@@ -193,7 +193,7 @@ public class AlertOnboardingService(
         {
             return (await _userManager.GetCurrentUser()).Email;
         }
-        catch (DomainException e) when (e.DomainType == DomainExceptionTypes.EmptyUser)
+        catch (DomainException e) when (e.DomainType == DomainExceptionTypes.NoCurrentUser)
         {
             _logger.Error(e, "Current user is empty.");
             return string.Empty;
@@ -217,7 +217,7 @@ public class AlertOnboardingService(
     private void SetCompletionStatus(AlertEmailStatus status)
     {
         var isEmailStatusCompleted = status is
-            AlertEmailStatus.Confirmed or AlertEmailStatus.Activated;
+            AlertEmailStatus.Active or AlertEmailStatus.Scanning;
 
         if (isEmailStatusCompleted)
         {

@@ -46,7 +46,7 @@ public class AlternativeIdOnboardingService : IAlternativeIdOnboardingService, I
     public async Task<OnboardingProductDetails> GetProductDetails()
     {
         var isAltIdAvailable = await _featureAvailabilityProvider.IsFeatureAvailable(
-            AvailableFeature.Altid
+            AvailableFeature.AlternativeId
         );
         // A failure while loading profiles reads as not onboarded rather than an error.
         var hasAtleastOneActiveEmail = await DoesActiveAltEmailExist();
@@ -266,7 +266,7 @@ public class AlternativeIdOnboardingService : IAlternativeIdOnboardingService, I
             var user = await _userManager.GetCurrentUser();
             return user.Email;
         }
-        catch (DomainException ex) when (ex.DomainType == DomainExceptionTypes.UserIsNull)
+        catch (DomainException ex) when (ex.DomainType == DomainExceptionTypes.NoCurrentUser)
         {
             _logger.Error(ex, "Current user is empty.");
             return null;

@@ -3,7 +3,6 @@ using Calvelix.Features.DynamicOnboarding.Models;
 using Calvelix.Features.DynamicOnboarding.ViewModels.Antivirus;
 using Calvelix.Infrastructure.Antivirus.Compatibility;
 using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Providers;
-using Calvelix.Features.DynamicOnboarding.Models.TypedTasks;
 
 namespace Calvelix.Features.DynamicOnboarding.Services.Antivirus
 {

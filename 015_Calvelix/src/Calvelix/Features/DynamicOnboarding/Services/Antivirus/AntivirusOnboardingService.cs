@@ -138,7 +138,7 @@ namespace Calvelix.Features.DynamicOnboarding.Services.Antivirus
         
         private async Task<bool> IsFeatureAvailable()
         {
-            return await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.OnboardingAntivirus);
+            return await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Antivirus);
         }
         
         private async Task<bool> CheckIsAntivirusOnboarded()

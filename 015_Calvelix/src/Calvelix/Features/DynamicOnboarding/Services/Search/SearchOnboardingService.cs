@@ -42,7 +42,7 @@ namespace Calvelix.Features.DynamicOnboarding.Services.Search
 
         public async Task<OnboardingProductDetails> GetProductDetails()
         {
-            bool isSearchProductAvailable = await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.OnboardingSearch);
+            bool isSearchProductAvailable = await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Search);
             // Already onboarded means a search was run at some earlier time, as recorded by
             // SetIsSearchUsed below.
             bool isAlreadyOnboarded = await _onboardingStorage.GetIsSearchUsed();

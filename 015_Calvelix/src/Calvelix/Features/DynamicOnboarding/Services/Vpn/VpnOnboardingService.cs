@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using Calvelix.Common.Events.Messages;
 using Calvelix.Common.Notifications.Dialogs.Messages;
 using Calvelix.Domain.Analytics.EventsParameters.VpnEvents;
 using Calvelix.Domain.Features.FeaturesAvailability;
@@ -68,7 +67,7 @@ public class VpnOnboardingService : IVpnOnboardingService
         await _onboardingRepository.MigrateVpnPrecondition();
 
         var isVpnProductAvailable =
-            await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.GenericVpn);
+            await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Vpn);
 
         var isFirstVpnConnectionMade = await _onboardingRepository.GetIsFirstVpnConnectionMade();
 

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using Calvelix.Application;
-using Calvelix.Application.Screens;
 using Calvelix.Domain.Analytics;
 using Calvelix.Features.DynamicOnboarding.Services;
 using Calvelix.Features.DynamicOnboarding.Services.Alert;

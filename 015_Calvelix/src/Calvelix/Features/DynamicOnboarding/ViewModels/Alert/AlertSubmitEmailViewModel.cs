@@ -5,7 +5,6 @@ using Caliburn.Micro;
 using Calvelix.Application;
 using Calvelix.Application.Resources;
 using Calvelix.Common.Models;
-using Calvelix.Common.Notifications.Dialogs.Events;
 using Calvelix.Common.Notifications.Dialogs.Models;
 using Calvelix.Common.Notifications.Dialogs.Notifiers;
 using Calvelix.Controls.DesignSystem.TopNavigation.Models;
@@ -149,16 +148,16 @@ public class AlertSubmitEmailViewModel(
 
     private async Task ChangeScreenByEmailStatus(AlertEmailDetails emailDetails)
     {
-        // Verified and Monitored addresses need no further step and jump to the last screen,
-        // marking earlier screens complete; Unverified and any unknown status go to the next
+        // Active and Scanning addresses need no further step and jump to the last screen,
+        // marking earlier screens complete; Pending and any unknown status go to the next
         // screen.
         switch (emailDetails.Status)
         {
-            case AlertEmailStatus.Verified:
-            case AlertEmailStatus.Monitored:
+            case AlertEmailStatus.Active:
+            case AlertEmailStatus.Scanning:
                 await _eventAggregator.PublishOnUIThreadAsync(new LastScreen { CompletePreviousScreens = true });
                 break;
-            case AlertEmailStatus.Unverified:
+            case AlertEmailStatus.Pending:
             default:
                 await _eventAggregator.PublishOnUIThreadAsync(new NextScreen());
                 break;

@@ -25,7 +25,7 @@ namespace Calvelix.Features.EmailScamChecker.Queries.Handlers
         public async Task<bool> Handle(IsEmailScamCheckerFeatureAvailableQuery request,
             CancellationToken cancellationToken)
         {
-            return await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.EmailScamCheckerFeature);
+            return await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.EmailScamChecker);
         }
     }
 }

@@ -1,6 +1,5 @@
 using Calvelix.Domain.Features.DynamicOnboarding;
 using Calvelix.Features.DynamicOnboarding.Models;
-using Calvelix.Features.DynamicOnboarding.Models.TypedTasks;
 using Calvelix.Features.DynamicOnboarding.ViewModels.Antivirus;
 using Calvelix.Features.DynamicOnboarding.ViewModels.Antivirus.UsabilityFixes;
 using Calvelix.Infrastructure.Antivirus.Compatibility;

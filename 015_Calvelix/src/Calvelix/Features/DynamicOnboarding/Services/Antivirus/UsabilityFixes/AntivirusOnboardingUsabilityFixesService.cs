@@ -86,7 +86,7 @@ public class AntivirusOnboardingUsabilityFixesService : IAntivirusOnboardingServ
         
     private async Task<bool> IsFeatureAvailable()
     {
-        return await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.OnboardingAntivirus);
+        return await _featureAvailabilityProvider.IsFeatureAvailable(AvailableFeature.Antivirus);
     }
         
     private async Task<bool> CheckIsAntivirusOnboarded()

@@ -1,6 +1,5 @@
 using Calvelix.Domain.Features.DynamicOnboarding;
 using Calvelix.Features.DynamicOnboarding.Models;
-using Calvelix.Features.DynamicOnboarding.Models.Extensions;
 using Calvelix.Features.DynamicOnboarding.ViewModels.Search.UsabilityFixes;
 
 namespace Calvelix.Features.DynamicOnboarding.Services.Search.UsabilityFixes

@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using FluentResults;
 using Calvelix.Application;
-using Calvelix.Application.Screens;
 using Calvelix.Domain.Analytics;
 using Calvelix.Features.DynamicOnboarding.Services;
 using Calvelix.Features.DynamicOnboarding.Services.AlternativeId;

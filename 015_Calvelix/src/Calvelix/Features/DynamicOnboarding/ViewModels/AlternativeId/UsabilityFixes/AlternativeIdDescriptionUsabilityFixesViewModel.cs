@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using Reactive.Bindings;
 using Calvelix.Application;
-using Calvelix.Application.Screens;
 using Calvelix.Application.Resources;
 using Calvelix.Common.Models;
 using Calvelix.Common.Notifications.Dialogs.Models;

@@ -1,8 +1,9 @@
+using System;
+
 namespace Calvelix.Utilities.Parsing;
 
 /// <summary>
-/// Reads user-typed web addresses. Its namespace is 026's (Calvelix.Utilities.Parsing); it stands
-/// here until 026 holds it.
+/// Reads user-typed web addresses.
 /// </summary>
 public static class UriUtilities
 {
@@ -26,4 +27,9 @@ public static class UriUtilities
     }
 
     public static bool HasAbsolutePath(Uri uri) => uri.AbsolutePath.Trim('/').Length > 0;
+
+    /// <summary>
+    /// A typed address with a path beyond "/", such as "example.com/page"; read as Create does.
+    /// </summary>
+    public static bool HasAbsolutePath(this string address) => HasAbsolutePath(Create(address));
 }

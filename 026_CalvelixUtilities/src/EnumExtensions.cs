@@ -1,10 +1,10 @@
+using System;
 using System.ComponentModel;
 
 namespace Calvelix.Utilities;
 
 /// <summary>
-/// The exception that a mapping switch throws for an enum value it has no case for. Its namespace
-/// is 026's (Calvelix.Utilities); it stands here until 026 holds it.
+/// The exception that a mapping switch throws for an enum value it has no case for.
 /// </summary>
 public static class EnumExtensions
 {

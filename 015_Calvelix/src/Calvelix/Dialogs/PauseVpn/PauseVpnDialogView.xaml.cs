@@ -1,0 +1,11 @@
+using Calvelix.Controls.DesignSystem.Dialogs;
+
+namespace Calvelix.Dialogs.PauseVpn;
+
+public partial class PauseVpnDialogView : BaseDialog
+{
+    public PauseVpnDialogView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Home.Views;
+
+public partial class ConnectionMetricsView : UserControl
+{
+    public ConnectionMetricsView()
+    {
+        InitializeComponent();
+    }
+}
