@@ -5,6 +5,7 @@ using Calvelix.AntivirusService.Contracts.Quarantine.Models;
 using Calvelix.AntivirusService.Contracts.Scanning.Models;
 using Calvelix.AntivirusService.Features.Exclusions.Hubs;
 using Calvelix.AntivirusService.Features.ProtectionHistory.Hubs;
+using Calvelix.AntivirusService.Features.ProtectionStatus.Hubs;
 using Calvelix.AntivirusService.Features.Quarantine.Hubs;
 using Calvelix.AntivirusService.Features.Scanning.Hubs;
 using Calvelix.AntivirusService.Features.Settings.Hubs;
@@ -84,6 +85,18 @@ public class ScanJobTests
         Assert.Equal(1, scan.TotalThreatsFound);
         Assert.Equal(found, Assert.Single(await Threats.GetScanThreats(scan.ScanId)).Path);
         Assert.True(File.Exists(excluded));
+    }
+
+    [Fact]
+    public async Task After_a_completed_scan_the_protection_status_needs_no_scan_and_gives_its_end_time()
+    {
+        var before = DateTime.UtcNow.AddSeconds(-1);
+        await Scan(_host.NewFolder("status"));
+
+        var status = await _host.Container.Resolve<ProtectionStatusHub>().GetProtectionStatus();
+
+        Assert.False(status.IsScanNeeded);
+        Assert.True(status.LastCompletedScanEndTime >= before);
     }
 
     private static string WriteEicar(string folder, string name)

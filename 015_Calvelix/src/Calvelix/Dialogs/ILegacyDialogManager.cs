@@ -30,6 +30,10 @@ public interface ILegacyDialogManager : IDialogManagerBase
     Task LegacyShowFeedback(Domain.Feedback.Feedback feedback, DateTime? postponedUntil);
     Task LegacyShowKillSwitchNotification();
     Task LegacyShowScanResult(ScanResultModel scanResult);
+    /// <summary>
+    /// Completes when the dialog closes; Settings when the user chose to open the antivirus settings.
+    /// </summary>
+    Task<DialogResult> ShowStartFailedScanDialog();
     Task LegacyShowIpRotatorInfo();
     /// <summary>
     /// Synchronous, unlike LegacyCloseLoading, so showing the loading dialog cannot be awaited.

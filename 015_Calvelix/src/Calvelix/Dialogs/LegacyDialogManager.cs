@@ -99,6 +99,18 @@ public class LegacyDialogManager : DialogManagerBase, ILegacyDialogManager
 
     public Task LegacyShowScanResult(ScanResultModel scanResult) => Show<ScanResultDialogViewModel>(scanResult);
 
+    public async Task<DialogResult> ShowStartFailedScanDialog()
+    {
+        var result = DialogResult.Closed;
+        await Show(DialogIconType.Warning,
+            Texts.Antivirus_ScanStartFailedDialog_Message,
+            Texts.Antivirus_ScanStartFailedDialog_Description,
+            primaryActionText: Texts.Antivirus_ScanStartFailedDialog_PrimaryActionText,
+            primaryAction: () => result = DialogResult.Settings,
+            analyticsName: "ScanStartFailed");
+        return result;
+    }
+
     public Task LegacyShowIpRotatorInfo() =>
         Show(DialogIconType.Info,
             Texts.IpRotator_Title,

@@ -187,6 +187,11 @@ public class GlobalRouter : IGlobalRouter
         return TryGetRouter(out var router) && router.IsOpen<T>();
     }
 
+    public bool IsRootScreenActive<T>() where T : Screen
+    {
+        return _routers.TryGetValue(RouterType.Global, out var value) && value.Router.Opened is T;
+    }
+
     public async Task Open<T>(RouterType routerType) where T : Screen
     {
         await ChangeActiveRouter(routerType, router => router.Open<T>());

@@ -74,6 +74,14 @@ namespace Calvelix.Routing
         bool IsOpen<T>() where T : Screen;
 
         /// <summary>
+        ///     Determines if the screen shown in the global (root) router is of the specified type.
+        /// </summary>
+        /// <typeparam name="T">
+        ///     A type derived from <see cref="Screen" />.
+        /// </typeparam>
+        bool IsRootScreenActive<T>() where T : Screen;
+
+        /// <summary>
         ///     Navigates to the previous <see cref="Screen" />.
         /// </summary>
         Task GoBack();

@@ -1,3 +1,4 @@
+using Calvelix.AntivirusService.Contracts.RealtimeProtection.Models;
 using Calvelix.AntivirusService.Contracts.ProtectionStatus.Models;
 
 namespace Calvelix.AntivirusService.Contracts.ProtectionStatus.Events;
@@ -12,4 +13,16 @@ public record ProtectionStatusChanged
     public required bool IsWebProtectionOn { get; init; }
     public required bool IsScheduledFullScanOn { get; init; }
     public required bool IsScheduledQuickScanOn { get; init; }
+    /// <summary>
+    /// Unknown when the service didn't say (an older service, or a status built by the client).
+    /// </summary>
+    public RealtimeProtectionStatus RealtimeProtectionStatus { get; init; } = RealtimeProtectionStatus.Unknown;
+    /// <summary>
+    /// True when no scan has completed for too long (or ever).
+    /// </summary>
+    public bool IsScanNeeded { get; init; }
+    /// <summary>
+    /// Null when no completed scan is recorded.
+    /// </summary>
+    public DateTime? LastCompletedScanEndTime { get; init; }
 }

@@ -10,12 +10,12 @@ namespace Calvelix.Messaging.Reactive;
 /// Bridges event aggregator messages of type T into an Rx stream. Disposing it stops delivery and
 /// completes nothing further.
 /// </summary>
-public class EventAggregatorObservable<T> : IHandle<T>, IObservable<T>, IDisposable where T : class
+public class EventAggregatorObservable<T> : Caliburn.Micro.IHandle<T>, IObservable<T>, IDisposable where T : class
 {
-    private readonly IEventAggregator _eventAggregator;
+    private readonly Caliburn.Micro.IEventAggregator _eventAggregator;
     private readonly Subject<T> _subject;
 
-    public EventAggregatorObservable(IEventAggregator eventAggregator)
+    public EventAggregatorObservable(Caliburn.Micro.IEventAggregator eventAggregator)
     {
         _eventAggregator = eventAggregator;
 

@@ -50,13 +50,13 @@ public class NotificationCenterFeatureFilter : INotificationCenterFeatureFilter
 
     private static bool HandleFeatureState(FeatureState requiredState, bool isEnabled)
     {
-        // AllowNo accepts either state, Sync needs the feature on, and Down needs it off. For
-        // example, Down with the feature on gives false. Any other value hides the message.
+        // NotApplicable accepts either state, On needs the feature on, and Off needs it off. For
+        // example, Off with the feature on gives false. Any other value hides the message.
         return requiredState switch
         {
-            FeatureState.AllowNo => true,
-            FeatureState.Sync => isEnabled,
-            FeatureState.Down => !isEnabled,
+            FeatureState.NotApplicable => true,
+            FeatureState.On => isEnabled,
+            FeatureState.Off => !isEnabled,
             _ => false
         };
     }

@@ -9,5 +9,6 @@ public enum OverlayOnboardingParent
     /// Default value, meaning no parent is assigned.
     /// </summary>
     None,
-    AntivirusSettings
+    AntivirusSettings,
+    VpnDashboard
 }

@@ -9,5 +9,8 @@ public enum OverlayOnboardingPosition
     /// Default value, meaning no target element is assigned.
     /// </summary>
     None,
-    TrustedAppList
+    TrustedAppList,
+    QuickConnect,
+    ConnectionMetrics,
+    RecentLocations
 }

@@ -5,5 +5,6 @@ namespace Calvelix.OverlayOnboarding.Enums;
 /// </summary>
 public enum OverlayOnboardingType
 {
-    WebcamProtection
+    WebcamProtection,
+    VpnScreen
 }

@@ -12,7 +12,10 @@ namespace Calvelix.OverlayOnboarding.Mapping
         public static readonly Dictionary<OverlayOnboardingPosition, OverlayOnboardingParent> Variations = new()
         {
             { OverlayOnboardingPosition.None, OverlayOnboardingParent.None },
-            { OverlayOnboardingPosition.TrustedAppList, OverlayOnboardingParent.AntivirusSettings }
+            { OverlayOnboardingPosition.TrustedAppList, OverlayOnboardingParent.AntivirusSettings },
+            { OverlayOnboardingPosition.QuickConnect, OverlayOnboardingParent.VpnDashboard },
+            { OverlayOnboardingPosition.ConnectionMetrics, OverlayOnboardingParent.VpnDashboard },
+            { OverlayOnboardingPosition.RecentLocations, OverlayOnboardingParent.VpnDashboard }
         };
     }
 }

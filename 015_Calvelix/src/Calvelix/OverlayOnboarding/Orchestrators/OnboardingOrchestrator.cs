@@ -58,6 +58,16 @@ namespace Calvelix.OverlayOnboarding.Orchestrators
             where T : OverlayOnboardingTip =>
             Steps.AddStep(a =>
                               OnboardingService.ShowInAntivirusTab<T>(position, pointDirections, tipPositionRelativeToTarget, a.StepNo, a.TotalSteps));
+
+        /// <summary>
+        /// Registers a step that shows tip T in the VPN tab, like AddStepForAntivirusToCollection.
+        /// </summary>
+        protected void AddStepToCollection<T>(OverlayOnboardingPosition position,
+                                              Dock[] pointDirections,
+                                              Dock tipPositionRelativeToTarget)
+            where T : OverlayOnboardingTip =>
+            Steps.AddStep(a =>
+                              OnboardingService.ShowInVpnTab<T>(position, pointDirections, tipPositionRelativeToTarget, a.StepNo, a.TotalSteps));
     }
 
 }

@@ -26,6 +26,22 @@ public interface IOverlayOnboardingService
 
     Task CloseInAntivirus();
 
+    /// <summary>
+    /// Shows tip T at the given position in the VPN tab, like ShowInAntivirusTab.
+    /// </summary>
+    Task ShowInVpnTab<T>(
+        OverlayOnboardingPosition position,
+        Dock[] pointDirections,
+        Dock tipPositionRelativeToTarget,
+        int currentStep,
+        int totalSteps)
+        where T : OverlayOnboardingTip;
+
+    /// <summary>
+    /// Asks the orchestrator of the given onboarding to show its next incomplete step.
+    /// </summary>
+    Task TriggerNextOnboardingStep(OverlayOnboardingType type);
+
     Task CompleteOnboarding(OverlayOnboardingType onboardingType);
 
     /// <summary>

@@ -53,6 +53,17 @@ namespace Calvelix.OverlayOnboarding.Service
         public async Task CloseInAntivirus() =>
             await CloseOverlayOnboardingTip(SidebarWindows.Antivirus);
 
+        public async Task ShowInVpnTab<T>(OverlayOnboardingPosition position,
+                                          Dock[] pointDirections,
+                                          Dock tipPositionRelativeToTarget,
+                                          int currentStep,
+                                          int totalSteps)
+            where T : OverlayOnboardingTip =>
+            await ShowOverlayOnboardingTip<T>(SidebarWindows.Vpn, position, pointDirections, tipPositionRelativeToTarget, currentStep, totalSteps);
+
+        public async Task TriggerNextOnboardingStep(OverlayOnboardingType type) =>
+            await _eventAggregator.PublishOnUIThreadAsync(new TriggerNextOverlayOnboardingStep(type));
+
         public async Task CompleteOnboarding(OverlayOnboardingType onboardingType) =>
             await _eventAggregator.PublishOnUIThreadAsync(new CompleteOverlayOnboarding(onboardingType));
 

@@ -4,6 +4,7 @@ using CommunityToolkit.Mvvm.Input;
 using Calvelix.Application;
 using Calvelix.Common.Routing.Services;
 using Calvelix.Domain.Analytics;
+using Calvelix.Settings.Models;
 using Calvelix.Settings.ViewModels;
 
 namespace TelleRen.AdvancedFeatures.ViewModels;

@@ -84,21 +84,21 @@ public class StartViewModel : Conductor<Screen>.Collection.AllActive,
     {
         switch (message.CurrentRestrictedApiMode)
         {
-            case RestrictedApiMode.Domain:
+            case RestrictedApiMode.Ptr:
                 // Arguments in order: notice, standard API, PTR API, time domain, time proxy. Each
                 // stricter mode enables one more flag.
                 SetRestrictedModeNotification(true, true, true, false, false);
 
                 break;
-            case RestrictedApiMode.DomainTime:
+            case RestrictedApiMode.TimeDomain:
                 SetRestrictedModeNotification(true, true, true, true, false);
 
                 break;
-            case RestrictedApiMode.DomainTimeProxy:
+            case RestrictedApiMode.TimeProxy:
                 SetRestrictedModeNotification(true, true, true, true, true);
 
                 break;
-            case RestrictedApiMode.NoRestrictions:
+            case RestrictedApiMode.Standard:
             // Unknown modes are treated like no restrictions and hide every notice.
             default:
                 SetRestrictedModeNotification(false, false, false, false, false);

@@ -26,7 +26,7 @@ public interface IUserNotifier
     /// Parameters are passed positionally to the notification view model, so their order and count
     /// must match what that view model expects.
     /// </summary>
-    Task ShowProductNotification<TNotification>(ProductType productType, NotificationCategoryType notificationCategoryType, object[] notificationParameters)
+    Task ShowProductNotification<TNotification>(ProductType productType, NotificationCategoryType notificationCategoryType, params object[] notificationParameters)
         where TNotification : CustomNotificationViewModel;
     Task ShowProductNotification(ProductType productType, NotificationModel model);
     Task ShowNotification(NotificationModel model);

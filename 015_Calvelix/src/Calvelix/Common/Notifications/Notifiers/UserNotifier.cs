@@ -28,7 +28,7 @@ public class UserNotifier : IUserNotifier
 		_userNotifierRule = userNotifierRule;
 	}
 
-	public async Task ShowProductNotification<TNotification>(ProductType productType, NotificationCategoryType notificationCategoryType, object[] notificationParameters) where TNotification : CustomNotificationViewModel
+	public async Task ShowProductNotification<TNotification>(ProductType productType, NotificationCategoryType notificationCategoryType, params object[] notificationParameters) where TNotification : CustomNotificationViewModel
 	{
 		// Any result other than Notification, including Dialog, drops the message: this overload
 		// has no dialog to fall back on.

@@ -163,7 +163,7 @@ public class NoAntivirusViewModel : AppScreen,
         await _settingsStorage.SaveWasThreatsRemainingShown();
     }
 
-    private void SetReminderText(Option<AntivirusReminder> reminder)
+    private void SetReminderText(Option<Domain.Antivirus.AntivirusReminder.AntivirusReminder> reminder)
     {
         // A set reminder shows its date in the user's culture; an empty option shows the default
         // prompt.

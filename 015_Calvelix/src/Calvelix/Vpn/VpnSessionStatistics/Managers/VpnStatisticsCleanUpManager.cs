@@ -54,7 +54,7 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Managers
             // Example: with a one-hour ReadyToSendInterval at 12:00 UTC, the threshold is 11:00
             // UTC.
             var timeThreshold = _timeProvider.NowUtc() - _sessionAnalyticsOptions.ReadyToSendInterval;
-            var deletionCandidate = await _vpnStatisticsRepository.GetReadyStatisticsWithUpdatedState(VpnStatisticsState.Sent, timeThreshold);
+            var deletionCandidate = await _vpnStatisticsRepository.GetReadyStatisticsWithUpdatedState(VpnStatisticsState.MarkedForDeletion, timeThreshold);
             // Deletion only proceeds when the repository returned a candidate for this state
             // change; a null result skips it.
             if (deletionCandidate == null)

@@ -52,7 +52,7 @@ public class VpnStatisticsSynchronizer<T> : ISessionStatsSynchronizer<T>
         // A failed send puts the record back to ReadyToSend so a later call retries it, while
         // success marks it for deletion.
         var isSuccess = (await _synchronizationJob.Execute(analytics)).IsSuccess;
-        var status = isSuccess ? VpnStatisticsState.MarkedForDeletion : VpnStatisticsState.ReadyToSend;
+        var status = isSuccess ? VpnStatisticsState.MarkedForDeletion : VpnStatisticsState.Ready;
         await UpdateStatisticsStatus(sessionStats.SessionId, status);
         
         // This runs even when the status update failed, and it also clears records that were
@@ -67,7 +67,7 @@ public class VpnStatisticsSynchronizer<T> : ISessionStatsSynchronizer<T>
             // Claims one ready record by locking it, with the time cut-off passed along as now
             // minus ReadyToSendInterval.
             return await _vpnStatisticsRepository.GetReadyStatisticsWithUpdatedState(
-                VpnStatisticsState.ReadyToSendLocked,
+                VpnStatisticsState.Synchronizing,
                 _timeProvider.NowUtc().Subtract(_options.ReadyToSendInterval));
         }
         catch (Exception ex)

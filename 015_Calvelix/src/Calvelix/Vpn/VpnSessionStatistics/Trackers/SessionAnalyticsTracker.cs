@@ -209,7 +209,7 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
             var sessionStatistics = new VpnStatisticsModel<VpnSessionStatistics>
             {
                 SessionId = sessionId,
-                State = VpnStatisticsState.Pending,
+                State = VpnStatisticsState.InProgress,
                 CreatedOn = createdAt.UtcDateTime,
                 Data = new VpnSessionStatistics
                 {

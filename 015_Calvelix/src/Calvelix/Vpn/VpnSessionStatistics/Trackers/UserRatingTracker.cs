@@ -100,7 +100,7 @@ public class UserRatingTracker : AnalyticsTracker
             SessionId = sessionId,
             CreatedOn = created,
             Data = CreateUserRatingStatistics(sessionId, data, offsetNow),
-            State = VpnStatisticsState.ReadyToSend
+            State = VpnStatisticsState.Ready
         };
     }
     

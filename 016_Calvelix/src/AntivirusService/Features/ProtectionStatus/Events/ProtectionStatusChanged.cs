@@ -1,4 +1,5 @@
 using Calvelix.AntivirusService.Contracts.ProtectionStatus.Models;
+using Calvelix.AntivirusService.Contracts.RealtimeProtection.Models;
 using Calvelix.Messaging;
 
 namespace Calvelix.AntivirusService.Features.ProtectionStatus.Events;
@@ -18,4 +19,10 @@ public record ProtectionStatusChanged : IEvent
     public required bool IsScheduledFullScanOn { get; init; }
 
     public required bool IsScheduledQuickScanOn { get; init; }
+
+    public required RealtimeProtectionStatus RealtimeProtectionStatus { get; init; }
+
+    public required bool IsScanNeeded { get; init; }
+
+    public DateTime? LastCompletedScanEndTime { get; init; }
 }

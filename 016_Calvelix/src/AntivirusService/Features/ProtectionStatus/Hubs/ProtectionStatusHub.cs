@@ -29,7 +29,10 @@ public class ProtectionStatusHub : IProtectionStatusHubServer
             IsRealtimeProtectionOn = response.IsRealtimeProtectionOn,
             IsWebProtectionOn = response.IsWebProtectionOn,
             IsScheduledFullScanOn = response.IsScheduledFullScanOn,
-            IsScheduledQuickScanOn = response.IsScheduledQuickScanOn
+            IsScheduledQuickScanOn = response.IsScheduledQuickScanOn,
+            RealtimeProtectionStatus = response.RealtimeProtectionStatus,
+            IsScanNeeded = response.IsScanNeeded,
+            LastCompletedScanEndTime = response.LastCompletedScanEndTime
         };
     }
 

@@ -65,7 +65,10 @@ public class ProtectionStatusNotificationManager :
             IsWebProtectionOn = status.IsWebProtectionOn,
             IsScheduledQuickScanOn = status.IsScheduledQuickScanOn,
             IsScheduledFullScanOn = status.IsScheduledFullScanOn,
-            ProtectionState = status.ProtectionState
+            ProtectionState = status.ProtectionState,
+            RealtimeProtectionStatus = status.RealtimeProtectionStatus,
+            IsScanNeeded = status.IsScanNeeded,
+            LastCompletedScanEndTime = status.LastCompletedScanEndTime
         };
 
         await _eventAggregator.PublishAsync(message);

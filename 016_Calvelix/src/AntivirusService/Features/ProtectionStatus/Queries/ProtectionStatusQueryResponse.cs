@@ -1,4 +1,5 @@
 using Calvelix.AntivirusService.Contracts.ProtectionStatus.Models;
+using Calvelix.AntivirusService.Contracts.RealtimeProtection.Models;
 
 namespace Calvelix.AntivirusService.Features.ProtectionStatus.Queries;
 
@@ -9,4 +10,7 @@ public record ProtectionStatusQueryResponse
     public required bool IsScheduledQuickScanOn { get; init; }
     public required bool IsScheduledFullScanOn { get; init; }
     public required ProtectionState ProtectionState { get; init; }
+    public required RealtimeProtectionStatus RealtimeProtectionStatus { get; init; }
+    public required bool IsScanNeeded { get; init; }
+    public DateTime? LastCompletedScanEndTime { get; init; }
 }

@@ -86,10 +86,10 @@ public class TestAvSetupResultNotificationTriggerViewModel : AppScreen, IDisposa
         {
             IsRebootNeeded = IsRebootNeeded.Value,
             LastStepExecuted = SelectedSetupStep.Value.Type,
-            PreviousSetupDetails = (FailureReason.SetupCompleted, DateTime.MinValue),
+            PreviousSetupDetails = (FailureReason.None, DateTime.MinValue),
             Reason = SelectedFailureReason.Value.Type,
             SetupReason = SelectedSetupReason.Value.Type,
-            WasSuccess = SelectedFailureReason.Value.Type == FailureReason.SetupCompleted
+            WasSuccess = SelectedFailureReason.Value.Type == FailureReason.None
         };
 
         await EventAggregator.PublishOnCurrentThreadAsync(notificationMessage);

@@ -49,7 +49,7 @@ namespace Calvelix.Features.DynamicOnboarding.ViewModels.Antivirus
         {
             // Only a failed setup caused by refused admin rights is handled here; successes and
             // other failures are left to other handlers.
-            var wasAdminRightsReject = message is { WasSuccess: false, Reason: FailureReason.AdminRightsReject };
+            var wasAdminRightsReject = message is { WasSuccess: false, Reason: FailureReason.AdminRightsRejected };
 
             if (!wasAdminRightsReject)
             {

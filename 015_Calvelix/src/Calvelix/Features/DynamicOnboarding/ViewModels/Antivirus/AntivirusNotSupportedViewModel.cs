@@ -47,8 +47,8 @@ namespace Calvelix.Features.DynamicOnboarding.ViewModels.Antivirus
             // previous value, which stays null on first activation.
             _analyticsLabel = compatibilityStatus switch
             {
-                AntivirusCompatibilityStatus.UpdateWindows or AntivirusCompatibilityStatus.UpdateWindowsForAntivirusCompatibility => "outdated_os_version",
-                AntivirusCompatibilityStatus.OperatingSystemNotSupported => "os_not_supported",
+                AntivirusCompatibilityStatus.WindowsVersionUpdateRequired or AntivirusCompatibilityStatus.AcsNotSupported => "outdated_os_version",
+                AntivirusCompatibilityStatus.WindowsVersionNotSupported => "os_not_supported",
                 _ => _analyticsLabel
             };
 
@@ -71,7 +71,7 @@ namespace Calvelix.Features.DynamicOnboarding.ViewModels.Antivirus
 
         private void SetTranslations(AntivirusCompatibilityStatus antivirusCompatibilityStatus)
         {
-            bool shouldShowAcsContent = antivirusCompatibilityStatus is AntivirusCompatibilityStatus.UpdateWindowsForAntivirusCompatibility or AntivirusCompatibilityStatus.UpdateWindows;
+            bool shouldShowAcsContent = antivirusCompatibilityStatus is AntivirusCompatibilityStatus.AcsNotSupported or AntivirusCompatibilityStatus.WindowsVersionUpdateRequired;
 
             Title.Value = shouldShowAcsContent ? Texts.DynamicOnboarding_Antivirus_AcsUnsupportedScreen_Title : Texts.DynamicOnboarding_Antivirus_UnsupportedScreen_Title;
             Description.Value = shouldShowAcsContent ? Texts.DynamicOnboarding_Antivirus_AcsUnsupportedScreen_Description : Texts.DynamicOnboarding_Antivirus_UnsupportedScreen_Description;

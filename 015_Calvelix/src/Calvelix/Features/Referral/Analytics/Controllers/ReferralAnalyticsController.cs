@@ -31,8 +31,8 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         public async Task SendCopyLinkClickedAnalytics(RewardType reward, ReferralOpenedVia openedVia)
         {
             await _analyticsController.TriggerButtonClickEvent(
-                eventAction: "RaFCopyReferralLink",
-                eventLabel: GetReferralRewardsAnalyticsLabel(reward, openedVia)
+                action: "RaFCopyReferralLink",
+                label: GetReferralRewardsAnalyticsLabel(reward, openedVia)
             );
         }
 
@@ -48,8 +48,8 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         public async Task SendReferralWithSocialsScreenViewedAnalytics(RewardType reward, ReferralOpenedVia openedVia)
         {
             await _analyticsController.TriggerScreenViewEvent(
-                screenName: "ReferAFriend",
-                eventLabel: GetReferralRewardsAnalyticsLabel(reward, openedVia)
+                action: "ReferAFriend",
+                label: GetReferralRewardsAnalyticsLabel(reward, openedVia)
             );
         }
 
@@ -85,14 +85,14 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         public async Task SendReferralUnavailableDialogViewedAnalytics()
         {
             await _analyticsController.TriggerScreenViewEvent(
-                screenName: "Error",
-                eventLabel: "RaFNoActivePlan"
+                action: "Error",
+                label: "RaFNoActivePlan"
             );
         }
 
         public async Task SendReferralLegacyScreenViewedAnalytics()
         {
-            await _analyticsController.TriggerScreenViewEvent(screenName: "ReferAFriend");
+            await _analyticsController.TriggerScreenViewEvent(action: "ReferAFriend");
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         public async Task SendNotificationViewedAnalytics(RewardType reward)
         {
             await _analyticsController.TriggerDialogEvent(
-                dialogAction: GetReferralAnalyticsAction(reward),
+                action: GetReferralAnalyticsAction(reward),
                 trigger: "home"
             );
         }
@@ -110,23 +110,23 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         public async Task SendNotificationClosedAnalytics(RewardType reward)
         {
             await _analyticsController.TriggerButtonClickEvent(
-                eventAction: GetNotificationAnalyticsActionForClick(reward),
-                eventLabel: "close"
+                action: GetNotificationAnalyticsActionForClick(reward),
+                label: "close"
             );
         }
 
         public async Task SendNotificationActivatedAnalytics(RewardType reward)
         {
             await _analyticsController.TriggerButtonClickEvent(
-                eventAction: GetNotificationAnalyticsActionForClick(reward),
-                eventLabel: "cta"
+                action: GetNotificationAnalyticsActionForClick(reward),
+                label: "cta"
             );
         }
 
         public async Task SendBannerViewedAnalytics(RewardType reward)
         {
             await _analyticsController.TriggerDialogEvent(
-                dialogAction: GetReferralAnalyticsAction(reward),
+                action: GetReferralAnalyticsAction(reward),
                 trigger: "settings"
             );
         }
@@ -134,16 +134,16 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         public async Task SendBannerClosedAnalytics(RewardType reward)
         {
             await _analyticsController.TriggerButtonClickEvent(
-                eventAction: GetBannerAnalyticsActionForClick(reward),
-                eventLabel: "close"
+                action: GetBannerAnalyticsActionForClick(reward),
+                label: "close"
             );
         }
 
         public async Task SendBannerActivatedAnalytics(RewardType reward)
         {
             await _analyticsController.TriggerButtonClickEvent(
-                eventAction: GetBannerAnalyticsActionForClick(reward),
-                eventLabel: "cta"
+                action: GetBannerAnalyticsActionForClick(reward),
+                label: "cta"
             );
         }
 
@@ -154,8 +154,8 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         private async Task SendShareOnSocialsClickedAnalytics(RewardType reward, ReferralOpenedVia openedVia, string labelPostfix)
         {
             await _analyticsController.TriggerButtonClickEvent(
-                eventAction: "RaFShareLink",
-                eventLabel: GetReferralRewardsAnalyticsLabel(reward, openedVia) + labelPostfix
+                action: "RaFShareLink",
+                label: GetReferralRewardsAnalyticsLabel(reward, openedVia) + labelPostfix
             );
         }
 
@@ -180,8 +180,8 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
             string labelPostfix)
         {
             await _analyticsController.TriggerButtonClickEvent(
-                eventAction: "RaFCopyReferralMessage",
-                eventLabel: GetReferralRewardsAnalyticsLabel(reward, openedVia) + labelPostfix
+                action: "RaFCopyReferralMessage",
+                label: GetReferralRewardsAnalyticsLabel(reward, openedVia) + labelPostfix
             );
         }
 

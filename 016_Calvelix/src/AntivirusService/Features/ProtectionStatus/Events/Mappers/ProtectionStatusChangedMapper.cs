@@ -19,6 +19,9 @@ public class ProtectionStatusChangedMapper : EventMapper<ProtectionStatusChanged
             IsScheduledQuickScanOn = @event.IsScheduledQuickScanOn,
             IsScheduledFullScanOn = @event.IsScheduledFullScanOn,
             IsWebProtectionOn = @event.IsWebProtectionOn,
+            RealtimeProtectionStatus = @event.RealtimeProtectionStatus,
+            IsScanNeeded = @event.IsScanNeeded,
+            LastCompletedScanEndTime = @event.LastCompletedScanEndTime,
         };
     }
 }

@@ -6,13 +6,14 @@ using TelleRen.Core.Contracts.RealtimeProtection;
 using TelleRen.Persistence.Contracts.Scanning;
 using Calvelix.AntivirusService.Features.ProtectionStatus.Models;
 using Calvelix.AntivirusService.Features.ProtectionStatus.Updaters;
+using Calvelix.AntivirusService.Features.RealtimeProtection.Mappers;
 using Calvelix.Utilities.Timing;
 
 namespace Calvelix.AntivirusService.Features.ProtectionStatus.Queries.Handlers;
 
 /// <summary>
-/// Copies the current status from the updater into a response; no data is read from the scan
-/// repository or the scanner here.
+/// Copies the current status from the updater into a response, with the scanner's realtime status
+/// and the last completed scan read from the scan repository.
 /// </summary>
 public class ProtectionStatusQueryHandler : IRequestHandler<ProtectionStatusQuery, ProtectionStatusQueryResponse>
 {
@@ -39,6 +40,7 @@ public class ProtectionStatusQueryHandler : IRequestHandler<ProtectionStatusQuer
         // The response fields are taken one by one from this status, so a new status field needs a
         // matching response property.
         var status = await _protectionStatusManager.GetProtectionStatus();
+        var lastCompletedScanEndTime = await GetLastCompletedScanEndTime();
 
         return new ProtectionStatusQueryResponse
         {
@@ -46,8 +48,20 @@ public class ProtectionStatusQueryHandler : IRequestHandler<ProtectionStatusQuer
             IsWebProtectionOn = status.IsWebProtectionOn,
             IsScheduledFullScanOn = status.IsScheduledFullScanOn,
             IsScheduledQuickScanOn = status.IsScheduledQuickScanOn,
-            ProtectionState = status.ProtectionState
+            ProtectionState = status.ProtectionState,
+            RealtimeProtectionStatus = _realtimeProtectionScanner.Status.ToExternal(),
+            IsScanNeeded = IsScanNeeded(lastCompletedScanEndTime),
+            LastCompletedScanEndTime = lastCompletedScanEndTime
         };
+    }
+
+    /// <summary>
+    /// A scan is needed when none has completed, or the last one ended more than the threshold ago.
+    /// </summary>
+    private bool IsScanNeeded(DateTime? lastCompletedScanEndTime)
+    {
+        return lastCompletedScanEndTime is null
+               || _timeProvider.NowUtc() - lastCompletedScanEndTime.Value > _scanNeededThreshold;
     }
 
     /// <summary>
