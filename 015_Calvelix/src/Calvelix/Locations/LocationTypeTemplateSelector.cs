@@ -26,7 +26,7 @@ namespace Calvelix.Locations
 
             // FindResource throws when a key is absent; if there is no main window the
             // null-conditional yields null and no template is applied.
-            var window = Application.Current.MainWindow;
+            var window = System.Windows.Application.Current.MainWindow;
             // Chain-editor lists reuse the same item types but need their own templates, so the
             // list purpose is read from the hosting view.
             var isChainEditorTemplate = GetLocationsListPurpose(container) is LocationPurpose.MultiHopLocationEditor;
