@@ -71,6 +71,7 @@ namespace Calvelix
                 .Where(type => type.Name.EndsWith("ViewModel") && typeof(INotifyPropertyChanged).IsAssignableFrom(type))
                 .AsSelf()
                 .PreserveExistingDefaults();
+            builder.RegisterType<SpeedTest.SpeedTestLocationFilter>().AsSelf().SingleInstance();
             builder.RegisterType<ViewModelProvider>()
                 .As<IViewModelProvider>()
                 .SingleInstance();

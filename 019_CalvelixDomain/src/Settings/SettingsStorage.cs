@@ -701,6 +701,11 @@ namespace Calvelix.Domain.Settings
         {
             await Save(settings => settings.WasKillSwitchExplained = true);
         }
+
+        public async Task SaveWasOnboarded()
+        {
+            await Save(settings => settings.WasOnboarded = true);
+        }
         
         public async Task SaveIsIpRotatorEnabled(bool isIpRotatorEnabled)
         {
@@ -973,6 +978,12 @@ namespace Calvelix.Domain.Settings
         {
             var settings = await _settingsStorage.GetUserSettings();
             return settings.WasKillSwitchExplained;
+        }
+
+        public async Task<bool> GetWasOnboarded()
+        {
+            var settings = await _settingsStorage.GetUserSettings();
+            return settings.WasOnboarded;
         }
 
         public async Task<OptimalLocationType> GetOptimalLocationType()

@@ -37,7 +37,7 @@ public class UIKillSwitchOption : PropertyChangedBase
     {
         switch (KillSwitchOption)
         {
-            case KillSwitchOptions.SoftDisconnect:
+            case KillSwitchOptions.Soft:
                 KillSwitchOptionName = Texts.ResourceManager.GetString("KillSwitchOptionsScreen_KillSwitchOptions_Soft", culture ?? Texts.Culture);
                 break;
             case KillSwitchOptions.Strict:

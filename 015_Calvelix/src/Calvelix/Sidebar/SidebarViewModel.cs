@@ -140,10 +140,7 @@ namespace Calvelix.Sidebar
             NotifyOfPropertyChange(nameof(ActiveWindow));
             // Other components follow the highlighted tab through this message, which is published
             // after ActiveWindow is updated.
-            await PublishMessageSilently(new ActiveTabChanged
-            {
-                Tab = ActiveWindow
-            });
+            await PublishMessageSilently(new SidebarChanged(ActiveWindow));
         }
 
         public Task HandleAsync(BadgeStatusChanged message, CancellationToken cancellationToken)

@@ -52,14 +52,14 @@ namespace Calvelix.Application.EventSubscriptions
             // The date the user originally picked is kept by the local functions, so Try again
             // reuses that same value.
             await _dialogManager.Show(
-                iconType: DialogTemplate.DialogIconType.Warning,
+                dialogType: DialogTemplate.DialogIconType.Warning,
                 header: Texts.AntivirusReminder_CouldntSet,
-                details: Texts.AntivirusReminder_SomethingWentWrong,
-                primaryButtonText: Texts.AntivirusSetup_UpdateFailedDialog_PrimaryActionText,
-                secondaryButtonText: Texts.Close_Text,
+                message: Texts.AntivirusReminder_SomethingWentWrong,
+                primaryActionText: Texts.AntivirusSetup_UpdateFailedDialog_PrimaryActionText,
+                secondaryActionText: Texts.Close_Text,
                 primaryAction: async () => await TryAgain(),
                 secondaryAction: OnClosePressed,
-                loggingId: "AntivirusReminderUpdateFailed");
+                analyticsName: "AntivirusReminderUpdateFailed");
 
             return;
 

@@ -83,11 +83,11 @@ namespace Calvelix.Application.EventSubscriptions
         private async Task ShowAutoconnectErrorDialog()
         {
             await _dialogManager.Show(
-                iconType: DialogTemplate.DialogIconType.Info,
+                dialogType: DialogTemplate.DialogIconType.Info,
                 header: Texts.AutoConnect_ModalError_Header3_Text,
-                details: Texts.AutoConnect_ModalError_Details3_Text,
-                primaryButtonText: Texts.ErrorModal_ChooseNewLocation_ButtonText,
-                secondaryButtonText: Texts.AutoConnect_ErrorModal_ContinueFastest_ButtonText,
+                message: Texts.AutoConnect_ModalError_Details3_Text,
+                primaryActionText: Texts.ErrorModal_ChooseNewLocation_ButtonText,
+                secondaryActionText: Texts.AutoConnect_ErrorModal_ContinueFastest_ButtonText,
                 primaryAction: async () =>
                 {
                     await _appNavigator.OpenScreen(RouterType.Settings, _locationsBaseFactory.Invoke(LocationPurpose.AutoConnectSelection));
@@ -95,8 +95,8 @@ namespace Calvelix.Application.EventSubscriptions
                     // the screen doesn't throw.
                     SendAnalyticsEvent("ChooseNewLocation");
                 }, secondaryAction: () => SendAnalyticsEvent("ContinueWithFastest"),
-                closeAction: () => SendAnalyticsEvent("CloseDialog"),
-                loggingId: "AutoConnectLocationUnavailable");
+                closeButtonAction: () => SendAnalyticsEvent("CloseDialog"),
+                analyticsName: "AutoConnectLocationUnavailable");
         }
 
         private void SendAnalyticsEvent(string name) =>

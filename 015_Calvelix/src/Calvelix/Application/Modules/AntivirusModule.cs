@@ -18,7 +18,6 @@ using TelleRen.Setup.Registration;
 using TelleRen.Startup.Managers;
 using TelleRen.Threats;
 using TelleRen.WebcamProtection.Notifiers;
-using Calvelix.Application.Common;
 using Calvelix.Common.Security.Validators;
 using Calvelix.Common.Service;
 using Calvelix.Communication.Internal.Client.Common;
@@ -283,7 +282,7 @@ public sealed class AntivirusModule : ModuleBase
         // AntivirusReminderManager. GetValue<TimeSpan> yields TimeSpan.Zero when the key is
         // missing or empty, and the reminder then gets a zero interval.
         builder.RegisterType<AntivirusReminderManager>()
-            .WithParameter(nameof(AntivirusReminderManager.RemindAboutDisabledProtectionInDays), Configuration.GetValue<TimeSpan>(nameof(AntivirusReminderManager.RemindAboutDisabledProtectionInDays)))
+            .WithParameter("reminderCheckInterval", Configuration.GetValue<TimeSpan>("AntivirusReminderCheckInterval"))
             .AsImplementedInterfaces()
             .SingleInstance();
 

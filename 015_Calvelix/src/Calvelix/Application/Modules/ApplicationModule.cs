@@ -255,7 +255,7 @@ namespace Calvelix.Application.Modules
             // This is the project's Utilities.Registration.IServiceProvider, not
             // System.IServiceProvider. It is qualified because both names are in scope.
             builder.RegisterType<ServiceProvider>()
-                .As<Utilities.Registration.IServiceProvider>();
+                .As<Calvelix.Utilities.Registration.IServiceProvider>();
             builder.RegisterType<AntivirusAnalytics>()
                 .As<IAntivirusAnalytics>()
                 .SingleInstance();

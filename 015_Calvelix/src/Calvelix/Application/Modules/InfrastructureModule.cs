@@ -304,13 +304,13 @@ namespace Calvelix.Application.Modules
             builder.RegisterType<AppUpdater>().WithParameter(new TypedParameter(typeof(Version), Assembly.GetEntryAssembly()?.GetName().Version)).As<IAppUpdater>().SingleInstance();
             builder.Register(_ => JsonSerializer.CreateDefault());
 
-            // The four cache paths are bound to parameter names. Renaming those fields breaks
+            // The four cache paths are bound to parameter names. Renaming those parameters breaks
             // resolution at run time.
             builder.RegisterType<JsonToFileLocationsCache>()
-                .WithParameter(nameof(JsonToFileLocationsCache._generalLocationsCacheFilePath), DbPaths.GeneralLocationsFullPath)
-                .WithParameter(nameof(JsonToFileLocationsCache._doubleLocationsCacheFilePath), DbPaths.DoubleLocationsFullPath)
-                .WithParameter(nameof(JsonToFileLocationsCache._staticLocationsCacheFilePath), DbPaths.StaticLocationsFullPath)
-                .WithParameter(nameof(JsonToFileLocationsCache._obfuscatedLocationsCacheFilePath), DbPaths.ObfuscatedLocationsFullPath)
+                .WithParameter("generalFileName", DbPaths.GeneralLocationsFullPath)
+                .WithParameter("doubleFileName", DbPaths.DoubleLocationsFullPath)
+                .WithParameter("staticFileName", DbPaths.StaticLocationsFullPath)
+                .WithParameter("obfuscatedFileName", DbPaths.ObfuscatedLocationsFullPath)
                 .SingleInstance();
 
             builder.RegisterType<LocationFile>().AsImplementedInterfaces().SingleInstance();
@@ -363,7 +363,7 @@ namespace Calvelix.Application.Modules
             builder.RegisterType<Calvelix.Domain.VPN.CompositeVpnConnection>().As<Calvelix.Domain.VPN.ICompositeVpnConnection>().SingleInstance();
             builder.RegisterType<DiagnosticsHubClient>().As<IDiagnosticsClient>().SingleInstance();
             builder.RegisterType<ExperimentManager>().AsImplementedInterfaces().SingleInstance();
-            builder.RegisterType<Referral>().As<IReferral>().AsSelf().SingleInstance();
+            builder.RegisterType<Calvelix.Infrastructure.Referral.Referral>().As<IReferral>().AsSelf().SingleInstance();
             builder.RegisterType<LatencySocket>().SingleInstance();
             // Each stopwatch is created once, at registration. The two parameters get separate
             // instances, so timeout and run time are measured independently.
@@ -383,7 +383,7 @@ namespace Calvelix.Application.Modules
             builder.RegisterType<NetworkHelper>().AsImplementedInterfaces();
 
             builder.RegisterType<LocationMetrics>().AsImplementedInterfaces().SingleInstance();
-            builder.RegisterType<ServerIncident>().As<IServerIncident>().SingleInstance();
+            builder.RegisterType<Calvelix.Infrastructure.ServerIncident.ServerIncident>().As<IServerIncident>().SingleInstance();
             builder.RegisterType<PaymentMethodStatus>().As<IPaymentMethodStatus>().AsSelf().SingleInstance();
             builder.RegisterType<DnsResolutionEventNotifier>().AsImplementedInterfaces();
             var dohResolverResolvedParameter = new ResolvedParameter((a, b) => a.ParameterType == typeof(HttpClient), (_, __) => __.ResolveNamed<HttpClient>(HttpClientNames.DohClient));
@@ -694,8 +694,7 @@ namespace Calvelix.Application.Modules
 
             a.RegisterOptions<Calvelix.Infrastructure.Networking.DnsService.Options.DnsResolveOptions>(Configuration, "DnsResolveOptions");
             a.RegisterOptions<Calvelix.Infrastructure.Experiments.ExperimentOptions>(Configuration, "ExperimentOptions");
-            a.RegisterOptions<Calvelix.Infrastructure.SpeedTest.SpeedTestOptions>(Configuration, "SpeedTestOptions");
-            a.RegisterOptions<Calvelix.Infrastructure.SpeedTest.Sockets.LatencySocketOptions>(Configuration, "LatencySocketOptions");
+            a.RegisterOptions<Calvelix.VPN.WireguardOptions>(Configuration, "WireguardOptions");
             a.RegisterOptions<CompanyChannelOptions>(Configuration, "CompanyChannelOptions");
             a.RegisterOptions<Calvelix.Infrastructure.Ports.PortCheckOptions>(Configuration, "PortCheckOptions");
             a.RegisterOptions<AntivirusOptions>(Configuration, "AntivirusOptions");
@@ -743,7 +742,7 @@ namespace Calvelix.Application.Modules
             a.RegisterType<VpnPortProvider>().AsImplementedInterfaces().SingleInstance();
             a.RegisterType<ServerStatusClient>()
                 .WithParameter(HttpClientNames.ServerStatusClientKey, HttpClientNames.ServerStatusClient)
-                .WithParameter(nameof(ServerStatusClient.UserAgentHeader), GetUserAgentHeader())
+                .WithParameter("userAgent", GetUserAgentHeader())
                 .WithParameter((v, _) => v.ParameterType == typeof(ResiliencyHandler), (_, __) => CreateResiliencyHandler(__))
                 .As<IServerStatusClient>()
                 .SingleInstance();
@@ -817,7 +816,7 @@ namespace Calvelix.Application.Modules
             a.Register(_ => new AlertApiClient(_.ResolveNamed<HttpClient>(HttpClientNames.AnonymousClient)))
                 .AsImplementedInterfaces()
                 .SingleInstance();
-            a.Register(_ => new AntivirusApiClient(_.ResolveNamed<HttpClient>(HttpClientNames.AnonymousClient), _.Resolve<Utilities.FileSystem.IFileSystemService>()))
+            a.Register(_ => new AntivirusApiClient(_.ResolveNamed<HttpClient>(HttpClientNames.AnonymousClient), _.Resolve<Calvelix.Utilities.FileSystem.IFileSystemService>()))
                 .AsImplementedInterfaces()
                 .SingleInstance();
             a.Register(_ => new SurveyApiClient(_.ResolveNamed<HttpClient>(HttpClientNames.AnonymousClient)))
@@ -1064,8 +1063,8 @@ namespace Calvelix.Application.Modules
             a.RegisterType<AnalyticsController>().AsImplementedInterfaces().SingleInstance();
             a
                 .RegisterType<Calvelix.Infrastructure.Analytics.DimensionsCache>()
-                .WithParameter(nameof(Calvelix.Infrastructure.Analytics.DimensionsCache.ApplicationVersion), version?.ToString())
-                .WithParameter(nameof(Calvelix.Infrastructure.Analytics.DimensionsCache.ScreenResolution), $"{System.Windows.SystemParameters.PrimaryScreenWidth}x{System.Windows.SystemParameters.PrimaryScreenHeight}")
+                .WithParameter("appVersion", version?.ToString())
+                .WithParameter("monitorResolution", $"{System.Windows.SystemParameters.PrimaryScreenWidth}x{System.Windows.SystemParameters.PrimaryScreenHeight}")
                 .AsImplementedInterfaces().SingleInstance();
         }
 

@@ -50,7 +50,7 @@ public class RealtimeProtectionPauseViewModel : DialogScreen
 
         // An indefinite pause does not pause here; it hands off to a separate confirm-off dialog
         // and skips the admin prompt.
-        if (pauseOption == PauseOptions.Indefinitely)
+        if (pauseOption == PauseOptions.Manual)
         {
             await _dialogManager.LegacyShowRealtimeConfirmOff(_isCalledFromTray);
             return;

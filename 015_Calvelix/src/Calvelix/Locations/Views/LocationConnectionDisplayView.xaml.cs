@@ -1,4 +1,3 @@
-using Calvelix.Common.Utilities;
 using Calvelix.Domain.VPN;
 using System.Windows;
 using System.Windows.Controls;

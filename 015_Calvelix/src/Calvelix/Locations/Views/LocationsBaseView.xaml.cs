@@ -1,12 +1,6 @@
-using Calvelix.Common.Utilities;
-using Calvelix.Components.Cards.Views;
-using Calvelix.Domain.FeaturesFlag;
-using Calvelix.Domain.Premium;
-using Calvelix.Common.Features;
 using Calvelix.Domain.VPN;
 using Calvelix.Headers;
 using Calvelix.Locations.ViewModels;
-using Calvelix.TwoFactorAuthentication.Steps.NetworkHeartbeat.Views;
 using Calvelix.Utilities;
 using System.Windows;
 using System.Windows.Controls;

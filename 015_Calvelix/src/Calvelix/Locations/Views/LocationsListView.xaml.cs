@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Calvelix.Domain.Locations;
 using System.Windows.Controls.Primitives;
-using Calvelix.Utilities.Utilities;
 
 namespace Calvelix.Locations.Views
 {

@@ -1,4 +1,3 @@
-using Calvelix.Common.Utilities;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -44,7 +44,7 @@ public class AntivirusNotificationManager : IHandle<AntivirusThreatAdded>
     public async Task HandleAsync(AntivirusThreatAdded message, CancellationToken cancellationToken)
     {
         // On-demand and other scan types never raise this alert.
-        if (message.ScanType is not ScanType.RealTime) return;
+        if (message.ScanType is not ScanType.RealtimeProtection) return;
 
         // Check comes before the store query so throttled events cost no lookup.
         if (!_realtimeNotificationThrottle.Check()) return;

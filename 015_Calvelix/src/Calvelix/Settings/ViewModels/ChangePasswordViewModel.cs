@@ -108,13 +108,13 @@ public class ChangePasswordViewModel(
             {
                 switch (passwordChangeResult.Reason)
                 {
-                    case PasswordChangeFailedReason.InvalidCurrentPassword:
+                    case PasswordChangeFailedReason.CurrentPasswordIncorrect:
                         AddError(
                             nameof(CurrentPassword),
                             Application.Resources.Texts.ChangePasswordScreen_Validate_WrongCurrentPassword);
                         break;
 
-                    case PasswordChangeFailedReason.InvalidNew:
+                    case PasswordChangeFailedReason.NewPasswordDoesNotMeetRequirements:
                         AddError(
                             nameof(NewPassword),
                             Application.Resources.Texts.ChangePasswordScreen_Validate_NewPasswordDoesNotMetRequirements);
@@ -124,7 +124,7 @@ public class ChangePasswordViewModel(
                         break;
                     // An unknown reason adds no field error; the finally block still resets the
                     // busy state.
-                    case PasswordChangeFailedReason.Unknown:
+                    case PasswordChangeFailedReason.None:
                     default:
                         return;
                 }

@@ -11,7 +11,6 @@ using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Locations;
 using Calvelix.Domain.Settings.Languages;
 using Calvelix.Domain.SpeedTest;
-using Calvelix.Domain.SpeedTest.Events;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
 using Calvelix.Utilities;

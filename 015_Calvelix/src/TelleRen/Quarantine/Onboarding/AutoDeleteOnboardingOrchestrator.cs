@@ -5,15 +5,16 @@ using Caliburn.Micro;
 using FluentResults;
 using TelleRen.Quarantine.Messages;
 using Calvelix.AntivirusService.Contracts.Quarantine.Events;
+using Calvelix.Application.Languages;
 using Calvelix.Application.Resources;
 using Calvelix.Dialogs;
+using Calvelix.Dialogs.GenericDialog;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Infrastructure.Antivirus.Setup;
 using Calvelix.Infrastructure.Onboarding;
 using TelleRen.Scan.ViewModels;
 using TelleRen.Quarantine.ViewModels;
 using Calvelix.Routing.Events;
-using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 namespace TelleRen.Quarantine.Onboarding;
 
@@ -145,17 +146,17 @@ public class AutoDeleteOnboardingOrchestrator :
     }
 
     private Task ShowDialogForExistingUsers(int autoDeleteDays) => _dialogManager.Show(
-        icon: DialogTemplate.DialogIconType.Warning,
-        header: Texts.Antivirus_QuarantineAutoDeleteOnboardingExistingUserDialog_Message,
-        content: string.Format(Texts.Antivirus_QuarantineAutoDeleteOnboardingExistingUserDialog_Description, autoDeleteDays),
-        primaryActionContent: Texts.Antivirus_QuarantineAutoDeleteOnboardingDialog_PrimaryActionText,
+        GenericDialogIconType.Warning,
+        message: new LocalizedString(nameof(Texts.Antivirus_QuarantineAutoDeleteOnboardingExistingUserDialog_Message)),
+        description: new LocalizedString(nameof(Texts.Antivirus_QuarantineAutoDeleteOnboardingExistingUserDialog_Description), autoDeleteDays),
+        primaryActionText: new LocalizedString(nameof(Texts.Antivirus_QuarantineAutoDeleteOnboardingDialog_PrimaryActionText)),
         primaryAction: StartQuarantineAutoDelete);
 
     private Task ShowDialogForNewUsers(int autoDeleteDays) => _dialogManager.Show(
-        icon: DialogTemplate.DialogIconType.Warning,
-        header: Texts.Antivirus_QuarantineAutoDeleteOnboardingNewUserDialog_Message,
-        content: string.Format(Texts.Antivirus_QuarantineAutoDeleteOnboardingNewUserDialog_Description, autoDeleteDays),
-        primaryActionContent: Texts.Antivirus_QuarantineAutoDeleteOnboardingDialog_PrimaryActionText,
+        GenericDialogIconType.Warning,
+        message: new LocalizedString(nameof(Texts.Antivirus_QuarantineAutoDeleteOnboardingNewUserDialog_Message)),
+        description: new LocalizedString(nameof(Texts.Antivirus_QuarantineAutoDeleteOnboardingNewUserDialog_Description), autoDeleteDays),
+        primaryActionText: new LocalizedString(nameof(Texts.Antivirus_QuarantineAutoDeleteOnboardingDialog_PrimaryActionText)),
         primaryAction: StartQuarantineAutoDelete);
 
     private void StartQuarantineAutoDelete()

@@ -131,7 +131,7 @@ public class OtherAntivirusLeftoversNotifier : IHandle<AntivirusServiceAvailabil
             DialogTemplate.DialogIconType.Info,
             Texts.Antivirus_RemainingAntivirusProductLeftoversDialog_Message,
             description,
-            primaryButtonText: Texts.Antivirus_RemainingAntivirusProductLeftoversDialog_PrimaryButtonText,
+            primaryActionText: Texts.Antivirus_RemainingAntivirusProductLeftoversDialog_PrimaryButtonText,
             primaryAction: ShowHowToFixPage
             );
     }

@@ -303,7 +303,7 @@ namespace TelleRen.Setup.ViewModels
         }
 
         /// <summary>
-        /// Maps each manager step to a row with its label; the reboot step has no label, and any
+        /// Maps each manager step to a row with its label; the scan-start and reboot steps have no label, and any
         /// unknown step throws, so new steps must be added here.
         /// </summary>
         private SetupStepModel[] CreateSetupSteps()
@@ -315,6 +315,7 @@ namespace TelleRen.Setup.ViewModels
                     AntivirusSetupStep.AntivirusDownload => new SetupStepModel(a.Step, _translationForDownload),
                     AntivirusSetupStep.AntivirusInstall => new SetupStepModel(a.Step, _translationForInstall),
                     AntivirusSetupStep.ProtectionStart => new SetupStepModel(a.Step, _translationForProtectionStart),
+                    AntivirusSetupStep.ScanStart => new SetupStepModel(a.Step, new EmptyTranslation()),
                     AntivirusSetupStep.Reboot => new SetupStepModel(a.Step, new EmptyTranslation()),
                     _ => throw new ArgumentOutOfRangeException()
                 })

@@ -62,10 +62,10 @@ namespace TelleRen.WebcamProtection.Managers
                 Texts.ContactSupport,
                 null,
                 null,
-                contactAction: async () =>
+                primaryAction: async () =>
             {
                 await ContactSupport();
-            }, cancelAction: null, null, null, "WebcamProtectionEnableFailed");
+            }, secondaryAction: null, null, null, "WebcamProtectionEnableFailed");
         }
 
         private async Task ContactSupport()

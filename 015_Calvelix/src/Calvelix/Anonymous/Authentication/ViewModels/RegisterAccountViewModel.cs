@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using Calvelix.AnalyticsOld;
 using Calvelix.Anonymous.Authentication.Services;
 using Calvelix.Application;
 using Calvelix.Application.Resources;

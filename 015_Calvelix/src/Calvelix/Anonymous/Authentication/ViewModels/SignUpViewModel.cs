@@ -129,21 +129,26 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
             UserIsLoggedIn = false;
         }
 
+        internal override async Task ActivateAsync()
+        {
+            await base.ActivateAsync();
+            await TryLoadContentAsync();
+        }
+
         /// <summary>
         /// Clears the loaded flag before navigating, so the view sees the new page as not loaded
         /// until OnLoadCompleted fires again.
         /// </summary>
-        internal override async Task TryLoadContentAsync()
+        private async Task TryLoadContentAsync()
         {
-            await base.TryLoadContentAsync();
             OrderPageIsLoaded = false;
             var url = await GetSignUpUrlString();
             PageUrl = new Uri(url);
         }
 
-        protected override void OnDeactivate(bool close)
+        internal override async Task DeactivateAsync(bool close)
         {
-            base.OnDeactivate(close);
+            await base.DeactivateAsync(close);
             // Leaving the screen navigates the embedded page to a blank address, which also makes
             // a later reload navigate again even when the address has not changed.
             PageUrl = new Uri(@"about:blank");
@@ -179,7 +184,7 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
         {
             // Deactivating first blanks the page, so the reload below always navigates to a
             // freshly built address.
-            OnDeactivate(false);
+            await DeactivateAsync(false);
             await TryLoadContentAsync();
         }
 
@@ -192,7 +197,7 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
 
         private async void RetryInApp()
         {
-            OnDeactivate(false);
+            await DeactivateAsync(false);
             await TryLoadContentAsync();
         }
     }

@@ -2,13 +2,13 @@ using System.Runtime.InteropServices;
 using System.Windows.Controls;
 using Calvelix.Anonymous.Authentication.ViewModels;
 using Calvelix.Application.Resources;
-using Calvelix.Domain.Logging;
+using NLog;
 
 namespace Calvelix.Anonymous.Authentication.Views;
 
 public partial class SignUpView : UserControl
 {
-    private static readonly ILogger Log = global::Calvelix.Domain.Logging.Log.For("CreateAccountView");
+    private static readonly ILogger Log = LogManager.GetLogger("CreateAccountView");
 
     public SignUpView()
 	{
@@ -37,7 +37,7 @@ public partial class SignUpView : UserControl
 	/// </summary>
 	private void WebBrowser_ExceptionOccured(object sender, Calvelix.Controls.Misc.WebBrowserExceptionEventArgs e)
 	{
-		Log.Warn(e.Message, e.Exception);
+		Log.Warn(e.Exception, e.Message);
 	}
 	public void OnPaymentSuccessful(string hash)
 	{

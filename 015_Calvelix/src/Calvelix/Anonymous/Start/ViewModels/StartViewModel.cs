@@ -4,17 +4,13 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using Calvelix.Anonymous.Authentication.ViewModels;
 using Calvelix.Domain.Locations;
-using Calvelix.Domain.Networking.NetworkAssistance;
 using Calvelix.Domain.Resiliency;
 using Calvelix.Domain.Resiliency.Events;
-using Calvelix.Domain.Security.HackerProtectionEvent;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
 using Calvelix.Features.ManualConnect.Messages;
-using Calvelix.Persistence.Contracts.Connections;
 using Calvelix.Utilities;
-using Calvelix.Utilities.Reactive.Observables;
 
 namespace Calvelix.Anonymous.Start.ViewModels;
 

@@ -1,4 +1,3 @@
-using Calvelix.Controls.DesignSystem.Models;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Settings.Languages;
 using Caliburn.Micro;

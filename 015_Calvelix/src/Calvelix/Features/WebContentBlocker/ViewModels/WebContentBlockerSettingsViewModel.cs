@@ -19,7 +19,6 @@ using Calvelix.Common.Notifications.Notifiers;
 using Calvelix.Common.Routing.Services;
 using Calvelix.Features.WebContentBlocker.Analytics.Controllers;
 using Calvelix.Features.WebContentBlocker.Commands;
-using Calvelix.Features.WebContentBlocker.Extensions;
 using Calvelix.Features.WebContentBlocker.Mappers;
 using Calvelix.Features.WebContentBlocker.Models;
 using Calvelix.Routing.Models;

@@ -37,10 +37,10 @@ namespace Calvelix.Locations.CustomLocation.Notifiers
         private async Task ShowImportErrorDialog()
         {
             await _dialogManager.Show(
-                    iconType: DialogIconType.Warning,
-                    title: Texts.CustomLocation_ErrorDialog_ImportError,
-                    text: Texts.CustomLocation_ErrorDialog_WeEncounteredErrorWhileTryingToImport,
-                    primaryButtonText: Texts.OkScreen_ButtonText_GotIt
+                    dialogType: DialogIconType.Warning,
+                    header: Texts.CustomLocation_ErrorDialog_ImportError,
+                    message: Texts.CustomLocation_ErrorDialog_WeEncounteredErrorWhileTryingToImport,
+                    primaryActionText: Texts.OkScreen_ButtonText_GotIt
                     );
         }
 

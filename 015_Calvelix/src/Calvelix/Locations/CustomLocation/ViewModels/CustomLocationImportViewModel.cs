@@ -116,11 +116,11 @@ namespace Calvelix.Locations.CustomLocation.ViewModels
         private async Task ShowDeleteConfirmationDialog(Location location) 
         {
             await _dialogManager.Show(
-                    iconType: DialogTemplate.DialogIconType.Warning,
-                    title: string.Format(CultureInfo.InvariantCulture, Texts.CustomLocation_ConfirmationDialog_DeleteConfig, location.Name),
-                    primaryButtonText: Texts.Delete_ButtonText,
-                    secondaryButtonText: Texts.Cancel,
-                    primaryButtonCallback: async () => await DeleteLocation(location)
+                    dialogType: DialogTemplate.DialogIconType.Warning,
+                    header: string.Format(CultureInfo.InvariantCulture, Texts.CustomLocation_ConfirmationDialog_DeleteConfig, location.Name),
+                    primaryActionText: Texts.Delete_ButtonText,
+                    secondaryActionText: Texts.Cancel,
+                    primaryAction: async () => await DeleteLocation(location)
                     );
         }
 

@@ -9,6 +9,7 @@ using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
 using Calvelix.Features.Referral.Queries;
 using Calvelix.Notifications.EngagementNotifications.Events;
+using Calvelix.Notifications.EngagementNotifications.ViewModels;
 using Calvelix.HomeTips.ViewModels;
 using Calvelix.ServiceContracts.VpnConnection.Events;
 using Calvelix.ServiceContracts.VpnConnection.Models;

@@ -22,7 +22,7 @@ namespace Calvelix.OverlayOnboarding.UI.Base
         IHandle<ShowOverlayOnboardingTip>,
         IHandle<WindowSizeChanged>,
         IHandle<DashboardStateChanged>,
-        IHandle<ActiveTabChanged>,
+        IHandle<SidebarChanged>,
         IHandle<CloseOverlayOnboardingTip>
     {
         private readonly IViewModelProvider _viewModelProvider;
@@ -34,11 +34,11 @@ namespace Calvelix.OverlayOnboarding.UI.Base
             _aimedTab = aimedTab;
         }
 
-        public Task HandleAsync(ActiveTabChanged message, CancellationToken cancellationToken)
+        public Task HandleAsync(SidebarChanged message, CancellationToken cancellationToken)
         {
             // The overlay is shown only while its own tab is active. The activation event lets the
             // view finish a placement that was postponed while the tab was hidden.
-            bool isVisible = message.Tab == _aimedTab;
+            bool isVisible = message.ActiveSidebar == _aimedTab;
             ItemVisibilityChanged?.Invoke(isVisible);
             WindowActivated?.Invoke(isVisible);
 

@@ -246,10 +246,10 @@ namespace Calvelix.Settings.ViewModels.Vpn
 
             switch (canSave)
             {
-                case CanSaveVpnProtocolResult.OK:
+                case CanSaveVpnProtocolResult.CanSave:
                     await _vpnProtocolSettings.ForceSave(newValue, canSave);
                     break;
-                case CanSaveVpnProtocolResult.MustWarnUser:
+                case CanSaveVpnProtocolResult.NeedToReconnect:
                     await _dialogManager.Show(
                          DialogIconType.Resume,
                          new LocalizedString("ReconnectScreen_HeaderText_ChangeProtocol", _protocolUiModelFactory.Create(newValue).ProtocolName.Text).ToString(),

@@ -11,12 +11,9 @@ using Calvelix.Common.NavigationScreens.Models;
 using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Common.Routing.Services;
 using Calvelix.Dialogs;
-using Calvelix.Dialogs.Builders;
-using Calvelix.Dialogs.Data;
 using Calvelix.Dialogs.DialogTemplate;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Application;
-using Calvelix.Domain.Application.Arguments;
 using Calvelix.Domain.Errors;
 using Calvelix.Domain.Network;
 using Calvelix.Domain.Network.Events;
@@ -34,6 +31,7 @@ using Calvelix.Settings.Observers;
 using Calvelix.Settings.ViewModels.Vpn;
 using Calvelix.Settings.VpnSettings.AutoConnect.ViewModels;
 using Calvelix.SpeedTest.ViewModels;
+using Calvelix.Utilities;
 
 namespace Calvelix.Settings.ViewModels.Vpn;
 

@@ -74,7 +74,7 @@ public class VpnConductorViewModel : MainConductorViewModelBase, IHandle<VpnServ
             case ServiceConnectionStatus.Disconnected:
                 await Router.StartFrom<VpnServiceRestartViewModel>();
                 return;
-            case ServiceConnectionStatus.Connecting:
+            case ServiceConnectionStatus.Reconnecting:
                 // While the link is still coming up nothing is routed; the next
                 // VpnServiceAvailabilityChanged message calls this again and picks the final
                 // screen.

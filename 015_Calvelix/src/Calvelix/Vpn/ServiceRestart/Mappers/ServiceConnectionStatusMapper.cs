@@ -13,9 +13,9 @@ namespace Calvelix.Vpn.ServiceRestart.Mappers
         public static ServiceConnectionStatus ToDomain(this SCCM.ServiceConnectionStatus status) =>
             status switch
             {
-                SCCM.ServiceConnectionStatus.AccessDenied => ServiceConnectionStatus.AccessDenied,
-                SCCM.ServiceConnectionStatus.ServiceIsNotRunning => ServiceConnectionStatus.ServiceIsNotRunning,
-                SCCM.ServiceConnectionStatus.ServiceIsRunning => ServiceConnectionStatus.ServiceIsRunning,
+                SCCM.ServiceConnectionStatus.Disconnected => ServiceConnectionStatus.Diconnected,
+                SCCM.ServiceConnectionStatus.Connected => ServiceConnectionStatus.Connected,
+                SCCM.ServiceConnectionStatus.Reconnecting => ServiceConnectionStatus.Reconnecting,
                 _ => throw new InvalidEnumArgumentException(nameof(status), (int)status, status.GetType())
             };
     }

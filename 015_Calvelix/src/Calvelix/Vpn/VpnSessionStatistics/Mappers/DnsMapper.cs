@@ -14,12 +14,12 @@ public static class
 
 	public static string ToVpnStatsString(this DnsError dnsError)
 	{
-		// None and any unlisted error both report as "unknown".
+		// Unknown and any unlisted error both report as "unknown".
 		return dnsError switch
 		{
 			DnsError.ZeroResultsResolved => ZeroResultsResolved,
 			DnsError.AccessDenied => AccessDenied,
-			DnsError.None => Unknown,
+			DnsError.Unknown => Unknown,
 			_ => Unknown
 		};
 	}
@@ -29,7 +29,7 @@ public static class
 		// Unlisted transports give an empty string, not "unknown".
 		return transport switch
 		{
-			DnsProtocol.Https => "doh",
+			DnsProtocol.Doh => "doh",
 			DnsProtocol.Udp => "udp",
 			_ => string.Empty
 		};

@@ -4,10 +4,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using Caliburn.Micro;
-using Calvelix.Common.MainWindow;
-using Calvelix.Common.Notifications.CustomNotifications.Renderer;
 using Calvelix.Common.Notifications.CustomNotifications.ViewModels;
-using Calvelix.Common.Notifications.Notifications;
 using Calvelix.Utilities.Windows;
 
 namespace Calvelix.Common.Notifications.CustomNotifications.Views;

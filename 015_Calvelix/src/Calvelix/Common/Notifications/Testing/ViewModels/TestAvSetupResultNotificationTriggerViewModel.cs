@@ -11,7 +11,6 @@ using System.Reactive.Disposables;
 using System.Reactive;
 using System.Reactive.Linq;
 using Calvelix.Utilities;
-using Calvelix.Common.Notifications.Helpers;
 using Calvelix.Common.Notifications.Options;
 using Calvelix.Domain.Antivirus.Setup;
 using Calvelix.Domain.Antivirus.Events.Setup;

@@ -221,13 +221,13 @@ public class AlertSubmitCodeViewModel : ValidationScreen
 
     private async Task HandleCodeVerificationFailure(IEnumerable<IError> resultErrors)
     {
-        // Only the first error is inspected. An invalid or expired code shows an inline field
+        // Only the first error is inspected. An incorrect code shows an inline field
         // error, and anything else is treated as a technical failure with a dialog.
         switch (resultErrors.FirstOrDefault())
         {
             case EmailVerificationCodeError
                 {
-                    ErrorType: EmailVerificationCodeErrorType.CodeIsInvalid or EmailVerificationCodeErrorType.CodeIsExpired
+                    ErrorType: EmailVerificationCodeErrorType.IncorrectCode
                 }:
                 SendAlertVerificationScreenEvent("email_verification_failed");
                 AddError("Input", Texts.DynamicOnboarding_VerifyEmail_Error_IncorrectCode);

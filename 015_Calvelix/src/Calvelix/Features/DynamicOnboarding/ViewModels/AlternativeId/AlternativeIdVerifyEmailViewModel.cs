@@ -1,7 +1,5 @@
 using Caliburn.Micro;
 using Calvelix.Application.Commands;
-using Calvelix.Application.Extensions;
-using Calvelix.Application.Screens;
 using Calvelix.Application.Resources;
 using Calvelix.Application;
 using Calvelix.Common.Models;
@@ -10,7 +8,6 @@ using Calvelix.Common.Notifications.Dialogs.Notifiers;
 using Calvelix.Domain.Analytics;
 using Calvelix.Features.DynamicOnboarding.Enums;
 using Calvelix.Features.DynamicOnboarding.Errors;
-using Calvelix.Features.DynamicOnboarding.Interfaces;
 using Calvelix.Features.DynamicOnboarding.Messages;
 using Calvelix.Features.DynamicOnboarding.Models;
 using Calvelix.Features.DynamicOnboarding.Options;
@@ -284,8 +281,7 @@ public class AlternativeIdVerifyEmailViewModel : ValidationScreen
 
         switch (error.ErrorType)
         {
-            case EmailVerificationCodeErrorType.CodeNotFound:
-            case EmailVerificationCodeErrorType.WrongCode:
+            case EmailVerificationCodeErrorType.IncorrectCode:
                 AddError(nameof(Input), Texts.DynamicOnboarding_VerifyEmail_Error_IncorrectCode, null);
                 UpdateUi();
                 break;

@@ -38,7 +38,7 @@ public class LocationSettingsService : ILocationSettingsService
         catch (Exception e)
         {
             _logger.Error(e, "Failed to request location services access");
-            return LocationServicesSettingsStatus.Unknown;
+            return LocationServicesSettingsStatus.Unspecified;
         }
     }
 

@@ -34,7 +34,7 @@ public class VpnOnboardingUsabilityFixesScreenService : IProductOnboardingScreen
         // Only the use case "streaming" picks Viewing; any other value, null included, picks
         // Security.
         _vpnOnboardingService.SetUseCase(onboardingProduct.UseCase == "streaming"
-            ? VpnOnboardingUseCase.Viewing
+            ? VpnOnboardingUseCase.Streaming
             : VpnOnboardingUseCase.Security);
 
         var screens = CreateTaskScreens(onboardingProduct);

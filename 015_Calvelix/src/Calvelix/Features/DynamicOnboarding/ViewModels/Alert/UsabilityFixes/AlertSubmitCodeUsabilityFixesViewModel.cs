@@ -220,8 +220,6 @@ public class AlertSubmitCodeUsabilityFixesViewModel : ValidationScreen
             switch (genericError.ErrorType)
             {
                 case EmailVerificationCodeErrorType.IncorrectCode:
-                // An already-used code is reported to the user the same way as a wrong one.
-                case EmailVerificationCodeErrorType.CodeIsAlreadyUsed:
                     SendAlertVerificationScreenEvent("email_verification_failed");
                     AddError(nameof(Input), Texts.DynamicOnboarding_VerifyEmail_Error_IncorrectCode);
                     UpdateUi();

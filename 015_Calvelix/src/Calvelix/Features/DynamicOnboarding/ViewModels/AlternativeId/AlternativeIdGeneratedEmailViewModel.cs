@@ -1,0 +1,25 @@
+using Caliburn.Micro;
+using Calvelix.Common.Notifications.Dialogs.Notifiers;
+using Calvelix.Domain.Analytics;
+using Calvelix.Domain.Settings;
+using Calvelix.Features.DynamicOnboarding.Options;
+using Calvelix.Features.DynamicOnboarding.Services.AlternativeId;
+using Calvelix.Utilities;
+
+namespace Calvelix.Features.DynamicOnboarding.ViewModels.AlternativeId
+{
+    /// <summary>
+    /// Screen that shows the alternative email address that was generated (AltEmail).
+    /// </summary>
+    public class AlternativeIdGeneratedEmailViewModel : AlternativeIdOnboardingBaseViewModel
+    {
+        public AlternativeIdGeneratedEmailViewModel(IEventAggregator eventAggregator, IAnalyticsController analyticsController, Services.IOnboardingScreenService onboardingScreenService, IAlternativeIdOnboardingService alternativeIdOnboardingService, IDialogNotifier dialogNotifier, SettingsStorage settingsStorage, AlternativeIdOnboardingOptions options) : base(eventAggregator, analyticsController, onboardingScreenService, alternativeIdOnboardingService, dialogNotifier, settingsStorage, options)
+        {
+        }
+
+        public override void SendAltIdAnalyticEvent(string label)
+        {
+            AnalyticsController.TriggerOnboardingEvent(new EventData { Action = "altid_generated_email", Label = label }).Forget();
+        }
+    }
+}

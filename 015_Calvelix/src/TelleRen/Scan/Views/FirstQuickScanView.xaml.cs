@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace TelleRen.Scan.Views;
+
+public partial class FirstQuickScanView : UserControl
+{
+    public FirstQuickScanView()
+    {
+        InitializeComponent();
+    }
+}

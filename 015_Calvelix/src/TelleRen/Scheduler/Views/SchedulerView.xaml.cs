@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace TelleRen.Scheduler.Views;
+
+public partial class SchedulerView : UserControl
+{
+    public SchedulerView()
+    {
+        InitializeComponent();
+    }
+}

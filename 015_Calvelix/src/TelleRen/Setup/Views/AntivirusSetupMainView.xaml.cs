@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace TelleRen.Setup.Views;
+
+public partial class AntivirusSetupMainView : UserControl
+{
+    public AntivirusSetupMainView()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace TelleRen.TrustedApps.Views;
+
+public partial class EmptyTrustedAppListView : UserControl
+{
+    public EmptyTrustedAppListView()
+    {
+        InitializeComponent();
+    }
+}
