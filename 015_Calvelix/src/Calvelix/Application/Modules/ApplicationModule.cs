@@ -130,7 +130,7 @@ namespace Calvelix.Application.Modules
             RegisterAppSettings(builder);
             // Registered without SingleInstance, so every consumer gets its own timer adapter.
             builder.RegisterType<DispatcherTimerAdapter>()
-                .As<ITimerObsolete>();
+                .AsImplementedInterfaces();
             builder.RegisterType<CultureController>()
                 .AsImplementedInterfaces()
                 .SingleInstance();
