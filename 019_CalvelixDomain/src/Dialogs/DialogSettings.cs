@@ -6,6 +6,8 @@ namespace Calvelix.Domain.Dialogs
     {
         public bool IsBackgroundServiceWarningDisabled { get; set; }
 
+        public int SkippedScheduledScanNoThreatNotificationCount { get; set; }
+
         /// <summary>
         /// The entry equality is by name, so this set keeps one history entry per dialog.
         /// </summary>

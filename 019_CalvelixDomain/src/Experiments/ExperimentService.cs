@@ -34,6 +34,15 @@ public class ExperimentService : IExperimentService
         // Null when the experiment is missing or has no config of type T.
         return experiment?.GetConfigValueOrDefault<T>(default);
     }
+
+    public async Task<ExperimentWithConfig<T>?> GetExperimentWithConfig<T>(string experimentName) where T : class
+    {
+        var experiment = await _experimentStorage.GetExperiment(experimentName);
+        // Null when the experiment is missing; enabled only for the B variant, as above.
+        return experiment is null
+            ? null
+            : new ExperimentWithConfig<T> { IsEnabled = experiment.IsBVariant(), Config = experiment.GetConfigValueOrDefault<T>(default) };
+    }
 }
 
 public static class Extensions

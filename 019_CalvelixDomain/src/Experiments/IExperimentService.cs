@@ -1,3 +1,5 @@
+using Calvelix.Domain.Experiments.Models;
+
 namespace Calvelix.Domain.Experiments;
 
 /// <summary>
@@ -8,4 +10,5 @@ public interface IExperimentService
     Task<bool> IsExperimentDisabled(string experimentName);
     Task<bool> IsExperimentEnabled(string experimentName);
     Task<T?> GetExperimentConfig<T>(string experimentName) where T : class;
+    Task<ExperimentWithConfig<T>?> GetExperimentWithConfig<T>(string experimentName) where T : class;
 }

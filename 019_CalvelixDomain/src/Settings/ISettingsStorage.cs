@@ -84,6 +84,10 @@ namespace Calvelix.Domain.Settings
         /// </summary>
         Task<int> IncreaseRatingDisplayCounter();
         Task ResetRatingDisplayCounter();
+        Task IncreaseTotalConnectionCount();
+        Task IncreaseTotalDisconnectCount();
+        Task IncreaseTotalSessionsCount();
+        Task<int> GetTotalConnectionCount();
         Task IncreaseTimesReferralLinkCopied();
         Task IncreaseTimesTicketsSent();
         Task SaveWasKillSwitchExplained();

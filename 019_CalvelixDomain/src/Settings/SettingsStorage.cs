@@ -25,7 +25,7 @@ using Calvelix.Utilities.Functional;
 
 namespace Calvelix.Domain.Settings
 {
-    public class SettingsStorage : ISettingsStorage, IDedicatedIpSettingsStorage, IMaliciousNetworkDetectionSettingStorage, IPauseVpnSettings, IRestrictedModeSettings, IMultiHopSettings, IExperimentStorage, IAcsSupportStorage, IAutoConnectStorage, IConnectionAutoRecoveryStorage, ISplitTunnelingStorage
+    public class SettingsStorage : ISettingsStorage, IDedicatedIpSettingsStorage, IMaliciousNetworkDetectionSettingStorage, IPauseVpnSettings, IRestrictedModeSettings, IMultiHopSettings, IExperimentStorage, IAcsSupportStorage, IAutoConnectStorage, IConnectionAutoRecoveryStorage, ISplitTunnelingStorage, IDeviceInformation
     {
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
         private readonly IUserSettingsRegistryRepository _registrySettingsRepository;
@@ -675,6 +675,27 @@ namespace Calvelix.Domain.Settings
             await Save(settings => settings.RatingDisplayCounter = 0);
         }
 
+        public async Task IncreaseTotalConnectionCount()
+        {
+            await Save(settings => settings.TotalConnectionCount++);
+        }
+
+        public async Task IncreaseTotalDisconnectCount()
+        {
+            await Save(settings => settings.TotalDisconnectCount++);
+        }
+
+        public async Task IncreaseTotalSessionsCount()
+        {
+            await Save(settings => settings.TotalSessionsCount++);
+        }
+
+        public async Task<int> GetTotalConnectionCount()
+        {
+            var settings = await _settingsStorage.GetUserSettings();
+            return settings.TotalConnectionCount;
+        }
+
         public async Task IncreaseTimesReferralLinkCopied()
         {
             var times = 0;
@@ -705,6 +726,11 @@ namespace Calvelix.Domain.Settings
         public async Task SaveWasOnboarded()
         {
             await Save(settings => settings.WasOnboarded = true);
+        }
+
+        public async Task SaveDeviceId(string deviceId)
+        {
+            await Save(settings => settings.DeviceId = deviceId);
         }
         
         public async Task SaveIsIpRotatorEnabled(bool isIpRotatorEnabled)
@@ -984,6 +1010,12 @@ namespace Calvelix.Domain.Settings
         {
             var settings = await _settingsStorage.GetUserSettings();
             return settings.WasOnboarded;
+        }
+
+        public async Task<string> GetDeviceId()
+        {
+            var settings = await _settingsStorage.GetUserSettings();
+            return settings.DeviceId;
         }
 
         public async Task<OptimalLocationType> GetOptimalLocationType()

@@ -85,6 +85,12 @@ namespace Calvelix.Domain.Settings
 
         public int RatingDisplayCounter { get; set; } = 0;
 
+        public int TotalConnectionCount { get; set; }
+
+        public int TotalDisconnectCount { get; set; }
+
+        public int TotalSessionsCount { get; set; }
+
         public bool IsDarkMode { get; set; } = false;
 
         public int TotalTimesReferralLinkCopied { get; set; } = 0;

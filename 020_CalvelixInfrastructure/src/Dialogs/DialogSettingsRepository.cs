@@ -97,6 +97,17 @@ namespace Calvelix.Infrastructure.Dialogs
             await UpdateEntry(dialogName, entry => entry.IsDisabled = true);
         }
 
+        public async Task<int> GetSkippedScheduledScanNoThreatNotificationCount()
+        {
+            var settings = await _settingsStorage.GetDialogSettings();
+            return settings.SkippedScheduledScanNoThreatNotificationCount;
+        }
+
+        public async Task SaveSkippedScheduledScanNoThreatNotificationCount(int count)
+        {
+            await UpdateSettings(settings => settings.SkippedScheduledScanNoThreatNotificationCount = count);
+        }
+
         private async Task UpdateEntry(string dialogName, global::System.Action<DialogDisplayHistoryEntry> update)
         {
             await UpdateSettings(settings =>

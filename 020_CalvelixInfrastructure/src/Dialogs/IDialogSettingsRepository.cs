@@ -18,4 +18,6 @@ public interface IDialogSettingsRepository
     Task SaveDialogShown(string dialogName);
     Task ResetDialogShown(string dialogName);
     Task DisableDialog(string dialogName);
+    Task<int> GetSkippedScheduledScanNoThreatNotificationCount();
+    Task SaveSkippedScheduledScanNoThreatNotificationCount(int count);
 }

@@ -36,16 +36,13 @@ public class DynamicMultiHopAnalytics
 
         // Two events are fired and not awaited, so a slow or failing analytics call does not hold
         // up the observer's event.
-        _ = _analyticsController.TriggerDynamicMultiHopVpnStateEvent(
+        _analyticsController.TriggerDynamicMultiHopVpnStateEvent(
                 "ExitLocationDown",
-                newState.ExitConnectionName,
-                isOneShotScreenEvent: true)
+                newState.ExitConnectionName)
             .Forget();
 
-        _ = _analyticsController.TriggerVpnStateEvent(
-                "ExitLocationDownId",
-                isScreenEvent: false,
-                isActionEvent: true)
+        _analyticsController.TriggerVpnStateEvent(
+                "ExitLocationDownId")
             .Forget();
     }
 }

@@ -14,12 +14,12 @@ public class FeatureRatingAnalytics : IFeatureRatingAnalytics
 
     public void FeatureFeedbackNotificationDisplayed(string feature)
     {
-        _ = _analyticsController.TriggerDialogEvent("FeatureRating", feature).Forget();
+        _analyticsController.TriggerDialogEvent("FeatureRating", feature).Forget();
     }
 
     public void PositiveFeatureFeedbackSelected(string feature)
     {
-        _ = _analyticsController.TriggerFeatureRatingEvent(feature, count: 1).Forget();
+        _analyticsController.TriggerFeatureRatingEvent(feature, eventValue: 1).Forget();
     }
 
     public void NegativeFeatureFeedbackSelected(string feature, string reason, string message)
@@ -29,11 +29,11 @@ public class FeatureRatingAnalytics : IFeatureRatingAnalytics
         message = string.IsNullOrEmpty(message) ? message : $"#{message}";
         var label = $"{reason}{message}";
         // Count 0 marks a negative rating and 1 a positive one.
-        _ = _analyticsController.TriggerFeatureRatingEvent(feature, label, count: 0).Forget();
+        _analyticsController.TriggerFeatureRatingEvent(feature, label, eventValue: 0).Forget();
     }
 
     public void NegativeFeatureFeedbackClosed(string feature)
     {
-        _ = _analyticsController.TriggerFeatureRatingEvent(feature, count: 0).Forget();
+        _analyticsController.TriggerFeatureRatingEvent(feature, eventValue: 0).Forget();
     }
 }

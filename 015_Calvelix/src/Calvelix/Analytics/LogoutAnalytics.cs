@@ -28,8 +28,6 @@ public class LogoutAnalytics
     {
         await _analyticsController.TriggerEvent(
             "Logout",
-            "FetchTokenFromDatabaseError",
-            isOneShotScreenEvent: true,
-            isOneShotActionEvent: true);
+            "FetchTokenFromDatabaseError");
     }
 }

@@ -29,8 +29,8 @@ public class NavigationAnalytics : IHandle<ScreenClosed>
         if (message.ClosedScreen is LoginCodeDisplayViewModel && message.IsGoBack)
         {
             // Fire-and-forget so the handler returns at once with a completed task.
-            _ = _analyticsController
-                .TriggerButtonClickEvent("LogInWithCodeCancel", isOneShotScreenEvent: true)
+            _analyticsController
+                .TriggerButtonClickEvent("LogInWithCodeCancel")
                 .Forget();
         }
 

@@ -35,11 +35,11 @@ public class OtherVpnDetectionAnalytics
     {
         if (isVpnDetected)
         {
-            _ = _analyticsController.TriggerAppStatusEvent("OtherVpnDetected").Forget();
+            _analyticsController.TriggerAppStatusEvent("OtherVpnDetected").Forget();
         }
         else
         {
-            _ = _analyticsController.TriggerAppStatusEvent("OtherVpnDisconnected").Forget();
+            _analyticsController.TriggerAppStatusEvent("OtherVpnDisconnected").Forget();
         }
     }
 }

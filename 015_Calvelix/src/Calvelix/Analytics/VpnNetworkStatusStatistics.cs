@@ -5,7 +5,7 @@ using Caliburn.Micro;
 using NLog;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.VPN.Events;
-using Calvelix.Infrastructure.Features.VpnConnection.Mappers;
+using Calvelix.Vpn.Connection.Mappers;
 using Calvelix.Infrastructure.Network;
 using Calvelix.Infrastructure.Network.Events;
 using Calvelix.ServiceContracts.VpnConnection.Events;
@@ -43,20 +43,16 @@ public class VpnNetworkStatusStatistics : IHandle<VpnStateChanged>, IHandle<VpnC
     {
         // Duration is rounded to whole seconds, e.g. 12.5 s gives 12 under banker's rounding, and
         // 13.5 s gives 14.
-        _ = _analyticsController.TriggerVpnStateEvent(
+        _analyticsController.TriggerVpnStateEvent(
                 "VpnDisconnected",
                 ConnectionChangeIntentMapper.Map(message.ConnectionChangeIntent),
-                Convert.ToInt32(Math.Round(message.ConnectionDuration.TotalSeconds)),
-                isScreenEvent: false,
-                isActionEvent: true)
+                Convert.ToInt32(Math.Round(message.ConnectionDuration.TotalSeconds)))
             .Forget();
 
-        _ = _analyticsController.TriggerVpnStateEvent(
+        _analyticsController.TriggerVpnStateEvent(
                 "VpnDisconnectedLocation",
                 ConnectionChangeIntentMapper.Map(message.ConnectionChangeIntent),
-                Convert.ToInt32(Math.Round(message.ConnectionDuration.TotalSeconds)),
-                isScreenEvent: true,
-                isActionEvent: false)
+                Convert.ToInt32(Math.Round(message.ConnectionDuration.TotalSeconds)))
             .Forget();
 
         return Task.CompletedTask;
@@ -82,20 +78,16 @@ public class VpnNetworkStatusStatistics : IHandle<VpnStateChanged>, IHandle<VpnC
                 // -1 means no checks were made, and then nothing is sent.
                 if (noNetRate >= 0)
                 {
-                    _ = _analyticsController.TriggerVpnStateEvent(
+                    _analyticsController.TriggerVpnStateEvent(
                             "NoNetRate",
                             message.AnalyticsLabel,
-                            noNetRate,
-                            isScreenEvent: false,
-                            isActionEvent: true)
+                            noNetRate)
                         .Forget();
 
-                    _ = _analyticsController.TriggerVpnStateEvent(
+                    _analyticsController.TriggerVpnStateEvent(
                             "NoNetRateLocation",
                             message.AnalyticsLabel,
-                            noNetRate,
-                            isScreenEvent: true,
-                            isActionEvent: false)
+                            noNetRate)
                         .Forget();
                 }
 
@@ -123,7 +115,7 @@ public class VpnNetworkStatusStatistics : IHandle<VpnStateChanged>, IHandle<VpnC
     {
         if (_totalCheckCount <= 0)
         {
-            _logger.Info($"Skip network availability calculation, checks count: {_totalCheckCount}");
+            _logger.Info($"Skip network availability calculation, checks eventValue: {_totalCheckCount}");
             return -1;
         }
 

@@ -81,19 +81,15 @@ public class AntivirusDialogManager : DialogManagerBase, IAntivirusDialogManager
             DialogIconType.Warning,
             Texts.Antivirus_WebcamProtectionInstllation_SomethingWentWrongMessage,
             Texts.Antivirus_WebcamProtectionInstllation_SomethingWentWrongDescription,
-            buttonText: Texts.ContactSupport,
-            onOpen: async () =>
+            primaryActionText: Texts.ContactSupport,
+            primaryAction: async () =>
             {
                 await ContactSupport();
-            }, uniqueKey: "WebcamProtectionInstallationFailed");
+            }, analyticsName: "WebcamProtectionInstallationFailed");
     }
 
     private async Task ContactSupport()
     {
-        // Support chat opens in the foreground without closing or reusing other browser windows.
-        await eventAggregator.PublishOnUIThreadAsync(new ShowBrowserMessage(LinkType.ChatWithUs,
-            openInBackground: false,
-            closeOtherBrowsers: false,
-            openInThisBrowser: false));
+        await eventAggregator.PublishOnUIThreadAsync(new ShowBrowserMessage(LinkType.ChatWithUs));
     }
 }

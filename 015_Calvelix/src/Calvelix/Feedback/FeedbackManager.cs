@@ -73,7 +73,7 @@ public class FeedbackManager : IHandle<UserLoggedIn>, IHandle<UserLoggedOut>
 
         switch (feedbackSlug.Value)
         {
-            case FeedbackSlug.Satisfaction:
+            case FeedbackSlug.Feedback:
                 // If there is no unanswered feedback, the postpone date passed on is null.
                 await _dialogManager.LegacyShowFeedback(_feedback, (await _feedback.ReturnFirstOrDefaultUnansweredFeedback())?.PostponedUntil);
                 break;

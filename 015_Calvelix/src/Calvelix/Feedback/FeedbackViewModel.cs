@@ -85,7 +85,7 @@ public class FeedbackViewModel : DialogScreen
         _sentFeedback = true;
         await TryCloseAsync();
         await DialogManager.LegacyShowSuccess();
-        await _feedback.AnswerSlug(FeedbackSlug.Satisfaction, CurrentSatisfaction.Value, AllowContact, Answer);
+        await _feedback.AnswerSlug(FeedbackSlug.Feedback, CurrentSatisfaction.Value, AllowContact, Answer);
     }
 
     public async Task Postpone()
@@ -109,7 +109,7 @@ public class FeedbackViewModel : DialogScreen
         }
 
         _sentFeedback = true;
-        await _feedback.RejectSlug(FeedbackSlug.Satisfaction, CurrentSatisfaction, AllowContact);
+        await _feedback.RejectSlug(FeedbackSlug.Feedback, CurrentSatisfaction, AllowContact);
     }
 
     internal override async Task ActivateAsync()

@@ -84,7 +84,7 @@ public class LocationSearch
 	}
 
 	private static IEnumerable<string> TryAddTransitLocationWords(Location location) => 
-		location.TransitLocation == null
+		!location.TransitLocation.HasValue
 			? []
 			: location.TransitLocation.Value.ConnectionName.Split(_separators, StringSplitOptions.RemoveEmptyEntries);
 

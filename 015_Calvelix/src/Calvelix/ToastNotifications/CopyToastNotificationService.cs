@@ -36,6 +36,11 @@ namespace Calvelix.ToastNotifications
             return _toastNotificationService.ShowInSettings<TextNotificationViewModel, TextNotificationModel>(CreateCopiedTextNotification());
         }
 
+        public Task ShowInActive()
+        {
+            return _toastNotificationService.ShowInActive<TextNotificationViewModel, TextNotificationModel>(CreateCopiedTextNotification());
+        }
+
         /// <summary>
         /// A new model is made per call. A null parameter means the text takes no format argument.
         /// </summary>

@@ -26,5 +26,10 @@ namespace Calvelix.ToastNotifications
         ///     Shows a Copied toast notification in the Settings window.
         /// </summary>
         Task ShowInSettings();
+
+        /// <summary>
+        ///     Shows a Copied toast notification in the active window.
+        /// </summary>
+        Task ShowInActive();
     }
 }

@@ -555,7 +555,7 @@ namespace Calvelix.AlternativeID.ViewModels
         }
         private void SetFinishSettingUpTitle()
         {
-            Title.SetTitle(GetTranslation("AltId_FinishSettingUp"));
+            Title.SetTitle(GetTranslation("AltId_FinishSettingUp"), null);
         }
         private void SetReadyToUseTitle()
         {
@@ -578,16 +578,16 @@ namespace Calvelix.AlternativeID.ViewModels
                 GetTranslation("AltId_ProfileDetails_VerifyLinkedEmail_LinkedEmail"));
         }
         /// <summary>
-        /// Every state except Ready maps to Warning. Unknown values throw, as SetTitle does.
+        /// Every state except Ready maps to Unsafe. Unknown values throw, as SetTitle does.
         /// </summary>
         private static SafetyState MapSafetyState(AltIdState altIdState)
         {
             return altIdState switch
             {
-                AltIdState.Ready => SafetyState.Default,
-                AltIdState.NumberHasWarnings => SafetyState.Warning,
-                AltIdState.PersonaHasWarnings => SafetyState.Warning,
-                AltIdState.PersonaAndNumberHasWarnings => SafetyState.Warning,
+                AltIdState.Ready => SafetyState.Neutral,
+                AltIdState.NumberHasWarnings => SafetyState.Unsafe,
+                AltIdState.PersonaHasWarnings => SafetyState.Unsafe,
+                AltIdState.PersonaAndNumberHasWarnings => SafetyState.Unsafe,
                 _ => throw new InvalidEnumArgumentException(nameof(altIdState), (int)altIdState, altIdState.GetType())
             };
         }

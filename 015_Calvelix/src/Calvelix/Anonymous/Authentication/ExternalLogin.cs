@@ -47,7 +47,6 @@ public class ExternalLogin : PropertyChangedBase
 
     public async Task LoginUserWithTokens()
     {
-        // Cached details may be returned here, since ignoreCache is false.
-        await _userManager.GetUserDetails(ignoreCache: false);
+        await _userManager.GetUserDetails();
     }
 }

@@ -44,6 +44,21 @@ namespace Calvelix.Application.Behaviors
             _grid.Loaded -= OnLoaded;
         }
 
+        /// <summary>
+        /// Gives a grid without columns the left and right item columns with a gap between them.
+        /// </summary>
+        private static void InitializeGrid(Grid grid)
+        {
+            if (grid.ColumnDefinitions.Count > 0)
+            {
+                return;
+            }
+
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+        }
+
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             AlignItems();

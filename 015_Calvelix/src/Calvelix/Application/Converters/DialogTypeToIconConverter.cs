@@ -30,7 +30,7 @@ public class DialogTypeToIconConverter : IValueConverter
 				case DialogIconType.Warning:
 					return new WarningIcon();
 				case DialogIconType.Info:
-					return new InfoIcon();
+					return new Calvelix.Controls.DesignSystem.Icons.InformationIcons.InfoIcon();
 				case DialogIconType.Resume:
 					return new ResumeIcon();
 				case DialogIconType.Upload:

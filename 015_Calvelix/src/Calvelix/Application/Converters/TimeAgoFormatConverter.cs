@@ -13,7 +13,7 @@ namespace Calvelix.Application.Converters
             // types come back unchanged.
             if (value == null || value is TimeSpan)
             {
-                return TimeFormatting.FormatTimeAgo((TimeSpan?)value);
+                return TimeFormatting.FormatTimeAgoShort((TimeSpan?)value);
             }
 
             return value;

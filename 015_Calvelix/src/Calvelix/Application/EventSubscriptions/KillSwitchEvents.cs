@@ -11,6 +11,7 @@ using Calvelix.Domain.Features.KillSwitch.Events;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
+using Calvelix.Utilities;
 using DialogTemplate = Calvelix.Dialogs.DialogTemplate;
 
 
@@ -84,6 +85,11 @@ public partial class KillSwitchEvents : EventBase, IHandle<VpnStateChanged>
 	/// True only for a user-initiated Connected state while the kill switch is on and not yet
 	/// explained. A failed enabled-check yields the default false, so no dialog is shown.
 	/// </summary>
+	private void SaveKillSwitchExplained()
+	{
+		_settingsStorage.SaveWasKillSwitchExplained().Forget();
+	}
+
 	private async Task<bool> ShouldExplainKillSwitch(VpnStateChanged message)
 	{
 		if (message.State == VpnState.Connected && message.IsDoneWithIntent)

@@ -168,8 +168,8 @@ public class PaymentMethodStatusEvent
             description,
             primaryActionText: primaryActionText,
             secondaryActionText: secondaryActionText,
-            primaryOnClick: async () => await OnPrimaryButtonClick(notificationType),
-            closeOnClick: () => _analyticsController.TriggerButtonClickEvent(
+            primaryAction: async () => await OnPrimaryButtonClick(notificationType),
+            closeButtonAction: () => _analyticsController.TriggerButtonClickEvent(
                 MapButtonClickAnalyticsEventActionLabel(notificationType),
                 "Close").Forget());
 

@@ -302,6 +302,12 @@ namespace Calvelix.Application.Modules
                 .RegisterType<FeedbackManager>()
                 .WithParameter("silenceWindow", Configuration.GetValue<TimeSpan>("silenceWindow"))
                 .SingleInstance();
+            builder
+                .RegisterType<Calvelix.Domain.Feedback.Feedback>()
+                .WithParameter("elapsedUpdateInterval", Configuration.GetValue<TimeSpan>("FeedbackElapsedUpdateInterval"))
+                .AsSelf()
+                .AsImplementedInterfaces()
+                .SingleInstance();
             RegisterAdminRightsPrompt(builder);
             builder.RegisterInstance(BuildOtherAntivirusLeftoversRemainderOptions())
                 .SingleInstance();

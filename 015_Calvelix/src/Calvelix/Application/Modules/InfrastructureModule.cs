@@ -98,6 +98,7 @@ using Calvelix.Infrastructure.Features;
 using Calvelix.Infrastructure.Features.Authentication.Clients;
 using Calvelix.Infrastructure.Features.Authentication.Managers;
 using Calvelix.Infrastructure.Features.Authentication.Providers;
+using Calvelix.Infrastructure.Features.Authentication.Services;
 using Calvelix.Infrastructure.Features.Bypasser;
 using Calvelix.Infrastructure.Features.CleanWeb.Clients;
 using Calvelix.Infrastructure.Features.DedicatedIp;
@@ -287,8 +288,7 @@ namespace Calvelix.Application.Modules
             
             builder
                 .RegisterType<RestrictionModeController>()
-                .WithParameter(nameof(RestrictionModeController.HttpClient), nameof(HttpClient))
-                .WithParameter(nameof(RestrictionModeController._basicHttpClient), nameof(HttpClientNames.Basic))
+                .WithParameter("originalTestUrl", Configuration["RestrictedModeOptions:OriginalTestUrl"])
                 .WithParameter((a, b) => a.ParameterType == typeof(HttpClient), (_, __) => __.ResolveNamed<HttpClient>(HttpClientNames.Basic))
                 .As<IRestrictionModeController>().SingleInstance();
             builder.RegisterType<ComputerVpnStatusProvider>().AsImplementedInterfaces().SingleInstance();
@@ -380,7 +380,7 @@ namespace Calvelix.Application.Modules
                 .SingleInstance();
 
             builder.RegisterType<NetworkAdapterProvider>().As<INetworkAdapterProvider>();
-            builder.RegisterType<NetworkHelper>().AsImplementedInterfaces();
+            builder.RegisterType<NetworkAdapterHelper>().AsImplementedInterfaces();
 
             builder.RegisterType<LocationMetrics>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<Calvelix.Infrastructure.ServerIncident.ServerIncident>().As<IServerIncident>().SingleInstance();

@@ -7,7 +7,7 @@ namespace Calvelix.Common.Mappers
     public static class ProductTypeMapper
     {
         /// <summary>
-        /// General, Vpn and Settings need no particular feature and map to None.
+        /// General, Vpn and Settings need no feature beyond the VPN and map to Vpn.
         /// </summary>
         public static AvailableFeature ToAvailableFeature(this ProductType productType)
         {
@@ -15,13 +15,13 @@ namespace Calvelix.Common.Mappers
             // ArgumentOutOfRangeException, so each new ProductType must be added here.
             return productType switch
             {
-                ProductType.General     => AvailableFeature.None,
-                ProductType.Vpn         => AvailableFeature.None,
+                ProductType.General     => AvailableFeature.Vpn,
+                ProductType.Vpn         => AvailableFeature.Vpn,
                 ProductType.Antivirus   => AvailableFeature.Antivirus,
                 ProductType.Alert       => AvailableFeature.Alert,
                 ProductType.AlternativeId => AvailableFeature.AlternativeId,
                 ProductType.Search      => AvailableFeature.Search,
-                ProductType.Settings    => AvailableFeature.None,
+                ProductType.Settings    => AvailableFeature.Vpn,
                 _ => throw new ArgumentOutOfRangeException(nameof(productType), productType, null)
             };
         }

@@ -26,7 +26,7 @@ public class RealtimeOffConfirmViewModel : DialogScreen
     private readonly bool _isCalledFromTray;
 
     public RealtimeOffConfirmViewModel(IEventAggregator eventAggregator, IAnalyticsController analyticsController,
-        IDialogManager dialogManager, IRealtimeProtectionClient accessController, SettingsStorage settings, IAdminRights adminRights,
+        ILegacyDialogManager dialogManager, IRealtimeProtectionClient accessController, SettingsStorage settings, IAdminRights adminRights,
         IAntivirusAnalytics antivirusAnalytics, ICultureController cultureController, bool isCalledFromTray)
         : base(eventAggregator, analyticsController, dialogManager, cultureController)
     {

@@ -60,8 +60,8 @@ namespace Calvelix.Dialogs.DedicatedIp
             }
             catch (Exception)
             {
-                await _dialogManager.Show(DialogIconType.Warning, Texts.DedicatedIp_UnexpectedIssue, null, null, null, 
-                    Texts.OkScreen_ButtonText_GotIt, label:"DedicatedIPUnexpectedIssue", confirmationAction: () => TryCloseAsync());
+                await _dialogManager.Show(DialogIconType.Warning, Texts.DedicatedIp_UnexpectedIssue,
+                    primaryActionText: Texts.OkScreen_ButtonText_GotIt, analyticsName: "DedicatedIPUnexpectedIssue", primaryAction: () => TryCloseAsync());
             }
             finally
             {

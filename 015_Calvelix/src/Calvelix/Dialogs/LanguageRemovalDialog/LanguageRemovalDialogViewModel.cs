@@ -15,7 +15,7 @@ public class LanguageRemovalDialogViewModel : DialogScreen
     private readonly SettingsStorage _settingsStorage;
 
     public LanguageRemovalDialogViewModel(IEventAggregator eventAggregator, IAnalyticsController analyticsController,
-        IDialogManager dialogManager, ICultureController cultureController, SettingsStorage settingsStorage)
+        ILegacyDialogManager dialogManager, ICultureController cultureController, SettingsStorage settingsStorage)
         : base(eventAggregator, analyticsController, dialogManager, cultureController)
     {
         _settingsStorage = settingsStorage;

@@ -58,7 +58,7 @@ public class ChangeExitLocationButtonViewModel :
     {
         // Only a Connected state with a location is kept, so a disconnect leaves the last
         // connected location in place.
-        if (message.State != VpnState.Connected || message.Location == null)
+        if (message.State != VpnState.Connected || !message.Location.HasValue)
         {
             return Task.CompletedTask;
         }
@@ -90,7 +90,7 @@ public class ChangeExitLocationButtonViewModel :
         {
             // Logged only on Connected; any other final state just detaches the handler.
             AnalyticsController.TriggerButtonClickEvent("DynamicMultihopChangeExit", args.ExitConnectionName).Forget();
-            AnalyticsController.TriggerButtonClickEvent("DynamicMultihopChangeExitId", label: null, sendOnlyIfChanged: false,  includeId: true).Forget();
+            AnalyticsController.TriggerButtonClickEvent("DynamicMultihopChangeExitId").Forget();
         }
 
         // Detaches after the first final state, so later exit changes not started here are not

@@ -115,16 +115,14 @@ public class ConnectButtonViewModel : AppScreen,
     {
         switch (VpnState)
         {
-            // An indefinite pause counts only while Paused; in Disconnected it falls through to
-            // quick connect.
-            case VpnState.Paused when PauseVpnState is PauseStates.Paused:
+            // A pause counts only while Paused; otherwise Disconnected falls through to quick connect.
             case VpnState.Disconnected when PauseVpnState == PauseStates.Paused:
             case VpnState.Connected when PauseVpnState == PauseStates.Paused:
                 await _vpnConnectionManager.CancelPauseAsync(false);
                 _pauseVpnAnalytics.TriggerDisconnectEvent();
                 break;
             
-            case VpnState.Paused or VpnState.Disconnected:
+            case VpnState.Disconnected:
                 await _vpnService.QuickConnect(_analyticsLabel == ConnectionChangeIntent.Home ? ConnectionChangeIntent.QuickConnect : _analyticsLabel);
                 break;
             
@@ -134,7 +132,7 @@ public class ConnectButtonViewModel : AppScreen,
                 // connected until the user picks something in the dialog.
                 if (await IsPauseOnDisconnectShown(date))
                 {
-                    await _vpnConnectionManager.Disconnect();
+                    await _vpnConnectionManager.Disconnect(_analyticsLabel);
                 }
                 else
                 {
@@ -158,7 +156,7 @@ public class ConnectButtonViewModel : AppScreen,
                         MainText = Texts.Disconnect_ModalTitle_Text,
                         Description = Texts.Disconnect_ModalDescription_Text,
                         PrimaryAction = (Texts.Disconnect_ModalMainButton_Text, () => { }),
-                        SecondaryAction = (Texts.Disconnect_ModalSecondaryButton_Text, async () => {await _vpnConnectionManager.Disconnect();}),
+                        SecondaryAction = (Texts.Disconnect_ModalSecondaryButton_Text, async () => {await _vpnConnectionManager.Disconnect(_analyticsLabel);}),
                         Analytics = new AnalyticsDetails { Label = "VpnAlreadyConnecting" },
                         DialogContext = new OnboardingDialogContext()
                     }

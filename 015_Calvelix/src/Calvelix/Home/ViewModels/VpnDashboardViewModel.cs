@@ -81,7 +81,7 @@ public class VpnDashboardViewModel :
         _titlePaused = GetTranslation("Home_Paused");
 
         // Starts as unprotected with the connect prompt until the first state event arrives.
-        SafetyState = SafetyState.Unprotected;
+        SafetyState = SafetyState.Unsafe;
         Title.SetTitle(_titleConnect, _titleToStaySafe);
         ConnectionMetrics = connectionMetrics;
     }
@@ -187,7 +187,7 @@ public class VpnDashboardViewModel :
             // Disconnected titles are set only when unpaused; during a pause the pause title is
             // left in place.
             case VpnState.Disconnected when PauseState == PauseStates.Disabled:
-            case VpnState.Disconnected5Hours when PauseState == PauseStates.Disabled:
+            case VpnState.Disabled when PauseState == PauseStates.Disabled:
                 Title.SetTitle(_titleConnect, _titleToStaySafe);
                 break;
         }
@@ -198,11 +198,11 @@ public class VpnDashboardViewModel :
     /// </summary>
     private static SafetyState MapSafetyState(VpnState vpnState) => vpnState switch
     {
-        VpnState.Connected => SafetyState.Protected,
-        VpnState.Connecting => SafetyState.Protecting,
-        VpnState.Disconnecting => SafetyState.Protecting,
-        VpnState.Disconnected => SafetyState.Unprotected,
-        VpnState.Disconnected5Hours => SafetyState.Unprotected,
+        VpnState.Connected => SafetyState.Safe,
+        VpnState.Connecting => SafetyState.Neutral,
+        VpnState.Disconnecting => SafetyState.Neutral,
+        VpnState.Disconnected => SafetyState.Unsafe,
+        VpnState.Disabled => SafetyState.Unsafe,
         _ => throw new InvalidEnumArgumentException(nameof(vpnState), (int)vpnState, vpnState.GetType())
     };
 
@@ -215,7 +215,7 @@ public class VpnDashboardViewModel :
 
     private void SetPauseStatus()
     {
-        SafetyState = SafetyState.Unprotected;
+        SafetyState = SafetyState.Unsafe;
         Title.SetTitle(_titlePaused, _titleMinutesShortForm);
     }
 

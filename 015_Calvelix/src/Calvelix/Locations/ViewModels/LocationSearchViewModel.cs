@@ -35,9 +35,9 @@ namespace Calvelix.Locations.ViewModels
                 eventAggregator: eventAggregator,
                 analyticsController: analyticsController,
                 locationSearch: new LocationSearch(),
-                purpose: purpose,
+                locationPurpose: purpose,
                 filteredLocations: new FilteredLocations(multiHopEditorLocation),
-                locationsList: locationsList.Items,
+                fullLocationList: locationsList.Items,
                 isRestricted: restrictedModeState.IsRestricted);
         }
 

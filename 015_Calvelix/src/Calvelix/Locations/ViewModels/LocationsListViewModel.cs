@@ -332,6 +332,23 @@ namespace Calvelix.Locations.ViewModels
         /// so the position is kept. IndexOf returns -1 when the item is missing, and Insert then
         /// throws.
         /// </summary>
+        private void RemoveMultiHopLocations(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
+        {
+            args.OldItems?.Cast<Location>().ToList().ForEach(LocationListCollection.Remove);
+        }
+
+        /// <summary>
+        /// The editor's filtered views are refreshed so a removed location leaves them too.
+        /// </summary>
+        private void RemoveLocationFromMultiHopEditor(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
+        {
+            if (LocationsGroupFilter is MultiHopEditorLocationListFilters multiHopEditor)
+            {
+                multiHopEditor.FilteredList?.Refresh();
+                multiHopEditor.FilteredFavoritesList?.Refresh();
+            }
+        }
+
         private void ReplaceLocations(System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
         {
             var locations = args.NewItems?.Cast<Location>().ToList() ?? new List<Location>();

@@ -222,11 +222,11 @@ namespace Calvelix.LoginWithCode.ViewModels
                 DialogTemplate.DialogIconType.Warning,
                 Texts.CantReachAPI_ModalTitle_Text,
                 Texts.CantReachAPI_ModalDescription_Text,
-                confirmButtonText: Texts.ContactSupport,
-                alternativeButtonText: Texts.ModalDialogManager_SeeAGuide,
-                confirmButtonAction: async () => await PublishMessageSilently(new ShowBrowserMessage(LinkType.ContactUs)),
-                alternativeButtonAction: async () => await PublishMessageSilently(new ShowBrowserMessage(LinkType.ApiUnreachableGuide)),
-                screenName: "UnreachableApi"
+                primaryActionText: Texts.ContactSupport,
+                secondaryActionText: Texts.ModalDialogManager_SeeAGuide,
+                primaryAction: async () => await PublishMessageSilently(new ShowBrowserMessage(LinkType.ContactUs)),
+                secondaryAction: async () => await PublishMessageSilently(new ShowBrowserMessage(LinkType.ApiUnreachableGuide)),
+                analyticsName: "UnreachableApi"
             );
         }
 

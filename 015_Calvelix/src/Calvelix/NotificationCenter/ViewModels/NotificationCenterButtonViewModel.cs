@@ -64,8 +64,8 @@ public class NotificationCenterButtonViewModel : AppScreen,
         // An empty filtered list shows the all-caught-up dialog instead of an empty inbox.
         if (inAppNotifications.Count <= 0)
         {
-            await _dialogManager.Show(title: Texts.NotificationCenter_YouAreAllCaughtUp, description: null,
-                topNotice: Texts.AppSettings_SectionName_Notifications, primaryButtonText: Texts.OkScreen_ButtonText_GotIt);
+            await _dialogManager.Show(Calvelix.Dialogs.DialogTemplate.DialogIconType.Info, header: Texts.AppSettings_SectionName_Notifications,
+                message: Texts.NotificationCenter_YouAreAllCaughtUp, primaryActionText: Texts.OkScreen_ButtonText_GotIt);
 
             return;
         }

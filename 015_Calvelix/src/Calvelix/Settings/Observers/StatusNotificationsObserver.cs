@@ -36,6 +36,6 @@ public class StatusNotificationsObserver :
 
     public async Task HandleAsync(AppStarting message, CancellationToken cancellationToken)
     {
-        IsEnabled = await _settingsStorage.GetIsStatusNotificationsEnabled();
+        IsEnabled = await _settingsStorage.GetIsStatusNotificationsEnabledLegacy();
     }
 }

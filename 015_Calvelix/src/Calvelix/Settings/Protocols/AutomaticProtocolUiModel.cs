@@ -1,3 +1,4 @@
+using Calvelix.Application.Languages;
 using Calvelix.Domain.Resiliency;
 using Calvelix.Domain.VPN;
 
@@ -14,8 +15,8 @@ public class AutomaticProtocolUiModel : ProtocolUiModel
     {
         // The name key that takes arguments is used when translation arguments are supplied.
         // Localize passes those arguments to the name only.
-        ProtocolName = new(hasTranslationArgs ? "ConnectionMetrics_AutomaticProtocol" : "ProtocolSettingsScreen_ProtocolName_Automatic");
-        Description = new("ProtocolSettingsScreen_ProtocolName_Automatic_Details2");
+        ProtocolName = new Translation(hasTranslationArgs ? "ConnectionMetrics_AutomaticProtocol" : "ProtocolSettingsScreen_ProtocolName_Automatic", System.Array.Empty<object>());
+        Description = new Translation("ProtocolSettingsScreen_ProtocolName_Automatic_Details2", System.Array.Empty<object>());
     }
 
     public override bool IsBlocked => false;

@@ -69,7 +69,7 @@ public class ChangePasswordViewModel(
         set => Set(ref _isSuccess, value);
     }
 
-    public NavigationScreenHeaderModel HeaderModel { get; } =
+    public NavigationScreenHeaderModel HeaderModel =>
         new() { HeaderText = GetTranslation(AccountTexts.ChangePasswordScreen_ScreenHeaderText) };
 
     public async Task Save()

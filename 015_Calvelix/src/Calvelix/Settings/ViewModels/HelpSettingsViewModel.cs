@@ -192,9 +192,8 @@ public class HelpSettingsViewModel : AppScreen, IWithHeader, IDisposable
     private async Task<bool> IsAntivirusInstalled()
     {
         SetupState setupState = await _antivirusSetupProcessManager.GetSetupState();
-        // Any state other than not installed or being uninstalled counts as installed, including
-        // partial setup states.
-        return setupState is not (SetupState.NotInstalled or SetupState.IsBeingUninstalled);
+        // Any state other than not set up counts as installed, including partial setup states.
+        return setupState is not SetupState.NotSetup;
     }
 
     private async Task ShowGenericOnboardingErrorDialog()

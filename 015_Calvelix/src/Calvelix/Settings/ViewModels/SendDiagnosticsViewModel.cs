@@ -117,7 +117,7 @@ public class SendDiagnosticsViewModel : AppScreen, IWithHeader
 
     private bool IsDiagnosticsCollectionIntervalPassed()
     {
-        return Time.IsIntervalPassed(_timeProvider,
+        return Calvelix.Utilities.Time.IsIntervalPassed(_timeProvider,
                                      _diagnosticsCollectionTimestamp,
                                      _options.DiagnosticsCollectionInterval);
     }

@@ -291,7 +291,7 @@ public class CustomFeatureControlViewModel :
 
     public async Task ConnectTo(Location location)
     {
-        await _vpn.TryConnect(location, ConnectionChangeIntent.TrayPopup);
+        await _vpn.TryConnect(location, ConnectionChangeIntent.TrayPopup, ConnectionReason.Regular);
     }
 
     public async Task ShowPersonalization()

@@ -77,7 +77,7 @@ namespace Calvelix.TrayPopUp.ViewModels
 
             // Both children are built in their tray-pop-up variant, so they are distinct from the
             // main window's instances.
-            RecentLocations = viewModelProvider.GetForView<RecentLocationsViewModel>(isTrayPopUp: true);
+            RecentLocations = viewModelProvider.GetForView<RecentLocationsViewModel>(true);
             ConnectionMetrics = connectionMetricsFactory.Invoke(isInTrayPopUp: true);
         }
 

@@ -22,7 +22,7 @@ namespace Calvelix.UnsecureNetwork.Notifiers;
 public class UnsecureNetworkNotifier : IHandle<UserLoggedIn>, IHandle<UserLoggedOut>, IHandle<VpnStateChanged>,
     IHandle<NetworkAddressChanged>
 {
-    private readonly IDialogManager _dialogManager;
+    private readonly ILegacyDialogManager _dialogManager;
     private readonly IEventAggregator _eventAggregator;
     private readonly INetworkObserver _networkObserver;
     private readonly SettingsStorage _settingsStorage;
@@ -44,7 +44,7 @@ public class UnsecureNetworkNotifier : IHandle<UserLoggedIn>, IHandle<UserLogged
     private string _previousWifiSsid = string.Empty;
 
     public UnsecureNetworkNotifier(IWiFiManager wiFiManager, IVpnConnectionManager vpnConnectionManager,
-        IEventAggregator eventAggregator, INetworkObserver networkObserver, IDialogManager dialogManager,
+        IEventAggregator eventAggregator, INetworkObserver networkObserver, ILegacyDialogManager dialogManager,
         IStatusNotificationsObserver statusNotificationsObserver, SettingsStorage settingsStorage)
     {
         _wiFiManager = wiFiManager;
@@ -97,7 +97,7 @@ public class UnsecureNetworkNotifier : IHandle<UserLoggedIn>, IHandle<UserLogged
             // the first, so the dialog can show at most once.
             case VpnState.Disconnected or VpnState.Disconnecting:
                 if (await ShouldShowUnsecureNetworkRecommendationDialog(message.IsDoneWithIntent))
-                    await _dialogManager.ShowUnsecureNetworkRecommendationDialog();
+                    await _dialogManager.LegacyShowUnsecureNetworkRecommendationDialog();
                 _isCausedByUnsecureNetwork = false;
                 _connectedDueToUnsecureNetwork = false;
                 break;

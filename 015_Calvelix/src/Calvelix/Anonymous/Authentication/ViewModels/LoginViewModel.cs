@@ -356,15 +356,9 @@ public class LoginViewModel : ValidationScreen, IHandle<DarkModeChanged>, IHandl
             DialogIconType.Warning,
             Texts.UserNotFound_TitleText,
             Texts.UserNotFound_Description,
-            cancelText: null,
-            noText: null,
-            yesText: Texts.UserNotFound_ButtonText,
-            thirdButtonText: null,
-            thirdButtonAction: null,
-            yesAction: () => TryCloseAsync(),
-            noAction: null,
-            cancelAction: null,
-            dialogCode: "UserNotFound");
+            primaryActionText: Texts.UserNotFound_ButtonText,
+            primaryAction: () => TryCloseAsync(),
+            analyticsName: "UserNotFound");
     }
 
     private async Task ShowApiUnreachableDialog()

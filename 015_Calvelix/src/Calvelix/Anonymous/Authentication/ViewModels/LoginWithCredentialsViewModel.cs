@@ -298,7 +298,7 @@ public class LoginWithCredentialsViewModel : ValidationScreen,
         // credentials and so counts toward the lockout.
         var firstError = result.Errors.FirstOrDefault();
 
-        if (firstError is TwoFactorAuthRequiredError twoFactorAuthRequired)
+        if (firstError is Calvelix.Infrastructure.Features.Authentication.Errors.TwoFactorAuthRequiredError twoFactorAuthRequired)
         {
             // A two-step challenge is not a failure of the credentials, so it does not reach
             // SetWrongCredentialsErrorMessage and adds no failed attempt.

@@ -92,7 +92,7 @@ public class RegisterAccountViewModel : AppScreen, IWithHeader
             // throwing.
             await ExternalLogin.CreateAccount(RegistrationToken);
             await AnalyticsController.TriggerEvent("Login", "LoginWithExternalAuthCreateNewAccount", ExternalLogin.AuthenticationProvider);
-            await PublishMessage(new ShowOrderPageMessage(false));
+            await PublishMessage(new ShowOrderPageMessage(false), "");
             await AnalyticsController.TriggerScreenViewEvent("LoginWithExternalAuthSelectPlan");
         }
         catch (Exception)

@@ -1,5 +1,6 @@
 using Autofac;
 using Autofac.Builder;
+using Autofac.Core;
 using Calvelix.Common.DeepLinks.Links;
 using Calvelix.Common.DeepLinks.Requirements;
 

@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
+using Calvelix.Application;
 using Calvelix.Common.Routing.Messages;
 using Calvelix.Routing;
 
@@ -24,10 +25,12 @@ public class RoutingManager :
     IHandle<CloseAllScreens>
 {
     private readonly IGlobalRouter _globalRouter;
+    private readonly IViewModelProvider _viewModelProvider;
 
-    public RoutingManager(IGlobalRouter globalRouter)
+    public RoutingManager(IGlobalRouter globalRouter, IViewModelProvider viewModelProvider)
     {
         _globalRouter = globalRouter;
+        _viewModelProvider = viewModelProvider;
     }
 
     public Task HandleAsync(CloseAllScreens message, CancellationToken cancellationToken)
@@ -80,7 +83,7 @@ public class RoutingManager :
 
     public async Task HandleAsync(OpenScreenType message, CancellationToken cancellationToken)
     {
-        await _globalRouter.Open(message.ViewModelType);
+        await _globalRouter.Open(_viewModelProvider.GetForView(message.ViewModelType));
     }
 
     /// <summary>
@@ -91,11 +94,11 @@ public class RoutingManager :
     {
         if (message.RouterType == _globalRouter.GetActiveRouterType())
         {
-            await _globalRouter.Open(message.ViewModelType);
+            await _globalRouter.Open(_viewModelProvider.GetForView(message.ViewModelType));
             return;
         }
 
-        await _globalRouter.StartFrom(message.RouterType, message.ViewModelType);
+        await _globalRouter.StartFrom(message.RouterType, _viewModelProvider.GetForView(message.ViewModelType));
     }
 
     /// <summary>
@@ -103,6 +106,6 @@ public class RoutingManager :
     /// </summary>
     public async Task HandleAsync(StartFromScreenTypeIn message, CancellationToken cancellationToken)
     {
-        await _globalRouter.StartFrom(message.RouterType, message.ViewModelType);
+        await _globalRouter.StartFrom(message.RouterType, _viewModelProvider.GetForView(message.ViewModelType));
     }
 }

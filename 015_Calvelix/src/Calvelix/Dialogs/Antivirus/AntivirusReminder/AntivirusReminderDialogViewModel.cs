@@ -5,6 +5,7 @@ using Calvelix.AntivirusReminder.Observers;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Antivirus.AntivirusReminder;
 using Calvelix.Domain.Settings.Languages;
+using Calvelix.Utilities;
 
 namespace Calvelix.Dialogs.Antivirus.AntivirusReminder;
 

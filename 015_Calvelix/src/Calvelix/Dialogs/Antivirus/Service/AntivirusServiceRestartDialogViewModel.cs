@@ -12,7 +12,7 @@ public class AntivirusServiceRestartDialogViewModel : DialogScreen
 {
     public AntivirusServiceRestartDialogViewModel(IEventAggregator eventAggregator,
         IAnalyticsController analyticsController,
-        IDialogManager dialogManager,
+        ILegacyDialogManager dialogManager,
         ICultureController cultureController)
         : base(eventAggregator,
             analyticsController,

@@ -28,6 +28,8 @@ public class TrustedAppsManageDialogViewModel : DialogScreen
 
     public TrustedAppsManageViewModel TrustedAppsManageViewModel { get; }
 
+    internal override Task InitializeAsync() => TrustedAppsManageViewModel.Load();
+
     /// <summary>
     /// The close button closes without unsubscribing, unlike a close requested by the manager.
     /// </summary>

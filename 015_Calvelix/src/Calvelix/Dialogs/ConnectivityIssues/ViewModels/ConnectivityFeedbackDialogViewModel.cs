@@ -117,7 +117,7 @@ namespace Calvelix.Dialogs.ConnectivityIssues.ViewModels
 			IsBusy = true;
 			await TryCloseAsync();
 
-			_analyticsController.TriggerEvent("ConnectivityIssues", "SendIssue", _issueType.ToString(), flushImmediately: true).Forget();
+			_analyticsController.TriggerEvent("ConnectivityIssues", "SendIssue", _issueType.ToString()).Forget();
 			_connectionRating.SendReport(false, _vpnConnectionManager.MostRecentLocation.ConnectionName, Description, IssueType.ToString()).Forget();
 
 			if (IsAllowToSendDiagnostics)

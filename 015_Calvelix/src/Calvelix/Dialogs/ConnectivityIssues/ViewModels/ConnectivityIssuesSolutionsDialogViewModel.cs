@@ -39,7 +39,7 @@ namespace Calvelix.Dialogs.ConnectivityIssues.ViewModels
             IssueType = issueType;
             // Country name lookup uses the location code as the key in the Geo resources.
             OptimalLocationInCountryText = string.Format(CultureInfo.InvariantCulture, Texts.ConnectivityIssuesModal_OptimalLocationInCountry,
-                Geo.Geo.ResourceManager.GetString(CurrentLocation.Code, CultureInfo.InvariantCulture));
+                Calvelix.Application.Resources.Geo.Geo.ResourceManager.GetString(CurrentLocation.Code, CultureInfo.InvariantCulture));
         }
 
         public ConnectivityIssuesType IssueType { get; }

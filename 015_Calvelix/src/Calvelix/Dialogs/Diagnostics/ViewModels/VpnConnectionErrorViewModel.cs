@@ -27,7 +27,7 @@ namespace Calvelix.Dialogs.Diagnostics.ViewModels
         /// </summary>
         private readonly string _error;
 
-        public VpnConnectionErrorViewModel(IEventAggregator eventAggregator, IAnalyticsController analyticsController, IDialogManager dialogManager,
+        public VpnConnectionErrorViewModel(IEventAggregator eventAggregator, IAnalyticsController analyticsController, ILegacyDialogManager dialogManager,
             IDiagnosticsClient diagnosticsClient, ICultureController cultureController, string error)
             : base(eventAggregator, analyticsController, dialogManager, cultureController)
         {
@@ -41,25 +41,25 @@ namespace Calvelix.Dialogs.Diagnostics.ViewModels
         {
             await base.ActivateAsync();
 
-            AnalyticsController.TriggerScreenViewEvent($"{nameof(Dialog)}|{DialogIconType.Warning}", nameof(VpnConnectionError)).Forget();
+            AnalyticsController.TriggerScreenViewEvent($"{"Dialog"}|{DialogIconType.Warning}", "VpnConnectionError").Forget();
         }
 
         public async Task SendDiagnostics()
         {
             // Collection runs without being awaited, so the dialog closes at once. Its outcome is
             // neither observed nor reported here.
-            _diagnosticsClient.CollectDiagnostics("unable_to_connect", $"{nameof(VpnConnectionError)}#{_error}").Forget();
+            _diagnosticsClient.CollectDiagnostics("unable_to_connect", $"{"VpnConnectionError"}#{_error}").Forget();
 
-            AnalyticsController.TriggerButtonClickEvent($"{nameof(Dialog)}|{DialogIconType.Warning}", $"{nameof(VpnConnectionError)}#{ActionType.Primary}").Forget();
+            AnalyticsController.TriggerButtonClickEvent($"{"Dialog"}|{DialogIconType.Warning}", $"{"VpnConnectionError"}#{ActionType.Primary}").Forget();
 
             // The confirmation dialog is not awaited, so this dialog closes while the info dialog
             // is still opening.
             DialogManager.Show(DialogIconType.Info,
                     Texts.VpnConnectionError_DiagnosticsSent,
                     Texts.VpnConnectionError_DiagnosticsSent_Description,
-                    secondaryText: Texts.BugReported_BrowseGuides,
-                    secondaryCallback: () => EventAggregator.PublishOnUIThreadAsync(new ShowBrowserMessage(LinkType.HelpConnectionIssues)),
-                    customSuffix: "VpnConnectionProblemDiagnosticsSend")
+                    secondaryActionText: Texts.BugReported_BrowseGuides,
+                    secondaryAction: () => EventAggregator.PublishOnUIThreadAsync(new ShowBrowserMessage(LinkType.HelpConnectionIssues)),
+                    analyticsName: "VpnConnectionProblemDiagnosticsSend")
                 .Forget();
             // Closing comes last, after diagnostics and analytics have both started.
             await TryCloseAsync();

@@ -44,6 +44,6 @@ public class CalvelixOneUpgradeViewModel : AppScreen
 
     private async Task<LinkType> GetOrderLink() =>
         await _subscriptionManager.GetSubscriptionState() == SubscriptionState.Expired
-            ? LinkType.OrderExpiredCalvelixone
-            : LinkType.OrderCalvelixone;
+            ? LinkType.OrderSubscription
+            : LinkType.OrderSubscription;
 }

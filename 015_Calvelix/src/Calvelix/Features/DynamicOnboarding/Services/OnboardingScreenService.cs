@@ -240,7 +240,7 @@ public class OnboardingScreenService : IOnboardingScreenService
         AddStartScreen(screens);
         // Products are prepared one at a time, so screens and progress entries keep the order of
         // onboardingProducts.
-        await onboardingProducts.ForEachAsync(async product =>
+        await onboardingProducts.ForEachAsync(1, async product =>
         {
             await PrepareProductOnboardingScreens(_productOnboardingScreenServices, product, screens);
         });

@@ -266,7 +266,7 @@ public class OnboardingUsabilityFixesScreenService : IOnboardingScreenService
 
         // Products are prepared one after another, so screens keep the order in which products
         // were given.
-        await onboardingProducts.ForEachAsync(async product =>
+        await onboardingProducts.ForEachAsync(1, async product =>
         {
             await PrepareProductOnboardingScreens(_productOnboardingScreenServices, product, screens);
         });

@@ -18,7 +18,7 @@ namespace Calvelix.Features.ManualConnect.Mappers
                 location.Password,
                 location.Host,
                 location.Port?.ToString(CultureInfo.InvariantCulture) ?? string.Empty,
-                new ManualConnectionProtocol(location.Protocol));
+                new Models.ManualConnectionProtocol(location.Protocol));
         }
 
         /// <summary>

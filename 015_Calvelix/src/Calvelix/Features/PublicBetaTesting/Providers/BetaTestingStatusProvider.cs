@@ -143,6 +143,6 @@ public class BetaTestingStatusProvider : IBetaTestingStatusProvider
     
     private async Task<string?> GetUserId()
     {
-        return (await _settingsStorage.GetUser()).GetValueOrDefault()?.Id;
+        return (await _settingsStorage.GetUser()).GetValueOrDefault(null)?.Id;
     }
 }

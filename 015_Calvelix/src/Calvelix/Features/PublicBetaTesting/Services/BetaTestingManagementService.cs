@@ -138,6 +138,6 @@ public class BetaTestingManagementService : IBetaTestingManagementService
     
     private async Task<string?> GetUserId()
     {
-        return (await _settingsStorage.GetUser()).GetValueOrDefault()?.Id;
+        return (await _settingsStorage.GetUser()).GetValueOrDefault(null)?.Id;
     }
 }

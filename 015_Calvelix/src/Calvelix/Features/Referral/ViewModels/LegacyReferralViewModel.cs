@@ -111,11 +111,7 @@ public class LegacyReferralViewModel :
 
     private async Task OpenRewards()
     {
-        // The browser stays open after a successful payment but closes after a failed one.
-        await PublishMessageSilently(new ShowBrowserMessage(
-            LinkType.Referral,
-            closeOnSuccessfulPayment: false,
-            closeOnFailedPayment: true));
+        await PublishMessageSilently(new ShowBrowserMessage(LinkType.Referral));
         _referralAnalyticsController.SendRewardCheckClickedAnalytics().Forget();
     }
 

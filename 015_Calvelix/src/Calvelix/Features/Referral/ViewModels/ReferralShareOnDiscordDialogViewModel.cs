@@ -102,5 +102,5 @@ public class ReferralShareOnDiscordDialogViewModel : DialogViewModel
 
     private string GetMessageToShare(string link) => $"{GetMessage()} {link}";
 
-    private string GetMessage() => GetTranslation("Referral_ShareOnSocials_Text").Text;
+    private string GetMessage() => Texts.ResourceManager.GetString("Referral_ShareOnSocials_Text", Texts.Culture);
 }

@@ -63,7 +63,7 @@ public class CalvelixSearchViewModel : AppScreen, IHandle<BrowserMessageShowed>
         IsSearching = true;
         // The query is cleared only after publishing, so the message carries the text that was
         // typed.
-        await PublishMessageSilently(new ShowBrowserMessage(LinkType.Search, openInNewTab: true, query: Query));
+        await PublishMessageSilently(new ShowBrowserMessage(LinkType.Search, query: Query));
         Query = string.Empty;
         AnalyticsController.TriggerButtonClickEvent("CalvelixOne", "Search").Forget();
         await _onboardingStorage.SetIsSearchUsed(true);

@@ -84,9 +84,9 @@ public class SplitTunnelingWebsitesViewModel : AppScreen, IHandle<SplitTunneledW
             await _dialogManager.Show(DialogTemplate.DialogIconType.Warning,
                 Texts.ErrorScreen_ErrorHeader_UpdateWhitelisterWebpages,
                 new LocalizedString("ErrorScreen_Text_ErrorDetailsWithContactSupport",
-                    new LocalizedString(e)).ToString(), mainButtonText: Texts.ContactSupport,
-                mainButtonCommand: async () => await EventAggregator.PublishOnUIThreadAsync(
-                    new ShowBrowserMessage(LinkType.ContactUs)), uiLocation: "AddWhitelistedWebsite");
+                    new LocalizedString(e)).ToString(), primaryActionText: Texts.ContactSupport,
+                primaryAction: async () => await EventAggregator.PublishOnUIThreadAsync(
+                    new ShowBrowserMessage(LinkType.ContactUs)), analyticsName: "AddWhitelistedWebsite");
         }
     }
 
@@ -112,9 +112,9 @@ public class SplitTunnelingWebsitesViewModel : AppScreen, IHandle<SplitTunneledW
             await _dialogManager.Show(DialogTemplate.DialogIconType.Warning,
                 Texts.ErrorScreen_ErrorHeader_UpdateWhitelisterWebpages,
                 new LocalizedString("ErrorScreen_Text_ErrorDetailsWithContactSupport",
-                    new LocalizedString(e)).ToString(), mainButtonText: Texts.ContactSupport,
-                mainButtonCommand: async () => await EventAggregator.PublishOnUIThreadAsync(
-                    new ShowBrowserMessage(LinkType.ContactUs)), uiLocation: "EditWhitelistedWebsite");
+                    new LocalizedString(e)).ToString(), primaryActionText: Texts.ContactSupport,
+                primaryAction: async () => await EventAggregator.PublishOnUIThreadAsync(
+                    new ShowBrowserMessage(LinkType.ContactUs)), analyticsName: "EditWhitelistedWebsite");
         }
     }
 
@@ -137,9 +137,9 @@ public class SplitTunnelingWebsitesViewModel : AppScreen, IHandle<SplitTunneledW
             await _dialogManager.Show(DialogTemplate.DialogIconType.Warning,
                 Texts.ErrorScreen_ErrorHeader_UpdateWhitelisterWebpages,
                 new LocalizedString("ErrorScreen_Text_ErrorDetailsWithContactSupport",
-                    new LocalizedString(e)).ToString(), mainButtonText: Texts.ContactSupport,
-                mainButtonCommand: async () => await EventAggregator.PublishOnUIThreadAsync(
-                    new ShowBrowserMessage(LinkType.ContactUs)), uiLocation: "RemoveWhitelistedWebsite");
+                    new LocalizedString(e)).ToString(), primaryActionText: Texts.ContactSupport,
+                primaryAction: async () => await EventAggregator.PublishOnUIThreadAsync(
+                    new ShowBrowserMessage(LinkType.ContactUs)), analyticsName: "RemoveWhitelistedWebsite");
         }
     }
 

@@ -82,7 +82,7 @@ public class WebContentBlockerNotificationManager :
 
     public async Task HandleAsync(WebContentBlockerErrorOccured message, CancellationToken cancellationToken)
     {
-        await _userNotifier.ShowProductDialog<WebContentBlockerErrorDialogViewModel>(ProductType.General, message.ErrorMessage);
+        await _userNotifier.ShowProductDialog<WebContentBlockerErrorDialogViewModel>(ProductType.General, [message.ErrorMessage]);
     }
 
     public async Task HandleAsync(WebContentBlockerSettingsApplied message, CancellationToken cancellationToken)
@@ -114,7 +114,7 @@ public class WebContentBlockerNotificationManager :
         var hasError = message != null && message.HasError;
         if (hasError)
         {
-            _wcbAnalyticsController.SendWebContentBlockerStoppedWorkingAnalytics().Forget();
+            _wcbAnalyticsController.SendWebContentBlockerStoppedWorkingAnalytics(seenFromSettings: false).Forget();
         }
         
         // Published on every state change, with IsActive equal to hasError, so the same event both
@@ -130,7 +130,7 @@ public class WebContentBlockerNotificationManager :
                 // command runs.
                 await _dialogNotifier.ShowLoaderWhile(async () =>
                 {
-                    _wcbAnalyticsController.SendRestartWebContentBlockerAnalytics().Forget();
+                    _wcbAnalyticsController.SendRestartWebContentBlockerAnalytics(restartingFromSettings: false).Forget();
                     await _mediator.Send(new RestartWebContentBlockerCommand(), cancellationToken);
                 });
             }

@@ -19,6 +19,6 @@ public class WebContentBlockerService : IWebContentBlockerService
     {
         // The settings are mapped to a transfer object before crossing to the hub; the hub's
         // Result is returned as is, with no retry or local handling.
-        return _webContentBlockerHubClient.ApplyWebContentBlockerSettings(settings.MapToDto());
+        return _webContentBlockerHubClient.ApplyWebContentBlockerSettings(settings.MapToDto(), code: null);
     }
 }

@@ -105,7 +105,7 @@ public class WebContentBlockerSelectCategoriesViewModel : AppScreen, IWithHeader
         await _onboardingStateTracker.ResetState();
         await _appNavigator.OpenScreen<WebContentBlockerSettingsViewModel>(RouterType.Settings);
         await _userNotifier.ShowProductDialog<WebContentBlockerErrorDialogViewModel>(ProductType.Settings,
-            "Failed to initialize WebContentBlocker");
+            ["Failed to initialize WebContentBlocker"]);
     }
 
     public async Task HandleAsync(FailedToInitializeWebContentBlockerSettings message, CancellationToken cancellationToken)
@@ -116,7 +116,7 @@ public class WebContentBlockerSelectCategoriesViewModel : AppScreen, IWithHeader
         // settings screen.
         await _appNavigator.GoToRouter(RouterType.Settings);
         await _userNotifier.ShowProductDialog<WebContentBlockerErrorDialogViewModel>(ProductType.Settings,
-            "Failed to initialize WebContentBlocker settings");
+            ["Failed to initialize WebContentBlocker settings"]);
     }
 
     public async Task HandleAsync(WebContentBlockerInitialized message, CancellationToken cancellationToken)

@@ -399,7 +399,7 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
         // appears.
         if (a)
         {
-            _webContentBlockerSettingsAnalyticsController.SendWebContentBlockerStoppedWorkingAnalytics().Forget();
+            _webContentBlockerSettingsAnalyticsController.SendWebContentBlockerStoppedWorkingAnalytics(seenFromSettings: true).Forget();
         }
     }
 
@@ -437,7 +437,7 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
 
     private async Task RestartWebContentBlockerAsync()
     {
-        _webContentBlockerSettingsAnalyticsController.SendRestartWebContentBlockerAnalytics().Forget();
+        _webContentBlockerSettingsAnalyticsController.SendRestartWebContentBlockerAnalytics(restartingFromSettings: true).Forget();
 
         await _dialogNotifier.ShowLoaderWhile(async () =>
                                               {
@@ -584,7 +584,7 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
         _webContentBlockerSettingsAnalyticsController.SendEditDeviceNameAnalytics().Forget();
 
         await _userNotifier.ShowProductDialog<WebContentBlockerRenameDeviceDialogViewModel>(ProductType.Settings,
-                                                                                            DeviceName.Value);
+                                                                                            [DeviceName.Value]);
     }
 
     private void SendCategoryChangeAnalytics()

@@ -134,6 +134,6 @@ namespace Calvelix.Locations.CustomLocation.ViewModels
         /// file.
         /// </summary>
         private string SelectConfigFile() =>
-            _fileDialogManager.GetFiles(defaultExtension: ".conf",settingsFilter: "Config Files (*.conf)|*.conf|All Files (*.*)|*.*").FirstOrDefault();
+            _fileDialogManager.GetFiles(defaultExtension: ".conf",filter: "Config Files (*.conf)|*.conf|All Files (*.*)|*.*").FirstOrDefault();
     }
 }

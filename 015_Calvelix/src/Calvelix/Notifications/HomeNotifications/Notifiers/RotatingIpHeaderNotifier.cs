@@ -183,7 +183,7 @@ public class RotatingIpHeaderNotifier :
     {
         var showIpRotatorNotification = !_isDashboardExpanded
                                         && _vpnConnectionManager.VpnState == VpnState.Disconnected
-                                        && _vpnConnectionManager.MostRecentLocation.TransitLocation is null;
+                                        && _vpnConnectionManager.MostRecentLocation.TransitLocation.HasValue == false;
         // The settings lookup is awaited only when the cheaper in-memory checks already pass.
         if (showIpRotatorNotification)
         {

@@ -106,20 +106,20 @@ public class VpnConnectionErrorNotifier :
     {
         // Detail text appears only when an exception is given, so service-drop dialogs show a
         // header alone.
-        await _dialogManager.Show(DialogTemplate.DialogIconType.Cross, header: headerText,
-                                    text: dex is not null
-                                        ? new LocalizedString(LocalizableTexts.ErrorScreen_Text_ErrorDetailsWithContactSupport, new LocalizedString(dex)).ToString()
+        await _dialogManager.Show(DialogTemplate.DialogIconType.Warning, header: headerText,
+                                    message: dex is not null
+                                        ? new LocalizedString("ErrorScreen_Text_ErrorDetailsWithContactSupport", new LocalizedString(dex)).ToString()
                                         : null,
-                                    okButtonText: Texts.ContactSupport,
-                                    onOkClicked: async () =>
+                                    primaryActionText: Texts.ContactSupport,
+                                    primaryAction: async () =>
                                     {
                                         await _eventAggregator.PublishOnUIThreadAsync(new ShowBrowserMessage(LinkType.ChatWithUs));
                                         // Contact support opens the chat first and then runs the
                                         // same close action as the plain OK button.
                                         closeAction?.Invoke();
                                     },
-                                    okButtonAction: closeAction,
-                                    viewName: analyticsName);
+                                    closeButtonAction: closeAction,
+                                    analyticsName: analyticsName);
     }
 
     /// <summary>

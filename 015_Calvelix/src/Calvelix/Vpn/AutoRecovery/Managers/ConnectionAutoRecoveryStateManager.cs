@@ -70,9 +70,9 @@ namespace Calvelix.Vpn.AutoRecovery.Managers
                 case VpnState.Connected:
                     // A connection reported without a location leaves the previous recovery
                     // details in place rather than storing an empty one.
-                    if (message.Location != null)
+                    if (message.Location.HasValue)
                     {
-                        await EnableAutoRecovery(message.ConnectionId, message.Location.Value);
+                        await EnableAutoRecovery(message.SessionId, message.Location.Value);
                     }
 
                     break;

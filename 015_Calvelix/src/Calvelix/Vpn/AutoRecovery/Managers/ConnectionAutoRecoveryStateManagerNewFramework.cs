@@ -52,9 +52,9 @@ namespace Calvelix.Vpn.AutoRecovery.Managers
                     {
                         // Without a location there is nothing to reconnect to, so nothing is
                         // saved.
-                        if (message.Location != null)
+                        if (message.Location.HasValue)
                         {
-                            await EnableAutoRecovery(message.ConnectionId, message.Location.Value);
+                            await EnableAutoRecovery(message.SessionId, message.Location.Value);
                         }
 
                         break;

@@ -105,8 +105,7 @@ public class VpnConnectionErrorDialogViewModel :
 
     private void SendActionAnalytics(GenericDialog.ActionType action)
     {
-        // Label takes the form "VpnConnectionError#Primary". It is sent fire-and-forget as a
-        // non-interaction event.
-        AnalyticsController.TriggerButtonClickEvent(_analyticsAction, $"{_analyticsLabel}#{action}", nonInteraction: true).Forget();
+        // Label takes the form "VpnConnectionError#Primary". It is sent fire-and-forget.
+        AnalyticsController.TriggerButtonClickEvent(_analyticsAction, $"{_analyticsLabel}#{action}").Forget();
     }
 }

@@ -97,7 +97,7 @@ namespace Calvelix.VPN.Connection.Managers
 					=> ShowVpnConnecting(),
 				VpnState.Connected when connectionReason is ConnectionReason.Regular or ConnectionReason.ReconnectAfterDrop 
 					=> ShowVpnConnected(location, previousState),
-				VpnState.Disconnected when connectionReason is ConnectionReason.BackToPreviousServer 
+				VpnState.Disconnected when connectionReason is ConnectionReason.ReconnectAfterDrop 
 					=> ShowVpnDisconnected(location),
 				_ => Task.CompletedTask
 			};

@@ -113,7 +113,7 @@ public class VpnConnectionRatingDisplayManager :
                                ?? config?.Frequency
                                ?? _options.DisplayFrequencyFallback,
             DisplayDuration = _options.DisplayDurationOverride
-                              ?? config?.Duration.Map(seconds => TimeSpan.FromSeconds(seconds))
+                              ?? (config?.Duration).Map(seconds => TimeSpan.FromSeconds(seconds))
                               ?? _options.DisplayDurationFallback,
         };
     }

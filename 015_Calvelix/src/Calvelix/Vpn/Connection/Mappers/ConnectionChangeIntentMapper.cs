@@ -4,6 +4,9 @@ namespace Calvelix.Vpn.Connection.Mappers;
 
 public static class ConnectionChangeIntentMapper
 {
+	public static ConnectionChangeIntent Map(Calvelix.ServiceContracts.VpnConnection.Models.ConnectionChangeIntent intent) =>
+		Enum.TryParse<ConnectionChangeIntent>(intent.ToString(), out var mapped) ? mapped : ConnectionChangeIntent.Unknown;
+
 	public static ConnectionChangeIntent ToChangeIntentOnError(int error)
 	{
 		// Arms match top to bottom, so 3004 maps to licence error ahead of its range. Other codes

@@ -173,11 +173,11 @@ namespace Calvelix.VPN.KillSwitch.Managers
                 DialogTemplate.DialogIconType.Info,
                 Texts.KillSwitch_DesktopNotification_MainText2,
                 Texts.KillSwitch_DesktopNotification_ExplanationText2,
-                primaryButtonText: Texts.ReconnectToVpn_Button_Text,
-                secondaryButtonText: Texts.KillSwitch_Suppress_ButtonText,
-                primaryButtonAction: async () => { await Reconnect(); },
-                secondaryButtonAction: async () => { await DisableInternetKillAsync(); },
-                analyticEventKey: "KillSwitchReconnectFailed");
+                primaryActionText: Texts.ReconnectToVpn_Button_Text,
+                secondaryActionText: Texts.KillSwitch_Suppress_ButtonText,
+                primaryAction: async () => { await Reconnect(); },
+                secondaryAction: async () => { await DisableInternetKillAsync(); },
+                analyticsName: "KillSwitchReconnectFailed");
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Calvelix.Vpn.ServiceRestart.Notifications
         {
             // Publishes on the current thread so the browser request is handled before the
             // notification closes.
-            await _eventAggregator.PublishOnCurrentThreadAsync(new ShowBrowserMessage(LinkType.ChatWithUs, autoLogin: false, useRegularBrowser: false, focusExistingBrowser: false));
+            await _eventAggregator.PublishOnCurrentThreadAsync(new ShowBrowserMessage(LinkType.ChatWithUs));
             await TryCloseAsync();
         };
 

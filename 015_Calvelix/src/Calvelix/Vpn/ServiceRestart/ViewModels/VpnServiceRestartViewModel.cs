@@ -75,9 +75,8 @@ namespace Calvelix.Vpn.ServiceRestart.ViewModels
         
         private async Task ChatWithUs()
         {
-            // Opens the chat in the app's own browser window, without auto-login and without
-            // reusing an open one.
-            await PublishMessageSilently(new ShowBrowserMessage(LinkType.ChatWithUs, autoLogin:false, useRegularBrowser:false, focusExistingBrowser:false));
+            // Opens the chat in the browser.
+            await PublishMessageSilently(new ShowBrowserMessage(LinkType.ChatWithUs));
         }
     }
 }

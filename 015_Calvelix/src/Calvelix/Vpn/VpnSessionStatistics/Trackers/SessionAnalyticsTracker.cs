@@ -144,12 +144,12 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
 
         private async Task HandleVpnConnected(VpnStateChanged message)
         {
-            await StartNewSession(message.SessionId.ToString(), message.Time, message.AnalyticsLabel);
+            await StartNewSession(message.SessionId.ToString(), _timeProvider.NowUtc(), message.AnalyticsLabel);
             // Set after StartNewSession, because that method resets the flag to false when the id
             // changes.
             _isConnected = true;
 
-            string sdnUnit = _sdnUnitProvider.GetCurrentUnit();
+            string sdnUnit = message.Location.HasValue ? _sdnUnitProvider.GetSdnUnit(message.Location.Value) : null;
             if (sdnUnit != null)
             {
                 await _vpnStatisticsRepository.UpdateStatistics(

@@ -93,7 +93,7 @@ public class VpnExitAnalyticsTracker : AnalyticsTracker,
 
     public async Task HandleAsync(VpnStateChanged message, CancellationToken cancellationToken)
     {
-        if (message.State != VpnState.Connecting || message.Location is null)
+        if (message.State != VpnState.Connecting || !message.Location.HasValue)
         {
             return;
         }

@@ -22,7 +22,7 @@ public class DialogTypeToIconConverter : IValueConverter
                 DialogIconType.None => null,
                 DialogIconType.Success => new SuccessIcon(),
                 DialogIconType.Warning => new WarningIcon(),
-                DialogIconType.Info => new InfoIcon(),
+                DialogIconType.Info => new Calvelix.Controls.DesignSystem.Icons.InformationIcons.InfoIcon(),
                 DialogIconType.Resume => new ResumeIcon(),
                 DialogIconType.Upload => new UploadIcon(),
                 _ => throw new ArgumentException($"Invalid argument value: {value ?? "NULL"}"),

@@ -57,34 +57,10 @@ public static class ConcreteNotificationTypeToMessageMapper
                 ScanType = ScanType.Quick
             },
             ConcreteNotificationType.AvRepairRequired => new CorruptedSetupDetected(),
-            ConcreteNotificationType.VpnConnecting => new VpnStateChanged
-            {
-                State = VpnState.Connecting,
-                ConnectionReason = ConnectionReason.Regular,
-                Location = CreateFakeLocation(),
-                PreviousState = VpnState.Disconnected
-            },
-            ConcreteNotificationType.VpnConnected => new VpnStateChanged
-            {
-                State = VpnState.Connected,
-                ConnectionReason = ConnectionReason.Regular,
-                Location = CreateFakeLocation(),
-                PreviousState = VpnState.Connecting
-            },
-            ConcreteNotificationType.VpnAutoConnected => new VpnStateChanged
-            {
-                State = VpnState.Connected,
-                ConnectionReason = ConnectionReason.AutoConnect,
-                Location = CreateFakeLocation(),
-                PreviousState = VpnState.Connecting
-            },
-            ConcreteNotificationType.VpnDisconnected => new VpnStateChanged
-            {
-                State = VpnState.Disconnected,
-                ConnectionReason = ConnectionReason.Regular,
-                Location = CreateFakeLocation(),
-                PreviousState = VpnState.Connected
-            },
+            ConcreteNotificationType.VpnConnecting => CreateVpnStateChanged(VpnState.Connecting, ConnectionReason.Regular, VpnState.Disconnected),
+            ConcreteNotificationType.VpnConnected => CreateVpnStateChanged(VpnState.Connected, ConnectionReason.Regular, VpnState.Connecting),
+            ConcreteNotificationType.VpnAutoConnected => CreateVpnStateChanged(VpnState.Connected, ConnectionReason.AutoConnect, VpnState.Connecting),
+            ConcreteNotificationType.VpnDisconnected => CreateVpnStateChanged(VpnState.Disconnected, ConnectionReason.Regular, VpnState.Connected),
             ConcreteNotificationType.AvServiceCouldNotStart => new AntivirusServiceRestartFailed(),
             _ => throw new InvalidEnumArgumentException(nameof(type), (int) type, type.GetType())
         };
@@ -119,4 +95,8 @@ public static class ConcreteNotificationTypeToMessageMapper
             null
         );
     }
+
+    private static VpnStateChanged CreateVpnStateChanged(VpnState state, ConnectionReason connectionReason, VpnState previousState) =>
+        new(Guid.NewGuid(), state, VpnProtocol.Automatic, CreateFakeLocation(), false, connectionReason, false, false,
+            Calvelix.Domain.Analytics.EventsParameters.VpnEvents.ConnectionChangeIntent.Unknown, previousState);
 }

@@ -126,7 +126,7 @@ public class AlertOnboardingService(
 
     public async Task<Result<AlertEmailStatus>> GetAlertEmailStatus()
     {
-        return await Result.Try(async () =>
+        return await Result.Try(async Task<AlertEmailStatus> () =>
         {
             // If Context is null, the id passed is null; if no email was submitted yet, it is
             // Guid.Empty as a string.
@@ -144,7 +144,7 @@ public class AlertOnboardingService(
 
     public async Task<Result> ResendVerificationCode()
     {
-        return (await Result.Try(async () =>
+        return (await Result.Try(async Task<AlertEmailDetailsResponse> () =>
         {
             var alertApiResendVerificationCodeResponse = await _alertApiClient.ResendVerificationCode(Context?.NewEmailId.ToString());
             return alertApiResendVerificationCodeResponse.Value;

@@ -177,7 +177,7 @@ public class AlternativeIdOnboardingService : IAlternativeIdOnboardingService, I
     {
         // Result.Try turns a thrown exception into a failed Result carrying its message.
         var result = await Result.Try(
-            async () =>
+            async Task<AlertEmailDetailsResponse> () =>
             {
                 var response = await _alertApiClient.ResendVerificationCode(
                     Context?.AltEmailId.ToString()

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using TelleRen.Startup.Messages;
+using Calvelix.AntivirusService.Contracts.RealtimeProtection.Models;
 using Calvelix.Domain.Features.DynamicOnboarding.Antivirus;
 using Calvelix.Domain.Features.FeaturesAvailability;
 using Calvelix.Features.DynamicOnboarding.Enums;
@@ -152,7 +153,7 @@ namespace Calvelix.Features.DynamicOnboarding.Services.Antivirus
             var protectionStatus = await _realtimeProtectionClient.GetRealtimeProtectionStatus();
             // A failed status result yields the default value; anything other than Off, including
             // that default unless it is Off, counts as onboarded.
-            return protectionStatus.ValueOrDefault is not OnOffStatus.Off;
+            return protectionStatus.ValueOrDefault is not RealtimeProtectionStatus.Off;
         }
     }
 }

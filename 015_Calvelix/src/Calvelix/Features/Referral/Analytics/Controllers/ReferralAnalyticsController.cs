@@ -103,7 +103,7 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         {
             await _analyticsController.TriggerDialogEvent(
                 action: GetReferralAnalyticsAction(reward),
-                trigger: "home"
+                label: "home"
             );
         }
 
@@ -127,7 +127,7 @@ namespace Calvelix.Features.Referral.Analytics.Controllers
         {
             await _analyticsController.TriggerDialogEvent(
                 action: GetReferralAnalyticsAction(reward),
-                trigger: "settings"
+                label: "settings"
             );
         }
 

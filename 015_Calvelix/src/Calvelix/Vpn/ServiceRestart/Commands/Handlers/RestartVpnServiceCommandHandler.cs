@@ -33,7 +33,7 @@ public class RestartVpnServiceCommandHandler : IRequestHandler<RestartVpnService
 
     public async Task Handle(RestartVpnServiceCommand request, CancellationToken cancellationToken)
     {
-        var result = await _vpnHubConnector.Reconnect(cancellationToken);
+        var result = await _vpnHubConnector.RestartConnectionAsync();
         if (result.IsSuccess)
         {
             // The success dialog is awaited before the event goes out, so subscribers hear of

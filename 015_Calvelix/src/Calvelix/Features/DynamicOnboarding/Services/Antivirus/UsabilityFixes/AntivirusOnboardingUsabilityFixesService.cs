@@ -1,3 +1,4 @@
+using Calvelix.AntivirusService.Contracts.RealtimeProtection.Models;
 using Calvelix.Domain.Features.DynamicOnboarding.Antivirus;
 using Calvelix.Domain.Features.FeaturesAvailability;
 using Calvelix.Features.DynamicOnboarding.Enums;
@@ -99,6 +100,6 @@ public class AntivirusOnboardingUsabilityFixesService : IAntivirusOnboardingServ
         var protectionStatus = await _realtimeProtectionClient.GetRealtimeProtectionStatus();
         // A failed status result gives the default value; only an explicit Off counts as not
         // onboarded.
-        return protectionStatus.ValueOrDefault is not OnOffStatus.Off;
+        return protectionStatus.ValueOrDefault is not RealtimeProtectionStatus.Off;
     }
 }

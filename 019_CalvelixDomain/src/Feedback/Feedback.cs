@@ -8,6 +8,7 @@ using Calvelix.Domain.Concurrency;
 using Calvelix.Domain.Errors;
 using Calvelix.Domain.Functional;
 using Calvelix.Domain.Settings;
+using ITimer = Calvelix.Domain.Concurrency.ITimer;
 
 namespace Calvelix.Domain.Feedback
 {
@@ -50,7 +51,6 @@ namespace Calvelix.Domain.Feedback
                         feedback.FeedbackId,
                         this._twoLetterLanguageCode,
                         feedback.Satisfaction ?? 1,
-                        await this._settingsStorage.GetDeviceId(),
                         feedback.AllowContact,
                         CancellationToken.None);
                 }
@@ -61,7 +61,6 @@ namespace Calvelix.Domain.Feedback
                         this._twoLetterLanguageCode,
                         feedback.Satisfaction ?? 1,
                         feedback.Answer,
-                        await this._settingsStorage.GetDeviceId(),
                         feedback.AllowContact,
                         CancellationToken.None);
                 }
@@ -107,7 +106,6 @@ namespace Calvelix.Domain.Feedback
                 this._twoLetterLanguageCode,
                 satisfaction,
                 answer,
-                await this._settingsStorage.GetDeviceId(),
                 allowContact,
                 CancellationToken.None);
 
@@ -126,7 +124,6 @@ namespace Calvelix.Domain.Feedback
                 feedback.Value.FeedbackId,
                 this._twoLetterLanguageCode,
                 satisfaction,
-                await this._settingsStorage.GetDeviceId(),
                 allowContact,
                 CancellationToken.None);
 
