@@ -58,7 +58,7 @@ public class AntivirusNotificationManager : IHandle<AntivirusThreatAdded>
 
     private async Task NotifyRealtimeProtectionFoundSingleThreat()
     {
-        await _notifier.Show(new NotificationModel
+        await _notifier.Show(new Calvelix.Common.Notifications.CustomNotifications.Models.NotificationModel
         {
             Type = NotificationType.Action,
             MainText = Texts.Antivirus_Notification_RealtimeThreatFound_PrimaryText,
@@ -71,7 +71,7 @@ public class AntivirusNotificationManager : IHandle<AntivirusThreatAdded>
 
     private async Task NotifyRealtimeProtectionFoundMultipleThreats()
     {
-        await _notifier.Show(new NotificationModel()
+        await _notifier.Show(new Calvelix.Common.Notifications.CustomNotifications.Models.NotificationModel()
         {
             Type = NotificationType.Action,
             MainText = Texts.Antivirus_Notification_RealtimeMultipleThreatFound_PrimaryText,

@@ -14,7 +14,7 @@ public class NotificationTypeConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
-        return value is NotificationSeverity.Error ? InAppNotificationType.RedDot : InAppNotificationType.InApp;
+        return value is NotificationSeverity.Warning ? InAppNotificationType.RedDot : InAppNotificationType.InApp;
     }
 
     /// <summary>
