@@ -1,5 +1,6 @@
 using Calvelix.Common.Models;
 using Calvelix.Common.Notifications.CustomNotifications.Models;
+using Calvelix.Common.Notifications.Testing.Models;
 
 namespace Calvelix.Common.Notifications.Testing.ViewModels;
 
