@@ -12,5 +12,7 @@ public enum DedicatedIpStatuses
     NonAnonymousReady,
     AnonymousReadyFirstTime,
     AnonymousReady,
-    Expired
+    Expired,
+    Unknown,
+    NotSynced
 }

@@ -46,4 +46,14 @@ public enum DomainExceptionTypes
     [HasNoTranslation] ServiceUnavailable,
     [HasNoTranslation] UserAlreadyHasDefaultRegion,
     [HasNoTranslation] UserAlreadyLogged,
+    UnexpectedResponse,
+    Conflict,
+    Unauthorized,
+    ApiClientConsideredPotentialBrute,
+    VPNDriversMissing,
+    KillSwitchAlreadyRunning,
+    CalvelixServerSideError,
+    RollbackFailed,
+    VpnReconnecting,
+    IntegrationNotUp
 }

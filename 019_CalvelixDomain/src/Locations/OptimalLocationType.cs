@@ -9,5 +9,7 @@ namespace Calvelix.Domain.Locations
         Nearest,
         Preferred,
         None,
+        Standard,
+        Dedicated,
     }
 }

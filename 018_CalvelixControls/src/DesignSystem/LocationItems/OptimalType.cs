@@ -3,5 +3,7 @@ namespace Calvelix.Controls.DesignSystem.LocationItems;
 public enum OptimalType
 {
     Fastest,
-    Nearest
+    Nearest,
+    Off,
+    Standard
 }

@@ -7,5 +7,6 @@ public enum ProcessType
 {
     ApplicationRestart,
     ApplicationShutdown,
-    DiagnosticsOpen
+    DiagnosticsOpen,
+    ServicesRestart
 }

@@ -9,5 +9,6 @@ public enum DialogIconType
     Warning,
     Info,
     Upload,
-    Resume
+    Resume,
+    Error
 }

@@ -21,8 +21,8 @@ namespace Calvelix.Locations.Converters
             var convertedType = type switch
             {
                 OptimalLocationType.None => OptimalType.Off,
-                OptimalLocationType.Preferred => OptimalType.Standard,
-                OptimalLocationType.Preferred => OptimalType.Off,
+                OptimalLocationType.Standard => OptimalType.Standard,
+                OptimalLocationType.Dedicated => OptimalType.Off,
                 _ => OptimalType.Off
             };
 

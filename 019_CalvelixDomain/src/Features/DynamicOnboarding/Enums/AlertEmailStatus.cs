@@ -9,4 +9,8 @@ public enum AlertEmailStatus
     Pending,
     Active,
     Scanning,
+    ActiveNoMembership,
+    ActiveWithPause,
+    UserExists,
+    UserDoesNotExistAndInvitedToRegister
 }

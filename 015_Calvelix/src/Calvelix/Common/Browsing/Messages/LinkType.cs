@@ -55,5 +55,6 @@ public enum LinkType
     /// </summary>
     WebContentBlockerDeviceManagement,
     WebContentBlocker2Fa,
-    OrderDedicatedIp
+    OrderDedicatedIp,
+    LanguagesRemoval
 }

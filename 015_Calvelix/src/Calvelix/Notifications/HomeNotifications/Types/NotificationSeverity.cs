@@ -13,6 +13,7 @@ namespace Calvelix.Notifications.HomeNotifications.Types
         /// <summary>
         ///     Notification has information severity.
         /// </summary>
-        Information
-    }
+        Information,
+    Home
+}
 }

@@ -88,6 +88,9 @@ namespace Calvelix.Notifications.HomeNotifications.Types
         /// <summary>
         ///     Web content blocker stopped working.
         /// </summary>
-        WebContentBlockerStoppedWorking
-    }
+        WebContentBlockerStoppedWorking,
+    RotateIp,
+    RotateIpWithIpRotator,
+    WebContentBlockerAvailable
+}
 }
