@@ -90,6 +90,8 @@ namespace Calvelix.Domain.Settings
         Task<int> GetTotalConnectionCount();
         Task IncreaseTimesReferralLinkCopied();
         Task IncreaseTimesTicketsSent();
+        Task SaveIsLanguagesRemovalShown(bool isShown);
+
         Task SaveWasKillSwitchExplained();
         Task SaveIsIpRotatorEnabled(bool isIpRotatorEnabled);
         Task SaveIsIpRotatorInfoShown(bool isIpRotatorInfoShown);

@@ -718,6 +718,11 @@ namespace Calvelix.Domain.Settings
             TicketsSentNumberChanged?.Invoke(this, times);
         }
 
+        public async Task SaveIsLanguagesRemovalShown(bool isShown)
+        {
+            await Save(settings => settings.IsLanguagesRemovalShown = isShown);
+        }
+
         public async Task SaveWasKillSwitchExplained()
         {
             await Save(settings => settings.WasKillSwitchExplained = true);

@@ -127,6 +127,8 @@ namespace Calvelix.Domain.Settings
 
         public bool WasKillSwitchExplained { get; set; } = false;
 
+        public bool IsLanguagesRemovalShown { get; set; }
+
         public bool IsIpRotatorEnabled { get; set; } = false;
 
         public bool IsIpRotatorInfoShown { get; set; }

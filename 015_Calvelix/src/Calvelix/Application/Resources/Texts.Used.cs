@@ -4,6 +4,12 @@ namespace Calvelix.Application.Resources {
     /// the resource of its own name, like the generated properties.
     /// </summary>
     public partial class Texts {
+        public static string LoginWithCode_EnterValidCode {
+            get {
+                return ResourceManager.GetString("LoginWithCode_EnterValidCode", resourceCulture);
+            }
+        }
+        
         public static string None {
             get {
                 return ResourceManager.GetString("None", resourceCulture);
