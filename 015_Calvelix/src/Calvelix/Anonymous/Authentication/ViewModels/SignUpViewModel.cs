@@ -14,6 +14,7 @@ using Calvelix.Domain.Resiliency;
 using Calvelix.Domain.Settings;
 using Calvelix.Headers;
 using Calvelix.Common.Browsing.Messages;
+using Calvelix.Common.Routing.Messages;
 using GenericDialog = Calvelix.Dialogs.GenericDialog;
 
 namespace Calvelix.Anonymous.Authentication.ViewModels
@@ -93,8 +94,8 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
 
         public async void TryLoginWithHash(string hash)
         {
-            GoBack();
-            await _loginViewModel.Login(hash);
+            await PublishMessageSilently(new GoToPreviousScreen());
+            await _authenticationManager.Login(hash);
         }
 
         public async Task<string> GetSignUpUriForBrowser(string actionName = null)
@@ -176,7 +177,8 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
         /// </summary>
         private async void SetUri(Uri uri)
         {
-            var unconstrainedUrl = await _constrainedUrl.UnconstrainUrl(uri.AbsoluteUri);
+            var availableDomain = await _constrainedUrl.GetCachedAvailableDomain();
+            var unconstrainedUrl = _constrainedUrl.UnconstrainUrl(uri.AbsoluteUri, availableDomain.Url);
             Set(ref _pageUrl, new Uri(unconstrainedUrl), nameof(PageUrl));
         }
 
@@ -191,8 +193,8 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
         private void RetryInBrowser()
         {
             // Passes the address as PageUrl holds it at that moment, token included.
-            PublishMessage(new ShowBrowserMessage(PageUrl.AbsoluteUri));
-            PublishMessage(new GoBackMessage());
+            PublishMessage(new ShowBrowserMessage(PageUrl.AbsoluteUri), string.Empty);
+            PublishMessage(new GoToPreviousScreen(), string.Empty);
         }
 
         private async void RetryInApp()
