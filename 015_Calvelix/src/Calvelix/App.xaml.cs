@@ -6,14 +6,14 @@ using Calvelix.Application.Initialization;
 namespace Calvelix
 {
     /// <summary>
-    /// The app's entry: a second copy only brings the running one to the front; the first copy
+    /// The app's entry: a second copy hands its arguments to the running one; the first copy
     /// hands the start to AppBootstrapper.
     /// </summary>
     public partial class App
     {
         protected override void OnStartup(StartupEventArgs e)
         {
-            if (!AppSingleInstance.Start(this, !e.Args.Contains(StartupArguments.StartWithoutWindow)))
+            if (!AppSingleInstance.Start(this, !e.Args.Contains(StartupArguments.StartWithoutWindow), e.Args))
             {
                 Shutdown();
                 return;

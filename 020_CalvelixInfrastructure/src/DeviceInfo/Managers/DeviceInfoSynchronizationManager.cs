@@ -2,7 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
-using Calvelix.Infrastructure.ApplicationCommunication.Events;
+using Calvelix.Domain.Application.Events;
 using Calvelix.Infrastructure.DeviceInfo.Clients;
 using Calvelix.Infrastructure.DeviceInfo.Provider;
 using Calvelix.Infrastructure.DeviceInfo.Repositories;

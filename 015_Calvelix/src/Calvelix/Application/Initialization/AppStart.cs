@@ -9,10 +9,13 @@ using Autofac.Core.Lifetime;
 using Caliburn.Micro;
 using Calvelix.Application.EventSubscriptions;
 using Calvelix.Application.Events.MachineShutdown;
+using Calvelix.Common.DeepLinks.Managers;
+using Calvelix.Common.Messages;
 using Calvelix.Domain;
 using Calvelix.Domain.Application.Events;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.ApplicationCommunication.Managers;
+using Calvelix.Infrastructure.Features.Authentication.Managers;
 using Calvelix.Vpn.ServiceRestart.Events;
 
 namespace Calvelix.Application.Initialization;
@@ -39,6 +42,7 @@ public class AppStart
     {
         SubscribeToEvents();
         var startupServices = CreateStartupServices();
+        CreateUnsharedHandlers();
         await _eventAggregator.PublishOnCurrentThreadAsync(new AppStarting());
         await Initialize(startupServices.OfType<IInitialization>());
     }
@@ -83,6 +87,21 @@ public class AppStart
         _scope.Resolve<CustomLocationsEvents>().SubscribeToEvents();
         _scope.Resolve<VpnHubConnectionEvents>().SubscribeToEvents();
         _scope.Resolve<SystemEventsObserver>().SubscribeToEvents();
+        AppSingleInstance.OtherInstanceStarted += (_, arguments) =>
+            _eventAggregator.PublishOnUIThreadAsync(new OtherAppInstanceDetected { StartupArguments = arguments });
+    }
+
+    /// <summary>
+    /// Handlers registered without a shared instance are created once here; their subscription
+    /// keeps them alive. The enumerable is how the dedicated-IP migration manager, registered only
+    /// under its handler interface, is created; the shared handlers it also returns exist already.
+    /// </summary>
+    private void CreateUnsharedHandlers()
+    {
+        _scope.Resolve<DeepLinkFromOtherInstanceManager>();
+        _scope.Resolve<TokenStorageManager>();
+        _scope.Resolve<TokenStorageSynchronizationManager>();
+        _scope.Resolve<IEnumerable<IHandle<VpnServiceAvailabilityChanged>>>();
     }
 
     /// <summary>

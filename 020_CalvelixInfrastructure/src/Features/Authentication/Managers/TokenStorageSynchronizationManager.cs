@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
 using Calvelix.Domain.Settings;
-using Calvelix.Infrastructure.ApplicationCommunication.Events;
+using Calvelix.Domain.Application.Events;
 using Calvelix.Infrastructure.Features.Authentication.Clients;
 
 namespace Calvelix.Infrastructure.Features.Authentication.Managers;

@@ -14,7 +14,7 @@ using Calvelix.Domain.Resiliency;
 using Calvelix.Domain.Settings;
 using Calvelix.Headers;
 using Calvelix.Common.Browsing.Messages;
-using Calvelix.Common.Routing.Messages;
+using Calvelix.Common.Routing.Services;
 using GenericDialog = Calvelix.Dialogs.GenericDialog;
 
 namespace Calvelix.Anonymous.Authentication.ViewModels
@@ -31,6 +31,7 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
         private readonly ConstrainedUrl _constrainedUrl;
         private readonly SettingsStorage _settingsStorage;
         private readonly LoginViewModel _loginViewModel;
+        private readonly IAppNavigator _appNavigator;
         private Uri _pageUrl;
         private bool _orderPageIsLoaded;
         private bool _isUserLoggedIn;
@@ -44,7 +45,8 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
             ConstrainedUrl constrainedUrl,
             IUserAuthenticationManager authenticationManager,
             SettingsStorage settingsStorage,
-            LoginViewModel loginViewModel
+            LoginViewModel loginViewModel,
+            IAppNavigator appNavigator
             ) : base(eventAggregator, analyticsController)
         {
             _dialogManager = dialogManager;
@@ -52,6 +54,7 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
             _authenticationManager = authenticationManager;
             _settingsStorage = settingsStorage;
             _loginViewModel = loginViewModel;
+            _appNavigator = appNavigator;
             // Every page address is built from this resolved path, so a basePageUrl without a
             // trailing slash loses its last segment when the relative part is applied.
             _basePageUrl = new Uri(basePageUrl, "redirect-to-purchase");
@@ -94,7 +97,7 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
 
         public async void TryLoginWithHash(string hash)
         {
-            await PublishMessageSilently(new GoToPreviousScreen());
+            await _appNavigator.GoToPreviousScreen();
             await _authenticationManager.Login(hash);
         }
 
@@ -194,7 +197,7 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
         {
             // Passes the address as PageUrl holds it at that moment, token included.
             PublishMessage(new ShowBrowserMessage(PageUrl.AbsoluteUri), string.Empty);
-            PublishMessage(new GoToPreviousScreen(), string.Empty);
+            _appNavigator.GoToPreviousScreen();
         }
 
         private async void RetryInApp()
