@@ -110,7 +110,7 @@ public sealed class AntivirusModule : ModuleBase
             .SingleInstance();
 
         // This registered instance is separate from the one passed to ServiceHubConnection. Both
-        // carry the same "PrivilegedAccess" value.
+        // carry the antivirus service's hub address.
         builder.RegisterInstance(CreateAntivirusConnectionOptions());
 
         builder.RegisterInstance(CreateAcsToolOptions());
@@ -539,7 +539,7 @@ public sealed class AntivirusModule : ModuleBase
 
     private static ConnectionOptions CreateAntivirusConnectionOptions()
     {
-        return new ConnectionOptions("PrivilegedAccess");
+        return new ConnectionOptions("http://localhost:34615/telleren");
     }
 
     private NamedPipeAuthenticationOptions CreateNamedPipeAuthenticationOptions()

@@ -561,7 +561,7 @@ namespace Calvelix.Application.Modules
             // All three proxy builders share this 75-second wait for the connection.
             var connectionWaitTime = TimeSpan.FromSeconds(75);
 
-            var proxyRegistrationBuilder = new HubProxyRegistrationBuilder(a, nameof(InfrastructureModule))
+            var proxyRegistrationBuilder = new HubProxyRegistrationBuilder(a, nameof(Calvelix.Communication.Internal.Client.SignalR.Connections.IServiceHubConnection))
                 .WithConnectionWait(connectionWaitTime)
                 .WithLogging();
 
@@ -570,7 +570,7 @@ namespace Calvelix.Application.Modules
 
             // Hubs registered through this builder are wrapped in a service check, so calls first
             // go through the availability checker for the named service.
-            var serviceRequiredApplicationHubProxyRegistrationBuilder = new HubProxyRegistrationBuilder(a, nameof(InfrastructureModule))
+            var serviceRequiredApplicationHubProxyRegistrationBuilder = new HubProxyRegistrationBuilder(a, nameof(Calvelix.Communication.Internal.Client.SignalR.Connections.IServiceHubConnection))
                 .WithConnectionWait(connectionWaitTime)
                 .WithProxy((proxy, b) => new Calvelix.Communication.Internal.Client.SignalR.HubProxies.ServiceCheckHubProxy(proxy, b.ResolveNamed<Calvelix.Communication.Internal.Client.Common.IServiceAvailabilityChecker>(nameof(Calvelix.Communication.Internal.Client.Common.IServiceAvailabilityChecker)), serviceName))
                 .WithLogging();
@@ -578,7 +578,7 @@ namespace Calvelix.Application.Modules
             // Hubs registered here also get ConnectionStartHubProxy. This adds IVpnHubConnector to
             // the service check, so these hubs can start the connection as well as check that the
             // service is there.
-            var serviceRequiredApplicationHubProxyRegistrationWithStartConnectionBuilder = new HubProxyRegistrationBuilder(a, nameof(InfrastructureModule))
+            var serviceRequiredApplicationHubProxyRegistrationWithStartConnectionBuilder = new HubProxyRegistrationBuilder(a, nameof(Calvelix.Communication.Internal.Client.SignalR.Connections.IServiceHubConnection))
                 .WithConnectionWait(connectionWaitTime)
                 .WithProxy((proxy, b) => new ConnectionStartHubProxy(proxy, b.Resolve<IVpnHubConnector>()))
                 .WithProxy((proxy, b) => new Calvelix.Communication.Internal.Client.SignalR.HubProxies.ServiceCheckHubProxy(proxy, b.ResolveNamed<Calvelix.Communication.Internal.Client.Common.IServiceAvailabilityChecker>(nameof(Calvelix.Communication.Internal.Client.Common.IServiceAvailabilityChecker)), serviceName))
