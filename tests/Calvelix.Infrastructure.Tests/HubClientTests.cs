@@ -74,6 +74,20 @@ public class HubClientTests
         Assert.Equal(ConnectionChangeIntent.Logout, request.ConnectionChangeIntent);
     }
 
+    [Fact]
+    public async Task PauseSendsItsDurationToTheVpnConnectionHubAndResumeOrCancelEndItThroughDisablePause()
+    {
+        var vpnConnectionHub = new RecordingHubProxy();
+        Calvelix.Domain.VPN.IPauseVpnClient pauseClient = new VpnConnectionClient(CreateVpnHubConnection(vpnConnectionHub));
+
+        await pauseClient.EnablePauseAsync(TimeSpan.FromMinutes(15));
+        await pauseClient.DisablePauseAsync();
+        await pauseClient.CancelPauseAsync(forcePause: true);
+
+        Assert.Equal(new[] { "Pause", "DisablePause", "DisablePause" }, vpnConnectionHub.Calls.Select(c => c.Method));
+        Assert.Equal(new object?[] { TimeSpan.FromMinutes(15) }, vpnConnectionHub.Calls[0].Args);
+    }
+
     private static (RecordingHubConnection, AntivirusSettingsClient) CreateAntivirusSettingsClient(bool serviceRunning)
     {
         var connection = new RecordingHubConnection();

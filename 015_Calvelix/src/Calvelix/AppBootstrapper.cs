@@ -43,7 +43,7 @@ namespace Calvelix
 
         protected override void ConfigureContainer(ContainerBuilder builder)
         {
-            builder.RegisterModule<DomainModule>();
+            builder.RegisterModule(new DomainModule(_configuration));
             builder.RegisterModule(new ApplicationModule(_configuration));
             builder.RegisterModule(new InfrastructureModule(_configuration));
             builder.RegisterModule(new AntivirusModule(_configuration));

@@ -6,7 +6,7 @@ using Calvelix.Domain.AlternativeId.Models;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Experiments;
 using Calvelix.Domain.Experiments.Models;
-using Calvelix.Domain.Features;
+using Calvelix.Domain.Features.FeaturesAvailability;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.Settings.Events;
 using Calvelix.Utilities;

@@ -19,8 +19,9 @@ public static class HttpClientNames
     public const string WidgetClient = nameof(WidgetClient);
 
     /// <summary>
-    /// The server status client's constructor parameter that takes the client's name.
+    /// The server status client's constructor parameter that takes its base address, and that
+    /// address: the status host on this machine.
     /// </summary>
     public const string ServerStatusClientKey = "baseUrl";
-    public const string ServerStatusClient = nameof(ServerStatusClient);
+    public const string ServerStatusClient = "http://localhost:5082/";
 }

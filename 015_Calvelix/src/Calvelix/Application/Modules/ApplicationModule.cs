@@ -279,11 +279,9 @@ namespace Calvelix.Application.Modules
             builder.RegisterInstance(BuildAnalyticsOptions())
                 .SingleInstance();
             builder.RegisterOptions<MachineShutdownOptions>(_configuration, "MachineShutdownOptions");
-            // A delegate is registered instead of a value, so the
-            // RealtimeProtectionsStatisticsOptions section is read again each time a consumer
-            // invokes it.
-            builder.RegisterInstance<Func<StatisticsOptions>>(CreateRealtimeProtectionsStatisticsOptions)
-                .SingleInstance();
+            // Registered without a shared instance, so the RealtimeProtectionsStatisticsOptions
+            // section is read again each time a consumer is created.
+            builder.Register(_ => CreateRealtimeProtectionsStatisticsOptions());
             builder.RegisterType<ScanResultReporter>()
                 .AsImplementedInterfaces()
                 .SingleInstance();
@@ -300,7 +298,7 @@ namespace Calvelix.Application.Modules
             // missing, GetValue returns TimeSpan.Zero.
             builder
                 .RegisterType<FeedbackManager>()
-                .WithParameter("silenceWindow", Configuration.GetValue<TimeSpan>("silenceWindow"))
+                .WithParameter("feedbackCheckInterval", Configuration.GetValue<TimeSpan>("silenceWindow"))
                 .SingleInstance();
             builder
                 .RegisterType<Calvelix.Domain.Feedback.Feedback>()

@@ -1,5 +1,12 @@
 using System;
+using System.Net.Http;
 using Autofac;
+using Microsoft.Extensions.Configuration;
+using Calvelix.API.Options;
+using Calvelix.API.Referral;
+using Calvelix.Application.Constants;
+using Calvelix.Domain.AlternativeId;
+using Calvelix.Utilities;
 using Calvelix.Domain.Authentication;
 using Calvelix.Domain.Authentication.UserInfo;
 using Calvelix.Domain.Computer;
@@ -22,11 +29,16 @@ namespace Calvelix.Application.Modules
 {
     /// <summary>
     /// The domain's services and the app's shared services that the other modules use and do not
-    /// register: one shared instance each, as itself and under its interfaces. Registered before
-    /// the other modules, so a module's own registration of a service wins.
+    /// register: one shared instance each, as itself and under its interfaces, and the options and
+    /// values some of them take. Registered before the other modules, so a module's own
+    /// registration of a service wins.
     /// </summary>
-    public sealed class DomainModule : Module
+    public sealed class DomainModule : ModuleWithConfiguration
     {
+        public DomainModule(IConfiguration configuration) : base(configuration)
+        {
+        }
+
         private static readonly Type[] SharedServices =
         {
             typeof(SettingsStorage),
@@ -55,12 +67,31 @@ namespace Calvelix.Application.Modules
             typeof(Calvelix.Domain.Analytics.ConnectionIntentAnalytics),
             typeof(Calvelix.Infrastructure.VPN.ComputerVpnStatusProvider),
             typeof(Calvelix.Domain.Settings.Locations.LocationValidation.LocationValidator),
-            typeof(Calvelix.Common.Updates.Managers.AppUpdateManager),
             typeof(TelleRen.ProtectionStatistics.Managers.ProtectionStatisticsRefreshManager),
             typeof(TelleRen.Scan.Handlers.ManualScanResultNotificationHandler),
             typeof(TelleRen.Scan.DragAndDrop.DragAndDropHandler),
             typeof(TelleRen.Quarantine.Managers.FailedResolveFlowManager),
             typeof(TelleRen.ProtectionStatus.Models.ProtectionStatusModel),
+            typeof(Calvelix.Infrastructure.VPN.NetworkInterfaceProvider),
+            typeof(SdnFeatureRunner),
+            typeof(Calvelix.Infrastructure.AlternativeId.Services.AlternativeIdProductVisitingHistoryService),
+            typeof(Calvelix.Application.AppWindowState.AppFocusStateObserver),
+            typeof(Calvelix.Payment.PaymentSettings),
+            typeof(Calvelix.Payment.PaymentObserver.PaymentNotificationObserver),
+            typeof(Calvelix.NotificationCenter.Observers.InAppNotificationsObserver),
+            typeof(Calvelix.Domain.Analytics.PauseVpn.PauseVpnPauseDurationAnalytics),
+            typeof(Calvelix.Locations.LocationsList),
+            typeof(TelleRen.Scan.Models.ScanDataModel),
+            typeof(VpnProtocolSettings),
+            typeof(TelleRen.NetProtection.Managers.NetProtectionDialogManager),
+            typeof(Calvelix.Common.Notifications.HeaderNotifications.HeaderNotificationNotifier),
+            typeof(Calvelix.Common.Application.Wrappers.ApplicationWrapper),
+            typeof(Calvelix.AntivirusReminder.Observers.AntivirusReminderObserver),
+            typeof(Calvelix.Settings.Protocols.ProtocolUiModelFactory),
+            typeof(AppSplitTunnelingService),
+            typeof(OptimalLocationResolver),
+            typeof(Calvelix.Infrastructure.Networking.DnsService.DnsService),
+            typeof(Calvelix.NotificationCenter.Filtering.NotificationCenterFeatureFilter),
         };
 
         protected override void Load(ContainerBuilder builder)
@@ -72,6 +103,18 @@ namespace Calvelix.Application.Modules
                     .AsImplementedInterfaces()
                     .SingleInstance();
             }
+
+            builder.RegisterType<Calvelix.Common.Updates.Managers.AppUpdateManager>()
+                .WithParameter("partialChangeLogUrl", Configuration["ChangeLogUrl"])
+                .AsSelf()
+                .AsImplementedInterfaces()
+                .SingleInstance();
+            builder.RegisterType<ReferralApiClient>()
+                .WithParameter((p, _) => p.ParameterType == typeof(HttpClient), (_, c) => c.ResolveNamed<HttpClient>(HttpClientNames.CoreClientWithToken))
+                .As<IReferralApiClient>()
+                .SingleInstance();
+            builder.RegisterOptions<WireguardApiOptions>(Configuration, WireguardApiOptions.ConfigurationSection);
+            builder.RegisterOptions<AlternativeIdOptions>(Configuration, nameof(AlternativeIdOptions));
         }
     }
 }

@@ -360,7 +360,7 @@ namespace Calvelix.Application.Modules
             builder.RegisterType<Calvelix.Infrastructure.Features.VpnConnection.Adapters.VpnConnectionAdapter>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<Calvelix.Infrastructure.VPN.WireguardConnectionHubClient>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<Calvelix.Infrastructure.VPN.OpenVpnConnectionHubClient>().AsImplementedInterfaces().SingleInstance();
-            builder.RegisterType<Calvelix.Domain.VPN.CompositeVpnConnection>().As<Calvelix.Domain.VPN.ICompositeVpnConnection>().SingleInstance();
+            builder.RegisterType<Calvelix.Domain.VPN.CompositeVpnConnection>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<DiagnosticsHubClient>().As<IDiagnosticsClient>().SingleInstance();
             builder.RegisterType<ExperimentManager>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<Calvelix.Infrastructure.Referral.Referral>().As<IReferral>().AsSelf().SingleInstance();
@@ -425,7 +425,7 @@ namespace Calvelix.Application.Modules
             builder.RegisterType<IpRotatorStatusStatistics>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<FeaturesManager>().AsImplementedInterfaces()
                 .AsSelf()
-                .WithParameter(new NamedParameter("defaultFeatureUpdateStatusTimeout", Configuration.GetValue<TimeSpan>("defaultFeatureUpdateStatusTimeout")))
+                .WithParameter(new NamedParameter("featureCheckInterval", Configuration.GetValue<TimeSpan>("defaultFeatureUpdateStatusTimeout")))
                 .SingleInstance();
             builder.RegisterAntivirusProductDetection(Configuration);
             builder.RegisterType<WindowsDeviceService>().AsImplementedInterfaces().SingleInstance();

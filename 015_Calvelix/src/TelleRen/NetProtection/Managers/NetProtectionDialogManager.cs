@@ -15,7 +15,7 @@ namespace TelleRen.NetProtection.Managers;
 /// Shows the pause, certificate approval and setup-failure dialogs for web protection. Each failure
 /// dialog offers a retry callback and has its own identifier string.
 /// </summary>
-public class NetProtectionDialogManager : DialogManagerBase, INetProtectionDialogManager
+public class NetProtectionDialogManager : DialogManagerBase, INetProtectionDialogManager, ILegacyNetProtectionDialogManager
 {
     public NetProtectionDialogManager(IDialogWindowManager dialogWindowManager, IViewModelProvider viewModelProvider,
         SettingsStorage settingsStorage, GenericDialogViewModel.Factory genericDialogFactory,
@@ -109,4 +109,16 @@ public class NetProtectionDialogManager : DialogManagerBase, INetProtectionDialo
             null,
             "NetProtectionOnboarding");
     }
+
+    public Task LegacyShowPauseNetProtection() => ShowPauseNetProtection();
+
+    public Task LegacyShowApproveRootCertificate() => ShowApproveRootCertificate();
+
+    public Task LegacyShowNetProtectionInitializationFailedDueToInternetConnection(Func<Task> tryAgain) =>
+        ShowNetProtectionInitializationFailedDueToInternetConnection(tryAgain);
+
+    public Task LegacyShowNetProtectionInitializationFailed(Func<Task> tryAgain) => ShowNetProtectionInitializationFailed(tryAgain);
+
+    public Task LegacyShowNetProtectionInitializationFailedMultipleTimes(Func<Task> tryAgain, Func<Task> contactSupport) =>
+        ShowNetProtectionInitializationFailedMultipleTimes(tryAgain, contactSupport);
 }

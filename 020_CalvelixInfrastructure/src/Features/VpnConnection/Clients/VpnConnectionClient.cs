@@ -11,9 +11,9 @@ namespace Calvelix.Infrastructure.Features.VpnConnection.Clients;
 /// <summary>
 /// Sends the app's connect, disconnect and pause requests to the service's VPN connection hub.
 /// Failures come back in the Result; Disconnect, Pause and DisablePause drop it, as their
-/// interface returns none.
+/// interface returns none. It is also the domain's pause client (IPauseVpnClient).
 /// </summary>
-public class VpnConnectionClient : IVpnConnectionClient
+public class VpnConnectionClient : IVpnConnectionClient, Calvelix.Domain.VPN.IPauseVpnClient
 {
     private readonly IVpnHubConnection _vpnHubConnection;
 
@@ -51,6 +51,16 @@ public class VpnConnectionClient : IVpnConnectionClient
     {
         await _vpnHubConnection.VpnConnectionHub.Invoke(h => h.DisablePause());
     }
+
+    public Task EnablePauseAsync(TimeSpan duration) => Pause(duration);
+
+    public Task DisablePauseAsync() => DisablePause();
+
+    /// <summary>
+    /// The hub ends a pause early only through DisablePause, which stops the countdown and
+    /// reconnects; it takes no force flag, so forcePause is not sent.
+    /// </summary>
+    public Task CancelPauseAsync(bool forcePause = false) => DisablePause();
 
     public async Task<Result> UpdateExitLocation(Location location)
     {

@@ -13,8 +13,8 @@ namespace Calvelix.Utilities.Antivirus.AntivirusProductDetection.Registration
         /// </summary>
         public static void RegisterAntivirusProductDetection(this ContainerBuilder builder, IConfiguration configuration)
         {
-            builder.RegisterType<WscAntivirusProductsProvider>()
-                .As<IAntivirusProductsProvider>()
+            builder.RegisterType<Providers.WscAntivirusProductsProvider>()
+                .As<Providers.IAntivirusProductsProvider>()
                 .SingleInstance();
 
             builder.RegisterOptions<AntivirusProductDetectionOptions>(configuration, "AntivirusProductDetection");
