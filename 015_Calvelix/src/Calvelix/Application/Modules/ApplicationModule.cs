@@ -457,10 +457,10 @@ namespace Calvelix.Application.Modules
 
         private OtherAntivirusLeftoversRemainderOptions BuildOtherAntivirusLeftoversRemainderOptions()
         {
-            // The reminder interval is read in minutes as a double. If the key is missing,
-            // GetValue returns 0.
-            return new OtherAntivirusLeftoversRemainderOptions(Configuration
-                .GetValue<double>("OtherAntivirusLeftoversRemainderOptions:ReminderIntervalInMinutes"));
+            // The reminder interval is read in minutes as a double and handed over in hours. If the
+            // key is missing, GetValue returns 0.
+            return new OtherAntivirusLeftoversRemainderOptions(TimeSpan.FromMinutes(Configuration
+                .GetValue<double>("OtherAntivirusLeftoversRemainderOptions:ReminderIntervalInMinutes")).TotalHours);
         }
 
         private StatisticsOptions CreateRealtimeProtectionsStatisticsOptions()

@@ -92,6 +92,52 @@ namespace Calvelix.Application.Modules
             typeof(OptimalLocationResolver),
             typeof(Calvelix.Infrastructure.Networking.DnsService.DnsService),
             typeof(Calvelix.NotificationCenter.Filtering.NotificationCenterFeatureFilter),
+            // Handlers that only listen: created at start (AppStart), so that they are subscribed.
+            typeof(Calvelix.AlternativeID.AlternativeIdResetter),
+            typeof(Calvelix.Analytics.CrashReportingConfigurationManager),
+            typeof(Calvelix.Common.Notifications.CustomNotifications.Managers.GeneralNotificationSettingsAnalyticsManager),
+            typeof(Calvelix.Common.Notifications.Testing.Managers.TestNotificationManager),
+            typeof(Calvelix.Locations.CustomLocation.Notifiers.CustomLocationNotifier),
+            typeof(Calvelix.Locations.LocationsSelection),
+            typeof(Calvelix.NotificationCenter.Notifiers.FeaturesStatusChangeNotifier),
+            typeof(Calvelix.NotificationCenter.Updates.NotificationCenterInfoChecker),
+            typeof(Calvelix.NotificationCenter.Updates.NotificationCenterInitialization),
+            typeof(Calvelix.Notifications.AntivirusNotifications.AntivirusNotificationManager),
+            typeof(Calvelix.Notifications.HomeNotifications.Notifiers.ExitLocationStateChangeHeaderNotifier),
+            typeof(Calvelix.Notifications.HomeNotifications.Notifiers.HeaderNotificationManager),
+            typeof(Calvelix.OverlayOnboarding.Notifiers.VpnDashboardOnboardingNotifier),
+            typeof(Calvelix.OverlayOnboarding.Orchestrators.VpnDashboardOnboardingOrchestrator),
+            typeof(Calvelix.OverlayOnboarding.Service.OnboardingStartupManager),
+            typeof(Calvelix.VPN.TrustedNetwork.Managers.TrustedNetworkAnalyticsManager),
+            typeof(Calvelix.VPN.UnsecureNetwork.Managers.UnsecureNetworkAnalyticsManager),
+            typeof(Calvelix.VPN.UnsecureNetwork.Managers.UnsecureNetworkNotificationManager),
+            typeof(Calvelix.VPN.VpnSessionStatistics.Managers.SessionStatisticsManagerNewFramework),
+            typeof(Calvelix.Vpn.VpnSessionStatistics.Managers.IncompleteVpnStatisticsManagerNewFramework),
+            typeof(Calvelix.Vpn.Connection.Managers.VpnConnectionAnalyticsManager),
+            typeof(Calvelix.Domain.Analytics.PauseVpn.PauseVpnConnectionDurationAnalytics),
+            typeof(Calvelix.Domain.Analytics.PauseVpn.PauseVpnResumingDurationAnalytics),
+            typeof(Calvelix.Infrastructure.Features.RestrictedMode.Managers.RestrictedModeSynchronizationManager),
+            typeof(TelleRen.Common.Managers.FeaturePauseAnalyticsManager),
+            typeof(TelleRen.Common.Managers.MainScreenAnalyticsManager),
+            typeof(TelleRen.ExternalDevices.Managers.ExternalDeviceAnalyticsManager),
+            typeof(TelleRen.Feedback.Notifiers.AntivirusFeedbackNotifier),
+            typeof(TelleRen.NetProtection.Notifiers.NetProtectionNotificationManager),
+            typeof(TelleRen.ProtectionStatus.Managers.ProtectionStatusNotificationManager),
+            typeof(TelleRen.Quarantine.Onboarding.AutoDeleteOnboardingOrchestrator),
+            typeof(TelleRen.Restart.Managers.AntivirusServiceStatusNotificationManager),
+            typeof(TelleRen.Scan.Managers.ExternalDeviceScanNotificationManager),
+            typeof(TelleRen.Scan.Notifiers.ManualScanNotificationsManager),
+            typeof(TelleRen.Setup.Managers.AntivirusSetupFlowManager),
+            typeof(TelleRen.Setup.Managers.OtherAntivirusLeftoversNotifier),
+            typeof(TelleRen.Setup.Managers.UpdateSetupManager),
+            typeof(TelleRen.WebcamProtection.Managers.WebcamProtectionNotificationManager),
+            // The sidebar's badges: the triggers and the manager that publishes their state.
+            typeof(Calvelix.Common.Badge.BadgeStatusManager),
+            typeof(Calvelix.AlternativeID.Common.Badge.Triggers.AlternativeIdOpenedBadgeTrigger),
+            typeof(TelleRen.Quarantine.BadgeTriggers.AntivirusUnavailableWithRemainingThreatsBadgeTrigger),
+            typeof(TelleRen.Setup.Badge.Triggers.AcsNotSupportedBadgeTrigger),
+            typeof(TelleRen.Setup.Badge.Triggers.AntivirusAvailableOnArm64BadgeTrigger),
+            typeof(TelleRen.Setup.Badge.Triggers.NewAntivirusUserBadgeTrigger),
         };
 
         protected override void Load(ContainerBuilder builder)
@@ -112,6 +158,10 @@ namespace Calvelix.Application.Modules
             builder.RegisterType<ReferralApiClient>()
                 .WithParameter((p, _) => p.ParameterType == typeof(HttpClient), (_, c) => c.ResolveNamed<HttpClient>(HttpClientNames.CoreClientWithToken))
                 .As<IReferralApiClient>()
+                .SingleInstance();
+            builder.RegisterType<VpnOnAnalytics>()
+                .WithParameter("timerInterval", Configuration.GetValue<TimeSpan>(Calvelix.Constants.CalvelixOptions.Options.VpnOnAnalyticsInterval))
+                .AsSelf()
                 .SingleInstance();
             builder.RegisterOptions<WireguardApiOptions>(Configuration, WireguardApiOptions.ConfigurationSection);
             builder.RegisterOptions<AlternativeIdOptions>(Configuration, nameof(AlternativeIdOptions));
