@@ -11,6 +11,8 @@ using Calvelix.Application.EventSubscriptions;
 using Calvelix.Application.Events.MachineShutdown;
 using Calvelix.Common.DeepLinks.Managers;
 using Calvelix.Common.Messages;
+using Calvelix.Common.Routing.ViewModels;
+using Calvelix.Common.Service;
 using Calvelix.Domain;
 using Calvelix.Domain.Application.Events;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
@@ -22,8 +24,9 @@ namespace Calvelix.Application.Initialization;
 
 /// <summary>
 /// The app's start once the container is built: hooks the event sources, creates the shared
-/// handlers that only listen once they exist, tells them the app is starting, initializes the
-/// services that need it and connects to the VPN and antivirus services.
+/// handlers that only listen once they exist and the conductors that own the routers, tells them
+/// the app is starting, initializes the services that need it, watches for the VPN and antivirus
+/// services' start and connects to them.
 /// </summary>
 public class AppStart
 {
@@ -43,6 +46,7 @@ public class AppStart
         SubscribeToEvents();
         var startupServices = CreateStartupServices();
         CreateUnsharedHandlers();
+        CreateConductors();
         await _eventAggregator.PublishOnCurrentThreadAsync(new AppStarting());
         await Initialize(startupServices.OfType<IInitialization>());
     }
@@ -53,6 +57,13 @@ public class AppStart
     /// </summary>
     public Task StartHubConnections()
     {
+        // Both services' notifiers (one registration each) publish BackgroundServiceStarted, on
+        // which the start managers connect again.
+        foreach (var notifier in _scope.Resolve<IEnumerable<EventLogServiceStartNotifier>>())
+        {
+            notifier.Start();
+        }
+
         return Task.WhenAll(
             _scope.Resolve<IVpnHubConnector>().StartConnection(),
             _scope.Resolve<IAntivirusHubConnectionManager>().StartConnection());
@@ -102,6 +113,15 @@ public class AppStart
         _scope.Resolve<TokenStorageManager>();
         _scope.Resolve<TokenStorageSynchronizationManager>();
         _scope.Resolve<IEnumerable<IHandle<VpnServiceAvailabilityChanged>>>();
+    }
+
+    /// <summary>
+    /// Each conductor creates its area's router when it is made, and a router that does not exist
+    /// takes no routing, so every registered conductor is made before the first routing.
+    /// </summary>
+    private void CreateConductors()
+    {
+        _scope.Resolve<IEnumerable<MainConductorViewModelBase>>();
     }
 
     /// <summary>

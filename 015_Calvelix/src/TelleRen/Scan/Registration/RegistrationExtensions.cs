@@ -1,7 +1,9 @@
 using Autofac;
 using TelleRen.Common.Registration;
 using TelleRen.Scan.DeepLinks.Actions;
+using TelleRen.Scan.ViewModels;
 using Calvelix.Common.DeepLinks.Registration;
+using Calvelix.Common.Registration;
 using Calvelix.Routing;
 
 namespace TelleRen.Scan.Registration;
@@ -14,6 +16,10 @@ public static class RegistrationExtensions
         // navigation checks.
         builder.RegisterDeepLink<OpenManualScansAction>("/antivirus/manualscans-ul")
             .WithCanNavigateInAntivirusTabRequirements<OpenManualScansAction>();
+
+        // The antivirus area's conductor and router (ScanViewModel, which also makes that router,
+        // is an older host that nothing opens).
+        builder.RegisterConductorViewModel<AntivirusMainViewModel>();
         
         return builder;
     }

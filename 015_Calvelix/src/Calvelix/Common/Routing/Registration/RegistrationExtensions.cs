@@ -1,6 +1,11 @@
 using Autofac;
+using Calvelix.AlternativeID.ViewModels;
+using Calvelix.Common.NavigationScreens.ViewModels;
+using Calvelix.Common.Registration;
 using Calvelix.Common.Routing.Managers;
 using Calvelix.Common.Routing.Services;
+using Calvelix.Features.Alert.ViewModels;
+using Calvelix.VPN.Home.ViewModels;
 
 namespace Calvelix.Common.Routing.Registration
 {
@@ -19,6 +24,13 @@ namespace Calvelix.Common.Routing.Registration
                 .RegisterType<AppNavigator>()
                 .AsImplementedInterfaces()
                 .SingleInstance();
+
+            // The conductors of the areas that have no registration of their own; each creates its
+            // area's router, and the start creates them all before the first routing.
+            builder.RegisterConductorViewModel<VpnConductorViewModel>();
+            builder.RegisterConductorViewModel<ModalConductorViewModel>();
+            builder.RegisterConductorViewModel<AlternativeIdConductorViewModel>();
+            builder.RegisterConductorViewModel<AlertConductorViewModel>();
             
             return builder;
         }

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Calvelix.Common.NavigationScreens.Views;
+
+public partial class ModalConductorView : UserControl
+{
+    public ModalConductorView()
+    {
+        InitializeComponent();
+    }
+}
