@@ -1,8 +1,8 @@
 // Stand-in for Caliburn.Micro's WPF package (ViewModelBinder and its naming conventions), which
 // NuGet does not serve here. Bind sets the model as the view's DataContext, attaches the view to
 // the model (IViewAware) and binds the view's named elements by convention, once per view:
-// - a button or menu item named after a public parameterless method calls it when clicked
-//   (awaiting a returned Task); a Can{Name} property, if any, drives its IsEnabled;
+// - a button or menu item named after a public parameterless method, instance or static, calls
+//   it when clicked (awaiting a returned Task); a Can{Name} property, if any, drives its IsEnabled;
 // - an element named after a public property binds its main property to it: a ContentControl
 //   shows the child model's view (View.Model) or the value, an ItemsControl its ItemsSource (with
 //   a view per item), a TextBox/TextBlock its Text, a ToggleButton IsChecked, anything else its
@@ -84,7 +84,7 @@ namespace Caliburn.Micro
                 MenuItem => MenuItem.ClickEvent,
                 _ => null
             };
-            var method = modelType.GetMethod(element.Name, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+            var method = modelType.GetMethod(element.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static, null, Type.EmptyTypes, null);
             if (click == null || method == null)
             {
                 return false;
@@ -99,7 +99,7 @@ namespace Caliburn.Micro
             element.AddHandler(click, new RoutedEventHandler(async (_, _) =>
             {
                 var target = root.DataContext ?? viewModel;
-                var targetMethod = target.GetType().GetMethod(method.Name, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
+                var targetMethod = target.GetType().GetMethod(method.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static, null, Type.EmptyTypes, null);
                 if (targetMethod?.Invoke(target, null) is Task task)
                 {
                     await task;

@@ -51,11 +51,11 @@ public class AutofacBootstrapper : BootstrapperBase
         c.RegisterType<ProcessStarter>().AsImplementedInterfaces();
 
         // SampleRate 0.5 sends about half of error events, and TracesSampleRate 0 turns tracing
-        // off.
+        // off. The Dsn is a Sentry endpoint on this machine.
         c.RegisterAppAnalytics()
             .RegisterSentryWithOptions(() => new Calvelix.Utilities.Windows.Analytics.Sentry.Options.SentryAnalyticsOptions
             {
-                Dsn = "<SENTRY_DSN>",
+                Dsn = "http://public@localhost:9000/1",
                 IsEnabled = true,
                 TracesSampleRate = 0,
                 SampleRate = 0.5,
@@ -134,10 +134,9 @@ public sealed class EventAggregationAutoSubscriptionModule : Module
     protected override void AttachToComponentRegistration(IComponentRegistryBuilder registry, IComponentRegistration registration)
     {
         registration.PipelineBuilding += (_, pipeline) =>
-            pipeline.Use(PipelinePhase.Sharing, MiddlewareInsertionMode.EndOfPhase, (context, next) =>
+            pipeline.Use(PipelinePhase.Activation, MiddlewareInsertionMode.EndOfPhase, (context, next) =>
             {
-                // Runs after the sharing phase, so a SingleInstance component is subscribed each
-                // time it is resolved; the aggregator must tolerate repeat subscriptions.
+                // Runs once activation has finished, so each new instance is subscribed once.
                 next(context);
 
                 object instance = context.Instance;

@@ -11,6 +11,7 @@ using Calvelix.Application.EventSubscriptions;
 using Calvelix.Application.Events.MachineShutdown;
 using Calvelix.Common.DeepLinks.Managers;
 using Calvelix.Common.Messages;
+using Calvelix.Common.Shutdown.Notifiers;
 using Calvelix.Domain;
 using Calvelix.Domain.Application.Events;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
@@ -87,6 +88,7 @@ public class AppStart
         _scope.Resolve<CustomLocationsEvents>().SubscribeToEvents();
         _scope.Resolve<VpnHubConnectionEvents>().SubscribeToEvents();
         _scope.Resolve<SystemEventsObserver>().SubscribeToEvents();
+        _scope.Resolve<ExternalShutdownRequestNotifier>().Start();
         AppSingleInstance.OtherInstanceStarted += (_, arguments) =>
             _eventAggregator.PublishOnUIThreadAsync(new OtherAppInstanceDetected { StartupArguments = arguments });
     }
