@@ -13,6 +13,7 @@ using Calvelix.Common.DeepLinks.Managers;
 using Calvelix.Common.Messages;
 using Calvelix.Common.Routing.ViewModels;
 using Calvelix.Common.Service;
+using Calvelix.Common.Shutdown.Notifiers;
 using Calvelix.Domain;
 using Calvelix.Domain.Application.Events;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
@@ -98,6 +99,7 @@ public class AppStart
         _scope.Resolve<CustomLocationsEvents>().SubscribeToEvents();
         _scope.Resolve<VpnHubConnectionEvents>().SubscribeToEvents();
         _scope.Resolve<SystemEventsObserver>().SubscribeToEvents();
+        _scope.Resolve<ExternalShutdownRequestNotifier>().Start();
         AppSingleInstance.OtherInstanceStarted += (_, arguments) =>
             _eventAggregator.PublishOnUIThreadAsync(new OtherAppInstanceDetected { StartupArguments = arguments });
     }
