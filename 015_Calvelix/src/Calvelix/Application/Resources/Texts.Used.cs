@@ -957,5 +957,17 @@ namespace Calvelix.Application.Resources {
                 return ResourceManager.GetString("Vpn_Connection_Notification_ConnectedAutomatically_Title", resourceCulture);
             }
         }
+        
+        public static string No {
+            get {
+                return ResourceManager.GetString("No", resourceCulture);
+            }
+        }
+        
+        public static string PublicBetaTesting_Navigation_DefaultHeader {
+            get {
+                return ResourceManager.GetString("PublicBetaTesting_Navigation_DefaultHeader", resourceCulture);
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 
 namespace Calvelix.Notifications.AntivirusNotifications;
 
@@ -115,7 +116,18 @@ public class AntivirusNotificationBase : UserControl
     }
 
     /// <summary>
-    /// Click handlers wired by the template. The null-conditional call lets a button be clicked
+    /// The default template's action buttons (Themes/Generic.xaml) call the handlers below.
+    /// </summary>
+    public override void OnApplyTemplate()
+    {
+        base.OnApplyTemplate();
+        if (GetTemplateChild("PART_PrimaryAction") is ButtonBase primary) primary.Click += OnPrimaryAction;
+        if (GetTemplateChild("PART_SecondaryAction") is ButtonBase secondary) secondary.Click += OnSecondaryAction;
+        if (GetTemplateChild("PART_TertiaryAction") is ButtonBase tertiary) tertiary.Click += OnTertiaryAction;
+    }
+
+    /// <summary>
+    /// Click handlers of the template's buttons. The null-conditional call lets a button be clicked
     /// when its action was never bound.
     /// </summary>
     public void OnPrimaryAction(object sender, RoutedEventArgs e)

@@ -23,7 +23,7 @@ public class ActiveSettingsTipView : UserControl, IComponentConnector
     {
         if (_contentLoaded) return;
         _contentLoaded = true;
-        var resourceLocater = new Uri("/Calvelix;V5.8.4.999;component/overlayonboarding/ui/vpnscreenonboarding/views/activesettingstipview.xaml", UriKind.Relative);
+        var resourceLocater = new Uri("/Calvelix;component/overlayonboarding/ui/vpnscreenonboarding/views/activesettingstipview.xaml", UriKind.Relative);
         System.Windows.Application.LoadComponent(this, resourceLocater);
     }
 

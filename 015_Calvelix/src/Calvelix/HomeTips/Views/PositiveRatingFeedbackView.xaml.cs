@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Automation;
 
-namespace Calvelix.Notifications.EngagementNotifications.Views
+namespace Calvelix.HomeTips.Views
 {
     /// <summary>
     /// Interaction logic for PositiveRatingFeedbackView.xaml
