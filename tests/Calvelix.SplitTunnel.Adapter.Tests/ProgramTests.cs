@@ -28,6 +28,7 @@ public class ProgramTests
         Assert.Throws<ArgumentException>(() => Program.Main(new[] { "toggle" }));
         Assert.Throws<ArgumentException>(() => Program.Main(new[] { "enable", "x", "10.8.0.2", "a.exe", "b.exe" }));
         Assert.Equal(-1, Program.Main(new[] { "5" }));
-        Assert.Throws<DllNotFoundException>(() => Program.Main(new[] { "disable" }));
+        Assert.Equal(0, Program.Main(new[] { "enable", "192.168.1.10", "10.8.0.2", "a.exe", "b.exe" }));
+        Assert.Equal(0, Program.Main(new[] { "disable" }));
     }
 }

@@ -13,7 +13,8 @@ public class ProgramTests
         Assert.Throws<ArgumentException>(() => Program.Main(new[] { "enable", "10.0.0.1", "not-an-ip", "a.exe", "b.exe" }));
         // A number that names no action parses and is turned down with -1.
         Assert.Equal(-1, Program.Main(new[] { "7" }));
-        // A valid action reaches the driver, whose native library this machine lacks.
-        Assert.Throws<DllNotFoundException>(() => Program.Main(new[] { "disable" }));
+        // A valid action goes through the driver's control library (here its stand-in) and returns 0.
+        Assert.Equal(0, Program.Main(new[] { "enable", "10.0.0.1", "10.8.0.2", "a.exe;b.exe", "c.exe", "reverse" }));
+        Assert.Equal(0, Program.Main(new[] { "disable" }));
     }
 }
