@@ -16,6 +16,12 @@ namespace Calvelix.Application.Resources {
             }
         }
         
+        public static string Next {
+            get {
+                return ResourceManager.GetString("Next", resourceCulture);
+            }
+        }
+        
         public static string SuccessDialog_Title {
             get {
                 return ResourceManager.GetString("SuccessDialog_Title", resourceCulture);
