@@ -422,18 +422,15 @@ public static class ContainerConfig
         var appDataDirectory = Path.Combine(serviceOptions.ServiceDataDirectory, "Endpoint Protection SDK");
 
         var uiAppPath = GetUiAppPath(serviceOptions, environmentNameProvider);
-        // The value is computed and logged but is not stored in the returned options.
-        var cacAppPath = GetAcsToolPath(environmentNameProvider);
+        var cacAppPath = GetCacAppPath(serviceOptions, environmentNameProvider);
 
-        // CacAppPath is always null here, whatever the two path helpers compute. Anything that
-        // reads AntivirusCoreOptions.CacAppPath, including the endpoint protection registration,
-        // receives null.
+        // The endpoint protection registration hands CacAppPath to the engine installer (CACAPP).
         return new AntivirusCoreOptions
         {
             AppDataDirectory = appDataDirectory,
             UiAppPath = uiAppPath,
             InstallationDirectory = installationDirectory,
-            CacAppPath = null
+            CacAppPath = cacAppPath
         };
     }
 
@@ -589,6 +586,10 @@ public static class ContainerConfig
     private static void RegisterWsc(this ContainerBuilder builder)
     {
         builder.RegisterType<WscSubscriptionExpirationSynchronizer>()
+            .AsSelf()
+            .SingleInstance();
+
+        builder.RegisterType<SubscriptionExpirationWscUpdater>()
             .AsSelf()
             .SingleInstance();
     }

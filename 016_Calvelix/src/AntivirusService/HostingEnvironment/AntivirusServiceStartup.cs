@@ -236,7 +236,9 @@ public class AntivirusServiceStartup(IServiceProvider serviceProvider) : IHosted
         container.Resolve<AntivirusEngineConnectionManager>();
         container.Resolve<AntivirusEngineConfigurationManager>();
         container.Resolve<WscSubscriptionExpirationSynchronizer>();
+        container.Resolve<SubscriptionExpirationWscUpdater>();
         container.Resolve<UnsuccessfulConnectionAnalyticsManager>();
+        container.Resolve<ConnectionAnalyticsManager>();
         container.Resolve<EngineDetailsManager>(); 
     }
 

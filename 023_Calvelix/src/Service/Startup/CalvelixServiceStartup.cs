@@ -13,6 +13,7 @@ using Calvelix.Service.Common.PowerProfile.Observers;
 using Calvelix.Service.ProcessManagers;
 using Calvelix.Service.Features.Diagnostics.Managers;
 using Calvelix.Service.Features.VpnConnection.Managers;
+using Calvelix.Service.Features.VpnConnection.OpenVpn.Managers;
 using Calvelix.Service.Features.VpnConnection.Observers;
 using Calvelix.Service.Features.WebContentBlocker.Managers;
 using Calvelix.Service.Features.WebContentBlocker.Observers;
@@ -23,6 +24,7 @@ using MediatR;
 using Calvelix.Service.Features.WebContentBlocker.Commands;
 using Calvelix.Service.Features.LeakProtection.Managers;
 using Calvelix.Service.HostingEnvironment.Observers;
+using Calvelix.Service.VPN.Wireguard.Managers;
 
 namespace Calvelix.Service.Startup;
 
@@ -84,6 +86,8 @@ public class CalvelixServiceStartup : IHostedService
         scope.Resolve<TransferredDataResetManager>();
         scope.Resolve<VpnErrorAnalyticsManager>();
         scope.Resolve<VpnWfpLoggingManager>();
+        scope.Resolve<ServiceCredentialsRefreshManager>();
+        scope.Resolve<LatestEventLogCollectionManager>();
         scope.Resolve<VpnServiceStopManager>();
     }
 

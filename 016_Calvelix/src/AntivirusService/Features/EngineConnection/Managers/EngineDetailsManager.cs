@@ -74,9 +74,10 @@ public class EngineDetailsManager
     {
         var details = await _eppEngineVersionDetailsRepository.GetEppEngineVersionDetails();
 
-        if (details is null)
+        if (details?.EngineVersion is null || details.EppVersion is null)
         {
-            // No stored details counts as changed, so the first successful update always stores.
+            // No stored details (no row, or the empty row the repository creates on first read)
+            // counts as changed, so the first successful update always stores.
             return true;
         }
 

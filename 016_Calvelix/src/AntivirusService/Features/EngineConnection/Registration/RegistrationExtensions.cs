@@ -41,6 +41,10 @@ public static class RegistrationExtensions
             .AsSelf()
             .SingleInstance();
 
+        builder.RegisterType<ConnectionAnalyticsManager>()
+            .AsSelf()
+            .SingleInstance();
+
         builder.RegisterType<AntivirusEngineSizeThresholdReachedDetector>()
             .AsSelf()
             .SingleInstance();

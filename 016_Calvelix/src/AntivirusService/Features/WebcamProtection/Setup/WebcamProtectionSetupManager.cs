@@ -13,11 +13,11 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Setup
     using Calvelix.AntivirusService.Features.WebcamProtection.Logging;
     using Calvelix.AntivirusService.Features.WebcamProtection.Protectors;
     using Calvelix.Messaging;
-    using Calvelix.Utilities.Antivirus;
+    using Calvelix.Utilities.Antivirus.AntivirusProductDetection.Providers;
     using Calvelix.Utilities.Device;
     using Calvelix.Utilities.OperatingSystem;
     using Calvelix.Utilities.Timing;
-    using AntivirusProduct = Calvelix.Utilities.Antivirus.AntivirusProduct;
+    using AntivirusProduct = Calvelix.Utilities.Antivirus.AntivirusProductDetection.Models.AntivirusProduct;
     using ContractAntivirusProduct = Calvelix.AntivirusService.Contracts.WebcamProtection.Models.AntivirusProduct;
 
     public class WebcamProtectionSetupManager : IWebcamProtectionSetupManager

@@ -84,6 +84,7 @@ public static class RegistrationExtensions
         builder.RegisterType<TransferredDataResetManager>().SingleInstance();
         builder.RegisterType<VpnErrorAnalyticsManager>().SingleInstance();
         builder.RegisterType<VpnWfpLoggingManager>().SingleInstance();
+        builder.RegisterType<OpenVpn.Managers.ServiceCredentialsRefreshManager>().SingleInstance();
     }
 
     private static void RegisterOptions(this ContainerBuilder builder, IConfiguration configuration)

@@ -3,7 +3,7 @@ using Calvelix.Messaging;
 using Calvelix.Service.Features.FeaturesAvailability.Models;
 using Calvelix.Service.Features.FeaturesAvailability.Queries;
 using Calvelix.Service.Features.VpnConnection.Events;
-using Calvelix.Service.VPN.Wireguard.Events;
+using Calvelix.ServiceContracts.VPN.Wireguard.Models;
 using Calvelix.Service.VPN.Wireguard.Formatters;
 using Calvelix.Service.VPN.Wireguard.Options;
 using Calvelix.Utilities.Diagnostics.EventViewer;
@@ -16,7 +16,7 @@ namespace Calvelix.Service.VPN.Wireguard.Managers
     /// Subscribes to WireGuard and VPN connection errors and, for error code 3000 only, writes
     /// recent system event log entries to a dedicated logger in the background.
     /// </summary>
-    public class LatestEventLogCollectionManager : IHandle<WireguardErrorOccurred>, IHandle<VpnConnectionErrorOccured>
+    public class LatestEventLogCollectionManager : IHandle<WireguardErrorOccurredArgs>, IHandle<VpnConnectionErrorOccured>
     {
         private static readonly ILogger _logger = LogManager.GetCurrentClassLogger();
         /// <summary>
@@ -65,7 +65,7 @@ namespace Calvelix.Service.VPN.Wireguard.Managers
         }
 
         public Task HandleAsync(
-            WireguardErrorOccurred message,
+            WireguardErrorOccurredArgs message,
             CancellationToken cancellationToken)
         {
             if (message.Error.ErrorCode == 3000)
@@ -116,7 +116,7 @@ namespace Calvelix.Service.VPN.Wireguard.Managers
 
         private async Task<int> GetEventLogsLimit()
         {
-            var query = new GetFeatureWithConfigQuery<WindowsSystemLogsConfig>
+            var query = new FeatureWithConfigQuery<WindowsSystemLogsConfig>
             {
                 FeatureName = "feature_windows_system_logs"
             };

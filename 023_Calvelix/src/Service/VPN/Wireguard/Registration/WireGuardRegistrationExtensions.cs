@@ -1,6 +1,8 @@
 using Autofac;
 using Microsoft.Extensions.Configuration;
 using Calvelix.Service.VPN.Wireguard.Configuration;
+using Calvelix.Service.VPN.Wireguard.Formatters;
+using Calvelix.Service.VPN.Wireguard.Managers;
 using Calvelix.Service.VPN.Wireguard.Options;
 using Calvelix.Service.VPN.Wireguard.Service;
 using Calvelix.Service.VPN.Wireguard.Service.Native;
@@ -42,6 +44,10 @@ public static class WireGuardRegistrationExtensions
         builder.RegisterInstance(CreateWireguardOptions(builder, configuration, environmentNameProvider))
             .AsSelf().As<WireguardOptions>()
             .SingleInstance();
+
+        builder.RegisterType<EventLogsFormatter>().AsImplementedInterfaces();
+        builder.RegisterOptions<EventLogsCollectionOptions>(configuration, EventLogsCollectionOptions.ConfigurationSection);
+        builder.RegisterType<LatestEventLogCollectionManager>().AsSelf().SingleInstance();
     }
 
     public static string GetWireGuardServiceExePath(IEnvironmentNameProvider environmentNameProvider)
