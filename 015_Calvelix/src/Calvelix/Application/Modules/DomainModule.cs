@@ -95,6 +95,7 @@ namespace Calvelix.Application.Modules
             // Handlers that only listen: created at start (AppStart), so that they are subscribed.
             typeof(Calvelix.AlternativeID.AlternativeIdResetter),
             typeof(Calvelix.Analytics.CrashReportingConfigurationManager),
+            typeof(Calvelix.Anonymous.Authentication.Managers.ExternalLoginRequestManager),
             typeof(Calvelix.Common.Notifications.CustomNotifications.Managers.GeneralNotificationSettingsAnalyticsManager),
             typeof(Calvelix.Common.Notifications.Testing.Managers.TestNotificationManager),
             typeof(Calvelix.Locations.CustomLocation.Notifiers.CustomLocationNotifier),

@@ -7,15 +7,14 @@ namespace Calvelix.Service.Features.VpnConnection.Events.Mappers;
 /// client type apart from it.
 /// </summary>
 public class VpnConnectionPauseCountdownChangedMapper
-    : VpnEventMapper<VpnConnectionPauseCountdownChanged, Contracts.VpnConnection.Events.VpnConnectionPauseCountdownChanged>
+    : VpnEventMapper<VpnConnectionPauseCountdownChanged, Contracts.PauseVpn.PauseVpnCountdownUpdated>
 {
-    protected override Contracts.VpnConnection.Events.VpnConnectionPauseCountdownChanged MapInternal(
+    protected override Contracts.PauseVpn.PauseVpnCountdownUpdated MapInternal(
         VpnConnectionPauseCountdownChanged @event)
     {
-        return new Contracts.VpnConnection.Events.VpnConnectionPauseCountdownChanged()
+        return new Contracts.PauseVpn.PauseVpnCountdownUpdated()
         {
-            ConnectionId = @event.ConnectionId,
-            RemainingTime = @event.RemainingTime
+            CountdownInSeconds = @event.RemainingTime.TotalSeconds
         };
     }
 }

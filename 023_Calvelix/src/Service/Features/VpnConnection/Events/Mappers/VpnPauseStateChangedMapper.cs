@@ -6,16 +6,14 @@ namespace Calvelix.Service.Features.VpnConnection.Events.Mappers;
 /// event.
 /// </summary>
 public class VpnPauseStateChangedMapper
-    : VpnEventMapper<VpnConnectionPauseStateChanged,
-        ServiceContracts.VpnConnection.Events.VpnConnectionPauseStateChanged>
+    : VpnEventMapper<VpnConnectionPauseStateChanged, ServiceContracts.PauseVpn.PauseStateChanged>
 {
-    protected override ServiceContracts.VpnConnection.Events.VpnConnectionPauseStateChanged MapInternal(
+    protected override ServiceContracts.PauseVpn.PauseStateChanged MapInternal(
         VpnConnectionPauseStateChanged @event)
     {
-        return new ServiceContracts.VpnConnection.Events.VpnConnectionPauseStateChanged
+        return new ServiceContracts.PauseVpn.PauseStateChanged
         {
-            ConnectionId = @event.ConnectionId,
-            NewState = @event.NewState
+            State = @event.NewState
         };
     }
 }
