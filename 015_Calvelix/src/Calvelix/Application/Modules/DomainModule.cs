@@ -131,6 +131,18 @@ namespace Calvelix.Application.Modules
             typeof(TelleRen.Setup.Managers.OtherAntivirusLeftoversNotifier),
             typeof(TelleRen.Setup.Managers.UpdateSetupManager),
             typeof(TelleRen.WebcamProtection.Managers.WebcamProtectionNotificationManager),
+            // The antivirus notifiers that show through IAntivirusNotificationManager (AntivirusNotificationManager
+            // above) and the scheduled-scan rules AntivirusNotifier takes, the handlers of the pause-ending and
+            // scheduled-scan messages, and the rotating-IP header notifier.
+            typeof(Calvelix.Dialogs.ScheduledScanNotificationManager),
+            typeof(Calvelix.Notifications.AntivirusNotifications.AntivirusNotifier),
+            typeof(Calvelix.Notifications.HomeNotifications.Notifiers.RotatingIpHeaderNotifier),
+            typeof(TelleRen.NetProtection.Managers.NetProtectionOnboardingManager),
+            typeof(TelleRen.NetProtection.Notifiers.NetProtectionNotifier),
+            typeof(TelleRen.RealtimeProtection.Notifier.RealtimeProtectionNotifier),
+            typeof(TelleRen.RealtimeProtection.Notifier.RealtimeProtectionNotificationManager),
+            typeof(TelleRen.Scan.ScheduledScanMigrationNotifier),
+            typeof(TelleRen.Scheduler.Notifiers.ScheduledScanNotificationManager),
             // The sidebar's badges: the triggers and the manager that publishes their state.
             typeof(Calvelix.Common.Badge.BadgeStatusManager),
             typeof(Calvelix.AlternativeID.Common.Badge.Triggers.AlternativeIdOpenedBadgeTrigger),
@@ -138,6 +150,8 @@ namespace Calvelix.Application.Modules
             typeof(TelleRen.Setup.Badge.Triggers.AcsNotSupportedBadgeTrigger),
             typeof(TelleRen.Setup.Badge.Triggers.AntivirusAvailableOnArm64BadgeTrigger),
             typeof(TelleRen.Setup.Badge.Triggers.NewAntivirusUserBadgeTrigger),
+            typeof(TelleRen.Common.BadgeTriggers.MessagePendingBadgeTrigger),
+            typeof(TelleRen.Quarantine.BadgeTriggers.AutoDeleteOnboardingBadgeTrigger),
         };
 
         protected override void Load(ContainerBuilder builder)
@@ -165,6 +179,7 @@ namespace Calvelix.Application.Modules
                 .SingleInstance();
             builder.RegisterOptions<WireguardApiOptions>(Configuration, WireguardApiOptions.ConfigurationSection);
             builder.RegisterOptions<AlternativeIdOptions>(Configuration, nameof(AlternativeIdOptions));
+            builder.RegisterOptions<Calvelix.Domain.Application.NetProtectionOptions>(Configuration, Calvelix.Domain.Application.NetProtectionOptions.SectionName);
         }
     }
 }

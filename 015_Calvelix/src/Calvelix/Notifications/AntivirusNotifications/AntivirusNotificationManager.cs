@@ -2,7 +2,10 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
+using Calvelix.AntivirusService.Contracts.Exclusions.Models;
 using Calvelix.AntivirusService.Contracts.Scanning.Models;
+using TelleRen.NetProtection.Models;
+using TelleRen.NetProtection.Notifications;
 using TelleRen.Quarantine.ViewModels;
 using TelleRen.Threats;
 using Calvelix.Application.Initialization;
@@ -18,9 +21,10 @@ namespace Calvelix.Notifications.AntivirusNotifications;
 
 /// <summary>
 /// Raises one critical tray alert for real-time threats, throttled so a burst of detections
-/// produces a single pop-up.
+/// produces a single pop-up. Also shows the antivirus notifiers' pop-ups as custom notifications
+/// of the critical category.
 /// </summary>
-public class AntivirusNotificationManager : IHandle<AntivirusThreatAdded>
+public class AntivirusNotificationManager : IHandle<AntivirusThreatAdded>, IAntivirusNotificationManager
 {
     private readonly IAppService _appService;
     private readonly ICustomNotificationNotifier _notifier;
@@ -81,6 +85,51 @@ public class AntivirusNotificationManager : IHandle<AntivirusThreatAdded>
             CategoryType = NotificationCategoryType.Critical
         });
     }
+
+    /// <summary>
+    /// An action notification, which stays until it is closed.
+    /// </summary>
+    public Task Show(NotificationModel notificationModel) =>
+        _notifier.Show(ToCustomNotification(notificationModel, NotificationType.Action));
+
+    /// <summary>
+    /// An unnecessary-action notification, which closes by itself after the interval the
+    /// notification options set for that kind.
+    /// </summary>
+    public Task ShowWithAutoClose(NotificationModel notificationModel) =>
+        _notifier.Show(ToCustomNotification(notificationModel, NotificationType.UnnecessaryAction));
+
+    /// <summary>
+    /// Custom notifications close after the interval their options set for their kind, so
+    /// closeInterval is not used.
+    /// </summary>
+    public Task ShowWithAutoClose(NotificationModel notificationModel, TimeSpan closeInterval) =>
+        ShowWithAutoClose(notificationModel);
+
+    /// <summary>
+    /// The blocked address, as web protection's own notification shows it, with the offer to
+    /// exclude it.
+    /// </summary>
+    public Task ShowWebsiteBlocked(string url) =>
+        _notifier.Show<WebsiteBlockedViewModel>(url, (Func<Task>)(() =>
+            _notifier.Show<AddWebsiteToExclusionsRequestedViewModel>(new WebProtectionDetectedWebsiteModel
+            {
+                Url = url,
+                ExclusionType = WebExclusionType.Url
+            })));
+
+    private static Calvelix.Common.Notifications.CustomNotifications.Models.NotificationModel ToCustomNotification(
+        NotificationModel model, NotificationType type) => new()
+    {
+        Type = type,
+        CategoryType = NotificationCategoryType.Critical,
+        MainText = model.MainText,
+        Description = model.Description,
+        PrimaryAction = model.PrimaryAction,
+        SecondaryAction = model.SecondaryAction,
+        TertiaryAction = model.TertiaryAction,
+        CloseAction = model.CloseAction
+    };
 
     /// <summary>
     /// The quarantine screen is opened first, then the window is raised so it appears in front.

@@ -22,14 +22,12 @@ namespace Calvelix.Notifications.AntivirusNotifications;
 
 /// <summary>
 /// Turns antivirus service events into desktop pop-ups, suppressing them when the user can already
-/// see the relevant screen.
+/// see the relevant screen. It listens to the scan start only (the missed scheduled scan): the
+/// scan results, real-time threats and service state are shown by ManualScanNotificationsManager,
+/// AntivirusNotificationManager and AntivirusServiceStatusNotificationManager, each once.
 /// </summary>
 public class AntivirusNotifier :
-    IHandle<FileScanCompleted>,
-    IHandle<ThreatAdded>,
-    IHandle<ScanInitializationStarted>,
-    IHandle<AntivirusServiceAvailabilityChanged>,
-    IHandle<AntivirusServiceRestartFailed>
+    IHandle<ScanInitializationStarted>
 {
     private readonly IAntivirusNotificationManager _notificationManager;
     private readonly IEventAggregator _eventAggregator;

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
-using TelleRen.Common.Badge.Triggers;
+using Calvelix.Common.Badge.Triggers;
+using Calvelix.Common.Models;
 using TelleRen.Scan.ViewModels;
 using Calvelix.Routing.Events;
 
@@ -10,6 +11,8 @@ public class MessagePendingBadgeTrigger :
     IHandle<UnreadMessage>,
     IHandle<ScreenOpened>
 {
+    public override ProductType Product => ProductType.Antivirus;
+
     public Task HandleAsync(UnreadMessage unreadMessage, CancellationToken cancellationToken)
     {
         if (unreadMessage.InScreen != typeof(AntivirusMainViewModel))

@@ -16,15 +16,11 @@ namespace TelleRen.NetProtection.Notifiers
     /// <summary>
     /// Routes blocked-download, blocked-site, exclusion and resume events from the antivirus
     /// service to user notifications. Certificate, content and domain blocks all share one
-    /// website-blocked alert.
+    /// website-blocked alert. It listens to the resume only: NetProtectionNotificationManager shows
+    /// the other five, and each is shown once.
     /// </summary>
     public class NetProtectionNotifier :
-        IHandle<FileBlocked>,
-        IHandle<WebContentBlocked>,
-        IHandle<DomainBlocked>,
-        IHandle<InvalidCertificateDetected>,
-        IHandle<NetProtectionResumed>,
-        IHandle<WebExclusionAdded>
+        IHandle<NetProtectionResumed>
     {
         private readonly IAntivirusNotificationManager _notificationManager;
         private readonly IStatusNotificationsObserver _statusNotificationsObserver;

@@ -1,12 +1,14 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
-using TelleRen.Common.Badge.Triggers;
 using TelleRen.Quarantine.Messages;
+using Calvelix.Common.Badge.Triggers;
+using Calvelix.Common.Models;
 using Calvelix.Domain.Authentication.Events;
 using Calvelix.Infrastructure.Antivirus.Clients;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.Onboarding;
+using Calvelix.Persistence.Contracts.Application;
 
 namespace TelleRen.Quarantine.BadgeTriggers;
 
@@ -24,12 +26,15 @@ public class AutoDeleteOnboardingBadgeTrigger :
 
     public AutoDeleteOnboardingBadgeTrigger(IAntivirusSettingsClient antivirusSettingsClient,
         IOnboardingRepository onboardingRepository,
+        IBadgeTriggerDataRepository badgeTriggerDataRepository,
         IAntivirusHubConnectionManager antivirusHubConnectionManager)
-        : base(antivirusHubConnectionManager)
+        : base(badgeTriggerDataRepository, antivirusHubConnectionManager)
     {
         _antivirusSettingsClient = antivirusSettingsClient;
         _onboardingRepository = onboardingRepository;
     }
+
+    public override ProductType Product => ProductType.Antivirus;
 
     public async Task HandleAsync(UserLoggedIn message, CancellationToken cancellationToken)
     {

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Calvelix.Common.Notifications.CustomNotifications.Views;
+using Calvelix.Domain.Antivirus;
 
 namespace TelleRen.RealtimeProtection.Notifications;
 
@@ -13,5 +14,17 @@ public partial class DelayRealtimeNotificationView : CustomNotificationBase
     {
         // Loads the XAML layout; named elements from the markup stay null until this runs.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// Each option button carries its PauseOptions value in Tag: DelayRealtimeProtection takes a
+    /// parameter, which the naming conventions cannot pass.
+    /// </summary>
+    private async void OnDelayClick(object sender, RoutedEventArgs e)
+    {
+        if (DataContext is DelayRealtimeNotificationViewModel viewModel)
+        {
+            await viewModel.DelayRealtimeProtection((PauseOptions)((FrameworkElement)sender).Tag);
+        }
     }
 }
