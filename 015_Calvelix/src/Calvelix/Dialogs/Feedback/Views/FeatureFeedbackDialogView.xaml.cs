@@ -12,4 +12,13 @@ public partial class FeatureFeedbackDialogView : BaseDialog
     {
         InitializeComponent();
     }
+
+    /// <summary>
+    /// A reason's check box changes the model itself; Send's state follows only when the view model
+    /// is told.
+    /// </summary>
+    private void OnReasonClick(object sender, System.Windows.RoutedEventArgs e)
+    {
+        (DataContext as ViewModels.FeatureFeedbackDialogViewModel)?.OnSelectedReasonUpdated();
+    }
 }

@@ -22,4 +22,16 @@ public partial class GenericCustomNotificationView : CustomNotificationBase
         // Loads the layout from the view's XAML; without it the pop-up has no content.
         InitializeComponent();
     }
+
+    /// <summary>
+    /// The close button runs the model's CloseAction, a Func&lt;Task&gt; that the naming conventions
+    /// cannot call.
+    /// </summary>
+    private async void OnCloseClick(object sender, System.Windows.RoutedEventArgs e)
+    {
+        if (DataContext is CustomNotificationViewModel viewModel)
+        {
+            await viewModel.CloseAction();
+        }
+    }
 }
