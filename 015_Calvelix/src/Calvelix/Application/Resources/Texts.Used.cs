@@ -969,5 +969,11 @@ namespace Calvelix.Application.Resources {
                 return ResourceManager.GetString("PublicBetaTesting_Navigation_DefaultHeader", resourceCulture);
             }
         }
+        
+        public static string Antivirus_Paywall_NotIncludedInPlan {
+            get {
+                return ResourceManager.GetString("Antivirus_Paywall_NotIncludedInPlan", resourceCulture);
+            }
+        }
     }
 }

@@ -1,6 +1,9 @@
 namespace TelleRen.ExternalDevices.Views
 {
+    using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Controls.Primitives;
+    using TelleRen.ExternalDevices.ViewModels;
 
     public partial class ExternalMediaScanToggleView : UserControl
     {
@@ -9,6 +12,17 @@ namespace TelleRen.ExternalDevices.Views
         /// </summary>
         public ExternalMediaScanToggleView()
         {
+        }
+
+        /// <summary>
+        /// ToggleExternalDeviceScan takes the new state, which the naming conventions cannot pass.
+        /// </summary>
+        private async void OnToggleClick( object sender, RoutedEventArgs e )
+        {
+            if ( DataContext is ExternalMediaScanToggleViewModel viewModel )
+            {
+                await viewModel.ToggleExternalDeviceScan( ( (ToggleButton)sender ).IsChecked == true );
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Windows;
 using Calvelix.Common.Notifications.CustomNotifications.Views;
 
 namespace TelleRen.NetProtection.Notifications
@@ -15,6 +16,18 @@ namespace TelleRen.NetProtection.Notifications
             // Loads the XAML layout; named elements are null before this call, so add code after
             // it.
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Each button carries one of the view model's actions (a Func&lt;Task&gt;) in Tag, which
+        /// the naming conventions cannot call.
+        /// </summary>
+        private async void OnActionClick(object sender, RoutedEventArgs e)
+        {
+            if (((FrameworkElement)sender).Tag is Func<Task> action)
+            {
+                await action();
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Windows;
 using Calvelix.Common.Notifications.CustomNotifications.Views;
 
 namespace TelleRen.Restart.Notifications;
@@ -10,5 +11,17 @@ public partial class AntivirusServiceCouldNotRestartNotificationView: CustomNoti
     {
         // Loads the paired XAML; named elements are null until this runs.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// Each button carries one of the view model's actions (a Func&lt;Task&gt;) in Tag, which the
+    /// naming conventions cannot call.
+    /// </summary>
+    private async void OnActionClick(object sender, RoutedEventArgs e)
+    {
+        if (((FrameworkElement)sender).Tag is Func<Task> action)
+        {
+            await action();
+        }
     }
 }

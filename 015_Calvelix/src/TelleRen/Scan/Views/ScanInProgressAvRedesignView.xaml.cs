@@ -1,3 +1,5 @@
+using System.Windows;
+
 namespace TelleRen.Scan.Views;
 
 public partial class ScanInProgressAvRedesignView
@@ -8,5 +10,17 @@ public partial class ScanInProgressAvRedesignView
     public ScanInProgressAvRedesignView()
     {
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// Each button carries one of the view model's actions (a Func&lt;Task&gt;) in Tag, which the
+    /// naming conventions cannot call.
+    /// </summary>
+    private async void OnActionClick(object sender, RoutedEventArgs e)
+    {
+        if (((FrameworkElement)sender).Tag is Func<Task> action)
+        {
+            await action();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using Calvelix.Common.Notifications.CustomNotifications.Views;
 
@@ -9,5 +10,17 @@ public partial class WebcamAccessRequestedByUnknownNotificationView : CustomNoti
     {
         // Builds this notification's content from its XAML; without it the pop-up shows nothing.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// Each button carries one of the view model's actions (a Func&lt;Task&gt;) in Tag, which the
+    /// naming conventions cannot call.
+    /// </summary>
+    private async void OnActionClick(object sender, RoutedEventArgs e)
+    {
+        if (((FrameworkElement)sender).Tag is Func<Task> action)
+        {
+            await action();
+        }
     }
 }
