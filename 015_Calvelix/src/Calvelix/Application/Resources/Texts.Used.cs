@@ -969,5 +969,11 @@ namespace Calvelix.Application.Resources {
                 return ResourceManager.GetString("PublicBetaTesting_Navigation_DefaultHeader", resourceCulture);
             }
         }
+        
+        public static string Settings_ReferAndEarn_Text {
+            get {
+                return ResourceManager.GetString("Settings_ReferAndEarn_Text", resourceCulture);
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using Calvelix.Features.WebContentBlocker.ViewModels;
 
 namespace Calvelix.Features.WebContentBlocker.Views;
 
@@ -12,5 +13,17 @@ public partial class WebContentBlockerSelectCategoriesView : UserControl
     {
         // Loads the markup and connects named elements; the view is blank without it.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// A category check box passes the new selection on: SelectedCategoryChanged is called from
+    /// the view after the ticked category has been set.
+    /// </summary>
+    private void OnCategoryClick(object sender, RoutedEventArgs e)
+    {
+        if (DataContext is WebContentBlockerSelectCategoriesViewModel viewModel)
+        {
+            viewModel.SelectedCategoryChanged();
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using Calvelix.Features.WebContentBlocker.ViewModels;
 
 namespace Calvelix.Features.WebContentBlocker.Views;
 
@@ -12,5 +13,17 @@ public partial class WebContentBlockerSettingsView : UserControl
     {
         // Loads the XAML layout; named elements are null until this call returns.
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// A category check box shows the save button: EnableFooter is called from the view when a
+    /// category is ticked or cleared.
+    /// </summary>
+    private void OnCategoryClick(object sender, RoutedEventArgs e)
+    {
+        if (DataContext is WebContentBlockerSettingsViewModel viewModel)
+        {
+            viewModel.EnableFooter();
+        }
     }
 }
