@@ -981,5 +981,11 @@ namespace Calvelix.Application.Resources {
                 return ResourceManager.GetString("Antivirus_Paywall_NotIncludedInPlan", resourceCulture);
             }
         }
+
+        public static string Settings_ReferAndEarn_Text {
+            get {
+                return ResourceManager.GetString("Settings_ReferAndEarn_Text", resourceCulture);
+            }
+        }
     }
 }
