@@ -32,7 +32,7 @@ public class CalvelixScheduler : System.Windows.Controls.UserControl
         typeof(ObservableCollection<DayOfWeek>), typeof(CalvelixScheduler), new FrameworkPropertyMetadata(null));
 
     public static readonly DependencyProperty SelectedTimeProperty = DependencyProperty.Register(nameof(SelectedTime),
-        typeof(TimeSpan), typeof(CalvelixScheduler), new FrameworkPropertyMetadata(null));
+        typeof(TimeSpan), typeof(CalvelixScheduler), new FrameworkPropertyMetadata(TimeSpan.Zero));
 
     public static readonly DependencyProperty IsTimeValidProperty =
         DependencyProperty.Register(nameof(IsTimeValid), typeof(bool), typeof(CalvelixScheduler),

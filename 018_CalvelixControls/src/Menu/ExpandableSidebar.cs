@@ -16,8 +16,8 @@ namespace Calvelix.Controls.Menu {
 	/// </summary>
 	public class ExpandableSidebar : UserControl {
 		private const int AnimationDurationInMs = 100;
-		public static readonly DependencyProperty SidebarButtonSizeHeight = DependencyProperty.Register(nameof(SidebarButtonSize), typeof(int), typeof(ExpandableSidebar), new PropertyMetadata(null));
-		public static readonly DependencyProperty SidebarButtonMarginProperty = DependencyProperty.Register(nameof(SidebarButtonMargin), typeof(int), typeof(ExpandableSidebar), new PropertyMetadata(null));
+		public static readonly DependencyProperty SidebarButtonSizeHeight = DependencyProperty.Register(nameof(SidebarButtonSize), typeof(int), typeof(ExpandableSidebar), new PropertyMetadata(0));
+		public static readonly DependencyProperty SidebarButtonMarginProperty = DependencyProperty.Register(nameof(SidebarButtonMargin), typeof(int), typeof(ExpandableSidebar), new PropertyMetadata(0));
 
 		public int SidebarButtonSize {
 			get => (int)GetValue(SidebarButtonSizeHeight);
