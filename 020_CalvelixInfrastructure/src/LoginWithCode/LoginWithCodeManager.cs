@@ -4,13 +4,13 @@ using System.Threading;
 using System.Threading.Tasks;
 using NLog;
 using Calvelix.API.Clients;
-using Calvelix.API.Errors;
 using Calvelix.API.Http.Handlers;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Authentication;
 using Calvelix.Domain.Errors;
 using Calvelix.Domain.LoginWithCode;
 using Calvelix.Domain.Concurrency;
+using Calvelix.Infrastructure.Features.Authentication.Errors;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Functional;
 using Stopwatch = System.Diagnostics.Stopwatch;
@@ -108,7 +108,8 @@ public class LoginWithCodeManager : ILoginWithCode
     }
 
     /// <summary>
-    /// A failed login that is neither two-factor nor 429 raises no event.
+    /// A failed login that is neither two-factor nor too many attempts raises no event. The errors
+    /// are the ones UserAuthenticationManager maps the service's login answer to.
     /// </summary>
     private async Task TryToAuthorize()
     {
@@ -128,7 +129,7 @@ public class LoginWithCodeManager : ILoginWithCode
             if (error is TwoFactorAuthRequiredError)
                 throw new DomainException(DomainExceptionTypes.TwoFactorAuthenticationRequired);
 
-            if (error is HttpError httpError && httpError.StatusCode == global::System.Net.HttpStatusCode.TooManyRequests)
+            if (error is TooManyRequestsError)
                 throw new DomainException(DomainExceptionTypes.ApiTooManyRequests);
         }
         catch (DomainException e)

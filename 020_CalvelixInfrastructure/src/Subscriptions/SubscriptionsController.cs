@@ -43,7 +43,7 @@ namespace Calvelix.Infrastructure.Subscriptions
         /// </summary>
         private static Option<Subscription> MapToDomainSubscription(Option<API.Subscriptions.Models.Subscription> ov) {
             return ov.HasValue
-                ? new Subscription(ov.Value.Id, ov.Value.Name, ov.Value.ExpiresAt, ov.Value.Renewable, !string.Equals(ov.Value.Status, "Expired", StringComparison.OrdinalIgnoreCase), ov.Value.Upgradable)
+                ? new Subscription(ov.Value.Id, ov.Value.Name, ov.Value.ExpiresAt, ov.Value.Renewable, string.Equals(ov.Value.Status, "Expired", StringComparison.OrdinalIgnoreCase), ov.Value.Upgradable)
                 : Option<Subscription>.None;
         }
     }

@@ -63,7 +63,8 @@ public abstract class ServiceExternalAuthenticationStrategyBase : IExternalAuthe
 
 	/// <summary>
 	/// Cancelled becomes OperationCanceledException rather than a DomainException. The two-factor
-	/// case carries the tokens needed to continue.
+	/// case carries the tokens needed to continue, and the account-creation case the e-mail and the
+	/// registration token (in the order the login screen reads them).
 	/// </summary>
 	private static Exception MapToException(ExternalLoginResponse? response) => response?.Error switch
 	{
@@ -77,7 +78,7 @@ public abstract class ServiceExternalAuthenticationStrategyBase : IExternalAuthe
 		ExternalLoginError.ExternalAuthenticationProviderException => new DomainException(
 			DomainExceptionTypes.ExternalAuthenticationProviderException),
 		ExternalLoginError.CreateAccountUserNotFound => new DomainException(
-			DomainExceptionTypes.CreateAccountUserNotFound),
+			DomainExceptionTypes.CreateAccountUserNotFound, response?.UserEmail, response?.RegistrationToken),
 		ExternalLoginError.ApiException => new DomainException(DomainExceptionTypes.ApiException),
 		ExternalLoginError.NoLoginCode => new DomainException(DomainExceptionTypes.NoLoginCode),
 		ExternalLoginError.StateMismatch => new DomainException(DomainExceptionTypes.StateMismatch),

@@ -2,6 +2,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using NLog;
+using Calvelix.Domain.Authentication.Events;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.Application.Events;
 using Calvelix.Infrastructure.Features.Authentication.Clients;
@@ -10,18 +11,22 @@ namespace Calvelix.Infrastructure.Features.Authentication.Managers;
 
 /// <summary>
 /// Hands the tokens that the app still stores (from an older version) to the service once it
-/// connects; after the service took them, the app keeps no renewal token of its own.
+/// connects; after the service took them, the app keeps no renewal token of its own, and
+/// AuthTokensSynchronized has the user's details read again.
 /// </summary>
 public class TokenStorageSynchronizationManager : IHandle<VpnServiceAvailabilityChanged>
 {
     private static readonly Logger _logger = NLog.LogManager.GetCurrentClassLogger();
     private readonly ISettingsStorage _settingsStorage;
     private readonly IAuthenticationClient _authenticationClient;
+    private readonly IEventAggregator _eventAggregator;
 
-    public TokenStorageSynchronizationManager(ISettingsStorage settingsStorage, IAuthenticationClient authenticationClient)
+    public TokenStorageSynchronizationManager(ISettingsStorage settingsStorage, IAuthenticationClient authenticationClient,
+        IEventAggregator eventAggregator)
     {
         _settingsStorage = settingsStorage;
         _authenticationClient = authenticationClient;
+        _eventAggregator = eventAggregator;
     }
 
     public async Task HandleAsync(VpnServiceAvailabilityChanged message, CancellationToken cancellationToken)
@@ -46,5 +51,6 @@ public class TokenStorageSynchronizationManager : IHandle<VpnServiceAvailability
         }
 
         await _settingsStorage.ClearRenewToken();
+        await _eventAggregator.PublishOnCurrentThreadAsync(new AuthTokensSynchronized(), cancellationToken);
     }
 }

@@ -115,11 +115,13 @@ public class UserAuthenticationManager : IUserAuthenticationManager
 			return Option<User>.None;
 		}
 
+		// An API that cannot be reached fails with the API's own exceptions: the stored user is
+		// read back then as well.
 		try
 		{
 			return await FetchUserDataFromApi();
 		}
-		catch (DomainException)
+		catch (Exception ex) when (ex is DomainException || ApiExceptionHelper.IsApiException(ex))
 		{
 			return await _settingsStorage.GetUser();
 		}

@@ -12,7 +12,8 @@ namespace Calvelix.Anonymous.Authentication.ViewModels;
 
 /// <summary>
 /// Asks for the two-step verification code after a login that needs it, and has the login's
-/// tokens verified with it. A wrong or missing code is shown as the code's error.
+/// tokens verified with it; once verified, the service holds the tokens and the user's details
+/// complete the login (UserLoggedIn). A wrong or missing code is shown as the code's error.
 /// </summary>
 public class TwoFactorAuthenticationViewModel : ValidationScreen
 {
@@ -67,7 +68,10 @@ public class TwoFactorAuthenticationViewModel : ValidationScreen
             if (!isVerified)
             {
                 AddError(nameof(CodeBox), Texts.DynamicOnboarding_VerifyEmail_Error_IncorrectCode);
+                return;
             }
+
+            await _userManager.GetUserDetails();
         }
         finally
         {

@@ -26,7 +26,7 @@ namespace Calvelix.Anonymous.Authentication.Views
 
 		if (!e.Handled && e.Key == Key.Enter)
 		{
-			LoginButton.Focus();
+			Login.Focus();
 		}
 
 		base.OnPreviewKeyDown(e);
