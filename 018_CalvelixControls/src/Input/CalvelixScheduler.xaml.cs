@@ -14,7 +14,7 @@ namespace Calvelix.Controls.Input;
 /// Weekly schedule picker: one checkbox per weekday plus hour and minute text boxes validated into
 /// SelectedTime.
 /// </summary>
-public class CalvelixScheduler : System.Windows.Controls.UserControl
+public partial class CalvelixScheduler : System.Windows.Controls.UserControl
 {
     public static readonly DependencyProperty DaysHeaderTextProperty =
         DependencyProperty.Register(nameof(DaysHeaderText), typeof(string), typeof(CalvelixScheduler),
@@ -50,11 +50,26 @@ public class CalvelixScheduler : System.Windows.Controls.UserControl
 
     private readonly object _lockObject = new();
 
-    private TextBox _hourTextBox;
-    private TextBox _minuteTextBox;
-    private System.Windows.Controls.Primitives.UniformGrid _weekdaysPanel;
+    // _hourTextBox, _minuteTextBox and _weekdaysPanel are named in the XAML.
     private bool _isHourValid;
     private bool _isMinuteValid;
+
+    /// <summary>
+    /// One checkbox a weekday, tagged with its day and labelled with the culture's short day name.
+    /// </summary>
+    public CalvelixScheduler()
+    {
+        InitializeComponent();
+        foreach (var day in _weekDays)
+        {
+            var chk = new CheckBox { Tag = day, Content = CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedDayName(day) };
+            chk.Checked += CheckBox_Checked;
+            chk.Unchecked += CheckBox_Unchecked;
+            _weekdaysPanel.Children.Add(chk);
+        }
+
+        SubscribeInterationEvents();
+    }
 
     public string DaysHeaderText
     {

@@ -5,5 +5,5 @@ namespace Calvelix.AntivirusReminder.Views;
 /// <summary>
 /// View for the reminder screen; it carries no code of its own.
 /// </summary>
-public class AntivirusReminderView : UserControl
+public partial class AntivirusReminderView : UserControl
 { }

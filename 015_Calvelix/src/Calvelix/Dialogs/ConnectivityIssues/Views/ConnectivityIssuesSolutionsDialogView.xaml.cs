@@ -11,7 +11,7 @@ namespace Calvelix.Dialogs.ConnectivityIssues.Views
 	/// <summary>
 	/// The view has no code-behind logic. The layout and bindings live in the XAML.
 	/// </summary>
-	public class ConnectivityIssuesSolutionsDialogView : BaseDialog
+	public partial class ConnectivityIssuesSolutionsDialogView : BaseDialog
     {
 	}
 }
