@@ -328,6 +328,24 @@ namespace Calvelix.Application.Resources {
             }
         }
         
+        public static string LoginScreen_ButtonText_LogInWithCode {
+            get {
+                return ResourceManager.GetString("LoginScreen_ButtonText_LogInWithCode", resourceCulture);
+            }
+        }
+        
+        public static string LoginScreen_ButtonText_SignUp {
+            get {
+                return ResourceManager.GetString("LoginScreen_ButtonText_SignUp", resourceCulture);
+            }
+        }
+        
+        public static string ManualConnection_HeaderText {
+            get {
+                return ResourceManager.GetString("ManualConnection_HeaderText", resourceCulture);
+            }
+        }
+        
         public static string LoginScreen_DisabledButtonText_TryAgainInSeconds {
             get {
                 return ResourceManager.GetString("LoginScreen_DisabledButtonText_TryAgainInSeconds", resourceCulture);

@@ -6,7 +6,7 @@ public partial class EmailScamCheckerSettingsView : UserControl
 {
 	public EmailScamCheckerSettingsView()
 	{
-		// Builds the control from its XAML, which declares no content.
+		// Builds the control from its XAML.
 		InitializeComponent();
 	}
 }

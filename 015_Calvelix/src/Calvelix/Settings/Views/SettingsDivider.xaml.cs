@@ -6,7 +6,7 @@ public partial class SettingsDivider : UserControl
 {
 	public SettingsDivider()
 	{
-		// Builds the control from its XAML, which declares no content.
+		// Builds the control from its XAML.
 		InitializeComponent();
 	}
 }

@@ -5,7 +5,7 @@ namespace Calvelix.Notifications.HomeNotifications.Views
     public partial class NotificationView : UserControl
     {
         /// <summary>
-        /// The view declares no content, and the constructor does no work.
+        /// The constructor does no work; the view locator loads the XAML.
         /// </summary>
         public NotificationView()
         {

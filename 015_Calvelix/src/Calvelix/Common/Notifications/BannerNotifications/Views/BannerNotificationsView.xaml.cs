@@ -9,7 +9,7 @@ namespace Calvelix.Common.Notifications.BannerNotifications.Views
     {
         public BannerNotificationsView()
         {
-            // Loads the XAML, which declares no child elements for this control.
+            // Loads the XAML: the section's banners.
             InitializeComponent();
         }
     }
