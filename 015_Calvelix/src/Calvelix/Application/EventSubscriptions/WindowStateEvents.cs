@@ -31,6 +31,7 @@ public class WindowStateEvents : EventBase
 		_shellViewModel.OnWindowSizeChanged += (_, _) => PublishEvent(new WindowSizeChanged());
 		_shellViewModel.AppFocusLost += (_, _) => PublishEvent(new AppFocusLost());
 		_shellViewModel.AppFocused += (_, _) => PublishEvent(new AppFocused());
+		_shellViewModel.MouseEnteredWindow += (_, _) => PublishEvent(new MouseEnteredWindow());
 		// AppSingleInstance.BringToFront is static, so this subscription outlives the instance.
 		// Subscribing twice doubles the events.
 		AppSingleInstance.BringToFront += (_, _) => PublishEvent(new AppBroughtToFront());

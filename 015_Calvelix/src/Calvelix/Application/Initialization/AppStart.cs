@@ -9,6 +9,7 @@ using Autofac.Core.Lifetime;
 using Caliburn.Micro;
 using Calvelix.Application.EventSubscriptions;
 using Calvelix.Application.Events.MachineShutdown;
+using Calvelix.Application.Messaging.Scheduling;
 using Calvelix.Common.DeepLinks.Managers;
 using Calvelix.Common.Messages;
 using Calvelix.Common.Routing.ViewModels;
@@ -16,6 +17,10 @@ using Calvelix.Common.Service;
 using Calvelix.Common.Shutdown.Notifiers;
 using Calvelix.Domain;
 using Calvelix.Domain.Application.Events;
+using Calvelix.Features.PublicBetaTesting.Events;
+using Calvelix.Features.PublicBetaTesting.Options;
+using Calvelix.Features.Referral.Events;
+using Calvelix.Features.Referral.Options;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.ApplicationCommunication.Managers;
 using Calvelix.Infrastructure.Features.Authentication.Managers;
@@ -48,6 +53,7 @@ public class AppStart
         var startupServices = CreateStartupServices();
         CreateUnsharedHandlers();
         CreateConductors();
+        StartEventSchedulers();
         await _eventAggregator.PublishOnCurrentThreadAsync(new AppStarting());
         await Initialize(startupServices.OfType<IInitialization>());
     }
@@ -124,6 +130,16 @@ public class AppStart
     private void CreateConductors()
     {
         _scope.Resolve<IEnumerable<MainConductorViewModelBase>>();
+    }
+
+    /// <summary>
+    /// The refreshes on an interval: each scheduler publishes its event every interval.
+    /// </summary>
+    private void StartEventSchedulers()
+    {
+        var schedulers = _scope.Resolve<IEventSchedulerFactory>();
+        schedulers.StartNew<BetaTestingSyncIntervalPassed>(_scope.Resolve<BetaTestingOptions>().SyncInterval);
+        schedulers.StartNew<ReferralSyncIntervalPassed>(_scope.Resolve<ReferralOptions>().ReferralInfoSyncInterval);
     }
 
     /// <summary>

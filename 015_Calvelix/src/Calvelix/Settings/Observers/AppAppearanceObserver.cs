@@ -1,6 +1,7 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
+using Calvelix.Application;
 using Calvelix.Domain;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.Settings.Events;
@@ -8,7 +9,7 @@ using Calvelix.Domain.Settings.Events;
 namespace Calvelix.Settings.Observers;
 
 /// <summary>
-/// Knows whether the dark theme is on: read from the settings at startup, then kept up to date.
+/// Knows whether the dark theme is on: read from the settings and applied at startup, then kept up to date.
 /// </summary>
 public class AppAppearanceObserver : IAppAppearanceObserver, IInitialization, IHandle<DarkModeChanged>
 {
@@ -24,6 +25,7 @@ public class AppAppearanceObserver : IAppAppearanceObserver, IInitialization, IH
     public async Task Initialize()
     {
         IsDarkMode = await _settingsStorage.GetIsDarkMode();
+        ThemeChanger.Set(IsDarkMode);
     }
 
     public Task HandleAsync(DarkModeChanged message, CancellationToken cancellationToken)

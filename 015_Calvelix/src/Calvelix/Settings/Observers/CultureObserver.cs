@@ -9,7 +9,7 @@ using Calvelix.Domain.Settings.Languages;
 namespace Calvelix.Settings.Observers;
 
 /// <summary>
-/// Knows the app's current UI culture: read at startup, then kept up to date.
+/// Knows the app's current UI culture: read and applied at startup, then kept up to date.
 /// </summary>
 public class CultureObserver : ICultureObserver, IInitialization, IHandle<LanguageChanged>
 {
@@ -25,6 +25,7 @@ public class CultureObserver : ICultureObserver, IInitialization, IHandle<Langua
     public async Task Initialize()
     {
         Current = await _cultureController.GetCurrentCulture();
+        _cultureController.ChangeCulture(Current);
     }
 
     public Task HandleAsync(LanguageChanged message, CancellationToken cancellationToken)

@@ -149,7 +149,7 @@ public class RotatingIpHeaderNotifier :
             await _eventAggregator.PublishOnUIThreadAsync(new HeaderNotificationChanged
             {
                 IsActive = isVisible,
-                NotificationType = _isIpRotatorAvailable ? NotificationType.RotateIpWithIpRotator : NotificationType.RotateIp,
+                NotificationType = _isIpRotatorAvailable ? NotificationType.RotatingIpBackOn : NotificationType.RotatingIpNotAvailable,
                 NotificationDisplay = NotificationDisplay.Timeout
             });
         }

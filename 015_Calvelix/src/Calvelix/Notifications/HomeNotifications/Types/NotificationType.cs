@@ -89,8 +89,6 @@ namespace Calvelix.Notifications.HomeNotifications.Types
         ///     Web content blocker stopped working.
         /// </summary>
         WebContentBlockerStoppedWorking,
-    RotateIp,
-    RotateIpWithIpRotator,
     WebContentBlockerAvailable
 }
 }

@@ -1,4 +1,5 @@
 using Autofac;
+using Caliburn.Micro;
 using Hardcodet.Wpf.TaskbarNotification;
 using Calvelix.Common.Notifications.CustomNotifications.Configurators;
 using Calvelix.Common.Notifications.CustomNotifications.Factories;
@@ -12,6 +13,7 @@ using Calvelix.Common.Notifications.Notifiers;
 using Calvelix.Common.Notifications.Notifiers.Rules;
 using Calvelix.Notifications.DesktopNotifications;
 using Calvelix.Routing;
+using Calvelix.TrayPopUp.ViewModels;
 using Calvelix.TrayPopUp.Views;
 
 namespace Calvelix.Common.Notifications.CustomNotifications.Registration;
@@ -20,9 +22,20 @@ public static class RegistrationExtensions
 {
     public static ContainerBuilder RegisterCustomNotifications(this ContainerBuilder builder)
     {
-        // The tray icon shows the notifications; there is one, made on the UI thread when first
-        // needed, and its view finds its own view model.
-        builder.Register(_ => new TrayPopUpView()).As<TaskbarIcon>().SingleInstance();
+        // The tray icon shows the notifications; there is one, the tray pop-up's view, which the
+        // shell view hosts and which finds its own (the one) view model. Whichever asks first makes it.
+        builder.RegisterType<TrayPopUpViewModel>().AsSelf().SingleInstance();
+        builder.Register(c =>
+        {
+            var trayPopUp = c.Resolve<TrayPopUpViewModel>();
+            if (trayPopUp.GetView() is not TaskbarIcon view)
+            {
+                view = new TrayPopUpView();
+                ViewModelBinder.Bind(trayPopUp, view, null);
+            }
+
+            return view;
+        }).As<TaskbarIcon>().SingleInstance();
         builder.RegisterType<TaskbarIconAdapter>().As<ITaskbarIcon>().SingleInstance();
         builder.RegisterType<NotificationViewFactory>().As<INotificationViewFactory>().SingleInstance();
         builder.RegisterType<CustomNotificationManager>().As<ICustomNotificationManager>().SingleInstance();

@@ -27,8 +27,17 @@ public class DialogNotifier : IDialogNotifier
         _rules = rules;
     }
 
-    public Task Show(ProductType productType, DialogModel model) =>
-        Show(productType, _viewModelProvider.GetForView<GenericDialogViewModel>(model));
+    /// <summary>
+    /// A dialog from a model is judged by its model (an onboarding dialog passes while onboarding is
+    /// on screen), a dialog view model by its type.
+    /// </summary>
+    public async Task Show(ProductType productType, DialogModel model)
+    {
+        if (_rules.All(rule => rule.ShouldShow(model)))
+        {
+            await _dialogWindowManager.ShowDialogWindow(productType, _viewModelProvider.GetForView<GenericDialogViewModel>(model));
+        }
+    }
 
     public Task Show<TDialog>(ProductType productType, params object[] parameters) where TDialog : DialogViewModel =>
         Show(productType, _viewModelProvider.GetForView<TDialog>(parameters));
