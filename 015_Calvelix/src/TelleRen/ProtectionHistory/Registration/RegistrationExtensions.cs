@@ -22,6 +22,8 @@ namespace TelleRen.ProtectionHistory.Registration
             // supplies the preview capacity and page sizes used by the store.
             builder.RegisterOptions<ProtectionHistoryOptions>(configuration, "protectionHistoryOptions");
 
+            // Its statistics panel is activated and deactivated with it.
+            builder.RegisterViewModel<ProtectionHistoryViewModel>();
             builder.RegisterProtectionHistoryItemViewModels();
             builder.RegisterProtectionHistoryItemDetailsViewModels();
         }

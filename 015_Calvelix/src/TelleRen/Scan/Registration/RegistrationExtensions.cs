@@ -20,6 +20,8 @@ public static class RegistrationExtensions
         // The antivirus area's conductor and router (ScanViewModel, which also makes that router,
         // is an older host that nothing opens).
         builder.RegisterConductorViewModel<AntivirusMainViewModel>();
+        // Its scheduled scans panel is activated with it.
+        builder.RegisterViewModel<ManualScansViewModel>();
         
         return builder;
     }

@@ -220,6 +220,13 @@ public class AntivirusMainViewModel : MainConductorViewModelBase, IHandle<Antivi
             case AntivirusCompatibilityStatus.DotNetInstallationFailed:
                 await Router.StartFrom<WindowsUpdateRequiredAntivirusViewModel>();
                 break;
+            case AntivirusCompatibilityStatus.AcsNotSupported:
+                await Router.StartFrom<UnsupportedAcsAntivirusViewModel>();
+                break;
+            // Only the ARM64 check asks for a newer Windows.
+            case AntivirusCompatibilityStatus.WindowsVersionUpdateRequired:
+                await Router.StartFrom<UnsupportedArmAntivirusViewModel>();
+                break;
             // Any status not listed here, including values added later, throws instead of picking
             // a screen silently.
             default:

@@ -17,7 +17,7 @@ namespace TelleRen.Settings.ViewModels;
 /// Settings overview that hosts one button view model per antivirus feature and forwards the
 /// screen-opened notification to each of them.
 /// </summary>
-public sealed class AntivirusSettingsAvRedesignViewModel(
+public class AntivirusSettingsAvRedesignViewModel(
     IEventAggregator eventAggregator,
     IAnalyticsController analyticsController,
     ExclusionSettingsButtonViewModel exclusionSettingsButtonViewModel,

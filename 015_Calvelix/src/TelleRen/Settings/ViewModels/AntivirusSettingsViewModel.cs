@@ -1,37 +1,30 @@
-using System.Threading.Tasks;
 using Caliburn.Micro;
-using Calvelix.Application;
-using Calvelix.Common.NavigationScreens.Models;
-using Calvelix.Common.NavigationScreens.ViewModels;
 using Calvelix.Domain.Analytics;
+using TelleRen.Exclusions.ViewModels;
+using TelleRen.ExternalDevices.ViewModels;
+using TelleRen.NetProtection.ViewModels;
+using TelleRen.Quarantine.ViewModels;
+using TelleRen.RealtimeProtection.ViewModels;
+using TelleRen.Scheduler.ViewModels;
+using TelleRen.VirusDatabase.ViewModels;
 
 namespace TelleRen.Settings.ViewModels;
 
 /// <summary>
-/// The antivirus settings screen opened from the protection status: the real-time protection
-/// switch and the virus database update control.
+/// The antivirus settings screen opened from the protection status: a button for each feature's
+/// settings page (the ones AntivirusSettingsView names), the overview of its base class.
 /// </summary>
-public class AntivirusSettingsViewModel : AppScreen, IWithHeader
-{
-    public AntivirusSettingsViewModel(IEventAggregator eventAggregator, IAnalyticsController analyticsController,
-        RealtimeProtectionToggleViewModel realtimeProtectionToggleViewModel,
-        UpdateButtonViewModel updateButtonViewModel)
-        : base(eventAggregator, analyticsController)
-    {
-        RealtimeProtectionToggleViewModel = realtimeProtectionToggleViewModel;
-        UpdateButtonViewModel = updateButtonViewModel;
-        HeaderModel = new NavigationScreenHeaderModel
-        {
-            HeaderText = GetTranslation("AntivirusSettings_HeaderText")
-        };
-    }
-
-    public RealtimeProtectionToggleViewModel RealtimeProtectionToggleViewModel { get; }
-    public UpdateButtonViewModel UpdateButtonViewModel { get; }
-    public NavigationScreenHeaderModel HeaderModel { get; }
-
-    internal override async Task ScreenOpened()
-    {
-        await RealtimeProtectionToggleViewModel.ScreenOpened();
-    }
-}
+public class AntivirusSettingsViewModel(
+    IEventAggregator eventAggregator,
+    IAnalyticsController analyticsController,
+    ExclusionSettingsButtonViewModel exclusionSettingsButtonViewModel,
+    ExternalStorageScansSettingsButtonViewModel externalStorageScansSettingsButtonViewModel,
+    NetProtectionSettingsButtonViewModel netProtectionSettingsButtonViewModel,
+    RealtimeProtectionSettingsButtonViewModel realtimeProtectionSettingsButtonViewModel,
+    ScheduledScansSettingsButtonViewModel scheduledScansSettingsButtonViewModel,
+    VirusDatabaseSettingsButtonViewModel virusDatabaseSettingsButtonViewModel,
+    QuarantineSettingsButtonViewModel quarantineSettingsButtonViewModel)
+    : AntivirusSettingsAvRedesignViewModel(eventAggregator, analyticsController, exclusionSettingsButtonViewModel,
+        externalStorageScansSettingsButtonViewModel, netProtectionSettingsButtonViewModel,
+        realtimeProtectionSettingsButtonViewModel, scheduledScansSettingsButtonViewModel,
+        virusDatabaseSettingsButtonViewModel, quarantineSettingsButtonViewModel);
