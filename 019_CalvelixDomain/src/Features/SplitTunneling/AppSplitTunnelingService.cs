@@ -1,5 +1,7 @@
+using Caliburn.Micro;
 using Calvelix.Domain.Errors;
 using Calvelix.Domain.Network;
+using Calvelix.Domain.Network.Events;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.SplitTunneling;
 
@@ -8,9 +10,10 @@ namespace Calvelix.Domain.Features.SplitTunneling;
 /// <summary>
 /// Keeps the normal and reverse app lists and their enabled flags in the settings, and sends the
 /// selected apps of a mode to the split-tunnel client. A failure that the client reports later
-/// (SplitTunnelingChanged) or throws is raised as OnUpdateSplitTunnelDomainException.
+/// (SplitTunnelingChanged) or throws is raised as OnUpdateSplitTunnelDomainException. Each new
+/// address of the VPN adapter (a connection made) applies the mode that is on again.
 /// </summary>
-public class AppSplitTunnelingService : IAppSplitTunnelingService
+public class AppSplitTunnelingService : IAppSplitTunnelingService, IHandle<VpnNetworkChanged>
 {
     private readonly IAppSplitTunnelClient _appSplitTunnelClient;
     private readonly ISplitTunnelingStorage _splitTunnelingStorage;
@@ -119,6 +122,9 @@ public class AppSplitTunnelingService : IAppSplitTunnelingService
             await ApplyAppSplitTunneling(false, mainAdapterIPv4, vpnAdapterIPv4);
         }
     }
+
+    public Task HandleAsync(VpnNetworkChanged message, CancellationToken cancellationToken) =>
+        UpdateAppSplitTunneling(vpnAdapterIPv4: message.IPv4);
 
     public async Task<bool> GetIsAppBypasserSettingEnabled()
     {

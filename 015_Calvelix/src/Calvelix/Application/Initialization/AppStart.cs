@@ -16,6 +16,7 @@ using Calvelix.Common.Service;
 using Calvelix.Common.Shutdown.Notifiers;
 using Calvelix.Domain;
 using Calvelix.Domain.Application.Events;
+using Calvelix.Domain.Settings;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.ApplicationCommunication.Managers;
 using Calvelix.Infrastructure.Features.Authentication.Managers;
@@ -50,6 +51,9 @@ public class AppStart
         CreateConductors();
         await _eventAggregator.PublishOnCurrentThreadAsync(new AppStarting());
         await Initialize(startupServices.OfType<IInitialization>());
+        // The stored settings are replayed once, for the handlers that learn them only from change
+        // events (auto-connect, website bypass, the saved protocol).
+        await _scope.Resolve<ISettingsStorage>().InvokeInitialChangedEvents();
     }
 
     /// <summary>

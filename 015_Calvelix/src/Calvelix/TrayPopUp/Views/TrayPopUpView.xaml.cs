@@ -7,6 +7,7 @@ using Hardcodet.Wpf.TaskbarNotification;
 using Calvelix.Common.Notifications.Dialogs.Messages;
 using Calvelix.Notifications;
 using Calvelix.TrayPopUp.Extensions;
+using Calvelix.TrayPopUp.ViewModels;
 
 namespace Calvelix.TrayPopUp.Views;
 
@@ -70,8 +71,12 @@ public partial class TrayPopUpView : TaskbarIcon, IHandle<DialogOpened>
         Root.TrayPopup.Visibility = Visibility.Collapsed;
     }
 
-    private void Quit(object sender, RoutedEventArgs its)
+    private async void Quit(object sender, RoutedEventArgs its)
     {
         Root.TrayPopup.Visibility = Visibility.Collapsed;
+        if (DataContext is TrayPopUpViewModel trayPopUp)
+        {
+            await trayPopUp.Quit();
+        }
     }
 }
