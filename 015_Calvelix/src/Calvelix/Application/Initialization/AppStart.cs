@@ -21,6 +21,7 @@ using Calvelix.Features.PublicBetaTesting.Events;
 using Calvelix.Features.PublicBetaTesting.Options;
 using Calvelix.Features.Referral.Events;
 using Calvelix.Features.Referral.Options;
+using Calvelix.Domain.Settings;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.ApplicationCommunication.Managers;
 using Calvelix.Infrastructure.Features.Authentication.Managers;
@@ -56,6 +57,9 @@ public class AppStart
         StartEventSchedulers();
         await _eventAggregator.PublishOnCurrentThreadAsync(new AppStarting());
         await Initialize(startupServices.OfType<IInitialization>());
+        // The stored settings are replayed once, for the handlers that learn them only from change
+        // events (auto-connect, website bypass, the saved protocol).
+        await _scope.Resolve<ISettingsStorage>().InvokeInitialChangedEvents();
     }
 
     /// <summary>
