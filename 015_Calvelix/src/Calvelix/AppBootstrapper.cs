@@ -84,7 +84,8 @@ namespace Calvelix
         }
 
         /// <summary>
-        /// The shell is always shown; with /noShow its view hides itself to the tray.
+        /// The shell is always shown, with its stored size, position and maximized state; with
+        /// /noShow its view hides itself to the tray. Its start screen then gives way to the first one.
         /// </summary>
         protected override async void OnStartup(object sender, StartupEventArgs e)
         {
@@ -92,7 +93,11 @@ namespace Calvelix
             await appStart.Run();
 
             var hubConnections = appStart.StartHubConnections();
-            await DisplayRootViewForAsync<ShellViewModel>();
+            var shell = Resolve<ShellViewModel>();
+            IDictionary<string, object> windowSettings = await shell.LoadInitialWindowPosition();
+            windowSettings[nameof(Window.WindowState)] = shell.InitialWindowState;
+            await DisplayRootViewForAsync<ShellViewModel>(windowSettings);
+            await appStart.ShowFirstScreen();
             await hubConnections;
         }
     }

@@ -149,7 +149,12 @@ namespace Calvelix
                     model.TriggerWindowStateChangeEvent(isWindowOpen);
                 }
                 _isLastStateOpen = isWindowOpen;
+                model.StateChanged(this).Forget();
             };
+
+            // The view model keeps the size, position and maximized state for the next start.
+            SizeChanged += (sender, e) => (DataContext as ShellViewModel)?.SizeChanged(e).Forget();
+            LocationChanged += (sender, e) => (DataContext as ShellViewModel)?.LocationChanged(this).Forget();
 
             MouseEnter += (sender, e) =>
             {

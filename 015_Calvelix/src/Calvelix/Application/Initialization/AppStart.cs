@@ -7,6 +7,7 @@ using Autofac;
 using Autofac.Core;
 using Autofac.Core.Lifetime;
 using Caliburn.Micro;
+using Calvelix.Anonymous.Authentication.Messages;
 using Calvelix.Application.EventSubscriptions;
 using Calvelix.Application.Events.MachineShutdown;
 using Calvelix.Common.DeepLinks.Managers;
@@ -16,6 +17,7 @@ using Calvelix.Common.Service;
 using Calvelix.Common.Shutdown.Notifiers;
 using Calvelix.Domain;
 using Calvelix.Domain.Application.Events;
+using Calvelix.Domain.Authentication;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.ApplicationCommunication.Managers;
 using Calvelix.Infrastructure.Features.Authentication.Managers;
@@ -27,7 +29,7 @@ namespace Calvelix.Application.Initialization;
 /// The app's start once the container is built: hooks the event sources, creates the shared
 /// handlers that only listen once they exist and the conductors that own the routers, tells them
 /// the app is starting, initializes the services that need it, watches for the VPN and antivirus
-/// services' start and connects to them.
+/// services' start and connects to them; then the first screen.
 /// </summary>
 public class AppStart
 {
@@ -68,6 +70,28 @@ public class AppStart
         return Task.WhenAll(
             _scope.Resolve<IVpnHubConnector>().StartConnection(),
             _scope.Resolve<IAntivirusHubConnectionManager>().StartConnection());
+    }
+
+    /// <summary>
+    /// Runs once the shell shows the start screen, loading: a signed-in user is loaded, and its
+    /// UserLoggedIn leads through the locations (LocationsInitialized) to the VPN area
+    /// (StartupRoutingManager); without one, or when the user cannot be read, the login is shown.
+    /// </summary>
+    public async Task ShowFirstScreen()
+    {
+        try
+        {
+            if ((await _scope.Resolve<IUserManager>().GetUserDetails(isAppStart: true)).HasValue)
+            {
+                return;
+            }
+        }
+        catch (Exception e)
+        {
+            _logger.Error(e, "Failed to load the signed-in user");
+        }
+
+        await _eventAggregator.PublishOnUIThreadAsync(new ShowLoginMessage());
     }
 
     /// <summary>

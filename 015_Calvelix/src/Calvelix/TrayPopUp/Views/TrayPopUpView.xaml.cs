@@ -7,6 +7,8 @@ using Hardcodet.Wpf.TaskbarNotification;
 using Calvelix.Common.Notifications.Dialogs.Messages;
 using Calvelix.Notifications;
 using Calvelix.TrayPopUp.Extensions;
+using Calvelix.TrayPopUp.ViewModels;
+using Calvelix.Utilities;
 
 namespace Calvelix.TrayPopUp.Views;
 
@@ -14,7 +16,8 @@ public partial class TrayPopUpView : TaskbarIcon, IHandle<DialogOpened>
 {
     /// <summary>
     /// Pop-up for the tray icon. Opening the tray pop-up shows the panel and activates the view
-    /// model. Any hide of the panel deactivates it, so minimize and quit only need to collapse it.
+    /// model. Any hide of the panel deactivates it, so minimize only needs to collapse it; quit also
+    /// asks the view model to quit the app.
     /// </summary>
     public TrayPopUpView()
     {
@@ -73,5 +76,6 @@ public partial class TrayPopUpView : TaskbarIcon, IHandle<DialogOpened>
     private void Quit(object sender, RoutedEventArgs its)
     {
         Root.TrayPopup.Visibility = Visibility.Collapsed;
+        (DataContext as TrayPopUpViewModel)?.Quit().Forget();
     }
 }

@@ -1,4 +1,5 @@
 using Autofac;
+using Caliburn.Micro;
 using Hardcodet.Wpf.TaskbarNotification;
 using Calvelix.Common.Notifications.CustomNotifications.Configurators;
 using Calvelix.Common.Notifications.CustomNotifications.Factories;
@@ -12,6 +13,7 @@ using Calvelix.Common.Notifications.Notifiers;
 using Calvelix.Common.Notifications.Notifiers.Rules;
 using Calvelix.Notifications.DesktopNotifications;
 using Calvelix.Routing;
+using Calvelix.TrayPopUp.ViewModels;
 using Calvelix.TrayPopUp.Views;
 
 namespace Calvelix.Common.Notifications.CustomNotifications.Registration;
@@ -21,8 +23,15 @@ public static class RegistrationExtensions
     public static ContainerBuilder RegisterCustomNotifications(this ContainerBuilder builder)
     {
         // The tray icon shows the notifications; there is one, made on the UI thread when first
-        // needed, and its view finds its own view model.
-        builder.Register(_ => new TrayPopUpView()).As<TaskbarIcon>().SingleInstance();
+        // needed, and its view finds its own view model. The model is the shell's one and holds the
+        // icon as its view, so the shell shows this icon and makes no second one.
+        builder.RegisterType<TrayPopUpViewModel>().AsSelf().SingleInstance();
+        builder.Register(_ =>
+        {
+            var icon = new TrayPopUpView();
+            ViewModelBinder.Bind(icon.DataContext, icon, null);
+            return icon;
+        }).As<TaskbarIcon>().SingleInstance();
         builder.RegisterType<TaskbarIconAdapter>().As<ITaskbarIcon>().SingleInstance();
         builder.RegisterType<NotificationViewFactory>().As<INotificationViewFactory>().SingleInstance();
         builder.RegisterType<CustomNotificationManager>().As<ICustomNotificationManager>().SingleInstance();
