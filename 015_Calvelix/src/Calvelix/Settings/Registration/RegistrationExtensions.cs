@@ -1,4 +1,5 @@
 using Autofac;
+using Calvelix.Common.Notifications.Testing.ViewModels;
 using Calvelix.Common.Registration;
 using Calvelix.Common.StateTracking.Registration;
 using Calvelix.Settings.DesignSystem.ViewModels;
@@ -6,6 +7,7 @@ using Calvelix.Settings.Observers;
 using Calvelix.Settings.StateTrackers;
 using Calvelix.Settings.StateTrackers.States;
 using Calvelix.Settings.ViewModels;
+using Calvelix.Settings.ViewModels.Vpn;
 using Calvelix.Settings.VpnSettings.AutoConnect.StateTrackers;
 using Calvelix.Settings.VpnSettings.AutoConnect.StateTrackers.States;
 using Calvelix.Settings.VpnSettings.AutoConnect.ViewModels;
@@ -37,6 +39,8 @@ public static class RegistrationExtensions
         builder.RegisterViewModel<NotificationSettingsViewModel>();
         builder.RegisterViewModel<SendDiagnosticsViewModel>();
         builder.RegisterViewModel<SettingsViewModel>();
+        builder.RegisterViewModel<VpnSettingsViewModel>();
+        builder.RegisterViewModel<TestNotificationTriggerViewModel>();
 
         builder.RegisterViewModel<TrustedNetworksMainViewModel>();
         builder.RegisterViewModel<LocationServiceAccessRequestViewModel>();

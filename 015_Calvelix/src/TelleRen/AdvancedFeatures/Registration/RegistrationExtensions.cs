@@ -3,8 +3,10 @@ using TelleRen.AdvancedFeatures.DeepLinks.Actions;
 using TelleRen.AdvancedFeatures.DeepLinks.Requirements;
 using TelleRen.AdvancedFeatures.ViewModels;
 using TelleRen.Common.Registration;
+using TelleRen.TrustedApps.ViewModels;
 using Calvelix.Common.DeepLinks.Registration;
 using Calvelix.Common.Registration;
+using WebcamProtectionSettingsViewModel = TelleRen.WebcamProtection.ViewModels.WebcamProtectionSettingsViewModel;
 
 namespace TelleRen.AdvancedFeatures.Registration;
 
@@ -19,6 +21,9 @@ public static class RegistrationExtensions
         builder.RegisterViewModel<AdvancedFeaturesButtonViewModel>();
         builder.RegisterViewModel<AdvancedFeaturesViewModel>();
         builder.RegisterViewModel<WebcamProtectionButtonViewModel>();
+        // The screens the webcam protection button leads to; each one's panel is activated with it.
+        builder.RegisterViewModel<WebcamProtectionSettingsViewModel>();
+        builder.RegisterViewModel<TrustedAppsViewModel>();
 
         // The link only runs when navigation in the antivirus tab is allowed and at least one
         // advanced tool is available; otherwise the requirement's fallback applies.

@@ -3,8 +3,10 @@ using TelleRen.Home.DeepLinks.Actions;
 using Calvelix.Common.DeepLinks.Registration;
 using TelleRen.Common.DeepLinks.Requirements;
 using TelleRen.Home.ViewModels;
+using TelleRen.NetProtection.ViewModels;
 using TelleRen.ProtectionStatus.ViewModels;
 using TelleRen.RealtimeProtection.ViewModels;
+using TelleRen.Scheduler.ViewModels;
 using TelleRen.Settings.ViewModels;
 using TelleRen.VirusDatabase.ViewModels;
 using Calvelix.Common.Registration;
@@ -31,6 +33,8 @@ public static class RegistrationExtensions
         builder.RegisterViewModel<RealtimeProtectionSettingsViewModel>();
         builder.RegisterViewModel<VirusDatabaseSettingsViewModel>();
         builder.RegisterViewModel<AntivirusUpdateViewModel>();
+        builder.RegisterViewModel<NetProtectionSettingsViewModel>();
+        builder.RegisterViewModel<ScheduledScansSettingsViewModel>();
 
         return builder;
     }

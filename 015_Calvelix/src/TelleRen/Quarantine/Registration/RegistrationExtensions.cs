@@ -1,7 +1,9 @@
 using Autofac;
 using TelleRen.Common.Registration;
 using TelleRen.Quarantine.DeepLinks.Actions;
+using TelleRen.Quarantine.ViewModels;
 using Calvelix.Common.DeepLinks.Registration;
+using Calvelix.Common.Registration;
 
 namespace TelleRen.Quarantine.Registration
 {
@@ -13,6 +15,10 @@ namespace TelleRen.Quarantine.Registration
             // is allowed.
             builder.RegisterDeepLink<OpenQuarantineAction>("/antivirus/quarantine-ul")
                 .WithCanNavigateInAntivirusTabRequirements<OpenQuarantineAction>();
+
+            // Each one's panel is activated and deactivated with it.
+            builder.RegisterViewModel<QuarantineAvRedesignViewModel>();
+            builder.RegisterViewModel<QuarantineSettingsViewModel>();
             return builder;
         }
     }

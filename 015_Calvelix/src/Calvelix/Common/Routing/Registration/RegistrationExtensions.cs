@@ -5,6 +5,8 @@ using Calvelix.Common.Registration;
 using Calvelix.Common.Routing.Managers;
 using Calvelix.Common.Routing.Services;
 using Calvelix.Features.Alert.ViewModels;
+using Calvelix.Home.ViewModels;
+using Calvelix.Locations.ViewModels;
 using Calvelix.VPN.Home.ViewModels;
 
 namespace Calvelix.Common.Routing.Registration
@@ -31,6 +33,19 @@ namespace Calvelix.Common.Routing.Registration
             builder.RegisterConductorViewModel<ModalConductorViewModel>();
             builder.RegisterConductorViewModel<AlternativeIdConductorViewModel>();
             builder.RegisterConductorViewModel<AlertConductorViewModel>();
+
+            // The VPN home's screen, dashboard and location lists, and the alert area's screen:
+            // each one's panels (its AppScreen properties) are activated and deactivated with it.
+            builder.RegisterViewModel<MainVpnViewModel>();
+            builder.RegisterViewModel<VpnDashboardViewModel>();
+            builder.RegisterViewModel<VpnConnectionControlViewModel>();
+            builder.RegisterViewModel<ConnectionMetricsViewModel>();
+            builder.RegisterViewModel<LocationConnectionDisplayViewModel>();
+            builder.RegisterViewModel<LocationsBaseViewModel>();
+            builder.RegisterViewModel<LocationsListViewModel>();
+            builder.RegisterViewModel<LocationSearchViewModel>();
+            builder.RegisterViewModel<NoResultsViewModel>();
+            builder.RegisterViewModel<NoAlertViewModel>();
             
             return builder;
         }

@@ -11,6 +11,7 @@ using Calvelix.Common.Notifications.CustomNotifications.ViewModels;
 using Calvelix.Application.AppWindowState;
 using Calvelix.Common.Notifications.Notifiers;
 using Calvelix.Common.Notifications.Notifiers.Rules;
+using Calvelix.Common.Registration;
 using Calvelix.Notifications.DesktopNotifications;
 using Calvelix.Routing;
 using Calvelix.TrayPopUp.ViewModels;
@@ -24,7 +25,8 @@ public static class RegistrationExtensions
     {
         // The tray icon shows the notifications; there is one, the tray pop-up's view, which the
         // shell view hosts and which finds its own (the one) view model. Whichever asks first makes it.
-        builder.RegisterType<TrayPopUpViewModel>().AsSelf().SingleInstance();
+        // Its panels are activated with it when the pop-up opens and deactivated when it hides.
+        builder.RegisterViewModel<TrayPopUpViewModel>().SingleInstance();
         builder.Register(c =>
         {
             var trayPopUp = c.Resolve<TrayPopUpViewModel>();
