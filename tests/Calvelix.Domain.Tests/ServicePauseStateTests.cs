@@ -27,12 +27,7 @@ public class ServicePauseStateTests
     public async Task Pause_state_from_the_service_becomes_the_managers_state_and_is_passed_on_to_the_screens()
     {
         var events = new EventAggregator();
-        var manager = new VpnConnectionManager(Substitute.For<ICompositeVpnConnection>(), Substitute.For<ILocationsManager>(), Substitute.For<ISettingsStorage>(),
-            Substitute.For<IConnectionAutoRecoveryStorage>(), Substitute.For<IUserManager>(), Substitute.For<IAnalyticsController>(),
-            Substitute.For<IComputerState>(), Substitute.For<IConnectionIntentAnalytics>(), Substitute.For<IPauseVpnClient>(),
-            Substitute.For<IOptimalLocationResolver>(), Substitute.For<ISensitiveDataStorage>(), Substitute.For<IDnsService>(),
-            Substitute.For<IWindowsServiceProvider>(), Substitute.For<IExperimentService>(), new VpnServiceStartUpMonitorOptions { ServiceName = "CalvelixVpn" },
-            events, Substitute.For<ITimeProvider>());
+        var manager = CreateManager(events, Substitute.For<IPauseVpnClient>());
         events.SubscribeOnPublishedThread(manager);
         var screens = new List<PauseStates>();
         events.SubscribeOnPublishedThread(new PauseStateRecorder(screens));
@@ -42,6 +37,26 @@ public class ServicePauseStateTests
         Assert.Equal(PauseStates.Paused, manager.PauseVpnState);
         Assert.Equal(new[] { PauseStates.Paused }, screens);
     }
+
+    [Fact]
+    public async Task Before_any_pause_event_the_manager_reads_not_paused_and_sends_no_cancel()
+    {
+        var pauseClient = Substitute.For<IPauseVpnClient>();
+        var manager = CreateManager(new EventAggregator(), pauseClient);
+
+        await manager.CancelPauseAsync();
+
+        Assert.Equal(PauseStates.Disabled, manager.PauseVpnState);
+        await pauseClient.DidNotReceiveWithAnyArgs().CancelPauseAsync(default);
+    }
+
+    private static VpnConnectionManager CreateManager(IEventAggregator events, IPauseVpnClient pauseClient) =>
+        new(Substitute.For<ICompositeVpnConnection>(), Substitute.For<ILocationsManager>(), Substitute.For<ISettingsStorage>(),
+            Substitute.For<IConnectionAutoRecoveryStorage>(), Substitute.For<IUserManager>(), Substitute.For<IAnalyticsController>(),
+            Substitute.For<IComputerState>(), Substitute.For<IConnectionIntentAnalytics>(), pauseClient,
+            Substitute.For<IOptimalLocationResolver>(), Substitute.For<ISensitiveDataStorage>(), Substitute.For<IDnsService>(),
+            Substitute.For<IWindowsServiceProvider>(), Substitute.For<IExperimentService>(), new VpnServiceStartUpMonitorOptions { ServiceName = "CalvelixVpn" },
+            events, Substitute.For<ITimeProvider>());
 
     private sealed class PauseStateRecorder(List<PauseStates> states) : IHandle<PauseVpnState>
     {

@@ -7,13 +7,13 @@ namespace Calvelix.ServiceContracts.PauseVpn;
 public record PauseVpnState(PauseStates State);
 
 /// <summary>
-/// Declared order fixes the values: Paused is 0, so a default PauseStates is Paused, not
-/// NoStateAvailable.
+/// Declared order fixes the values: Disabled is 0, so a default PauseStates (before any pause
+/// event) is Disabled, not paused.
 /// </summary>
 public enum PauseStates
 {
-    Paused,
     Disabled,
+    Paused,
 
     /// <summary>
     ///     Only possible value for State property before any VPN events are published.
