@@ -27,7 +27,7 @@ namespace BrivaRia.Managers.Reset
         {
             try
             {
-                new ProcessStarter().Cmd("chcp dir", "chcp");
+                new ProcessStarter().Cmd("chcp", "dir");
                 StopService(serviceName);
             }
             catch (Exception e) when
