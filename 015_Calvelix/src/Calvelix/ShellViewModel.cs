@@ -64,6 +64,7 @@ namespace Calvelix
     using Domain.Updates.Events;
     using Domain.Window;
     using Features.DynamicOnboarding.ViewModels;
+    using Features.Messages;
     using Notifications.HomeNotifications.Messages;
     using Common.Shutdown.Messages;
     using Common.Updates.Managers;
@@ -87,6 +88,7 @@ namespace Calvelix
     IHandle<ShowManualConnectedMessage>,
     IHandle<ShowConnectionCreatedMessage>,
     IHandle<ShowRegisterAccountScreen>,
+    IHandle<ShowCalvelixOneFeatureMessage>,
     IHandle<StartOnboarding>,
     IHandle<StartOnboardingSurvey>,
     IHandle<EndOnboardingSurvey>,
@@ -305,6 +307,20 @@ namespace Calvelix
       // window. OnActivateAsync applies the same rule for the starting culture.
       FlowDirection = message.Culture.TextInfo.IsRightToLeft ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
       return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// The antivirus notifications' buttons ask for a feature; its area's router is made active.
+    /// </summary>
+    public async Task HandleAsync(ShowCalvelixOneFeatureMessage message, CancellationToken cancellationToken)
+    {
+      await _appNavigator.GoToRouter(message.Feature switch
+      {
+        OneFeature.Search => RouterType.Search,
+        OneFeature.Alert => RouterType.Alert,
+        OneFeature.AlternativeId => RouterType.AlternativeId,
+        _ => RouterType.AntivirusMain
+      });
     }
 
     public async Task HandleAsync(ShowConnectionCreatedMessage message, CancellationToken cancellationToken)

@@ -20,7 +20,8 @@ using TelleRen.Scheduler.Models;
 namespace TelleRen.Scheduler.ViewModels;
 
 /// <summary>
-/// Lists the scheduled scans and lets the user switch each one on or off or open it for editing.
+/// Lists the scheduled scans and lets the user switch each one on or off, open it for editing or
+/// open the editor on a new one.
 /// </summary>
 public class ScheduledScansViewModel : AppScreen, IHandle<ScanScheduleUpdated>, IWithHeader
 {
@@ -98,6 +99,16 @@ public class ScheduledScansViewModel : AppScreen, IHandle<ScanScheduleUpdated>, 
         // Must be loaded before navigation so the editor opens with the schedule already filled
         // in.
         await viewModel.InitializeScheduledScan(scheduledScan.Id);
+        await _appNavigator.OpenScreen(viewModel);
+    }
+
+    /// <summary>
+    /// With no id the editor starts from a default schedule, which its save creates.
+    /// </summary>
+    public async Task CreateSchedule()
+    {
+        var viewModel = _viewModelProvider.GetForView<SchedulerViewModel>();
+        await viewModel.InitializeScheduledScan(null);
         await _appNavigator.OpenScreen(viewModel);
     }
 
