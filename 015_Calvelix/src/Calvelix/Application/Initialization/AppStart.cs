@@ -14,8 +14,10 @@ using Calvelix.Common.DeepLinks.Managers;
 using Calvelix.Common.Messages;
 using Calvelix.Common.Routing.ViewModels;
 using Calvelix.Common.Service;
+using Calvelix.Common.Updates.Managers;
 using Calvelix.Common.Shutdown.Notifiers;
 using Calvelix.Domain;
+using Calvelix.Domain.Application;
 using Calvelix.Domain.Application.Events;
 using Calvelix.Features.PublicBetaTesting.Events;
 using Calvelix.Features.PublicBetaTesting.Options;
@@ -25,6 +27,7 @@ using Calvelix.Domain.Settings;
 using Calvelix.Infrastructure.Antivirus.Managers.Interfaces;
 using Calvelix.Infrastructure.ApplicationCommunication.Managers;
 using Calvelix.Infrastructure.Features.Authentication.Managers;
+using Calvelix.Utilities;
 using Calvelix.Vpn.ServiceRestart.Events;
 
 namespace Calvelix.Application.Initialization;
@@ -32,8 +35,8 @@ namespace Calvelix.Application.Initialization;
 /// <summary>
 /// The app's start once the container is built: hooks the event sources, creates the shared
 /// handlers that only listen once they exist and the conductors that own the routers, tells them
-/// the app is starting, initializes the services that need it, watches for the VPN and antivirus
-/// services' start and connects to them.
+/// the app is starting, initializes the services that need it, starts the update check, watches for
+/// the VPN and antivirus services' start and connects to them.
 /// </summary>
 public class AppStart
 {
@@ -60,6 +63,10 @@ public class AppStart
         // The stored settings are replayed once, for the handlers that learn them only from change
         // events (auto-connect, website bypass, the saved protocol).
         await _scope.Resolve<ISettingsStorage>().InvokeInitialChangedEvents();
+        // The update check (ApplicationUpdateAvailable, and ApplicationUpdateNeeded once the remind
+        // interval has passed) runs on without holding up the shell; its answer comes after the
+        // update server's, when the shell and the tray already listen.
+        _scope.Resolve<IAppUpdateManager>().Start(_scope.Resolve<AppOptions>().UpdateRemindInterval).Forget();
     }
 
     /// <summary>

@@ -1,16 +1,20 @@
 using Caliburn.Micro;
-using Calvelix.Application;
+using Calvelix.Common.Browsing.Enums;
 using Calvelix.Domain.Analytics;
+using Calvelix.Features.CalvelixOne;
 
 namespace TelleRen.Paywall.ViewModels;
 
 /// <summary>
-/// The antivirus screen shown to a user whose subscription does not include the antivirus.
+/// The antivirus screen shown to a user whose subscription does not include the antivirus. Its
+/// browser messages are tagged with the Antivirus source.
 /// </summary>
-public class AntivirusPaywallViewModel : AppScreen
+public class AntivirusPaywallViewModel : ProductPaywallViewModelBase
 {
     public AntivirusPaywallViewModel(IEventAggregator eventAggregator, IAnalyticsController analyticsController)
         : base(eventAggregator, analyticsController)
     {
     }
+
+    protected override BrowserMessageSource GetBrowserMessageSource() => BrowserMessageSource.Antivirus;
 }
