@@ -42,4 +42,19 @@ public class UpdateFinderTests
 
         Assert.False(Find(Feed(), "1.1").HasValue);
     }
+
+    [Fact]
+    public void Stops_at_the_earliest_required_release_that_has_a_setup_for_the_users_architecture()
+    {
+        Release Required(string version) { var release = Release(version); release.IsRequired = true; return release; }
+        var feed = Feed();
+
+        feed[0].Releases = [Required("1.1"), Required("1.2"), Release("1.3")];
+        Assert.Equal(new Version("1.1"), Find(feed, "1.0").Value.Version);
+
+        var bothSetups = Required("1.1");
+        bothSetups.UpdateArm64 = new ReleaseSetup { Url = new Uri("https://updates.invalid/1.1-arm64.exe") };
+        feed[0].Releases = [bothSetups, Release("1.3")];
+        Assert.Equal(new Version("1.1"), Find(feed, "1.0").Value.Version);
+    }
 }

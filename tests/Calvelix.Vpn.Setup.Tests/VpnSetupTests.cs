@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using Calvelix.Infrastructure.Networking.NetworkAdapters.Models;
 using Calvelix.Infrastructure.Networking.WebContentBlocker;
 using Calvelix.Utilities.FileSystem;
+using Calvelix.Utilities.SystemProcesses;
 using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
 using Calvelix.Vpn.Infrastructure.Persistence.LiteDb.Factories;
 using Calvelix.Vpn.Infrastructure.Persistence.LiteDb.Options;
@@ -11,6 +12,7 @@ using Calvelix.Vpn.Setup.Commands;
 using Calvelix.Vpn.Setup.Commands.Handlers;
 using Calvelix.Vpn.Setup.Configuration;
 using Calvelix.Vpn.Setup.Errors;
+using Calvelix.Vpn.Setup.Options;
 using Microsoft.Extensions.DependencyInjection;
 using NLog;
 using NLog.Config;
@@ -59,6 +61,17 @@ public class VpnSetupTests
         Assert.Equal("Installation of SharkDivert failed", Assert.Single(installFailure.Errors).Message);
 
         Assert.Equal("Missing command preUpdate", Assert.Single((await executor.Execute("preUpdate")).Errors).Message);
+    }
+
+    [Fact]
+    public async Task Install_openvpn_quotes_the_tapctl_path_for_powershell()
+    {
+        const string path = @"C:\Program Files (x86)\Calvelix\Resources\x32\tapctl.exe";
+        var handler = new InstallOpenVpnCommandHandler(new ProcessHelper(), new VpnServiceInstallationOptions { TapCtlExePath = path });
+
+        // powershell.exe is missing here, so the handler fails with the command line it built.
+        var error = await Assert.ThrowsAsync<InvalidOperationException>(() => handler.Handle(new InstallOpenVpnCommand(), CancellationToken.None));
+        Assert.StartsWith($"Command powershell.exe & '{path}' create ", error.Message);
     }
 
     [Fact]

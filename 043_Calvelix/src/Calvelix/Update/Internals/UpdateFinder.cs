@@ -37,8 +37,8 @@ namespace Calvelix.Update.Internals
             }
 
             var earliestRequiredRelease = channel.Releases
-                .Where(x => x.IsRequired && x.Version > userReleaseVersion && x.IsArm64Available() == isArm64)
-                .OrderByDescending(x => x.Version)
+                .Where(x => x.IsRequired && x.Version > userReleaseVersion && (isArm64 ? x.IsArm64Available() : x.IsX86Available()))
+                .OrderBy(x => x.Version)
                 .FirstOrDefault();
 
             if (CanBeReleased(earliestRequiredRelease, userUpdateLevel, userOsVersion))

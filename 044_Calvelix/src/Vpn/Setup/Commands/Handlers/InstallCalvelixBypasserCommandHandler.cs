@@ -7,8 +7,8 @@ using Calvelix.Utilities.SystemProcesses;
 namespace Calvelix.Vpn.Setup.Commands.Handlers;
 
 /// <summary>
-/// Registers the bypass driver as a kernel service that starts disabled, so it does not load until
-/// something changes its start type.
+/// Registers the bypass driver as a kernel service that starts on demand, so --start-bypasser can
+/// start it straight after.
 /// </summary>
 public class InstallCalvelixBypasserCommandHandler : IRequestHandler<InstallCalvelixBypasserCommand>
 {
@@ -24,9 +24,9 @@ public class InstallCalvelixBypasserCommandHandler : IRequestHandler<InstallCalv
     public async Task Handle(InstallCalvelixBypasserCommand request, CancellationToken cancellationToken)
     {
         var executablePath = GetCalvelixBypasserSysPath();
-        // sc needs a space after each "key=", as in "start= disabled"; without it sc rejects the
+        // sc needs a space after each "key=", as in "start= demand"; without it sc rejects the
         // argument.
-        var argumentsToInstall = $"sc create {CalvelixServicesConstants.CalvelixBypasserRegistryKey} start= disabled type= kernel binpath= \"{executablePath}\" DisplayName= {CalvelixServicesConstants.CalvelixBypasserRegistryKey}";
+        var argumentsToInstall = $"sc create {CalvelixServicesConstants.CalvelixBypasserRegistryKey} start= demand type= kernel binpath= \"{executablePath}\" DisplayName= {CalvelixServicesConstants.CalvelixBypasserRegistryKey}";
         
         string output = string.Empty;
         void AdditionalOutput(string o)

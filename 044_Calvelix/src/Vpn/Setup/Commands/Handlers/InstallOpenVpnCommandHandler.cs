@@ -25,9 +25,9 @@ public class InstallOpenVpnCommandHandler : IRequestHandler<InstallOpenVpnComman
     public async Task Handle(InstallOpenVpnCommand request, CancellationToken cancellationToken)
     {
         string path = _options.TapCtlExePath;
-        // The call operator "&" runs the path as a command; the path is not quoted, so a base
-        // directory with spaces would split it.
-        string arguments = $"& {path} {Constants.InstallOpenVpnCommand}";
+        // The call operator "&" runs the path as a command; the path is quoted so that a base
+        // directory with spaces stays one argument.
+        string arguments = $"& '{path}' {Constants.InstallOpenVpnCommand}";
         string output = string.Empty;
         // Gathers every output line so the whole log can be written at once, at Error on failure
         // or Debug on success.
