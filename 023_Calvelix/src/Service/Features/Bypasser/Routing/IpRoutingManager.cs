@@ -24,15 +24,16 @@ public class IpRoutingManager : IIpRoutingManager
     }
 
     /// <summary>
-    /// Adds one host route per address through the given gateway and interface, then appends the
-    /// processed addresses to the stored split-tunnel settings.
+    /// Deletes the stored entries' routes, adds one host route per address through the given gateway
+    /// and interface, then stores exactly the processed addresses in the split-tunnel settings.
     /// </summary>
     public async Task AddRoutes(string[] ips, int ipv4InterfaceIndex, string gatewayAddress)
     {
         var bypassedIps = new List<BypassedIp>();
+        await DeleteRoutes();
         foreach (var ip in ips) {
             // The gateway is rechecked for each address. An invalid gateway skips every entry and
-            // appends nothing.
+            // stores nothing.
             if (!IPAddress.TryParse(ip, out _) || !IPAddress.TryParse(gatewayAddress, out _)) {
                 _logger.Error($"Skipping split tunnel route with invalid parameters - ip: {ip}, gatewayAddress: {gatewayAddress}");
                 continue;
@@ -55,17 +56,12 @@ public class IpRoutingManager : IIpRoutingManager
             });
         }
 
-        var settings = await _settings.GetSplitTunnelingSettings();
-        var settingsList = settings.BypassedIps.ToList();
-        // New entries are appended to the existing list as they are. Repeated calls with the same
-        // address store it again.
-        settingsList.AddRange(bypassedIps);
-        await _settings.SaveBypassedIps(settingsList);
+        await _settings.SaveBypassedIps(bypassedIps);
     }
 
     /// <summary>
     /// Removes the route for each stored entry that parses. Exit codes are ignored, and the
-    /// stored list is left unchanged.
+    /// stored list is left empty.
     /// </summary>
     public async Task DeleteRoutes()
     {
@@ -75,6 +71,7 @@ public class IpRoutingManager : IIpRoutingManager
                 await RunRouteCommand($"delete {ip.Ip}");
             }
         }
+        await _settings.SaveBypassedIps([]);
     }
 
     private Task<int> RunRouteCommand(string arguments) =>
