@@ -183,7 +183,7 @@ public sealed class ConnectStrategyTests : IDisposable
         return _events.Published.OfType<VpnConnectionAttempted>().Select(a => (a.Protocol, a.AttemptNr)).ToList();
     }
 
-    private static RestrictedModeState Unrestricted() => new()
+    internal static RestrictedModeState Unrestricted() => new()
     {
         IsRestricted = false,
         IsWireGuardPortBlocked = false,
@@ -192,7 +192,7 @@ public sealed class ConnectStrategyTests : IDisposable
         IsAllOpenVpnPortAlternativesBlocked = false,
     };
 
-    private static VpnConnectRequest Request(VpnProtocol protocol, LocationType type, RestrictedModeState state) => new()
+    internal static VpnConnectRequest Request(VpnProtocol protocol, LocationType type, RestrictedModeState state) => new()
     {
         ConnectionId = Guid.NewGuid(),
         Protocol = protocol,

@@ -133,10 +133,10 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
         private static async Task<IVpnProtocolStrategy> CreateProtocolStrategy(VpnConnectionContext context, VpnConnectRequest request)
         {
             var factory = GetProtocolFactory(context, request);
-            // Static locations always use OpenVPN TCP, whatever protocol was requested, unless
+            // Obfuscated locations always use OpenVPN TCP, whatever protocol was requested, unless
             // restricted mode has blocked every OpenVPN port alternative; only then does the
             // requested protocol decide.
-            if (request.Location.Type == LocationType.Static
+            if (request.Location.Type == LocationType.Obfuscated
                 && !request.RestrictedModeState.IsAllOpenVpnPortAlternativesBlocked)
             {
                 return factory.CreateOpenVpnTcpStrategy();

@@ -11,7 +11,7 @@ namespace Calvelix.Service.Features.VpnConnection.Managers;
 
 /// <summary>
 /// Clears transferred-data counters when the service starts and whenever a connection reaches
-/// Disconnected, so counts start again for each connection.
+/// Connected, so counts start again for each connection.
 /// </summary>
 public class TransferredDataResetManager : IHandle<VpnServiceStarted>, IHandle<VpnConnectionStateChanged>
 {
@@ -27,7 +27,7 @@ public class TransferredDataResetManager : IHandle<VpnServiceStarted>, IHandle<V
     public async Task HandleAsync(VpnConnectionStateChanged message, CancellationToken cancellationToken)
     {
         // Other states, including transitional ones, leave the counters untouched.
-        if (message.NewState == VpnState.Disconnected)
+        if (message.NewState == VpnState.Connected)
         {
             await _transferredDataProvider.ResetData();
         }

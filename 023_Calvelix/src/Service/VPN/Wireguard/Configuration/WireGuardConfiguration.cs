@@ -1,5 +1,6 @@
 using System.Text;
 using Calvelix.Service.Application.Options;
+using Calvelix.Service.Features.VpnConnection.Wireguard;
 using Calvelix.Service.VPN.Wireguard.Configuration.Exceptions;
 using Calvelix.ServiceContracts.VPN.Errors;
 using Calvelix.ServiceContracts.VPN.Wireguard;
@@ -37,7 +38,8 @@ public class WireGuardConfiguration : IWireGuardConfiguration
     /// <summary>
     /// Throws WireGuardConfigurationException with the matching VpnErrors code when no
     /// configuration was set or when the private key, the server's public key or the endpoint is
-    /// missing, and when the file cannot be written.
+    /// missing, and when the file cannot be written. An empty endpoint is the location's server
+    /// (its first connection IP, else its IP address) on the WireGuard port.
     /// </summary>
     public async Task<string> SaveConfiguration(CancellationToken token = default)
     {
@@ -53,15 +55,20 @@ public class WireGuardConfiguration : IWireGuardConfiguration
             throw new WireGuardConfigurationException(VpnErrors.Wireguard.ConfigurationMissingServerPublicKey, "WireGuard server public key is missing");
         }
 
-        if (string.IsNullOrEmpty(config.Endpoint))
+        var server = config.Location?.ConnectionIps?.FirstOrDefault() ?? config.Location?.IpAddress;
+        var endpoint = string.IsNullOrEmpty(config.Endpoint) && !string.IsNullOrEmpty(server) ? $"{server}:{WireguardPortConstants.WireGuard}" : config.Endpoint;
+        if (string.IsNullOrEmpty(endpoint))
         {
             throw new WireGuardConfigurationException(VpnErrors.Wireguard.ConfigurationMissingServerEndpoint, "WireGuard server endpoint is missing");
         }
 
         var content = new StringBuilder()
             .AppendLine("[Interface]")
-            .AppendLine($"PrivateKey = {config.Keypair.Private}")
-            .AppendLine($"Address = {config.Address}");
+            .AppendLine($"PrivateKey = {config.Keypair.Private}");
+        if (!string.IsNullOrEmpty(config.Address))
+        {
+            content.AppendLine($"Address = {config.Address}");
+        }
         if (!string.IsNullOrEmpty(config.Dns))
         {
             content.AppendLine($"DNS = {config.Dns}");
@@ -70,8 +77,8 @@ public class WireGuardConfiguration : IWireGuardConfiguration
         content.AppendLine()
             .AppendLine("[Peer]")
             .AppendLine($"PublicKey = {config.WireguardPublicKey}")
-            .AppendLine($"AllowedIPs = {config.AllowedIps ?? "0.0.0.0/0"}")
-            .AppendLine($"Endpoint = {config.Endpoint}");
+            .AppendLine($"AllowedIPs = {(string.IsNullOrEmpty(config.AllowedIps) ? "0.0.0.0/0" : config.AllowedIps)}")
+            .AppendLine($"Endpoint = {endpoint}");
 
         try
         {
