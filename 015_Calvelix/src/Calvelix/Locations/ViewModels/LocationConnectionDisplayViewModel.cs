@@ -190,7 +190,7 @@ namespace Calvelix.Locations.ViewModels
         {
             VpnState = message.State;
             // Quick connect shows only when the VPN is disconnected or disconnecting and the pause
-            // state is Resumed.
+            // state is Disabled (not paused).
             IsDisconnectedAndUnpaused = IsQuickConnectVisible(VpnState, PauseState);
             MostRecentLocation = await GetMostRecentLocation();
             if (MostRecentLocation.TransitLocation.HasValue)
@@ -225,7 +225,7 @@ namespace Calvelix.Locations.ViewModels
 
         private static bool IsQuickConnectVisible(VpnState vpnState, PauseStates pauseState)
         {
-            return vpnState.IsDisconnectedOrDisconnecting() && pauseState == PauseStates.Resuming;
+            return vpnState.IsDisconnectedOrDisconnecting() && pauseState == PauseStates.Disabled;
         }
 
         private void UpdateLocationView(Location location)

@@ -220,13 +220,13 @@ namespace TelleRen.Quarantine.Managers
             // them.
             var newThreatsAskToRestore = _threatIdsAskForRestore.ToList();
 
-            // Only access-denied failures can be offered a restore to another directory.
+            // Only missing-directory failures can be offered a restore to another directory.
             var threatsCanBeRestored = failedToResolveThreats
-                .Where(q => q.Error == ResolveError.Unknown)
+                .Where(q => q.Error == ResolveError.MissingDirectory)
                 .Select(s => s.ThreatId)
                 .ToArray();
 
-            // Skipping ids already queued stops a repeated access-denied failure from being asked
+            // Skipping ids already queued stops a repeated missing-directory failure from being asked
             // about twice.
             foreach (var threat in threatsCanBeRestored.Where(x => !newThreatsAskToRestore.Contains(x)))
             {
@@ -243,8 +243,8 @@ namespace TelleRen.Quarantine.Managers
                 _failedToRestoreThreats.Remove(successThreatId);
             }
 
-            // A generic failure cancels any pending prompt for that id, even one queued by an
-            // earlier access-denied failure.
+            // An unknown failure cancels any pending prompt for that id, even one queued by an
+            // earlier missing-directory failure.
             foreach (var failedToResolveThreat in failedToResolveThreats.Where(y => y.Error == ResolveError.Unknown))
             {
                 newThreatsAskToRestore.Remove(failedToResolveThreat.ThreatId);

@@ -182,23 +182,25 @@ namespace Calvelix.Features.ManualConnect.ViewModels
 
             switch (message.State)
             {
-                case VpnState.Connected:
+                case VpnState.Connected when _isLoggedIn:
                     IsConnectBusy = false;
                     await RefreshSettings();
                     break;
                 case VpnState.Connecting:
                     IsConnectBusy = true;
                     break;
-                // The setup is saved and the notice shown only on a disconnect while logged out. A
-                // disconnect while logged in only falls through without clearing the busy flag.
-                case VpnState.Disconnected when !_isLoggedIn:
+                case VpnState.Disconnected:
+                    IsConnectBusy = false;
+                    break;
+                // The setup is saved and the notice shown only on a connect while logged out.
+                case VpnState.Connected when !_isLoggedIn:
                     IsConnectBusy = false;
 
                     await _settingsStorage.SaveManualLocation(CurrentLocation);
                     await RefreshSettings();
 
                     // Built from the live form fields, not CurrentLocation, e.g.
-                    // "example.host:1443 (OpenVPN UDP)".
+                    // "example.host:1194 (OpenVPN UDP)".
                     var message1 = new ShowManualConnectedMessage($"{Host.Value}:{CurrentPort.Value} ({SelectedProtocol.Value.ProtocolName})");
 
                     await PublishMessageSilently(message1);
@@ -366,8 +368,8 @@ namespace Calvelix.Features.ManualConnect.ViewModels
         {
             return protocol switch
             {
-                VpnProtocol.OpenVpnUdp => 1443.ToString(CultureInfo.InvariantCulture),
-                VpnProtocol.OpenVpnTcp => 1194.ToString(CultureInfo.InvariantCulture),
+                VpnProtocol.OpenVpnUdp => 1194.ToString(CultureInfo.InvariantCulture),
+                VpnProtocol.OpenVpnTcp => 1443.ToString(CultureInfo.InvariantCulture),
                 _ => string.Empty
             };
         }
