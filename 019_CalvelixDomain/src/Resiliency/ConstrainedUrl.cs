@@ -101,9 +101,9 @@ namespace Calvelix.Domain.Resiliency
         private async Task<bool> CanUseAlternativeDomain()
         {
             // Alternative domains apply only with the no-borders option on, not already connected
-            // through this VPN, a state other than Disconnected, and the network reachable.
+            // through this VPN, a state other than Connected, and the network reachable.
             if (_restrictedModeState.IsNoBordersEnabled && !await _computerVpnStatusProvider.IsConnectedWithCalvelix() &&
-                _currentVpnState != VpnState.Disconnected && await _networkAvailabilityChecker.IsAvailableAsync())
+                _currentVpnState != VpnState.Connected && await _networkAvailabilityChecker.IsAvailableAsync())
             {
                 return true;
             }
@@ -116,7 +116,7 @@ namespace Calvelix.Domain.Resiliency
             // Unlike a fresh search, the cached domain also requires the default domain to be
             // marked blocked, but skips the network check.
             if ((_restrictedModeState.IsDefaultDomainBlocked && _restrictedModeState.IsNoBordersEnabled &&
-                !await _computerVpnStatusProvider.IsConnectedWithCalvelix()) && _currentVpnState != VpnState.Disconnected)
+                !await _computerVpnStatusProvider.IsConnectedWithCalvelix()) && _currentVpnState != VpnState.Connected)
             {
                 return true;
             }

@@ -124,7 +124,7 @@ namespace Calvelix.Infrastructure.Locations
 
             foreach (var location in generalLocation.Cities.Take(3).Where(location => location != null))
             {
-                var latency = await _metrics.GetLatencyAsync(location.ConnectionName, token);
+                var latency = await _metrics.GetLatencyAsync(location.ConnectionName, token, isFastestLocationWithCity: true);
 
                 locationsWithLatency.Add(new Location(location, latency));
             }

@@ -26,8 +26,8 @@ namespace Calvelix.Infrastructure.NotificationCenter.InAppEvents
         }
 
         /// <summary>
-        /// Sends nothing while offline. Each stored event is either dropped because it expired,
-        /// resent and dropped on success, or kept for the next call when the resend fails.
+        /// Sends nothing while offline. Each stored event is either dropped because it expired, or
+        /// resent and dropped; a failed resend is stored again by the controller.
         /// </summary>
         public async Task TrySendFailedEvents()
         {
@@ -49,13 +49,9 @@ namespace Calvelix.Infrastructure.NotificationCenter.InAppEvents
                     continue;
                 }
 
-                var success = await _events.TrackInAppEvent(failedEvent.EventType, failedEvent.MessageId,
+                await _events.TrackInAppEvent(failedEvent.EventType, failedEvent.MessageId,
                     failedEvent.CreationDate, failedEvent.ClickedUrl);
-
-                if (success)
-                {
-                    eventsToDelete.Add(failedEvent);
-                }
+                eventsToDelete.Add(failedEvent);
             }
 
             await _repository.DeleteFailedInAppEvents(eventsToDelete);
