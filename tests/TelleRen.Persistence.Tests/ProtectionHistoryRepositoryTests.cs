@@ -52,6 +52,17 @@ public class ProtectionHistoryRepositoryTests
     }
 
     [Fact]
+    public async Task AnAntivirusInstalledItem_IsReadBack()
+    {
+        using var db = new TempDatabase();
+        var repository = new ProtectionHistoryRepository(db.Options);
+        await repository.AddProtectionHistoryItems(new[] { new ProtectionHistoryPendingItem { Type = ProtectionHistoryItemType.AntivirusInstalled, Time = Start } });
+
+        var item = Assert.Single(await repository.GetAllProtectionHistoryItems());
+        Assert.Equal((ProtectionHistoryItemType.AntivirusInstalled, Start), (item.Type, item.Time));
+    }
+
+    [Fact]
     public async Task Pruning_RemovesItemsPastTheAgeAndCountLimits()
     {
         using var db = new TempDatabase();

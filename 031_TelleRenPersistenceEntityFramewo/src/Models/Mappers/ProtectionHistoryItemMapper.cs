@@ -11,8 +11,8 @@ namespace TelleRen.Persistence.EntityFramework.Models.Mappers
     {
         /// <summary>
         /// Each history type maps to a factory for its external form. Types with no entry are
-        /// rejected by ToExternal. MaliciousConnectionBlocked reuses the details type of
-        /// MaliciousAddressBlocked.
+        /// rejected by ToExternal. MaliciousConnectionBlocked and WebsiteBlocked reuse the details
+        /// type of MaliciousAddressBlocked.
         /// </summary>
         private static readonly Dictionary<ProtectionHistoryItemType, Func<ProtectionHistoryItem, ProtectionHistoryItemExternal>> _itemMapping =
             new()
@@ -30,6 +30,9 @@ namespace TelleRen.Persistence.EntityFramework.Models.Mappers
                 {ProtectionHistoryItemType.MaliciousConnectionBlocked, (item) => CreateProtectionHistoryItemExternal<MaliciousAddressBlockedProtectionHistoryDetails>(item, ProtectionHistoryItemType.MaliciousConnectionBlocked)},
                 {ProtectionHistoryItemType.WebcamAccessBlocked, (item) => CreateProtectionHistoryItemExternal<WebcamAccessBlockedProtectionHistoryDetails>(item, ProtectionHistoryItemType.WebcamAccessBlocked)},
                 {ProtectionHistoryItemType.UpdateCompleted, (item) => CreateProtectionHistoryItemExternal<UpdateCompletedProtectionHistoryDetails>(item, ProtectionHistoryItemType.UpdateCompleted)},
+                {ProtectionHistoryItemType.AntivirusInstalled, (item) => CreateProtectionHistoryItemExternal(item, ProtectionHistoryItemType.AntivirusInstalled)},
+                {ProtectionHistoryItemType.AntivirusRepaired, (item) => CreateProtectionHistoryItemExternal(item, ProtectionHistoryItemType.AntivirusRepaired)},
+                {ProtectionHistoryItemType.WebsiteBlocked, (item) => CreateProtectionHistoryItemExternal<MaliciousAddressBlockedProtectionHistoryDetails>(item, ProtectionHistoryItemType.WebsiteBlocked)},
             };
 
         /// <summary>

@@ -6,6 +6,6 @@ namespace Calvelix.AntivirusService.Features.Diagnostics.Constants;
 public static class FeatureNames
 {
     public const string RealtimeProtection = "Realtime protection";
-    public const string NetProtection = "Webcam protection";
+    public const string NetProtection = "Web protection";
     public const string ScanInProgress = "Scan in progress";
 }

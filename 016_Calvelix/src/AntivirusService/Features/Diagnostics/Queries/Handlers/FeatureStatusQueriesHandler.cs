@@ -25,7 +25,7 @@ public class FeatureStatusQueriesHandler : IRequestHandler<FeatureStatusInfoQuer
         var tasks = new[]
         {
             ("Realtime protection", GetIsRealtimeProtectionEnabled()),
-            ("Webcam protection", GetIsNetProtectionEnabled()),
+            ("Web protection", GetIsNetProtectionEnabled()),
             ("Scan in progress", GetIsScanInProgress()),
         };
 

@@ -57,9 +57,9 @@ public class ScheduledScanDelayCommandHandler : IRequestHandler<DelayScheduledSc
             return d.Add(delay);
         }
         
-        // Hour and Minute are local wall-clock time, built on today's UTC date, then converted to
+        // Hour and Minute are local wall-clock time, built on today's local date, then converted to
         // UTC; if today's planned time has passed, the result can still be in the past.
-        var local = new DateTime(now.Year, now.Month, now.Day, scan.Hour, scan.Minute, 0);
+        var local = _timeProvider.Now().Date.Add(new TimeSpan(scan.Hour, scan.Minute, 0));
         var universal = local.ToUniversalTime();
 
         return universal.Add(delay);

@@ -153,8 +153,8 @@ namespace Calvelix.AntivirusService.Features.ScheduledScans.Commands.Handlers
         }
 
         /// <summary>
-        /// Updates each schedule one by one; a failure stops the loop, leaving later schedules
-        /// unchanged, and no events are published for this bulk change.
+        /// Updates each schedule one by one, publishing for each what the single on/off handlers
+        /// publish; a failure stops the loop, leaving later schedules unchanged.
         /// </summary>
         private async Task SetScheduledScansEnabledAt(DateTime? enabledAt)
         {
@@ -167,6 +167,8 @@ namespace Calvelix.AntivirusService.Features.ScheduledScans.Commands.Handlers
             foreach (var schedule in schedules)
             {
                 await UpdateEnabledAtAndResetDelay(schedule.Id, enabledAt);
+                await PublishScanScheduleUpdated(schedule.Id);
+                await PublishScheduledScanStateChanged(schedule.Id, enabledAt != null);
             }
         }
 
