@@ -1005,5 +1005,47 @@ namespace Calvelix.Application.Resources {
                 return ResourceManager.GetString("Settings_ReferAndEarn_Text", resourceCulture);
             }
         }
+
+        public static string ManualConnection_ClearSetup {
+            get {
+                return ResourceManager.GetString("ManualConnection_ClearSetup", resourceCulture);
+            }
+        }
+
+        public static string ManualConnection_GetCredentials {
+            get {
+                return ResourceManager.GetString("ManualConnection_GetCredentials", resourceCulture);
+            }
+        }
+
+        public static string ManualConnection_HostLabel {
+            get {
+                return ResourceManager.GetString("ManualConnection_HostLabel", resourceCulture);
+            }
+        }
+
+        public static string ManualConnection_PasswordLabel {
+            get {
+                return ResourceManager.GetString("ManualConnection_PasswordLabel", resourceCulture);
+            }
+        }
+
+        public static string ManualConnection_PortLabel {
+            get {
+                return ResourceManager.GetString("ManualConnection_PortLabel", resourceCulture);
+            }
+        }
+
+        public static string ManualConnection_PreviousSetups {
+            get {
+                return ResourceManager.GetString("ManualConnection_PreviousSetups", resourceCulture);
+            }
+        }
+
+        public static string ManualConnection_UsernameLabel {
+            get {
+                return ResourceManager.GetString("ManualConnection_UsernameLabel", resourceCulture);
+            }
+        }
     }
 }

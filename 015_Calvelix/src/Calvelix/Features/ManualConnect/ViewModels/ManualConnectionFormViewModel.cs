@@ -322,9 +322,10 @@ namespace Calvelix.Features.ManualConnect.ViewModels
         {
             PreviousLocations = await _settingsStorage.GetManualLocations();
 
-            // LocationsCount is derived, so it needs its own change notice when the list is
-            // replaced.
+            // LocationsCount and CanTogglePreviousLocations are derived, so they need their own
+            // change notices when the list is replaced.
             NotifyOfPropertyChange(() => LocationsCount);
+            NotifyOfPropertyChange(() => CanTogglePreviousLocations);
         }
 
         private async Task Disconnect(bool isUserInput = false)

@@ -1,4 +1,7 @@
+using System.Windows;
 using Calvelix.Anonymous.Authentication.Templates;
+using Calvelix.Domain.Locations;
+using Calvelix.Features.ManualConnect.ViewModels;
 
 namespace Calvelix.Features.ManualConnect.Views;
 
@@ -10,5 +13,16 @@ public partial class ManualConnectionFormView : AuthenticationTemplateControl
     public ManualConnectionFormView()
     {
         InitializeComponent();
+    }
+
+    /// <summary>
+    /// A saved setup's row passes its index to SetCurrentLocation, which the naming conventions cannot pass.
+    /// </summary>
+    private void OnPreviousLocationClick(object sender, RoutedEventArgs e)
+    {
+        if (DataContext is ManualConnectionFormViewModel viewModel && ((FrameworkElement)sender).DataContext is ManualLocation location)
+        {
+            viewModel.SetCurrentLocation(viewModel.PreviousLocations.IndexOf(location));
+        }
     }
 }
