@@ -3,6 +3,7 @@ namespace Calvelix.Communication.Internal.Client.SignalR.Connections;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Encryption;
 using EventArguments;
@@ -143,11 +144,13 @@ public class ServiceHubConnection : IServiceHubConnection
 
         _logger.Error(exception, "Error occured on connection " + _options.ConnectionUrl);
 
-        // Only an HTTP 401 under the inner WebException starts a fresh handshake; other errors are
+        // Only an HTTP 401 reported by the transport starts a fresh handshake; other errors are
         // only logged.
-        if (exception.InnerException is WebException wex
-            && wex.Response is HttpWebResponse response
-            && response.StatusCode is HttpStatusCode.Unauthorized)
+        if ((exception.InnerException is WebException wex
+                && wex.Response is HttpWebResponse response
+                && response.StatusCode is HttpStatusCode.Unauthorized)
+            || (exception as HttpRequestException ?? exception.InnerException as HttpRequestException)?.StatusCode
+                is HttpStatusCode.Unauthorized)
         {
             _logger.Info("Trying to authenticate after connection error");
             await TryAuthenticate();
