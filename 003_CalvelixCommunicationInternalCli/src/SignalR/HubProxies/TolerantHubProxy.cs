@@ -19,12 +19,15 @@ public class TolerantHubProxy : IHubProxy, IDisposable
     private readonly IHubProxy _innerProxy;
     private readonly ManualResetEventSlim _availabilityEvent = new(false);
 
-    private readonly bool _isAvailable = true;
+    private readonly IServiceHubConnection _antivirusConnection;
+
+    private volatile bool _isAvailable = true;
 
     public TolerantHubProxy(IHubProxy innerProxy, IServiceHubConnection antivirusConnection)
     {
         _innerProxy = innerProxy;
-        // The handler stays attached to the connection; Dispose does not detach it.
+        _antivirusConnection = antivirusConnection;
+        // The handler stays attached to the connection until Dispose detaches it.
         antivirusConnection.ConnectionChanged += OnConnectionChanged;
     }
 
@@ -102,9 +105,11 @@ public class TolerantHubProxy : IHubProxy, IDisposable
         if (connectionChanged.IsConnected)
         {
             _availabilityEvent.Set();
+            _isAvailable = true;
         }
         else
         {
+            _isAvailable = false;
             _availabilityEvent.Reset();
         }
     }
@@ -115,10 +120,11 @@ public class TolerantHubProxy : IHubProxy, IDisposable
     }
 
     /// <summary>
-    /// Only the event is released here; the inner proxy is not disposed.
+    /// The connection handler is detached and the event released here; the inner proxy is not disposed.
     /// </summary>
     public void Dispose()
     {
+        _antivirusConnection.ConnectionChanged -= OnConnectionChanged;
         _availabilityEvent.Dispose();
     }
 }
