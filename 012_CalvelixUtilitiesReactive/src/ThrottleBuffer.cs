@@ -64,6 +64,17 @@ public class ThrottleBuffer<T> : IDisposable
     {
         lock (_lock)
         {
+            _timer?.Dispose();
+
+            if (_buffer.Count > 0)
+            {
+                var buffer = _buffer;
+
+                _buffer = [];
+
+                _observer.OnNext(buffer);
+            }
+
             _observer.OnCompleted();
         }
     }
