@@ -95,7 +95,7 @@ public sealed class AlternativeIdMainViewModel :
         var isAltNumberToBuy = await IsAltNumberAvailable();
         if (_isAltNumberEnabled && isAltNumberToBuy)
         {
-            await ActivateItemAsync(_profileDetailsFactory(profile, alternativeIdPhoneNumber, _isAltNumberEnabled));
+            await ActivateScreen(_profileDetailsFactory(profile, alternativeIdPhoneNumber, _isAltNumberEnabled));
         }
         else
         {
@@ -105,16 +105,26 @@ public sealed class AlternativeIdMainViewModel :
             }
             if (await IsAltIdAvailable() && profile is not null)
             {
-                await ActivateItemAsync(_profileDetailsFactory(profile, alternativeIdPhoneNumber, _isAltNumberEnabled));
+                await ActivateScreen(_profileDetailsFactory(profile, alternativeIdPhoneNumber, _isAltNumberEnabled));
             }
             else
             {
-                await ActivateItemAsync(_viewModelProvider.GetForView<UpSellAltIdViewModel>(_isAltNumberEnabled));
+                await ActivateScreen(_viewModelProvider.GetForView<UpSellAltIdViewModel>(_isAltNumberEnabled));
                 if (isActivation)
                 {
                     _analyticsController.TriggerScreenViewEvent("altid", "begin_alt_id_creation_or_purchase_alt_number_in_web").Forget();
                 }
             }
+        }
+    }
+
+    private async Task ActivateScreen(AppScreen screen)
+    {
+        var previous = ActiveItem;
+        await ActivateItemAsync(screen);
+        if (previous is not null && !ReferenceEquals(previous, screen))
+        {
+            await DeactivateItemAsync(previous, true);
         }
     }
 
