@@ -254,9 +254,9 @@ namespace Calvelix.AlternativeID.ViewModels
         {
             // SetPersona must run before the visibility check so that IsPersonaEmpty reflects the
             // new profile. When the profile is null, SetPersona leaves the old field values in
-            // place, and only the summary is hidden.
+            // place, and the summary is hidden unless a phone number exists.
             SetPersona(message.Profile);
-            IsPersonaSummaryVisible = !IsPersonaEmpty;
+            IsPersonaSummaryVisible = !IsPersonaEmpty || AlternativeIdPhoneNumber != null;
             UpdateUI();
             return Task.CompletedTask;
         }
