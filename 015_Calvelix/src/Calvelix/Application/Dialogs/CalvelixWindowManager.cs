@@ -43,6 +43,7 @@ namespace Calvelix.Application.Dialogs
                     // and is opened later by ShowLastDialog.
                     if (IsAppInvisible())
                     {
+                        _dialogs.RemoveAll(d => !d.IsWindowInitialized() && d.IsOfScreen(screen));
                         _dialogs.Add(new DialogWindow(screen));
                         return;
                     }
