@@ -100,9 +100,9 @@ public class DiagnosticsToolStarter : IProcessStrategy, IHandle<UserLoggedIn>
 
     private static void BringDiagnosticsToFront(IProcess brivaRiaProcess)
     {
-        if (brivaRiaProcess.MainWindowHandle == IntPtr.Zero)
+        if (brivaRiaProcess.MainWindowHandle != IntPtr.Zero)
         {
-            ApplicationWindowNativeMethods.ShowWindowExt(brivaRiaProcess.Handle, RestoreWindowParameter);
+            ApplicationWindowNativeMethods.ShowWindowExt(brivaRiaProcess.MainWindowHandle, RestoreWindowParameter);
         }
 
         ApplicationWindowNativeMethods.SetForegroundWindowExt(brivaRiaProcess.MainWindowHandle);
