@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
@@ -24,9 +25,9 @@ namespace Calvelix.Application.Util
         }
 
         /// <summary>
-        /// From and To pass through ToString and then the invariant-culture converter for the
-        /// animation's target type, so both must round-trip as text (a double 0.5 becomes "0.5"). A
-        /// null from or to throws.
+        /// From and To pass through invariant-culture text and then the invariant-culture converter
+        /// for the animation's target type, so both must round-trip as text (a double 0.5 becomes
+        /// "0.5"). A null from or to throws.
         /// </summary>
         public static AnimationTimeline CreateNewAnimationWithoutEasing<TAnimation>(this AnimationTimeline a, object from, object to) 
             where TAnimation : AnimationTimeline
@@ -35,8 +36,8 @@ namespace Calvelix.Application.Util
             var newInstance = Activator.CreateInstance(animationType);
             var newAnimation = (AnimationTimeline)newInstance;
             TypeConverter converter = TypeDescriptor.GetConverter(newAnimation.TargetPropertyType);
-            animationType.GetProperty("From").SetValue(newInstance, converter.ConvertFromInvariantString(from.ToString()), null);
-            animationType.GetProperty("To").SetValue(newInstance, converter.ConvertFromInvariantString(to.ToString()), null);
+            animationType.GetProperty("From").SetValue(newInstance, converter.ConvertFromInvariantString(Convert.ToString(from, CultureInfo.InvariantCulture)), null);
+            animationType.GetProperty("To").SetValue(newInstance, converter.ConvertFromInvariantString(Convert.ToString(to, CultureInfo.InvariantCulture)), null);
             return newAnimation;
         }
 
