@@ -63,7 +63,13 @@ public class ValidationScreen : AppScreen, INotifyDataErrorInfo
         }
 
         _errors.Remove(propertyName);
+        if (_errors.Count == 0)
+        {
+            MainError = null;
+        }
+
         ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
+        UpdateUI();
     }
 
     protected void ClearErrors()
