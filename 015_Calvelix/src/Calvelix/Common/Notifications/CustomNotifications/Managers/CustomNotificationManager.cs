@@ -104,14 +104,19 @@ namespace Calvelix.Common.Notifications.CustomNotifications.Managers
 
         private void CloseNotification(CustomNotificationViewModel model)
         {
-            using (_lock.Lock())
+            CloseWhenUnlocked().Forget();
+
+            async Task CloseWhenUnlocked()
             {
-                // A close request from a notification that was already replaced must not close the
-                // newer pop-up.
-                if (model != _currentNotification) return;
-                
-                CloseAllNotifications();
-                SetCurrentNotification(null);
+                using (await _lock.LockAsync())
+                {
+                    // A close request from a notification that was already replaced must not close the
+                    // newer pop-up.
+                    if (model != _currentNotification) return;
+
+                    CloseAllNotifications();
+                    SetCurrentNotification(null);
+                }
             }
         }
         
