@@ -104,7 +104,6 @@ namespace Calvelix.Common.Notifications.Dialogs.Managers
             else
             {
                 var window = await CreateWindowAsync(rootModel, false, context, settings);
-                if (!window.IsLoaded && !(window is ShellView)) return;
                 window.Show();
             }
         }
