@@ -41,10 +41,13 @@ namespace Calvelix.Common.PowerProfile.Observers
             SubscribeToPowerEvents();
         }
 
+        [DllImport("powrprof.dll")]
+        private static extern uint PowerUnregisterSuspendResumeNotification(nint registrationHandle);
+
         public void Dispose()
         {
-            // Only clears the stored handle and frees the delegate pin; the registration handle
-            // itself is not passed to any unregister call here.
+            // Unregisters the native callback, then clears the stored handle and frees the delegate pin.
+            if (_registrationHandle != IntPtr.Zero) PowerUnregisterSuspendResumeNotification(_registrationHandle);
             _registrationHandle = IntPtr.Zero;
             if (_gcHandleForPowerEvent.IsAllocated) _gcHandleForPowerEvent.Free();
         }
