@@ -139,14 +139,13 @@ namespace Calvelix.Dialogs.ChangeLog
                 .Split(new [] { "* " }, StringSplitOptions.RemoveEmptyEntries)
                 .ToList();
 
-            if (introductionNotProvided)
+            if (introductionNotProvided || allChangelog.Count == 0)
             {
                 return (allChangelog, null);
             }
 
-            // When no introduction is given, the list is already non-empty because the text is
-            // non-empty. RemoveAt(0) would throw if the split produced nothing, for example when
-            // the input is "* ".
+            // The split produced at least one entry here (an empty result, for example from a
+            // text of only newlines, returns above), and the first one is the introduction.
             var introduction = allChangelog.FirstOrDefault();
             allChangelog.RemoveAt(0);
 
