@@ -52,7 +52,7 @@ namespace Calvelix.Features.ManualConnect.ViewModels
                 // A null Port shows as 500, so a form left blank reads e.g. "host:500". Host, port
                 // and protocol are read when the state arrives, so later form edits won't update
                 // this text.
-                _connectedViewModel.ConnectionInfo = string.Format("Connected to custom location, {0}:{1} with {2} protocol.", _formViewModel.Host, _formViewModel.Port ?? 500, _formViewModel.SelectedProtocol.ProtocolName);
+                _connectedViewModel.ConnectionInfo = string.Format("Connected to custom location, {0}:{1} with {2} protocol.", _formViewModel.Host, _formViewModel.Port ?? 500, _formViewModel.SelectedProtocol.Value.ProtocolName);
                 this.ActivateItem(_connectedViewModel);
             }
             // Connecting brings the form back even from the connected view; other states leave the
