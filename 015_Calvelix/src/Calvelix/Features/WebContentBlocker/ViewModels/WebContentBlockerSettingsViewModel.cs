@@ -170,8 +170,12 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
     public Task HandleAsync(TwoFactorAuthenticationCanceled message, CancellationToken cancellationToken)
     {
         // A canceled code prompt must undo whatever the user edited while waiting, so the screen
-        // is reset to the last known settings.
-        SetActualSettings(_webContentBlockerSettings);
+        // is reset to the last known settings, if any were loaded.
+        if (_webContentBlockerSettings is not null)
+        {
+            SetActualSettings(_webContentBlockerSettings);
+        }
+
         return Task.CompletedTask;
     }
 
@@ -219,12 +223,15 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
     {
         // The stored settings are updated first, so the unsaved-changes check compares against the
         // new server state rather than the old one.
-        _webContentBlockerSettings = _webContentBlockerSettings with
+        if (_webContentBlockerSettings is not null)
         {
-            BlockedWebCategoryIds = message.Categories.Where(a => a.IsApplied)
-                                           .Select(a => a.Id)
-                                           .ToList()
-        };
+            _webContentBlockerSettings = _webContentBlockerSettings with
+            {
+                BlockedWebCategoryIds = message.Categories.Where(a => a.IsApplied)
+                                               .Select(a => a.Id)
+                                               .ToList()
+            };
+        }
 
         WebContentBlockerCategories.Value
             = message.Categories.Select(WebContentBlockerSettingsMapper.MapToModel).ToList();
@@ -233,20 +240,28 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
 
     public Task HandleAsync(WebContentBlockerDeviceNameUpdated message, CancellationToken cancellationToken)
     {
-        _webContentBlockerSettings = _webContentBlockerSettings with
+        if (_webContentBlockerSettings is not null)
         {
-            DeviceName = message.DeviceName
-        };
+            _webContentBlockerSettings = _webContentBlockerSettings with
+            {
+                DeviceName = message.DeviceName
+            };
+        }
+
         DeviceName.Value = message.DeviceName;
         return Task.CompletedTask;
     }
 
     public Task HandleAsync(WebContentBlockerDeviceProtectionSettingUpdated message, CancellationToken cancellationToken)
     {
-        _webContentBlockerSettings = _webContentBlockerSettings with
+        if (_webContentBlockerSettings is not null)
         {
-            IsProtected = message.IsProtected
-        };
+            _webContentBlockerSettings = _webContentBlockerSettings with
+            {
+                IsProtected = message.IsProtected
+            };
+        }
+
         IsLockedWith2Fa.Value = message.IsProtected;
         return Task.CompletedTask;
     }
@@ -410,7 +425,7 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
         _webContentBlockerSettingsAnalyticsController.SendStateChangeAnalytics(IsWebContentBlockerEnabled.Value)
                                                      .Forget();
 
-        if (!IsWebContentBlockerEnabled.Value)
+        if (!IsWebContentBlockerEnabled.Value && _webContentBlockerSettings is not null)
         {
             // When the toggle is switched off, unsaved category edits are put back to the last
             // known settings first, so the save that follows stores only the on/off change.
@@ -487,6 +502,11 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
 
     private bool ShouldShowSaveSettingsDialog()
     {
+        if (_webContentBlockerSettings is null)
+        {
+            return false;
+        }
+
         var settingsToCompare = BuildWebContentBlockerSettings();
         // The saved copy takes the current lock state before comparing, so toggling the two-factor
         // lock alone never counts as an unsaved change. Equality is the record's value equality;
