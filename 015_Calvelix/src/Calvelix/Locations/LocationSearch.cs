@@ -45,9 +45,8 @@ public class LocationSearch
 	private static string[] TryAddCountryNames(Location location)
 	{
 		var packedList = new List<string>();
-		// Always looked up with the invariant culture, so the name added here does not follow the
-		// UI language.
-		string[]? currentCulture = Geo.ResourceManager.GetString(location.Code, CultureInfo.InvariantCulture)?
+		// Looked up with the current UI culture, so the name added here follows the UI language.
+		string[]? currentCulture = Geo.ResourceManager.GetString(location.Code, CultureInfo.CurrentUICulture)?
 			.Split(_separators, StringSplitOptions.RemoveEmptyEntries);
 		if (currentCulture is not null)
 		{
