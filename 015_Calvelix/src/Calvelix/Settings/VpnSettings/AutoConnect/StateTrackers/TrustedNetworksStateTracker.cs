@@ -62,7 +62,7 @@ namespace Calvelix.Settings.VpnSettings.AutoConnect.StateTrackers
             var isNetworkAvailable = IsNetworkAvailable();
             var isKilled = await IsInternetKillEnabled();
 
-            await UpdateStateIfChanged(isNetworkAvailable, isKilled, message.Status is not LocationServicesSettingsStatus.Disabled);
+            await UpdateStateIfChanged(isNetworkAvailable, isKilled, message.Status is LocationServicesSettingsStatus.Disabled);
         }
 
         public async Task HandleAsync(NetworkAvailabilityChanged message, CancellationToken cancellationToken)
