@@ -149,13 +149,14 @@ namespace Calvelix.SpeedTest.ViewModels
         /// </summary>
         public async Task RunTest()
         {
+            CancellationTokenSource runSource = null;
             try
             {
                 if (IsBusy)
                 {
                     _tokenSource?.Cancel();
                     // Cleared at once so the button flips back. The running call's finally also
-                    // sets it false when its awaits unwind.
+                    // sets it false when its awaits unwind, unless a newer run has started.
                     IsBusy = false;
                     return;
                 }
@@ -164,6 +165,7 @@ namespace Calvelix.SpeedTest.ViewModels
                 // A fresh source per run, because a source that has been cancelled cannot be
                 // reused.
                 _tokenSource = new CancellationTokenSource();
+                runSource = _tokenSource;
                 AnalyticsController.TriggerEvent(EVENT_CATEGORY, EVENT_ACTION_START).Forget();
                 await ResetList();
 
@@ -196,7 +198,8 @@ namespace Calvelix.SpeedTest.ViewModels
             }
             finally
             {
-                IsBusy = false;
+                if (runSource == null || runSource == _tokenSource)
+                    IsBusy = false;
             }
         }
 
