@@ -118,7 +118,7 @@ public class CustomFeatureControlViewModel :
         ReconnectCommand = new AsyncRelayCommand(Reconnect, AsyncRelayCommandOptions.AllowConcurrentExecutions);
 
         // The settings load runs without being awaited. TrayPopUpSettings stays null until it
-        // completes, and the kill switch warning and section refresh read it.
+        // completes; until then the kill switch warning reads the stored settings itself.
         LoadTrayPopUpSettings().Forget();
     }
 
@@ -444,7 +444,8 @@ public class CustomFeatureControlViewModel :
         // The warning appears only when the kill switch is on, its switch is shown in the pop-up
         // and kill switch notifications are enabled. If notifications or visibility are off,
         // turning the kill switch on leaves the warning hidden.
-        ShowKillSwitchWarning = isOn && TrayPopUpSettings.IsKillSwitchVisible &&
+        var trayPopUpSettings = TrayPopUpSettings ?? await _settingsStorage.GetTrayPopUpSettings();
+        ShowKillSwitchWarning = isOn && trayPopUpSettings.IsKillSwitchVisible &&
                                 await _settingsStorage.GetIsKillSwitchNotificationsEnabled();
     }
 
