@@ -44,6 +44,7 @@ public class PauseAnalyticsTracker : AnalyticsTracker, IHandle<PauseVpnState>
 
                 var pauseEndTimeStamp = _timeProvider.NowUtcWithOffset();
                 var currentPauseDuration = pauseEndTimeStamp.Subtract(_pauseStartTimeStamp.Value);
+                _pauseStartTimeStamp = null;
                 // A negative span after a clock change is dropped rather than subtracted from the
                 // total.
                 if (currentPauseDuration.TotalMilliseconds < 0)
