@@ -77,6 +77,7 @@ public class WebcamProtectionButtonViewModel : AppScreen,IHandle<WebcamProtectio
         // Both translations are built once in the constructor, so switching state only swaps the
         // reference.
         StatusTranslation = isOn ? _onTranslation : _offTranslation;
+        NotifyOfPropertyChange(nameof(StatusTranslation));
     }
     
     private async Task Open()
