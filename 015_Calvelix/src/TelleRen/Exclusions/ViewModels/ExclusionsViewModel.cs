@@ -105,7 +105,7 @@ public class ExclusionsViewModel : AppScreen, IWithHeader
 
     private static string GetDirectoryName(string path)
     {
-        var fileName = Path.GetFileName(path);
+        var fileName = Path.GetFileName(path.EnsureEndsWithoutDirectorySeparator());
 
         // Unlike the settings screen, a whitespace-only name is kept here rather than replaced by
         // the path.
