@@ -92,7 +92,7 @@ public class AntivirusHomeViewModel : AppScreen
             ProtectionHistoryPanel.ScreenOpened(),
             QuarantineButton.ScreenOpened(),
             ManualScanButton.ScreenOpened(),
-            ProtectionHistoryPanel.ScreenOpened()
+            ProtectionStatusPanel.ScreenOpened()
         );
     }
 
