@@ -26,8 +26,7 @@ public class AntivirusRepairedHistoryItemDetailsViewModel : AppScreen, IWithHead
         : base(eventAggregator, analyticsController)
     {
         _appNavigator = appNavigator;
-        // model.Time is formatted as passed in, with no conversion to local time, unlike the list
-        // entry's Description.
+        // model.Time is converted to local time before formatting, like the list entry's Description.
         HeaderModel = CreateNavigationScreenHeaderModel(model.Time);
         FooterModel = CreateNavigationScreenFooterModel();
     }
@@ -37,14 +36,14 @@ public class AntivirusRepairedHistoryItemDetailsViewModel : AppScreen, IWithHead
     public NavigationScreenHeaderModel HeaderModel { get; }
 
     /// <summary>
-    /// Invariant "D" gives a long date with no time, e.g. "Monday, 15 June 2009", inserted into the
-    /// translated header.
+    /// "D" in the interface culture gives a long date with no time, e.g. "Monday, 15 June 2009",
+    /// inserted into the translated header.
     /// </summary>
     private NavigationScreenHeaderModel CreateNavigationScreenHeaderModel(DateTime restartTime)
     {
         return new NavigationScreenHeaderModel
         {
-            HeaderText = GetTranslation("Antivirus_ProtectionHistory_Updated_Details_Header", restartTime.ToString("D", System.Globalization.CultureInfo.InvariantCulture))
+            HeaderText = GetTranslation("Antivirus_ProtectionHistory_Updated_Details_Header", restartTime.ToLocalTime().ToString("D", System.Globalization.CultureInfo.CurrentUICulture))
         };
     }
 
