@@ -34,7 +34,7 @@ namespace TelleRen.Restart.ViewModels
         private readonly IDialogNotifier _dialogNotifier;
         private readonly ILegacyDialogManager _dialogManager;
         /// <summary>
-        /// Only ever set to true in this class. Neither a successful restart nor the service
+        /// Set when the service is down or a restart fails. A successful restart or the service
         /// becoming available clears it.
         /// </summary>
         private bool _hasServiceRestartFailed;
@@ -66,12 +66,13 @@ namespace TelleRen.Restart.ViewModels
         }
 
         /// <summary>
-        /// Only an outage matters here. An available service leaves the flag as it is.
+        /// An outage sets the flag. An available service clears it.
         /// </summary>
         public Task HandleAsync(AntivirusServiceAvailabilityChanged message, CancellationToken cancellationToken)
         {
             if (message.IsAvailable)
             {
+                HasServiceRestartFailed = false;
                 return Task.CompletedTask;
             }
 
@@ -102,6 +103,7 @@ namespace TelleRen.Restart.ViewModels
         /// </summary>
         public async Task HandleAsync(AntivirusServiceRestartSucceeded message, CancellationToken cancellationToken)
         {
+            HasServiceRestartFailed = false;
             await _dialogNotifier.CloseLoader();
             await _dialogManager.LegacyShowSuccess();
         }
