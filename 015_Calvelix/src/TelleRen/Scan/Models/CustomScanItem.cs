@@ -30,9 +30,9 @@ public class CustomScanItem : PropertyChangedBase
     {
         get
         {
-            // The bitmap is rebuilt from the current icon on every read, so a value set through
-            // the setter or by SetIcon is replaced here.
-            _bitmapSource = IconProvider.GetBitmapSource(_fileIcon);
+            // When an icon is present, the bitmap is rebuilt from it on every read, so a value set
+            // through the setter is replaced here.
+            if (_fileIcon is not null) _bitmapSource = IconProvider.GetBitmapSource(_fileIcon);
             return _bitmapSource;
         }
         set => _bitmapSource = value;
