@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using Calvelix.AntivirusService.Contracts.Scanning.Events;
+using Calvelix.AntivirusService.Contracts.Scanning.Models;
 using Calvelix.AntivirusService.Contracts.Threats.Events;
 using TelleRen.Analytics;
 using TelleRen.Quarantine.ViewModels;
@@ -62,7 +63,7 @@ public class ScanInProgressAvRedesignViewModel : AppScreen, IMinimizable, IWithH
         _preparingToScanTitle = GetTranslation("Antivirus_ScanInProgress_PreparingToScanTitle");
         _scanningDeviceTitle = GetTranslation("Antivirus_ScanInProgress_ScanningTitle");
         // Starts in the preparing state. The title changes to scanning when the first
-        // FileScanStarted arrives, or in ScreenOpened when a scan is already running.
+        // FileScanStarted arrives, or in ScreenOpened when the scan is already scanning.
         UpdateScanStatus(true);
 
         HeaderModel = new NavigationScreenHeaderModel
@@ -164,14 +165,13 @@ public class ScanInProgressAvRedesignViewModel : AppScreen, IMinimizable, IWithH
     }
 
     /// <summary>
-    /// Re-syncs on every open, because events may have been missed while the screen was closed. A
-    /// true IsScanInProgress selects the preparing title and a false one selects the scanning
-    /// title.
+    /// Re-syncs on every open, because events may have been missed while the screen was closed. The
+    /// scanning title is shown once the scan state is Scanning, the preparing title before that.
     /// </summary>
     internal override Task ScreenOpened()
     {
         RefreshThreatCount();
-        UpdateScanStatus(ScanDataModel.IsScanInProgress);
+        UpdateScanStatus(ScanDataModel.ScanState != InitializationStep.Scanning);
         return Task.CompletedTask;
     }
     
