@@ -113,9 +113,9 @@ public class ScheduledScansInfoViewModel : AppScreen, IHandle<ScanScheduleUpdate
         var scheduledDate = soonestScheduledScanWithTime.Value.Item2.Value.ToLocalTime();
         var scheduledDayInWeek = GetTranslation(scheduledDate.DayOfWeek);
 
-        // Only the day of month is compared, so a scan on the same date next month is still shown
-        // with the "today" wording.
-        ScheduledScansInfoTranslation = scheduledDate.Day == _timeProvider.Today().Day
+        // The full calendar date is compared, so only a scan on today's date gets the "today" wording.
+        var today = _timeProvider.Today();
+        ScheduledScansInfoTranslation = scheduledDate.Year == today.Year && scheduledDate.Month == today.Month && scheduledDate.Day == today.Day
             ? GetTranslation(messageKeys.ScheduledToday, $"{scheduledDate:HH:mm}")
             : GetTranslation(messageKeys.ScheduledOtherDay, scheduledDayInWeek, $"{scheduledDate:HH:mm}");
 
