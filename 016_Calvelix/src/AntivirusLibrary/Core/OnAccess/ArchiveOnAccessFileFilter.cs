@@ -16,7 +16,7 @@ namespace Calvelix.AntivirusLibrary.Core.OnAccess
         public bool ShouldBeIgnored(OnAccessScanReport report)
         {
             var noNeedToDeleteFile = report.FileName != report.FileNameInArchive;
-            return !noNeedToDeleteFile && _virusFilter.ShouldBeIgnored(report.ToScanResult());
+            return noNeedToDeleteFile && _virusFilter.ShouldBeIgnored(report.ToScanResult());
         }
     }
 }
