@@ -15,7 +15,7 @@ namespace Calvelix.AntivirusLibrary.Core.OnAccess
 
         public bool ShouldBeIgnored(OnAccessScanReport report)
         {
-            return _exclusions.Contains(report.FileName.Trim('\\', '/'));
+            return _exclusions.Contains(report.FileName.Trim('\\', '/'), System.StringComparer.OrdinalIgnoreCase);
         }
     }
 }
