@@ -12,7 +12,7 @@ namespace Calvelix.AntivirusLibrary.Core.OnAccess
         {
             var path = report.FileName.Split(',')
                 .Reverse()
-                .First(p => p.EndsWith(".exe",  StringComparison.InvariantCultureIgnoreCase));
+                .FirstOrDefault(p => p.EndsWith(".exe",  StringComparison.InvariantCultureIgnoreCase));
             return path;
         }
     }
