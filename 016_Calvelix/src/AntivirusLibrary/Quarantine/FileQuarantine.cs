@@ -8,7 +8,7 @@ using Calvelix.AntivirusLibrary.AntivirusContracts.FileScanner;
 namespace Calvelix.AntivirusLibrary.Quarantine
 {
     /// <summary>
-    /// Copies files reported by the scanner into the quarantine folder and records the original and
+    /// Moves files reported by the scanner into the quarantine folder and records the original and
     /// quarantine paths in the database.
     /// </summary>
     public class FileQuarantine
@@ -31,14 +31,14 @@ namespace Calvelix.AntivirusLibrary.Quarantine
         private void MoveFileToQuarantine(string filePath)
         {
             // Runs on the thread pool, so the scanner's event handler returns without waiting for
-            // the copy.
+            // the move.
             Task.Run(() => MoveFile(filePath));
         }
 
         private void MoveFile(string file)
         {
             logger.Info($@"Quarantining file {file}");
-            // Missing files and files of 1,000,000,000 bytes or more are not copied into the
+            // Missing files and files of 1,000,000,000 bytes or more are not moved into the
             // quarantine folder; they go beside the original instead.
             if (!FileExists(file))
             {
@@ -76,7 +76,7 @@ namespace Calvelix.AntivirusLibrary.Quarantine
             try
             {
                 var isSaved = MoveFile(source, destination);
-                // Only successful copies are recorded in the database.
+                // Only successful moves are recorded in the database.
                 if (isSaved)
                     _quarantineDatabase.Save(source, destination);
             }
@@ -92,10 +92,10 @@ namespace Calvelix.AntivirusLibrary.Quarantine
         }
 
         /// <summary>
-        /// Attempts to copy a file from a source path to a destination path.
+        /// Attempts to move a file from a source path to a destination path.
         /// Not supports directories, Only files.
         /// </summary>
-        /// <returns>True if the file was copied, false if it was not.</returns>
+        /// <returns>True if the file was moved, false if it was not.</returns>
         private static bool MoveFile(string source, string destination)
         {
             if (!File.Exists(source))
@@ -110,8 +110,8 @@ namespace Calvelix.AntivirusLibrary.Quarantine
             {
                 try
                 {
-                    logger.Info($"Trying to copy {source} to {destination}");
-                    File.Copy(source, destination);
+                    logger.Info($"Trying to move {source} to {destination}");
+                    File.Move(source, destination);
                     return true;
                 }
                 catch (IOException ioe) when (tries < 3)
