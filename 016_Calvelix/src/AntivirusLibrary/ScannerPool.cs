@@ -102,8 +102,9 @@ namespace Calvelix.AntivirusLibrary
         {
             _scanners.ForEach(p => p.Continue());
 
-            // Set runs after every agent has been told to continue.
-            _continueEvent.Set();
+            // One Set per agent, after every agent has been told to continue, since each Set
+            // releases only one waiting agent.
+            _scanners.ForEach(p => _continueEvent.Set());
         }
 
         public Status ScanFile(string filePath)
