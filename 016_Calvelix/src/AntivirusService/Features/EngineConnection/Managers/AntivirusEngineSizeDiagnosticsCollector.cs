@@ -71,8 +71,8 @@ public partial class AntivirusEngineSizeDiagnosticsCollector : IHandle<Antivirus
             return;
         }
 
-        // Fixed shared folder under the system temp path; it is deleted after zipping, so anything
-        // else placed there is removed too.
+        // Uniquely named folder under the system temp path, created for this collection and
+        // deleted after zipping.
         var diagnosticsDirectory = CreateDirectory();
 
         CopyEngineLogPathsToDirectory(diagnosticsDirectory);
@@ -122,7 +122,7 @@ public partial class AntivirusEngineSizeDiagnosticsCollector : IHandle<Antivirus
 
     private string CreateDirectory()
     {
-        string path = Path.Combine(Path.GetTempPath(), "Calvelix");
+        string path = Path.Combine(Path.GetTempPath(), "Calvelix_" + Guid.NewGuid().ToString("N"));
         _fileSystemService.EnsureDirectoryExists(path);
 
         return path;
