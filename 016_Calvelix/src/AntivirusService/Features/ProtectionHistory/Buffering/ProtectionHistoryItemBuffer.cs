@@ -50,6 +50,7 @@ public class ProtectionHistoryItemBuffer : IProtectionHistoryItemBuffer
             {
                 return;
             }
+            _itemsSubject?.OnCompleted();
             _protectionHistoryItemStream?.Dispose();
             _itemsSubject?.Dispose();
             _isDisposed = true;
@@ -132,10 +133,20 @@ public class ProtectionHistoryItemBuffer : IProtectionHistoryItemBuffer
 
     private static IObservable<IList<ProtectionHistoryPendingItem>> CreatePriorityBuffering(
         IObservable<IList<ProtectionHistoryPendingItem>> bufferedByTimeOrCount,
-        IObservable<IList<ProtectionHistoryPendingItem>> bufferedByTrigger) =>
-        bufferedByTimeOrCount
+        IObservable<IList<ProtectionHistoryPendingItem>> bufferedByTrigger)
+    {
+        var batchReceived = false;
+        return bufferedByTimeOrCount
             .Amb(bufferedByTrigger)
-            .Repeat();
+            .Take(1)
+            .Do(_ => batchReceived = true)
+            .DoWhile(() =>
+            {
+                var repeat = batchReceived;
+                batchReceived = false;
+                return repeat;
+            });
+    }
 
     private static IObservable<IList<ProtectionHistoryPendingItem>> CreateTriggerBuffering(
         IObservable<ProtectionHistoryPendingItem> bufferedItems,
