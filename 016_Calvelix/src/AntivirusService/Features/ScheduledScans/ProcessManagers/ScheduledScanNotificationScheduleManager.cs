@@ -98,10 +98,12 @@ public class ScheduledScanNotificationScheduleManager :
             {
                 await s.AddOrUpdateJob(jobData,delay);    
             }
-
-            // This always runs, even when a delayed job was just added. The same job data is
-            // passed both times.
-            await s.AddOrUpdateJob(jobData);
+            else
+            {
+                // This runs only when no delayed job was added. The same job data is used in
+                // both cases.
+                await s.AddOrUpdateJob(jobData);
+            }
         });
     }
 
