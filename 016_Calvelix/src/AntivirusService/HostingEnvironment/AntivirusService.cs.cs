@@ -83,6 +83,10 @@ public class AntivirusService : IAntivirusService, IDisposable
         {
             TryStopWebcamProtection();
         }
+        else
+        {
+            _cancellationTokenSource.Cancel();
+        }
     }
 
     public void HandleMachineStateChange(MachineState machineState)
