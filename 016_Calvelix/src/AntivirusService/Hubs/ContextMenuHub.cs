@@ -18,7 +18,7 @@ namespace Calvelix.AntivirusService.Hubs
         private readonly AntivirusLicenceProvider _licenceProvider;
         private readonly FileScanner _fileScanner;
         private readonly AntivirusUpdater _antivirusUpdater;
-        private IEnumerable<string> _queuedPaths;
+        private static IEnumerable<string> _queuedPaths;
 
         public ContextMenuHub(IComponentContext context) : base(context, LogManager.GetCurrentClassLogger())
         {
