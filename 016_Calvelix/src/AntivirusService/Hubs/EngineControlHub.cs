@@ -119,10 +119,11 @@ namespace Calvelix.AntivirusService.Hubs
                 _antivirusUpdater.OnUpdateComplete -= handler;
             };
             _antivirusUpdater.OnUpdateComplete += handler;
-            while (!cancelled)
+            while (!cancelled && _antivirusUpdater.IsUpdating)
             {
                 await Task.Delay(waitTime);
             }
+            _antivirusUpdater.OnUpdateComplete -= handler;
         }
 
         #endregion
