@@ -15,14 +15,25 @@ namespace Calvelix.AntivirusService.Hubs
     public class OnAccessHub : BaseHub<IOnAccessHub>
     {
         private readonly OnAccessScanner _onAccessScanner;
+        private static readonly object SubscriptionLock = new object();
+        private static OnAccessHub _subscribedHub;
 
         public OnAccessHub(IComponentContext context) : base(context, LogManager.GetCurrentClassLogger())
         {
             _onAccessScanner = context.Resolve<OnAccessScanner>();
-            // Subscriptions are added on every hub construction and never removed, so repeated
-            // instances stack handlers on the resolved scanner.
-            _onAccessScanner.OnMaliciousFileFound += OnAccessScannerOnOnMaliciousFileFound;
-            _onAccessScanner.OnFileBeingScanned += _onAccessScanner_OnFileBeingScanned;
+            // Only the most recently constructed hub stays subscribed; the previous instance's
+            // handlers are removed so they do not stack on the scanner.
+            lock (SubscriptionLock)
+            {
+                if (_subscribedHub != null)
+                {
+                    _subscribedHub._onAccessScanner.OnMaliciousFileFound -= _subscribedHub.OnAccessScannerOnOnMaliciousFileFound;
+                    _subscribedHub._onAccessScanner.OnFileBeingScanned -= _subscribedHub._onAccessScanner_OnFileBeingScanned;
+                }
+                _onAccessScanner.OnMaliciousFileFound += OnAccessScannerOnOnMaliciousFileFound;
+                _onAccessScanner.OnFileBeingScanned += _onAccessScanner_OnFileBeingScanned;
+                _subscribedHub = this;
+            }
         }
         
         public void StartOnAccessScanning(OnAccessScannerOptions options)
