@@ -30,7 +30,7 @@ namespace Calvelix.AntivirusService.Hubs
         /// </summary>
         private bool _retryAfterScanCompletion = false;
         
-        private DateTimeOffset? _lastUpdate;
+        private static DateTimeOffset? _lastUpdate;
 
         public UpdateHub(IComponentContext context) : base(context, LogManager.GetCurrentClassLogger())
         {
@@ -41,6 +41,20 @@ namespace Calvelix.AntivirusService.Hubs
             _updater.OnUpdateComplete += UpdaterOnOnUpdateComplete;
             _updater.OnUpdaterStateChanged += UpdaterOnOnUpdaterStateChanged;
             _scanner.OnFileScanComplete += ScannerOnOnFileScanComplete;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _updater.OnUpdateComplete -= UpdaterOnOnUpdateComplete;
+                _updater.OnUpdaterStateChanged -= UpdaterOnOnUpdaterStateChanged;
+                // An update deferred during a scan keeps its handler until the scan completes.
+                if (!_retryAfterScanCompletion)
+                    _scanner.OnFileScanComplete -= ScannerOnOnFileScanComplete;
+            }
+
+            base.Dispose(disposing);
         }
 
         private void UpdaterOnOnUpdateComplete(object sender, UpdaterResult updaterResult)
@@ -60,6 +74,7 @@ namespace Calvelix.AntivirusService.Hubs
         {
             if (_retryAfterScanCompletion)
             {
+                _scanner.OnFileScanComplete -= ScannerOnOnFileScanComplete;
                 // The returned task is not awaited; errors are logged and reported inside Update.
                 Update();
             }
