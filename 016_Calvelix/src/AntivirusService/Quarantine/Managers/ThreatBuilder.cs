@@ -136,7 +136,7 @@ namespace Calvelix.AntivirusService.Quarantine.Managers
                 return;
             }
 
-            string filePath = isArchive ? message.Archive.ArchivePath : message.FileName;
+            string filePath = isArchive ? message.Archive.ArchivePath : message.FilePath;
 
             // The threat is attributed to the most recent scan.
             Scan scan = await _scanRepository.GetLatestScan();
