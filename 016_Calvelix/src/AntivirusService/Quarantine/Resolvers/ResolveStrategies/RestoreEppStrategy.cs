@@ -31,9 +31,9 @@ namespace Calvelix.AntivirusService.Quarantine.Resolvers.ResolveStrategies
         {
             if (!await _quarantiner.TryRestore(threat.QuarantineItemId))
                 return Models.ResolveResult.UnknownError;
-            // Only the item id goes to TryRestore, so _restoreDirectory affects just the path
-            // stored in the exclusion.
-            var path = GetRestorePath(threat.Path);
+            // Only the item id goes to TryRestore, so the file returns to its original path,
+            // which is the path stored in the exclusion.
+            var path = threat.Path;
             await _scanExclusionRepository.AddOrUpdateExclusion(new Exclusion { FileName = Path.GetFileName(path), FilePath = path });
             return Models.ResolveResult.Success;
         }
