@@ -16,12 +16,12 @@ namespace Calvelix.AntivirusService.ScheduledScans
             _ = scheduledScan ?? throw new ArgumentException(@"Scheduled scan cannot be null");
             _ = compareAgainstScheduledScan ?? throw new ArgumentException(@"Scheduled scan cannot be null");
 
-            // Resolves to the private static overload, whose parameters are typed identically, so
+            // Delegates to the private static ComparePriority helper, which has a distinct name, so
             // it does not recurse.
-            return Compare(scheduledScan, compareAgainstScheduledScan);
+            return ComparePriority(scheduledScan, compareAgainstScheduledScan);
         }
 
-        private static int Compare(ScheduledScanQueueItem x, ScheduledScanQueueItem y)
+        private static int ComparePriority(ScheduledScanQueueItem x, ScheduledScanQueueItem y)
         {
             var scanTypeComparisonResult = CompareScanType(x, y);
             return scanTypeComparisonResult != 0
