@@ -154,7 +154,7 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Setup
             var windowsVersion = this.windowsVersionProvider.GetVersion();
             // Both the major version and the build must pass. For example, 10.0.17134 passes and
             // 6.3.9600 fails on the major version.
-            if (windowsVersion.Major >= 10 && windowsVersion.Build >= 1803)
+            if (windowsVersion.Major >= 10 && windowsVersion.Build >= 17134)
             {
                 return true;
             }
