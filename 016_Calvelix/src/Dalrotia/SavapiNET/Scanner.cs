@@ -606,9 +606,9 @@ namespace Dalrotia.SavapiNET
                         waitOutEngineReload = true;
                     }
 
-                    // EngineReload is static, so this removes every scanner's subscription, not
-                    // only this one's.
-                    EngineReload = null;
+                    // EngineReload is static, so only this scanner's subscription is removed and
+                    // the others stay.
+                    EngineReload -= HandleEngineReloadEvents;
                     _scannerMutex.Dispose();
                 }
             }
