@@ -26,15 +26,23 @@ namespace Dalrotia.SavapiNET
         {
             // Only one update runs at a time; a call made while the flag is set returns without
             // doing anything. The flag is cleared on a non-zero exit code, when the engine reload
-            // finishes, or when Savapi is not initialized.
+            // finishes, when Savapi is not initialized, or when verification or launch fails.
             if (Interlocked.CompareExchange(ref _updateRunning, 1, 0) != 0)
                 return;
-            string updaterPath = Path.Combine(Savapi.SavapiSdkBinPath, TextConstants.UpdaterFileName);
-            // The updater must carry a certificate whose subject contains the expected text, or it
-            // is never started.
-            if (!VerifySignature(updaterPath))
-                throw new InvalidProgramException(ExceptionMessages.InvalidProgramException);
-            UpdateEngine(updaterPath, TextConstants.UpdaterSubcommand);
+            try
+            {
+                string updaterPath = Path.Combine(Savapi.SavapiSdkBinPath, TextConstants.UpdaterFileName);
+                // The updater must carry a certificate whose subject contains the expected text, or it
+                // is never started.
+                if (!VerifySignature(updaterPath))
+                    throw new InvalidProgramException(ExceptionMessages.InvalidProgramException);
+                UpdateEngine(updaterPath, TextConstants.UpdaterSubcommand);
+            }
+            catch
+            {
+                Interlocked.Exchange(ref _updateRunning, 0);
+                throw;
+            }
         }
 
         public void UpdateEngine(string programPath, string parameters)
@@ -110,14 +118,21 @@ namespace Dalrotia.SavapiNET
         }
 
         /// <summary>
-        /// Any failure, such as an unsigned file, returns false. The subject is matched as a
-        /// substring.
+        /// Any failure, such as an unsigned file or an untrusted certificate, returns false. The
+        /// subject is matched as a substring.
         /// </summary>
         private static bool VerifySignature(string filePath)
         {
             try
             {
-                var certificate = X509Certificate.CreateFromSignedFile(filePath);
+                var certificate = new X509Certificate2(X509Certificate.CreateFromSignedFile(filePath));
+                // The certificate must chain to a trusted root; its validity period and revocation
+                // are not checked, so a signed updater stays valid after its certificate expires.
+                var chain = new X509Chain();
+                chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                chain.ChainPolicy.VerificationFlags = X509VerificationFlags.IgnoreNotTimeValid;
+                if (!chain.Build(certificate))
+                    return false;
                 return certificate.Subject.Contains(TextConstants.ExpectedSignatureSubject);
             }
             catch (Exception)
