@@ -286,6 +286,7 @@ namespace Dalrotia.SavapiNET
                 switch (ErrorData.ErrorLevel)
                 {
                     case ErrorLevel.Unknown:
+                    case ErrorLevel.Error:
                         return ((Status)ErrorData.Code).ToString();
                     case ErrorLevel.Warning:
                         return ((ScanWarnings)ErrorData.Code).ToString();
