@@ -67,7 +67,7 @@ namespace TelleRen.Core.Configuration {
 		private async Task ConfigureNetProtection()
 		{
 			_log.Info("Net Protection: Trying to start");
-			await _netProtectionClient.Stop();
+			await _netProtectionClient.Start();
 			_log.Info("Net Protection: Started");
 		}
 
