@@ -177,8 +177,13 @@ namespace TelleRen.Core.Scanning
 
         private void OnScanFinished(object sender, Dalrotia.EndpointProtection.ScanStatistic statistic)
         {
-            // Uses _scanState without a null check, so it assumes a scan has been started on this
-            // instance.
+            // Ignored unless a scan started on this instance is still active.
+            if (!IsScanning())
+            {
+                Logger.Warn("Not scanning, scan finished notification received.");
+                return;
+            }
+
             _scanState.UpdateToFinished(_timeProvider.NowUtc());
 
             OnScanFinished(_scanState, statistic);
