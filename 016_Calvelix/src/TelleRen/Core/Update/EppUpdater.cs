@@ -36,10 +36,11 @@ namespace TelleRen.Core.Update
                 {
                     var currentJob = lastUpdateJob;
 
-                    // A canceled run raises no event and leaves the current job unfinished, so its
-                    // waiters keep waiting.
+                    // A canceled run raises no event but still finishes the current job, so its
+                    // waiters are released.
                     if (result == UpdateResult.Canceled)
                     {
+                        currentJob.Finish();
                         return;
                     }
 
