@@ -183,7 +183,7 @@ namespace TelleRen.DeviceCommunication.Webcam.Clients
             lock (this.syncRoot)
             {
                 // Callbacks might call the Stop() method, which will close the connection themselves, so we should clear it only if needed
-                if (this.fileHandle.IsConnected)
+                if (ReferenceEquals(this.fileHandle, handle) && this.fileHandle.IsConnected)
                 {
                     this.CloseConnection();
                 }
