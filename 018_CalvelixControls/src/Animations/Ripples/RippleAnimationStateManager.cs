@@ -26,7 +26,7 @@ namespace Calvelix.Controls.Animations.Ripples
 
         public void Pause(bool shouldPause)
         {
-            _currentState!.Pause(shouldPause);
+            _currentState?.Pause(shouldPause);
         }
     }
 }
