@@ -34,7 +34,7 @@ public static class BehaviorInStyleAttacher
         var behaviors = Interaction.GetBehaviors(depObj);
         // Clearing first makes a new value replace the behaviours rather than add to them.
         behaviors.Clear();
-        ((IEnumerable)e.NewValue).Cast<Behavior>()
+        ((IEnumerable)e.NewValue ?? Enumerable.Empty<Behavior>()).Cast<Behavior>()
             .Select(b => (Behavior)b.Clone())
             .ForEach(b =>
             {
