@@ -69,7 +69,7 @@ public class DigitCharactersTextBoxBehavior : Behavior<TextBox>
 
 		// The selection is replaced by the new text. Example: text "12345" with two characters
 		// selected and "9" typed gives 5 - 2 + 1 = 4.
-		if (removeLength > 0 | paste) return text.Remove(caretIndex, removeLength).Length + newText.Length;
+		if (removeLength > 0 | paste) return text.Remove(AssociatedObject.SelectionStart, removeLength).Length + newText.Length;
 		// In overtype mode with the caret before the end, a character is replaced, so the length
 		// stays the same.
 		if (Keyboard.IsKeyToggled(Key.Insert) && caretIndex < text.Length) return text.Length;
