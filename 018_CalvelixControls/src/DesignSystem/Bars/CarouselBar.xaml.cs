@@ -47,11 +47,11 @@ public partial class CarouselBar
             return;
         }
 
-        // CurrentStep above TotalSteps throws here, so callers that update both values must raise
-        // TotalSteps first.
+        // CurrentStep above TotalSteps can occur while both values are being updated; the Steps list
+        // is rebuilt once the other value arrives.
         if (CurrentStep > TotalSteps)
         {
-            throw new ArgumentOutOfRangeException($"{nameof(TotalSteps)} = {TotalSteps} property is lower than {nameof(CurrentStep)} = {CurrentStep}.");
+            return;
         }
 
         Steps = GetSteps();

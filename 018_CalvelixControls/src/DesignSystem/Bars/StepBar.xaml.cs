@@ -44,7 +44,7 @@ public partial class StepBar
             return;
         }
 
-        // Unlike CarouselBar, an out-of-range CurrentStep is ignored quietly and the previous
+        // As in CarouselBar, an out-of-range CurrentStep is ignored quietly and the previous
         // Steps list stays in place.
         if (CurrentStep > TotalSteps)
         {
