@@ -20,7 +20,7 @@ public class ProductTypeToIconConverter : IMultiValueConverter
             
         // Values are matched by exact runtime type, so binding order does not matter. Two values
         // of the same type make ToDictionary throw.
-        var typeToObjectMap = value.ToDictionary(v => v.GetType(), v => v);
+        var typeToObjectMap = value.Where(v => v != null).ToDictionary(v => v.GetType(), v => v);
 
         // A missing value yields the type's default. A missing bool means the default icon, and a
         // missing brush sets Brush to null.
