@@ -226,5 +226,5 @@ public static class ListItemRegularProperties
 
     public static Visibility GetBadgeVisibility(DependencyObject obj) => (Visibility)obj.GetValue(BadgeVisibilityProperty);
 
-    public static void SetBadgeVisibility(DependencyObject obj, string value) => obj.SetValue(BadgeVisibilityProperty, value);
+    public static void SetBadgeVisibility(DependencyObject obj, string value) => obj.SetValue(BadgeVisibilityProperty, System.Enum.Parse(typeof(Visibility), value, true));
 }
