@@ -81,9 +81,10 @@ public partial class CalvelixDatePicker : UserControl
 
     private void SetInitialSelectedValues()
     {
-        // MinValue or a date past the last selectable year both count as unset and show dashes in
-        // all three fields.
-        if (SelectedDate == DateTime.MinValue || SelectedDate > GetMaxSelectableDate())
+        // MinValue, a date before tomorrow or a date past the last selectable year all count as
+        // unset and show dashes in all three fields.
+        if (SelectedDate == DateTime.MinValue || SelectedDate < GetTomorrowDate() ||
+            SelectedDate > GetMaxSelectableDate())
         {
             year.SelectedValue = Dash;
             month.SelectedValue = Dash;
@@ -330,9 +331,9 @@ public partial class CalvelixDatePicker : UserControl
 
     private static DateTime GetMaxSelectableDate()
     {
-        // Last selectable day is 31 December of tomorrow's year plus the range, e.g. tomorrow in
-        // 2030 gives 31 Dec 2033.
-        return new DateTime(GetTomorrowDate().Year + VisibleYearsRange, 12, 31);
+        // Last selectable day is 31 December of the last listed year, e.g. tomorrow in 2030 gives
+        // 31 Dec 2032.
+        return new DateTime(GetTomorrowDate().Year + VisibleYearsRange - 1, 12, 31);
     }
 
     private static IEnumerable<string> IntToDoubleDigitList(IEnumerable<int> intList)
