@@ -19,7 +19,7 @@ namespace Calvelix.Controls.Misc
         /// </summary>
         public static readonly DependencyProperty BackgroundFillProperty = DependencyProperty.Register("BackgroundFill",
             typeof(SolidColorBrush), typeof(MultiHopLocationDivider), 
-            new PropertyMetadata(new SolidColorBrush(new Color {A = 1, B = 197, G = 194, R = 193})));
+            new PropertyMetadata(new SolidColorBrush(new Color {A = 255, B = 197, G = 194, R = 193})));
         /// <summary>
         /// The default brush instance is shared by every divider that leaves this property unset.
         /// </summary>
