@@ -57,14 +57,20 @@ public partial class HyperlinkableTextBlock : TextBlock
     );
 
     /// <summary>
-    /// No change callback is registered, so a new value takes effect only at the next rebuild
-    /// triggered by another property.
+    /// Changing the value rebuilds the inlines.
     /// </summary>
     public static readonly DependencyProperty IsClickableProperty = DependencyProperty.Register(
         nameof(IsClickable),
         typeof(bool),
         typeof(HyperlinkableTextBlock),
-        new FrameworkPropertyMetadata(true)
+        new FrameworkPropertyMetadata(
+            true,
+            (sender, args) =>
+            {
+                var target = (HyperlinkableTextBlock)sender;
+                FormatText(target, target.HyperlinkableText);
+            }
+        )
     );
 
     private const string OpeningHyperlinkSymbol = "{";
