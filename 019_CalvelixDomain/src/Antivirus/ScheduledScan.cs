@@ -33,7 +33,7 @@ namespace Calvelix.Domain.Antivirus
             unchecked
             {
                 var hashCode = (int) Type;
-                hashCode = (hashCode * 397) ^ (Days != null ? Days.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ (Days != null ? Days.Aggregate(17, (h, d) => unchecked(h * 31 + (int) d)) : 0);
                 hashCode = (hashCode * 397) ^ (Time != null ? Time.GetHashCode() : 0);
                 return hashCode;
             }
