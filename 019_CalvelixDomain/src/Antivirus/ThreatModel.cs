@@ -20,8 +20,8 @@ namespace Calvelix.Domain.Antivirus
 
         public override int GetHashCode()
         {
-            // Throws if Name or ThreatPath is null, and also when ThreatPath's hash is zero.
-            return Name.GetHashCode() / ThreatPath.GetHashCode();
+            // Combines Name and ThreatPath; either may be null.
+            return HashCode.Combine(Name, ThreatPath);
         }
     }
 }
