@@ -140,11 +140,11 @@ public class IpSplitTunnelingManager :
 
     public async Task UpdateIpSplitTunneling(string[] websites)
     {
-        // The list is saved even while disconnected; it is applied to the client only when the
-        // state is Connected.
+        // The list is saved even while disconnected; it is applied to the client only when bypass
+        // is enabled and the state is Connected.
         await _settingsStorage.SaveSplitTunnelingWebsites(websites.ToList());
 
-        if (_currentState == VpnState.Connected)
+        if (_isWebsitesWhitelisterEnabled && _currentState == VpnState.Connected)
         {
             await _ipSplitTunnelingClient.EnableIpSplitTunneling(
                 websites,
