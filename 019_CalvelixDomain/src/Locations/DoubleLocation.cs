@@ -157,7 +157,7 @@ public class DoubleLocation : Location
     /// </summary>
     public override LocationType Type => LocationType.MultiHop;
 
-    public override int GetHashCode() => base.GetHashCode() ^ TransitLocation.Value.GetHashCode();
+    public override int GetHashCode() => Id.GetHashCode();
 
     public override bool Equals(object? obj)
     {
