@@ -23,7 +23,7 @@ namespace Calvelix.Domain.Locations
 		/// and OptimalType are not passed on, so copies start non-optimal.
 		/// </summary>
 		private Location(Location copy)
-			: this(copy.Id, copy.Name, copy.ConnectionName, copy.ConnectionIps, copy.Code, copy.Country, copy.Region, copy.Load, copy.IsCountryUnique, copy.Tags, copy.Type, copy.IsStatic, copy.WireguardPublicKey, copy.ExitLocationId, copy.IsRecent, copy.IsFavorite, copy.ResolvedIp, copy.Latency)
+			: this(copy.Id, copy.Name, copy.ConnectionName, copy.ConnectionIps, copy.Code, copy.Country, copy.Region, copy.Load, copy.IsCountryUnique, copy.Tags, copy.Type, copy.IsStatic, copy.WireguardPublicKey, copy.ExitLocationId, copy.IsRecent, copy.IsFavorite, copy.ResolvedIp, copy.Latency, copy.DedicatedIpId)
 		{
 		}
 
