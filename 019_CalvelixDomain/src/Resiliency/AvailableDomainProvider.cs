@@ -107,9 +107,9 @@ namespace Calvelix.Domain.Resiliency
                     return _cachedAvailableDomain;
                 }
 
-                // Any remaining cached value is reused without probing, so a fresh search happens
-                // only after ClearCache.
-                if (_cachedAvailableDomain != null)
+                // Any remaining cached value is reused without probing unless the caller reported
+                // it as unavailable.
+                if (_cachedAvailableDomain != null && string.IsNullOrWhiteSpace(unavailableDomain))
                 {
                     _logger.Info($"Using the cached domain: {_cachedAvailableDomain?.Url?.GetFirstTwoSymbols()}");
                     return _cachedAvailableDomain;
@@ -119,6 +119,8 @@ namespace Calvelix.Domain.Resiliency
                 var validatedDefaultDomain = await GetValidatedDefaultDomain();
                 if (validatedDefaultDomain != null)
                 {
+                    HostName = validatedDefaultDomain.HostName;
+                    HostNameCache.Add(HostName);
                     return validatedDefaultDomain;
                 }
 
