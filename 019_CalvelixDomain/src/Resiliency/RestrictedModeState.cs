@@ -242,6 +242,7 @@ public class RestrictedModeState : IRestrictedModeState,
 
             _isRestricted = value;
             SetIsRestrictedOrAreAllPortsBlocked();
+            SetShouldDecryptLocationEntries();
             RaiseRestrictedModeStateChangedEvent($"{nameof(IsRestricted)} updated to {_isRestricted}");
         }
     }
