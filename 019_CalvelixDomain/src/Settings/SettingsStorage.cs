@@ -381,10 +381,9 @@ namespace Calvelix.Domain.Settings
             CrashReportingChanged?.Invoke(this, settings.SendCrashReports);
             ExperimentHeadersChanged?.Invoke(this, settings.ExperimentsList);
             LocalNetworkAvailabilityChanged?.Invoke(this, settings.IsLocalNetworkEnabled);
-            // Throws CultureNotFoundException for an unknown culture name and
-            // ArgumentNullException if the name is null; GetCultureName guards null, but this does
-            // not.
-            LanguageChanged?.Invoke(this, new CultureInfo(settings.CultureName));
+            // Throws CultureNotFoundException for an unknown culture name; a null name falls back
+            // to the invariant culture, as GetCultureName does.
+            LanguageChanged?.Invoke(this, new CultureInfo(settings.CultureName ?? string.Empty));
             IpRotatingChanged?.Invoke(this, settings.IsIpRotatorEnabled);
             AntivirusReminderChanged?.Invoke(this, settings.AntivirusReminder);
             MaliciousNetworkDetectionSettingsChanged?.Invoke(this, settings.MaliciousNetworkDetectionSettings);
