@@ -318,6 +318,7 @@ public class VpnConnectionManager : IVpnConnectionManager, IActiveVpnConnectionP
 		catch (DomainException ex)
 		{
 			_isInteractivelyConnected = false;
+			UpdateToDisconnected(Option<Location>.None);
 			await _eventAggregator.PublishOnCurrentThreadAsync(new ConnectExceptionOccurred
 			{
 				Exception = ex
@@ -351,6 +352,7 @@ public class VpnConnectionManager : IVpnConnectionManager, IActiveVpnConnectionP
 
 	public async Task DisablePauseAsync()
 	{
+		VpnState stateBeforeResume = VpnState;
 		try
 		{
 			// Connecting is shown immediately while the service resumes; the real state follows
@@ -361,6 +363,7 @@ public class VpnConnectionManager : IVpnConnectionManager, IActiveVpnConnectionP
 		catch (Exception exception)
 		{
 			_logger.Error(exception, "Error on disabling VPN pause");
+			ChangeVpnState(stateBeforeResume, MostRecentLocation);
 		}
 	}
 
