@@ -335,6 +335,8 @@ public class AntivirusSetupProcessManager : IAntivirusSetupProcessManager
             if (installationFailureReason != FailureReason.None)
             {
                 notifier.InvokeFinishedWithFailure(installationFailureReason);
+
+                return;
             }
         }
 
