@@ -47,9 +47,8 @@ namespace Calvelix.Infrastructure
                 var unconstrainUrl = _constrainedUrl.UnconstrainUrl(url, cached.Url);
 
                 var additionalParams = await TryGetAdditionalParameters(additionalParameters, isEmailNeeded, isAuthHashNeeded);
-                // Path.Combine joins the URL and the query text, so the query is appended after a
-                // path separator rather than placed straight onto the URL.
-                var processInfo = new ProcessStartInfo(Path.Combine(unconstrainUrl, additionalParams)) { UseShellExecute = true };
+                // The query text is placed straight onto the URL.
+                var processInfo = new ProcessStartInfo(unconstrainUrl + additionalParams) { UseShellExecute = true };
                 Process.Start(processInfo);
             }
             catch (Win32Exception ex)
