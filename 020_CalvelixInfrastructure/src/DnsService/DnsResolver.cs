@@ -61,7 +61,8 @@ namespace Calvelix.Infrastructure.DnsService
                 _logger.Info($"{hostname} was resolved using {resolver?.GetName()} resolver.");
             
                 var hostEntry = await resolver.GetHostEntryAsync(hostname);
-                var ips = hostEntry?.AddressList?.Select(x => x.ToString()).ToList();
+                var ips = hostEntry?.AddressList?.Select(x => x.ToString()).ToList()
+                    ?? throw new ExternalAPIException(ExternalAPI.DNS_ERROR);
                 // Only the best resolver's results are cached; fallback results are not, so
                 // repeated calls try the best resolver again.
                 LogResolvedPair(hostname, ips);
@@ -77,7 +78,8 @@ namespace Calvelix.Infrastructure.DnsService
             {			
                 var defaultResolver = _resolverFactory.GetDefaultResolver();
                 var hostEntry = await defaultResolver.GetHostEntryAsync(hostname);
-                var ips = hostEntry?.AddressList?.Select(x => x.ToString()).ToList();
+                var ips = hostEntry?.AddressList?.Select(x => x.ToString()).ToList()
+                    ?? throw new ExternalAPIException(ExternalAPI.DNS_ERROR);
                 // Interpolating a list logs its type name, not the addresses.
                 _logger.Warn($"[BACKUP] '{hostname}' using default resolver resolved to '{ips}'");
                 return ips;
