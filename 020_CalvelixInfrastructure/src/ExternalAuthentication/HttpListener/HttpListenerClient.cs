@@ -137,9 +137,9 @@ namespace Calvelix.Infrastructure.ExternalAuthentication.HttpListener
             return uri.Query.TrimStart('?')
                 .Split(new[] { '&', ';' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(parameter => parameter.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries))
-                .GroupBy(parts => parts[0],
-                    parts => parts.Length > 2 ? string.Join("=", parts, 1, parts.Length - 1) :
-                        (parts.Length > 1 ? parts[1] : ""))
+                .GroupBy(parts => Uri.UnescapeDataString(parts[0]),
+                    parts => Uri.UnescapeDataString(parts.Length > 2 ? string.Join("=", parts, 1, parts.Length - 1) :
+                        (parts.Length > 1 ? parts[1] : "")))
                 .ToDictionary(grouping => grouping.Key, grouping => string.Join(",", grouping));
         }
 
@@ -149,16 +149,16 @@ namespace Calvelix.Infrastructure.ExternalAuthentication.HttpListener
 
             using var ms = new MemoryStream();
             var networkStream = client.GetStream();
-            // Stops as soon as no bytes are waiting, so only data already received is returned. It
-            // never waits for more.
-            while (networkStream.DataAvailable)
+            // Waits for the first bytes, then stops as soon as no more bytes are waiting, so only
+            // data already received after that is returned.
+            do
             {
                 var read = networkStream.Read(buffer, 0, buffer.Length);
 
                 if (read <= 0) break;
 
                 ms.Write(buffer, 0, read);
-            }
+            } while (networkStream.DataAvailable);
 
             return Encoding.UTF8.GetString(ms.ToArray());
         }
