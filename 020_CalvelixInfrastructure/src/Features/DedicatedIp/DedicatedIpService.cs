@@ -420,9 +420,9 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
 
         private async Task ImportTokenForDataSync(DedicatedIpSensitiveData data)
         {
-            // A non-anonymous record that has a token keeps it. Anonymous records are always
-            // refetched through GetInfo and inserted again, and data.Id takes the new row's id.
-            if (data.HasToken && !data.IsAnonymous)
+            // A record that has a token keeps it. Records without a token are fetched through
+            // GetInfo and inserted, and data.Id takes the new row's id.
+            if (data.HasToken)
             {
                 return;
             }
