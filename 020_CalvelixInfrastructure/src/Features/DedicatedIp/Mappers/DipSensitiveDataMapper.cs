@@ -82,8 +82,12 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp.Mappers
         /// <returns>The mapped service OpenVPN credentials.</returns>
         public static ServiceCredentials MapOpenVpnCredentials(this ServiceOpenVpnCredentials serviceCredentials)
         {
-            // Unlike the reverse overload this has no null check, so the caller must pass a
-            // non-null value.
+            // As in the reverse overload, a null input maps to null.
+            if (serviceCredentials == null)
+            {
+                return null!;
+            }
+
             return new ServiceCredentials
             {
                 Username = serviceCredentials.Username,
@@ -98,8 +102,13 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp.Mappers
         /// <returns>The mapped service keypair.</returns>
         public static Keypair MapWireguardKeyPair(this KeyPair keypair)
         {
-            // Same precondition: keypair must be non-null. The field names differ between the
+            // A null keypair maps to null. The field names differ between the
             // types: Private and Public against PrivateKey and PublicKey.
+            if (keypair == null)
+            {
+                return null!;
+            }
+
             return new Keypair
             {
                 Private = keypair.PrivateKey,
