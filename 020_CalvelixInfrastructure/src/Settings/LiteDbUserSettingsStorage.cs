@@ -239,7 +239,7 @@ namespace Calvelix.Infrastructure.Settings
                     doc[nameof(FeedbackEntry.Delay)],
                     doc[nameof(FeedbackEntry.ElapsedSeconds)],
                     doc[nameof(FeedbackEntry.Answered)],
-                    doc[nameof(FeedbackEntry.AllowContact)] ?? false,
+                    doc[nameof(FeedbackEntry.AllowContact)] is { IsNull: false } allowContactBson && allowContactBson.AsBoolean,
                     doc[nameof(FeedbackEntry.Satisfaction)] is { IsNull: false, AsInt32: var satisfaction } ? satisfaction : null,
                     doc[nameof(FeedbackEntry.Answer)],
                     doc[nameof(FeedbackEntry.Rejected)].IsNull ? doc[nameof(FeedbackEntry.Satisfaction)].IsNull : doc[nameof(FeedbackEntry.Rejected)].AsBoolean,
