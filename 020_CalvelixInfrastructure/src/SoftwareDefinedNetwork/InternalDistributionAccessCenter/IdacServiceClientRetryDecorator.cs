@@ -66,7 +66,7 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.InternalDistributionAcc
                                                          (int)sdnOptions.RequestRetryInterval.TotalMilliseconds,
                                                          ex => (ex is RpcException || ex is SdnException) && !cancellationToken.IsCancellationRequested,
                                                          (ex, msg) => LogException(ex),
-                                                         async () => await ExecuteSdnFunction(async () => await _innerClient.RerouteToSdnUnit(sdnUnit, cancellationToken)))
+                                                         async () => await ExecuteSdnFunction(async () => await _innerClient.RerouteToSdnUnit(sdnUnit, cancellationToken, sdnOptions)))
                                                    .FallbackIfAllRetriesFail(Option<ServerReply>.None);
             }
             catch (Exception ex)
