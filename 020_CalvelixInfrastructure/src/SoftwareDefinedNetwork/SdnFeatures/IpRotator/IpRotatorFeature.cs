@@ -52,9 +52,9 @@ public class IpRotatorFeature : SdnFeatureBase, IIpRotatorFeature
 
     protected override Task HandleCurrentSdnStatus(SdnStatus sdnStatus, Location location, CancellationToken cancellationToken)
     {
-        // Skips only when the status is not Enabled and the run was cancelled; otherwise the
-        // rotation time is updated.
-        if (sdnStatus.StatusReplyStatus != StatusReplyStatus.Enabled && cancellationToken.IsCancellationRequested)
+        // Only an Enabled status carries a rotation time; it is passed on even after
+        // cancellation.
+        if (sdnStatus.StatusReplyStatus != StatusReplyStatus.Enabled)
         {
             return Task.CompletedTask;
         }
