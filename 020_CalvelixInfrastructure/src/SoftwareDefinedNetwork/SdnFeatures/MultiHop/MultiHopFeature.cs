@@ -21,12 +21,12 @@ public class MultiHopFeature : SdnFeatureBase, IMultiHopFeature
     }
 
     /// <summary>
-    /// Applies when the location is multi-hop or has a transit location, and its connection name
-    /// differs from the transit's.
+    /// Applies when the location has a transit location and its connection name differs from the
+    /// transit's; a multi-hop location without one has no unit to route to.
     /// </summary>
     public bool IsFeatureAvailableInLocation(Option<Location> location) =>
         location.HasValue &&
-        (location.Value.Type == LocationType.MultiHop || location.Value.TransitLocation.HasValue) &&
+        location.Value.TransitLocation.HasValue &&
         location.Value.ConnectionName != location.Value.TransitLocation.Value.ConnectionName;
 
     public override string GetSdnUnit(Location location) => location.GetSdnUnit();
