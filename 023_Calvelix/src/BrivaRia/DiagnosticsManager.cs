@@ -308,11 +308,12 @@ namespace BrivaRia
 
         /// <summary>
         /// The name comes from the current local time in the current culture's format, with dots
-        /// replaced by underscores. It is placed beside the entry executable.
+        /// and characters not allowed in file names replaced by underscores. It is placed beside
+        /// the entry executable.
         /// </summary>
         private static string GetNoCompressionFileName()
         {
-            string batteryName = $"{DateTime.Now}".Replace(".", "_");
+            string batteryName = string.Join("_", $"{DateTime.Now}".Replace(".", "_").Split(Path.GetInvalidFileNameChars()));
             string exePath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location)
                              ?? Environment.SpecialFolder.ProgramFilesX86.ToString();
 
