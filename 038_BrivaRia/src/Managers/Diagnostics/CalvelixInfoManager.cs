@@ -17,7 +17,7 @@ namespace BrivaRia.Managers.Diagnostics
 
             // The argument that follows the first "--appdata" replaces userIdFromApp as the
             // reported id.
-            var appDataFlagFound = args.Any(x => x == "--appdata");
+            var appDataFlagFound = args.Any(x => x == "--appdata") && Array.IndexOf(args, "--appdata") < args.Length - 1;
             var userId = appDataFlagFound
                 ? args[Array.IndexOf(args, args.FirstOrDefault(x => x == "--appdata")) + 1]
                 : userIdFromApp;
