@@ -31,7 +31,7 @@ namespace BrivaRia.Managers.Diagnostics
             try
             {
                 using (var searcher = new ManagementObjectSearcher(
-                    new WqlObjectQuery("SELECT DisplayName, DisplayVersion FROM Win32_Product")))
+                    new WqlObjectQuery("SELECT Caption, Version FROM Win32_Product")))
                 {
                     foreach (var result in searcher.Get())
                     {
@@ -39,7 +39,7 @@ namespace BrivaRia.Managers.Diagnostics
                         // "Name | ".
                         if(result["Caption"] is string appName)
                         {
-                            var appVersion = result["DisplayVersion"] as string;
+                            var appVersion = result["Version"] as string;
                             appsOutput.Add(appName + " | " + appVersion);
                         }
                     }
