@@ -43,8 +43,8 @@ namespace BrivaRia.Managers.Network
             new Tool("netsh", "int ip show interface", "NetshIpShowInterface.log"),
             new Tool("netsh", "int tcp show global", "NetshTcpShowGlobal.log"),
             new Tool("netsh", "int tcp show supplemental", "NetshTcpShowSupplemental.log"),
-            new Tool("pktmon", "nicconfig list brief", "WmicNicConfigListBrief.log"),
-            new Tool("pktmon", "nic list brief", "WmicNicListBrief.log"),
+            new Tool("wmic", "nicconfig list brief", "WmicNicConfigListBrief.log"),
+            new Tool("wmic", "nic list brief", "WmicNicListBrief.log"),
             new Tool("pktmon", "start --comp all --pkt-size 0 --timeout 300 --capture", "PktmonCapture.log"),
             new Tool("pktmon", "start --etw", "PktmonEtw.log"),
             new Tool("pktmon", "--help", "Pktmom.log"),
@@ -61,9 +61,16 @@ namespace BrivaRia.Managers.Network
             // and uses its own provider, so the runs share no state.
             _tools.AsParallel().ForAll(tool =>
             {
-                tool.Output = _outputLogsProviderFactory.Create().GetLog(
-                    tool.Command,
-                    tool.Arguments);
+                try
+                {
+                    tool.Output = _outputLogsProviderFactory.Create().GetLog(
+                        tool.Command,
+                        tool.Arguments);
+                }
+                catch (System.Exception e)
+                {
+                    Logger.Error(e, "Failed to run {0} {1}", tool.Command, tool.Arguments);
+                }
             });
 
             // Appending happens only after ForAll returns and follows list order, so the log text
