@@ -14,8 +14,8 @@ namespace BrivaRia.Managers.Upload
 			{
 				await archive.AddFiles(logFilesPaths);
 
-				await archive.AddString("eventViewer.txt", string.Join("\n", diagnostics));
-				await archive.AddString("daemon-logs.txt", eventViewer);
+				await archive.AddString("daemon-logs.txt", string.Join("\n", diagnostics));
+				await archive.AddString("eventViewer.txt", eventViewer);
 			}
 
 			return destinationPath;
