@@ -52,7 +52,7 @@ namespace Calvelix.Domain.Locations
                  isFavorite,
                  resolvedIp)
         {
-            // Every constructor sets the entry location, and GetHashCode and ToString read
+            // Every constructor sets the entry location, and ToString reads
             // TransitLocation.Value relying on that.
             Guard.NotNull(transitLocation, "transitLocation");
 
@@ -136,7 +136,7 @@ namespace Calvelix.Domain.Locations
 
         public override int GetHashCode()
         {
-            return base.GetHashCode() ^ TransitLocation.Value.GetHashCode();
+            return Id.GetHashCode();
         }
 
         public override bool Equals(object obj)
