@@ -93,7 +93,7 @@ namespace Calvelix.Domain.Locations
 
         /// <summary>
         /// Copies through the main constructor, so the result is always a plain Location. A transit
-        /// location, IsOptimal, OptimalType and DedicatedIpId are not carried over.
+        /// location, IsOptimal and OptimalType are not carried over.
         /// </summary>
         private Location(Location copy)
             : this(copy.Id,
@@ -113,7 +113,8 @@ namespace Calvelix.Domain.Locations
                 copy.IsRecent,
                 copy.IsFavorite,
                 copy.ResolvedIp,
-                copy.Latency)
+                copy.Latency,
+                copy.DedicatedIpId)
         {
         }
 
