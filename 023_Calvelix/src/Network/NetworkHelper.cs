@@ -32,7 +32,7 @@ namespace Calvelix.Network
 
         /// <summary>
         /// Lists adapters that have a NetConnectionId, appear in at least one binding path token,
-        /// and whose .NET interface (matched by ServiceName) reports IPv6 support. Each result uses
+        /// and whose .NET interface (matched by GUID) reports IPv6 support. Each result uses
         /// the connection ID as Id and the manufacturer as Name.
         /// </summary>
         public static List<NetworkAdapter> GetAdaptersWithEnabledIp6()
@@ -42,7 +42,7 @@ namespace Calvelix.Network
             void GetNetIpProperties(INetCfg cfg)
             {
                 var adapters = NetworkInterface.GetAllNetworkInterfaces();
-                var mo = new ManagementObjectSearcher("Select Manufacturer, NetConnectionId, ServiceName from Win32_NetworkAdapter");
+                var mo = new ManagementObjectSearcher("Select Manufacturer, NetConnectionId, ServiceName, GUID from Win32_NetworkAdapter");
 
                 // ToList reads the tokens now, while cfg is initialized. The enumerators are lazy
                 // and must not be walked after Uninitialize.
@@ -73,7 +73,7 @@ namespace Calvelix.Network
                     }
 
                     // A missing interface yields null, which counts as no IPv6 support.
-                    if (adapters.FirstOrDefault(x => x.Id == (string)queryObj["ServiceName"])?
+                    if (adapters.FirstOrDefault(x => string.Equals(x.Id, (string)queryObj["GUID"], StringComparison.OrdinalIgnoreCase))?
                             .Supports(NetworkInterfaceComponent.IPv6) != true)
                     {
                         continue;
