@@ -251,7 +251,7 @@ public class VpnConnection : IVpnConnection
             {
                 LogActionStarted("disconnecting");
 
-                _context.SetIsStateChangeExpected(false);
+                _context.SetIsStateChangeExpected(true);
 
                 SetReasonAndIntent(connectionReason, connectionChangeIntent);
                 SetDisconnectionTransaction(connectionReason, connectionChangeIntent);
