@@ -163,7 +163,11 @@ public class CompositeProtocolStrategy : IVpnProtocolStrategy
                 // After a failed connect, the next protocol is only initialized here; its connect
                 // attempt is made by the caller, not by this loop, whose next pass calls Connect
                 // on it.
-                await InitializeUntilFirstSuccess();
+                var initializeResult = await InitializeUntilFirstSuccess();
+                if (initializeResult.IsFailed && _currentProtocol is not null)
+                {
+                    EnsureResultIsSuccess(initializeResult, "Failed to initialize all protocols");
+                }
             },
             "connect");
 
