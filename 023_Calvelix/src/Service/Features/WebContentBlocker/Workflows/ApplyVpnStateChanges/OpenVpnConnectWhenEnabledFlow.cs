@@ -34,7 +34,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateCha
 
         public bool HasConditionsForWorkflow(VpnState vpnState, VpnProtocol? protocol, WebContentBlockerSettings settings)
         {
-            var hasValidVpnState = vpnState == VpnState.Disconnected;
+            var hasValidVpnState = vpnState == VpnState.Connected;
             // Pattern binds as "protocol.Value is (TCPOpenVPN or UDPOpenVPN)", so both OpenVPN
             // variants match and a null protocol never does.
             var isOpenVpnProtocol = protocol.HasValue && protocol.Value is VpnProtocol.OpenVpnTcp or VpnProtocol.OpenVpnUdp;
