@@ -30,7 +30,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplyVpnStateCha
         {
             // Requires an exact WireGuard protocol; a null protocol or any OpenVPN variant does
             // not match.
-            return vpnState == VpnState.Disconnected && protocol == VpnProtocol.WireGuard && settings.IsEnabled;
+            return vpnState == VpnState.Connected && protocol == VpnProtocol.WireGuard && settings.IsEnabled;
         }
 
         public async Task<ApplyVpnStateChangesContext> CreateContext(WebContentBlockerSettings settings)
