@@ -12,6 +12,6 @@ public class WireguardDisconnectWhenEnabledFlow : IApplyVpnStateChangesWorkflow
   public bool HasConditionsForWorkflow(VpnConnectionStateChanged vpnState, WebContentBlockerSettings settings)
   {
     // Settings are not null-checked, so they must be present.
-    return vpnState != null && vpnState.NewState == VpnState.Disconnected && vpnState.Protocol == VpnProtocol.Wireguard && settings.IsEnabled;
+    return vpnState != null && vpnState.NewState == VpnState.Disconnected && vpnState.Protocol == VpnProtocol.WireGuard && settings.IsEnabled;
   }
 }
