@@ -182,7 +182,7 @@ public class UpdateNetworkAdapterProfilesStep(INetworkAdapterConfigurationReposi
         NetworkAdapterProfileConfiguration oldOldProfile)
     {
         List<NetworkAdapterProfileConfiguration>? networkAdapterProfiles = SynchronizeNetworkAdapterProfiles(
-            currentNetworkAdapterConfiguration.ProfilesConfigurations, newProfile, oldOldProfile);
+            currentNetworkAdapterConfiguration.ProfilesConfigurations.ToList(), newProfile, oldOldProfile);
         return currentNetworkAdapterConfiguration with
         {
             PreferredDnsIpAddressIpv4 = GetNewPreferredDns(newProfile?.NameServers),
