@@ -100,13 +100,14 @@ public class LeakProtection : ILeakProtection, IHandle<AppSplitTunnelStatusChang
 	{
 		LogAppSplitTunnelStatusChanged(message);
 
-		// When split tunneling turns off, both app lists are cleared and protection is rebuilt,
-		// then the message's app list is applied and protection is rebuilt a second time.
+		// When split tunneling turns off, both app lists are cleared and protection is rebuilt
+		// once, without applying the message's app list.
 		if (!message.IsOn)
 		{
 			_routedThroughVpnApps = Array.Empty<string>();
 			_whiteListedApps = Array.Empty<string>();
 			await RestartLeakProtections();
+			return;
 		}
 
 		// Reverse mode fills only the routed-through-VPN list and normal mode only the whitelist,
