@@ -62,6 +62,7 @@ namespace Calvelix.Service.Hubs
             _logger.Info("Enabling vpn pause...");
             using (await _asyncLock.LockAsync())
             {
+                var isConnectionPaused = false;
                 try
                 {           
                     await SetState(PauseStates.IsPausing);
@@ -79,6 +80,8 @@ namespace Calvelix.Service.Hubs
                         return;
                     }
 
+                    isConnectionPaused = true;
+
                     // The end time is saved only after the connection accepted the pause; a failed
                     // attempt leaves the stored value untouched.
                     await _settingsRepository.SavePauseVpnEnd(_timeProvider.NowUtc().Add(duration));
@@ -86,6 +89,12 @@ namespace Calvelix.Service.Hubs
                 catch (Exception e)
                 {                    
                     _logger.Error(e, PauseVpnErrorMessage);
+                    // Once the connection has taken the pause, the timer stays on to resume it.
+                    if (!isConnectionPaused)
+                    {
+                        _countdownTimer.Stop();
+                        await SetState(PauseStates.Resumed);
+                    }
                     PublishPauseVpnFailed();
                 }
             }
