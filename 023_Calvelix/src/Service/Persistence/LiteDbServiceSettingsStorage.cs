@@ -233,10 +233,12 @@ namespace Calvelix.Service.Persistence
                     { "IsFavorite", m.IsFavorite },
                     { "Id", m.Id },
                     { "WireguardPublicKey", m.WireguardPublicKey },
+                    { "IsServerlessMultihop", m.IsServerlessMultihop },
                 };
                 // TransitLocation is written only when set; its presence is what marks a double
                 // location on read.
                 if (m.TransitLocation.HasValue) doc.Add("TransitLocation", BsonMapper.Global.ToDocument(m.TransitLocation.Value));
+                if (m is DoubleLocation doubleLocation) doc.Add("ServerlessMultihopId", doubleLocation.ServerlessMultihopId);
 
                 return doc;
             }, deserialize: (bson) =>
