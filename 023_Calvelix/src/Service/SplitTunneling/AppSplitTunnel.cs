@@ -168,9 +168,9 @@ namespace Calvelix.Service.SplitTunneling
             {
                 foreach (var drive in DriveInfo.GetDrives().Where(d => d.DriveType == DriveType.Fixed))
                 {
-                    // Each fixed drive yields one entry per search pattern, so two fixed drives
-                    // give four entries.
-                    driveNames.AddRange(_searchPatterns.Select(pattern => Path.Combine(drive.Name, pattern)));
+                    // Each fixed drive yields one entry, its root folder, so two fixed drives
+                    // give two entries.
+                    driveNames.Add(drive.Name);
                 }
 
                 return driveNames;
@@ -179,8 +179,8 @@ namespace Calvelix.Service.SplitTunneling
             {
                 Logger.Error("Error getting drive names", ex);
 
-                // If drives cannot be listed, only the C: root is used, with the same patterns.
-                return _searchPatterns.Select(pattern => Path.Combine("c:\\", pattern)).ToList();
+                // If drives cannot be listed, only the C: root is used.
+                return new List<string> {"c:\\"};
             }
         }
 
