@@ -44,7 +44,7 @@ namespace Calvelix.Service.VPN.Wireguard
             {
                 // Once retries are exhausted, the last non-Up state is returned rather than
                 // thrown, which is why a Down state ends up as a failure below.
-                var adapterState = await detectionPolicy.ExecuteAsync(async (ctx) => await _networkAdapterProvider.GetWireguardAdapterStateAsyncEx(ifAbsentReturn: NetworkAdapterState.NotFound, cancellationToken), contextForPolicy);
+                var adapterState = await detectionPolicy.ExecuteAsync(async (ctx) => await GetAdapterStateWithTimeoutAsync((TimeSpan)ctx[ContextTimeoutKey], cancellationToken), contextForPolicy);
                 if (adapterState is NetworkAdapterState.Up)
                 {
                     _logger.Info("WireGuard adapter found");
@@ -63,6 +63,20 @@ namespace Calvelix.Service.VPN.Wireguard
             {
                 _logger.Error("Wireguard adapter detection was canceled");
                 return Result.Fail(new ExceptionalError(e));
+            }
+        }
+
+        private async Task<NetworkAdapterState> GetAdapterStateWithTimeoutAsync(TimeSpan timeout, CancellationToken cancellationToken)
+        {
+            using var timeoutSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+            timeoutSource.CancelAfter(timeout);
+            try
+            {
+                return await _networkAdapterProvider.GetWireguardAdapterStateAsyncEx(ifAbsentReturn: NetworkAdapterState.NotFound, timeoutSource.Token);
+            }
+            catch (OperationCanceledException e) when (!cancellationToken.IsCancellationRequested)
+            {
+                throw new TimeoutException("WireGuard adapter state check timed out", e);
             }
         }
 
