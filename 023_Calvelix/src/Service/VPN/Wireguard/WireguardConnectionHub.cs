@@ -175,6 +175,11 @@ namespace Calvelix.Service.VPN.Wireguard
                 catch (Exception ex)
                 {
                     _logger.Error(ex);
+                    if (newReconnectingStateEnabled)
+                    {
+                        await NotifyWireGuardErrorOccurred(ex);
+                        await Disconnect();
+                    }
                     return;
                 }
                 await RemoveWireguardPhantomDevices();
