@@ -55,12 +55,12 @@ namespace Calvelix.Vpn
 
         public async Task Connect(OpenVpnConnection connection)
         {
+            VerifyArgs.NotNull(connection, nameof(connection));
+
             if (File.GetAttributes(connection.OpenVpnConfigPath) != (FileAttributes.Offline | FileAttributes.Temporary | FileAttributes.Hidden))
             {
                 throw new OpenVpnException(nameof(File.GetAttributes));
             }
-
-            VerifyArgs.NotNull(connection, nameof(connection));
 
             // Any monitor left from an earlier connection is stopped first, so at most one monitor
             // task runs at a time.
