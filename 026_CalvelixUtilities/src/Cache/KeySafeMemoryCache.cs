@@ -3,8 +3,8 @@ using Microsoft.Extensions.Caching.Memory;
 namespace Calvelix.Utilities.Cache;
 
 /// <summary>
-/// Each key gets the type name as a prefix, so caches for different T can share one inner cache
-/// without collisions: key 42 with T named User becomes "User_42".
+/// Each key gets the full type name as a prefix, so caches for different T can share one inner cache
+/// without collisions: key 42 with T named Models.User becomes "Models.User_42".
 /// </summary>
 public class KeySafeMemoryCache<T> : IMemoryCache<T>
     where T : class
@@ -15,7 +15,7 @@ public class KeySafeMemoryCache<T> : IMemoryCache<T>
     public KeySafeMemoryCache(IMemoryCache innerMemoryCache)
     {
         _innerMemoryCache = innerMemoryCache;
-        _cacheKeyPrefix = typeof(T).Name;
+        _cacheKeyPrefix = typeof(T).FullName ?? typeof(T).Name;
     }
 
     /// <summary>
