@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 
 namespace Calvelix.Utilities.FileSystem;
 
@@ -45,7 +46,7 @@ public static class ShortcutPathParser
         
         // Reads up to the end of LinkInfo, leaving out the final 2 bytes.
         var remainingBytes = fileInfoLength + fileInfoStartPosition - stream.Position - 2;
-        targetPath = new string(reader.ReadChars((int)remainingBytes));
+        targetPath = SystemAnsiEncoding().GetString(reader.ReadBytes((int)remainingBytes));
 
         // When a double null is found, text before it is joined with the text that follows the
         // null after the next "\\" pair.
@@ -59,5 +60,10 @@ public static class ShortcutPathParser
         targetPath = targetPath[..firstNullCharIdx] + targetPath[slashWithoutSlashIdx..];
 
         return targetPath;
+    }
+
+    private static Encoding SystemAnsiEncoding()
+    {
+        return CodePagesEncodingProvider.Instance.GetEncoding(0) ?? Encoding.Default;
     }
 }
