@@ -40,6 +40,17 @@ public class TraceableServiceController : ServiceController, ITraceableServiceCo
     /// </summary>
     private readonly ConcurrentDictionary<ServiceControllerStatus, Task?> _tasks = new();
     private readonly List<ServiceControllerStatus> _statuses = GetServiceControllerStatuses();
+    private readonly CancellationTokenSource _cancellation = new();
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing)
+        {
+            _cancellation.Cancel();
+        }
+
+        base.Dispose(disposing);
+    }
 
     protected virtual void OnStatusChanged(TraceableServiceStatusEventArgs e)
     {
@@ -67,9 +78,24 @@ public class TraceableServiceController : ServiceController, ITraceableServiceCo
 
         _tasks[status] = Task.Run(() =>
         {
-            // WaitForStatus without a timeout blocks this pool thread until the status is reached,
-            // possibly indefinitely.
-            WaitForStatus(status);
+            // Waits in short slices until the status is reached or the controller is disposed.
+            while (!_cancellation.IsCancellationRequested)
+            {
+                try
+                {
+                    WaitForStatus(status, TimeSpan.FromMilliseconds(250));
+                    break;
+                }
+                catch (System.ServiceProcess.TimeoutException)
+                {
+                }
+            }
+
+            if (_cancellation.IsCancellationRequested)
+            {
+                return;
+            }
+
             OnStatusChanged(new TraceableServiceStatusEventArgs(status));
             // Re-arms waits for every status other than the new one, so the status just reached
             // gets a fresh wait after it changes again.
