@@ -23,9 +23,9 @@ namespace Calvelix.Infrastructure.Communication.SignalR.HubProxies
         private readonly ManualResetEventSlim _availabilityEvent = new ManualResetEventSlim(false);
 
         /// <summary>
-        /// This is always true, so WaitUntilAvailable never actually waits on the event.
+        /// Cleared on disconnect, so WaitUntilAvailable then waits on the event.
         /// </summary>
-        private readonly bool _isAvailable = true;
+        private volatile bool _isAvailable = true;
 
         public TolerantHubProxy(IHubProxy innerProxy,
             IServiceHubConnection antivirusConnection)
@@ -151,9 +151,11 @@ namespace Calvelix.Infrastructure.Communication.SignalR.HubProxies
             if (connectionChanged.IsConnected)
             {
                 _availabilityEvent.Set();
+                _isAvailable = true;
             }
             else
             {
+                _isAvailable = false;
                 _availabilityEvent.Reset();
             }
         }
