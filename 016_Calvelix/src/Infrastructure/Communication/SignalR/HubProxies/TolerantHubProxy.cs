@@ -28,7 +28,7 @@ namespace Calvelix.Infrastructure.Communication.SignalR.HubProxies
         /// OnAntivirusConnectionChanged.
         /// </summary>
         private readonly ManualResetEventSlim connected = new ManualResetEventSlim();
-        private readonly bool debounce = true;
+        private volatile bool debounce = true;
 
         public TolerantHubProxy(
             IHubProxy innerProxy,
@@ -140,7 +140,7 @@ namespace Calvelix.Infrastructure.Communication.SignalR.HubProxies
 
         private async Task<bool> Connected()
         {
-            // Short-circuits: while debounce is true the wait on the connected event never runs.
+            // Short-circuits: while connected the wait on the connected event does not run.
             return this.debounce || await this.connected.WaitAsync(5000);
         }
 
@@ -149,9 +149,11 @@ namespace Calvelix.Infrastructure.Communication.SignalR.HubProxies
             if (connectionChangedArgs.IsConnected)
             {
                 this.connected.Set();
+                this.debounce = true;
             }
             else
             {
+                this.debounce = false;
                 this.connected.Reset();
             }
         }
