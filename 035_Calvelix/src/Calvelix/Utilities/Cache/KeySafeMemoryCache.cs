@@ -5,7 +5,7 @@ using ICachingMemoryCache = Microsoft.Extensions.Caching.Memory.IMemoryCache;
 namespace Calvelix.Utilities.Cache
 {
     /// <summary>
-    /// Prefixes keys with T's name, so caches for different T can share one inner cache without
+    /// Prefixes keys with T's full name, so caches for different T can share one inner cache without
     /// collisions.
     /// </summary>
     public class KeySafeMemoryCache<T> : IMemoryCache<T>
@@ -18,7 +18,7 @@ namespace Calvelix.Utilities.Cache
         public KeySafeMemoryCache(ICachingMemoryCache innerMemoryCache)
         {
             _innerMemoryCache = innerMemoryCache;
-            _typeName = typeof(T).Name;
+            _typeName = typeof(T).FullName ?? typeof(T).Name;
         }
 
         /// <summary>
@@ -44,8 +44,8 @@ namespace Calvelix.Utilities.Cache
         }
 
         /// <summary>
-        /// Keys are formatted to text, and only T's simple name is used, so same-named types in
-        /// different namespaces share keys.
+        /// Keys are formatted to text with T's full name, so same-named types in different
+        /// namespaces do not share keys.
         /// </summary>
         private string CreateSafeKey(object key)
         {
