@@ -35,7 +35,8 @@ namespace Calvelix.Utilities.FileSystem
 
                 // Reads from the path start up to two bytes before this block ends.
                 long lengthPath = linkInfoSize + positionArguments - stream.Position - 2;
-                string filePath = new string(br.ReadChars((int)lengthPath));
+                string filePath = (System.Text.CodePagesEncodingProvider.Instance.GetEncoding(0) ?? System.Text.Encoding.Default)
+                    .GetString(br.ReadBytes((int)lengthPath));
 
                 // With a NUL, the text before the first NUL is joined with the text after a later
                 // NUL. Without one, everything read is returned.
