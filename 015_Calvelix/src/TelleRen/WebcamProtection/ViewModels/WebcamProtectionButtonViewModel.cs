@@ -74,6 +74,7 @@ public class WebcamProtectionButtonViewModel :
         // Assigns a whole translation object rather than text, keeping the label in the current
         // language.
         StatusTranslation = isOn ? _onTranslation : _offTranslation;
+        NotifyOfPropertyChange(nameof(StatusTranslation));
     }
 
     private async Task Open()
