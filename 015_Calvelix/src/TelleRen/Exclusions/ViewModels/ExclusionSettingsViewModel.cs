@@ -112,9 +112,9 @@ public class ExclusionSettingsViewModel : AppScreen, IWithHeader, IWithFooter
 
     private static string GetDirectoryName(string path)
     {
-        // With a trailing separator GetFileName returns empty, so the name falls back to the path
-        // without it; e.g. "C:\" gives "C:".
-        var fileName = Path.GetFileName(path);
+        // GetFileName reads the path without its trailing separator; where that still gives no
+        // name the path without it is used, e.g. "C:\" gives "C:".
+        var fileName = Path.GetFileName(path.EnsureEndsWithoutDirectorySeparator());
 
         if (!string.IsNullOrWhiteSpace(fileName))
         {
