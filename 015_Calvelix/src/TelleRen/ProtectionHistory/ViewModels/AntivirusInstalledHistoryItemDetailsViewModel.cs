@@ -26,7 +26,7 @@ public class AntivirusInstalledHistoryItemDetailsViewModel : AppScreen, IWithHea
         : base(eventAggregator, analyticsController)
     {
         _appNavigator = appNavigator;
-        // The time is used as stored, not converted to local time.
+        // model.Time is converted to local time before formatting, like the list entry's Description.
         HeaderModel = CreateNavigationScreenHeaderModel(model.Time);
         FooterModel = CreateNavigationScreenFooterModel();
     }
@@ -36,13 +36,13 @@ public class AntivirusInstalledHistoryItemDetailsViewModel : AppScreen, IWithHea
     public NavigationScreenHeaderModel HeaderModel { get; }
 
     /// <summary>
-    /// Header date uses invariant "D", e.g. "Monday, 15 June 2009".
+    /// Header date uses "D" in the interface culture, e.g. "Monday, 15 June 2009".
     /// </summary>
     private NavigationScreenHeaderModel CreateNavigationScreenHeaderModel(DateTime restartTime)
     {
         return new NavigationScreenHeaderModel
         {
-            HeaderText = GetTranslation("Antivirus_ProtectionHistory_Installed_Details_Header", restartTime.ToString("D", System.Globalization.CultureInfo.InvariantCulture))
+            HeaderText = GetTranslation("Antivirus_ProtectionHistory_Installed_Details_Header", restartTime.ToLocalTime().ToString("D", System.Globalization.CultureInfo.CurrentUICulture))
         };
     }
 
