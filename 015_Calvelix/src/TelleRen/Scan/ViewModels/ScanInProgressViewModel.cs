@@ -10,6 +10,7 @@ using TelleRen.Threats;
 using TelleRen.Threats.Events;
 using TelleRen.Threats.Models;
 using Calvelix.AntivirusService.Contracts.Scanning.Events;
+using Calvelix.AntivirusService.Contracts.Scanning.Models;
 using Calvelix.AntivirusService.Contracts.Threats.Events;
 using Calvelix.Application;
 using Calvelix.Application.Languages;
@@ -175,7 +176,7 @@ namespace TelleRen.Scan.ViewModels
         internal override Task ScreenOpened()
         {
             RefreshThreatCount();
-            UpdateScanStatus(ScanDataModel.IsScanInProgress);
+            UpdateScanStatus(ScanDataModel.ScanState != InitializationStep.Scanning);
             return Task.CompletedTask;
         }
 
