@@ -45,9 +45,10 @@ namespace Calvelix.Vpn.ServiceRestart.ViewModels
         
         public Task HandleAsync(VpnServiceAvailabilityChanged message, CancellationToken cancellationToken)
         {
-            // A reconnect does not reset the flag; once set, it stays true for this instance.
+            // A reconnect clears the flag.
             if (message.IsConnected)
             {
+                HasServiceRestartFailed.Value = false;
                 return Task.CompletedTask;
             }
 
