@@ -18,17 +18,29 @@ namespace Calvelix.AntivirusService.Hubs
     {
         private readonly FileScanner _fileScanner;
         private readonly ExceptedPathsProvider _exceptedPathsProvider;
+        private static readonly object SubscriptionLock = new object();
+        private static FileScannerHub _subscribedHub;
 
         public FileScannerHub(IComponentContext context) : base(context, LogManager.GetCurrentClassLogger())
         {
             _fileScanner = context.Resolve<FileScanner>();
             _exceptedPathsProvider = context.Resolve<ExceptedPathsProvider>();
 
-            // Handlers are attached per hub instance and never detached, so each new hub instance
-            // adds another subscription to the resolved scanner.
-            _fileScanner.OnThreatFound += FileScannerOnOnThreatFound;
-            _fileScanner.OnFileScanComplete += FileScannerOnOnFileScanComplete;
-            _fileScanner.OnFileScan += FileScannerOnOnFileScan;
+            // Only the most recently constructed hub stays subscribed; the previous instance's
+            // handlers are removed so they do not stack on the scanner.
+            lock (SubscriptionLock)
+            {
+                if (_subscribedHub != null)
+                {
+                    _subscribedHub._fileScanner.OnThreatFound -= _subscribedHub.FileScannerOnOnThreatFound;
+                    _subscribedHub._fileScanner.OnFileScanComplete -= _subscribedHub.FileScannerOnOnFileScanComplete;
+                    _subscribedHub._fileScanner.OnFileScan -= _subscribedHub.FileScannerOnOnFileScan;
+                }
+                _fileScanner.OnThreatFound += FileScannerOnOnThreatFound;
+                _fileScanner.OnFileScanComplete += FileScannerOnOnFileScanComplete;
+                _fileScanner.OnFileScan += FileScannerOnOnFileScan;
+                _subscribedHub = this;
+            }
         }
 
         public void StartFileScan(List<string> folders)
