@@ -219,9 +219,9 @@ public class ManualScanner : IManualScanner
     private void OnScanFinished(object sender, ScanStatistic statistic)
     {
         var context = _context;
-        if (context is null)
+        if (context is null || !context.ScanState.IsScanning)
         {
-            _logger.Warn("No scan was started, scan finished notification received.");
+            _logger.Warn("Not scanning, scan finished notification received.");
             return;
         }
 
