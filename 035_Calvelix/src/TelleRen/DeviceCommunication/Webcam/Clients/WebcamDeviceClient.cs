@@ -284,7 +284,7 @@ namespace TelleRen.DeviceCommunication.Webcam.Clients
             {
                 // Stop may already have closed the connection. Otherwise this thread closes it so
                 // Start can reconnect.
-                if (connection.IsConnected)
+                if (ReferenceEquals(connection, fileHandle) && connection.IsConnected)
                 {
                     CloseConnection();
                 }
