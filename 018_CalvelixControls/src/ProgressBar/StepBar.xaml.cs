@@ -58,11 +58,11 @@ namespace Calvelix.Controls.ProgressBar
 			// recursion.
 			if (e.Property != TotalStepsProperty && e.Property != CurrentStepProperty) return;
 
-			// Throws as soon as CurrentStep exceeds TotalSteps. When both grow, set TotalSteps
-			// first: with TotalSteps 3, setting CurrentStep to 4 throws.
+			// CurrentStep above TotalSteps can occur while both values are being updated; the Steps
+			// list is rebuilt once the other value arrives.
 			if (CurrentStep > TotalSteps)
 			{
-				throw new ArgumentOutOfRangeException($"{nameof(TotalSteps)} = {TotalSteps} property is lower than {nameof(CurrentStep)} = {CurrentStep}.");
+				return;
 			}
 
 			Steps = GetSteps();
