@@ -111,9 +111,9 @@ namespace Calvelix.Domain.Settings
             CrashReportsChanged?.Invoke(this, settings.SendCrashReports);
             ExperimentsListChanged?.Invoke(this, settings.ExperimentsList);
             IsLocalNetworkEnabledChanged?.Invoke(this, settings.IsLocalNetworkEnabled);
-            // An unknown culture name throws CultureNotFoundException, and a null name throws
-            // ArgumentNullException, before the remaining events are raised.
-            InterfaceLanguageChanged?.Invoke(this, new CultureInfo(settings.CultureName));
+            // An unknown culture name throws CultureNotFoundException before the remaining events
+            // are raised; a null name falls back to the invariant culture.
+            InterfaceLanguageChanged?.Invoke(this, new CultureInfo(settings.CultureName ?? string.Empty));
             IpRotatorChanged?.Invoke(this, settings.IsIpRotatorEnabled);
             AntivirusReminderChanged?.Invoke(this, settings.AntivirusReminder);
             MaliciousNetworkDetectionSettingChanged?.Invoke(this, settings.MaliciousNetworkDetectionSettings);
