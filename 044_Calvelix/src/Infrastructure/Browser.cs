@@ -43,7 +43,7 @@ namespace Calvelix.Infrastructure
                 string link = await ComposeLink(additionalParameters, isEmailNeeded, isAuthHashNeeded);
                 // The link is only the query part. It starts with the first query symbol when
                 // anything is added and is empty otherwise.
-                Process.Start(Path.Combine(resourcesDirectory, link));
+                Process.Start(resourcesDirectory + link);
             }
             catch (Win32Exception ex)
             {
