@@ -123,7 +123,7 @@ namespace Calvelix.Infrastructure.ExternalAuthentication.HttpListener
             return uri.Query.TrimStart('?')
                 .Split(new [] {'&', ';'}, StringSplitOptions.RemoveEmptyEntries)
                 .Select(x => x.Split(new[] {'='}, StringSplitOptions.RemoveEmptyEntries))
-                .GroupBy(g => g[0], g => g.Length > 2 ? string.Join("=", g, 1, g.Length - 1) : g.Length > 1 ? g[1] : "")
+                .GroupBy(g => Uri.UnescapeDataString(g[0]), g => Uri.UnescapeDataString(g.Length > 2 ? string.Join("=", g, 1, g.Length - 1) : g.Length > 1 ? g[1] : ""))
                 .ToDictionary(g => g.Key, g => string.Join(",", g));
         }
 
@@ -138,14 +138,13 @@ namespace Calvelix.Infrastructure.ExternalAuthentication.HttpListener
             {
                 var stream = browserClient.GetStream();
 
-                // Reads only bytes already received, and yields an empty string if none have
-                // arrived.
-                while (stream.DataAvailable)
+                // Waits for the first bytes, then reads only bytes already received after them.
+                do
                 {
                     var read = stream.Read(buffer, 0, buffer.Length);
                     if (read <= 0) break;
                     memBuffer.Write(buffer, 0, read);
-                }
+                } while (stream.DataAvailable);
 
                 response = Encoding.UTF8.GetString(memBuffer.ToArray());
             }
