@@ -354,9 +354,8 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
 
         private async Task HandleSensitiveDataInsertionAnonymous(DedicatedIpSensitiveData sensitiveData)
         {
-            // Data that already holds a token and is not anonymous is kept as is, with no lookup
-            // and no insert.
-            if (!sensitiveData.HasToken || sensitiveData.IsAnonymous)
+            // Data that already holds a token is kept as is, with no lookup and no insert.
+            if (!sensitiveData.HasToken)
             {
                 var dedicatedIpInfo = await GetTokenInfo();
                 sensitiveData.Token = dedicatedIpInfo.Token;
