@@ -150,7 +150,7 @@ namespace Calvelix.Infrastructure.Settings
                     // not a boxed int.
                     var satisfaction = data[nameof(FeedbackEntry.Satisfaction)].RawValue as int?;
                     var answer = data[nameof(FeedbackEntry.Answer)].AsString;
-                    var allowContact = data[nameof(FeedbackEntry.AllowContact)].AsBoolean;
+                    var allowContact = data[nameof(FeedbackEntry.AllowContact)] is { IsNull: false } allowContactBson && allowContactBson.AsBoolean;
                     // Null when no postpone date was stored.
                     var postponedUntil = data[nameof(FeedbackEntry.PostponedUntil)].RawValue as DateTime?;
 
