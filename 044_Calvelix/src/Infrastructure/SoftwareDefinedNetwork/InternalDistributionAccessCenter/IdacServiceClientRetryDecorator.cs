@@ -78,7 +78,7 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.InternalDistributionAcc
                             (exception is RpcException || exception is SdnException) && !cancellationToken.IsCancellationRequested,
                         log: (exception, _) => { HandleException(exception); },
                         // DoWork:
-                        async () => await Retry(() => _innerClient.RerouteToSdnUnit(sdnUnit, cancellationToken))
+                        async () => await Retry(() => _innerClient.RerouteToSdnUnit(sdnUnit, cancellationToken, sdnOptions))
                     )
                     .FallbackIfAllRetriesFail(Option<ServerReply>.None);
             }
