@@ -50,20 +50,13 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.SdnFeatures.IpRotator
 
         protected override Task HandleCurrentSdnStatus(SdnStatus sdnStatus, Location location, CancellationToken cancellationToken)
         {
-            // An Enabled status passes the rotation time on even after cancellation. Other
-            // statuses pass it on only when not cancelled.
+            // Only an Enabled status passes the rotation time on, even after cancellation.
             switch (sdnStatus.StatusReplyStatus)
             {
                 case StatusReplyStatus.Enabled:
                     _ipRotatorStatus.HandleNextRotationTime(sdnStatus);
                     break;
                 default:
-                    if (cancellationToken.IsCancellationRequested)
-                    {
-                        return Task.CompletedTask;
-                    }
-
-                    _ipRotatorStatus.HandleNextRotationTime(sdnStatus);
                     break;
             }
 
