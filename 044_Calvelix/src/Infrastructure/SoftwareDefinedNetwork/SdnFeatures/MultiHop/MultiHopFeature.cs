@@ -25,10 +25,10 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.SdnFeatures.MultiHop
 
         public bool IsFeatureAvailableInLocation(Option<Location> location)
         {
-            // A location qualifies only when its transit connection name differs from its own. An
-            // empty option is never available.
+            // A location qualifies only when it has a transit location whose connection name
+            // differs from its own. An empty option is never available.
             if (location.HasValue &&
-                (location.Value.Type == LocationType.MultiHop || location.Value.TransitLocation.HasValue))
+                location.Value.TransitLocation.HasValue)
             {
                 return location.Value.ConnectionName != location.Value.TransitLocation.Value.ConnectionName;
             }
