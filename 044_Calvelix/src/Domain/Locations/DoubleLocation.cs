@@ -58,7 +58,7 @@ namespace Calvelix.Domain.Locations
 
         public override LocationType Type => LocationType.MultiHop;
 
-        public override int GetHashCode() => base.GetHashCode() ^ TransitLocation.Value.GetHashCode();
+        public override int GetHashCode() => Id.GetHashCode();
 
         /// <summary>
         /// Equality here uses Id only, unlike the base rule that compares connection fields.
