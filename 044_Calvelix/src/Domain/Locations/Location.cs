@@ -145,14 +145,14 @@ namespace Calvelix.Domain.Locations
         }
 
         /// <summary>
-        /// The copy carries neither IsOptimal, OptimalType nor DedicatedIpId, so they fall back to
-        /// defaults unless the calling constructor sets them. Values come through the virtual
+        /// The copy carries neither IsOptimal nor OptimalType, so they fall back to defaults
+        /// unless the calling constructor sets them. Values come through the virtual
         /// getters, so subclass overrides feed in, but the result is always a plain Location with
         /// no transit hop.
         /// </summary>
         private Location(Location go)
             :this(go.Id, go.Name, go.ConnectionName, go.ConnectionIps, go.Code, go.Country,
-             go.Region, go.Load, go.IsCountryUnique, go.Tags, go.Type, go.IsStatic, go.WireguardPublicKey, go.ExitLocationId, go.IsRecent, go.IsFavorite, go.ResolvedIp, go.Latency)
+             go.Region, go.Load, go.IsCountryUnique, go.Tags, go.Type, go.IsStatic, go.WireguardPublicKey, go.ExitLocationId, go.IsRecent, go.IsFavorite, go.ResolvedIp, go.Latency, go.DedicatedIpId)
         {
             
         }
