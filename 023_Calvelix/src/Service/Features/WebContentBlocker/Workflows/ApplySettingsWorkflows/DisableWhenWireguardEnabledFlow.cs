@@ -30,7 +30,7 @@ public class DisableWhenWireguardEnabledFlow : ApplySettingsDisableFlowBase, IAp
         WebContentBlockerSettings updated,
         VpnState vpnState,
         VpnProtocol? protocol)
-        => current.IsEnabled && !updated.IsEnabled && vpnState is VpnState.Connected && protocol is VpnProtocol.Wireguard;
+        => current.IsEnabled && !updated.IsEnabled && vpnState is VpnState.Connected && protocol is VpnProtocol.WireGuard;
 
     /// <summary>
     /// Both physical and WireGuard adapters are restored, since enabling may have changed DNS on

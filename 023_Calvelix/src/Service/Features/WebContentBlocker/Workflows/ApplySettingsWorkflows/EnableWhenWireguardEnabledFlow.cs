@@ -35,7 +35,7 @@ public class EnableWhenWireguardEnabledFlow : IApplySettingsWorkflow
         VpnState vpnState,
         VpnProtocol? protocol)
         => !current.IsEnabled && updated.IsEnabled
-            && vpnState is VpnState.Connected && protocol is VpnProtocol.Wireguard;
+            && vpnState is VpnState.Connected && protocol is VpnProtocol.WireGuard;
 
     public Task<ApplySettingsContext> CreateContext(WebContentBlockerSettings settings)
     {
