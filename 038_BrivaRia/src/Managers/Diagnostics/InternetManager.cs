@@ -59,9 +59,16 @@ namespace BrivaRia.Managers.Diagnostics
             // waiting for replies. Each tool writes only its own Output.
             _tools.AsParallel().ForAll(tool =>
             {
-                tool.Output = _outputLogsProviderFactory.Create().GetLog(
-                    tool.Command,
-                    tool.Arguments);
+                try
+                {
+                    tool.Output = _outputLogsProviderFactory.Create().GetLog(
+                        tool.Command,
+                        tool.Arguments);
+                }
+                catch (System.Exception e)
+                {
+                    Logger.Error(e, "Failed to run {0} {1}", tool.Command, tool.Arguments);
+                }
             });
 
             // Output is appended after all runs finish and follows list order, so sections always
