@@ -70,6 +70,23 @@ public class WebcamDeviceClientTests
     }
 
     [Fact]
+    public void Restart_KeepsTheNewConnection_WhenTheStoppedJobEndsAfterIt()
+    {
+        using var client = CreateClient();
+        Assert.True(client.Start(Timeout));
+        Assert.True(SpinWait.SpinUntil(() => _driver.Waiting, Timeout));
+
+        // The stopped job stays in its wait until the new session has started.
+        _driver.HoldWaits();
+        client.Stop();
+        Assert.True(client.Start(Timeout));
+        _driver.ReleaseWaits();
+
+        Assert.False(SpinWait.SpinUntil(() => !_driver.LastHandle.IsConnected, TimeSpan.FromSeconds(1)));
+        Assert.Equal(2, _driver.HandlesCreated);
+    }
+
+    [Fact]
     public void FailedAuthentication_KeepsTheClientDisconnected()
     {
         using var client = CreateClient(authenticated: false);
@@ -110,10 +127,19 @@ public class WebcamDeviceClientTests
     {
         private readonly object _sync = new();
         private readonly SemaphoreSlim _wake = new(0);
+        private readonly ManualResetEventSlim _waitsReleased = new(true);
         private List<WebcamRequest> _requests = new();
         private bool _cancelled;
 
         public int HandlesCreated { get; private set; }
+
+        public IFileHandle LastHandle { get; private set; }
+
+        public bool Waiting { get; private set; }
+
+        public void HoldWaits() => _waitsReleased.Reset();
+
+        public void ReleaseWaits() => _waitsReleased.Set();
 
         public void Add(ulong accessId, ulong deviceId, EValvotorAccessStatus status)
         {
@@ -135,7 +161,7 @@ public class WebcamDeviceClientTests
         public IFileHandle Create()
         {
             HandlesCreated++;
-            return new OpenHandle();
+            return LastHandle = new OpenHandle();
         }
 
         public bool Cancel(IFileHandle handle)
@@ -147,7 +173,9 @@ public class WebcamDeviceClientTests
 
         public void WaitForRequestChanges(IFileHandle handle)
         {
+            Waiting = true;
             _wake.Wait();
+            _waitsReleased.Wait();
             lock (_sync)
             {
                 if (_cancelled)

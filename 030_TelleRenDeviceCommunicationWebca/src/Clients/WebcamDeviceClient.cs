@@ -221,7 +221,7 @@ namespace TelleRen.DeviceCommunication.Webcam.Clients
 
             lock (_sync)
             {
-                if (_handle.IsConnected)
+                if (ReferenceEquals(_handle, handle) && _handle.IsConnected)
                 {
                     CloseConnection();
                 }
