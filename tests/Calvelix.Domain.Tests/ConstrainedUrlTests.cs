@@ -35,4 +35,22 @@ public class ConstrainedUrlTests
         Assert.Equal("alt.example", (await constrainedUrl.GetAvailableDomain()).Url);
         Assert.Equal("alt.example", (await constrainedUrl.GetCachedAvailableDomain()).Url);
     }
+
+    [Fact]
+    public async Task When_the_reverse_lookup_address_in_use_fails_and_the_default_is_back_the_default_is_used_with_its_host_name()
+    {
+        var probe = Substitute.For<IRestrictionModeController>();
+        probe.IsDomainAvailable("api.vpnservice.example", Arg.Any<int>()).Returns(false, true);
+        probe.IsDomainAvailable("203.0.113.5", Arg.Any<int>()).Returns(true);
+        var ptr = Substitute.For<IPtrDomainProvider>();
+        ptr.GetAllPtrDomains().Returns(new List<PtrEntry> { new("203.0.113.5", "ptr.edge.example") });
+        var provider = new AvailableDomainProvider(probe, Substitute.For<ITimeBasedDomainProvider>(), Substitute.For<ITimeProvider>(),
+            ptr, Substitute.For<IRestrictedModeSettings>());
+        Assert.Equal("203.0.113.5", (await provider.RetrieveAvailableDomain()).Url);
+
+        var domain = await provider.RetrieveAvailableDomain("203.0.113.5");
+
+        Assert.Equal("vpnservice.example", domain.Url);
+        Assert.Equal("edge.vpnservice.example", provider.HostName);
+    }
 }

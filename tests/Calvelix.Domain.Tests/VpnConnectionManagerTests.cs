@@ -29,6 +29,7 @@ public class VpnConnectionManagerTests
     private readonly IOptimalLocationResolver _resolver = Substitute.For<IOptimalLocationResolver>();
     private readonly IDnsService _dns = Substitute.For<IDnsService>();
     private readonly IWindowsServiceProvider _services = Substitute.For<IWindowsServiceProvider>();
+    private readonly IPauseVpnClient _pause = Substitute.For<IPauseVpnClient>();
     private readonly Recorder _recorder = new();
     private readonly VpnConnectionManager _manager;
     private readonly Location _server = TestLocations.Server("nl-1");
@@ -45,7 +46,7 @@ public class VpnConnectionManagerTests
         events.SubscribeOnPublishedThread(_recorder);
         _manager = new VpnConnectionManager(_connection, Substitute.For<ILocationsManager>(), Substitute.For<ISettingsStorage>(),
             Substitute.For<IConnectionAutoRecoveryStorage>(), userManager, Substitute.For<IAnalyticsController>(),
-            Substitute.For<IComputerState>(), Substitute.For<IConnectionIntentAnalytics>(), Substitute.For<IPauseVpnClient>(),
+            Substitute.For<IComputerState>(), Substitute.For<IConnectionIntentAnalytics>(), _pause,
             _resolver, Substitute.For<ISensitiveDataStorage>(), _dns, _services, Substitute.For<IExperimentService>(),
             new VpnServiceStartUpMonitorOptions { ServiceName = "CalvelixVpn" }, events, Substitute.For<ITimeProvider>());
     }
@@ -107,6 +108,29 @@ public class VpnConnectionManagerTests
         Assert.Equal(VpnState.Disconnected, _manager.VpnState);
         Assert.Equal(DomainExceptionTypes.NoOptimalLocation, Assert.Single(_recorder.ConnectErrors).Exception.DomainType);
         await _connection.DidNotReceive().Connect(Arg.Any<Location>(), Arg.Any<ServiceCredentials>(), Arg.Any<CancellationToken>());
+    }
+
+    [Fact]
+    public async Task A_manual_connect_that_fails_reports_the_error_and_returns_to_disconnected()
+    {
+        _connection.ConnectManually(Arg.Any<ManualLocation>()).Returns(Task.FromException(new DomainException(DomainExceptionTypes.NotSpecified)));
+
+        await _manager.ConnectManually(new ManualLocation("user", "pass", "vpn.example.test", 1194, VpnProtocol.OpenVpnUdp), ConnectionChangeIntent.ManualConnection);
+
+        Assert.Equal(VpnState.Disconnected, _manager.VpnState);
+        Assert.False(_manager.GetActiveConnection().HasValue);
+        Assert.Single(_recorder.ConnectErrors);
+    }
+
+    [Fact]
+    public async Task A_resume_from_pause_that_fails_returns_to_the_state_before_it()
+    {
+        _pause.DisablePauseAsync().Returns(Task.FromException(new InvalidOperationException("service unreachable")));
+
+        await _manager.DisablePauseAsync();
+
+        Assert.Equal(VpnState.Disconnected, _manager.VpnState);
+        Assert.Equal(VpnState.Disconnected, _recorder.States.Last().State);
     }
 
     private async Task ConnectedTo(Location location)
