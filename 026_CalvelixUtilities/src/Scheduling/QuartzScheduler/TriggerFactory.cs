@@ -10,7 +10,7 @@ namespace Calvelix.Utilities.Scheduling.QuartzScheduler
         public ITrigger CreateDelayedTrigger(TimeSpan delay)
         {
             return TriggerBuilder.Create()
-                .StartAt(DateBuilder.FutureDate((int) delay.TotalMinutes, IntervalUnit.Minute))
+                .StartAt(DateTimeOffset.UtcNow.Add(delay))
                 .Build();
         }
 
