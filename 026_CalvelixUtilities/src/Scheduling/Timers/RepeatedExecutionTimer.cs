@@ -46,11 +46,11 @@ namespace Calvelix.Utilities.Scheduling.Timers
                 if (_elapsedTime >= _totalTime)
                 {
                     // Stop comes before the last action so no further tick can fire while it runs;
-                    // it also cancels the token passed on the next line.
+                    // it also cancels the timer's token, so the last call gets an uncancelled one.
                     Stop();
                     // The last call always gets the total rather than the counted time, e.g.
                     // interval 4s and total 10s report 4s, 8s, then 10s.
-                    await _action(_totalTime, CancellationToken);
+                    await _action(_totalTime, System.Threading.CancellationToken.None);
                     if (_finalAction != null)
                         await _finalAction();
                     return;
