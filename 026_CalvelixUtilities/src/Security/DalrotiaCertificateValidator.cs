@@ -7,6 +7,7 @@ using Calvelix.Utilities.Security.WinTrust.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Calvelix.Utilities.Security;
@@ -122,8 +123,8 @@ public class DalrotiaCertificateValidator : IDalrotiaCertificateValidator, ICert
     }
 
     /// <summary>
-    /// Substring match on the subject, so any subject that contains this organisation name passes,
-    /// whatever its other fields.
+    /// The subject's organisation field must begin with this name; the signer's legal form
+    /// ("&amp; Co. KG") may follow it.
     /// </summary>
-    private static bool IsSubjectValid(X509Certificate2 certificate2) => certificate2.Subject.Contains("Dalrotia Operations GmbH", StringComparison.OrdinalIgnoreCase);
+    private static bool IsSubjectValid(X509Certificate2 certificate2) => certificate2.SubjectName.Decode(X500DistinguishedNameFlags.UseNewLines).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Any(rdn => rdn.Trim().StartsWith("O=Dalrotia Operations GmbH", StringComparison.OrdinalIgnoreCase));
 }
