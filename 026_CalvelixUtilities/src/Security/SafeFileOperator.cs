@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.AccessControl;
@@ -9,7 +10,7 @@ public static class SafeFileOperator
 {
     //https://msdn.microsoft.com/en-us/library/aa379577.aspx
     [DllImport("Advapi32.dll", SetLastError = true)]
-    private static extern void SetFileSecurity(string path, int typeOfSd, IntPtr sd);
+    private static extern bool SetFileSecurity(string path, int typeOfSd, IntPtr sd);
 
     //https://msdn.microsoft.com/en-us/library/aa376402.aspx
     [DllImport("Advapi32.dll", SetLastError = true)]
@@ -21,14 +22,20 @@ public static class SafeFileOperator
     /// </summary>
     public static void EnforcedSddl(string path, string sddl)
     {
-        ConvertStringSecurityDescriptorToSecurityDescriptor(
+        if (!ConvertStringSecurityDescriptorToSecurityDescriptor(
             sddl,
             1, // SDDL_REVISION_1
             out var securityDescriptorPtr,
-            out var securityDescriptorSize);
+            out var securityDescriptorSize))
+        {
+            throw new Win32Exception(Marshal.GetLastWin32Error());
+        }
 
         // The security descriptor buffer allocated by the conversion is never released here.
-        SetFileSecurity(path, 4, securityDescriptorPtr); // passing in 4 directly instead of DACL_SECURITY_INFORMATION.
+        if (!SetFileSecurity(path, 4, securityDescriptorPtr)) // passing in 4 directly instead of DACL_SECURITY_INFORMATION.
+        {
+            throw new Win32Exception(Marshal.GetLastWin32Error());
+        }
     }
 
     /// <summary>
