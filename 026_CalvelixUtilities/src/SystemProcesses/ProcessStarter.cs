@@ -14,8 +14,16 @@ public class ProcessStarter : IProcessStarter
     /// </summary>
     public bool TryStart(string fileName)
     {
-        var processStartInfo = CreateProcessStartInfo(fileName);
-        return TryStart(processStartInfo);
+        try
+        {
+            Start(fileName);
+            return true;
+        }
+        catch (Exception ex)
+        {
+            _logger.Error(ex, $"Failed to start process '{fileName}'");
+            return false;
+        }
     }
 
     public bool TryStart(string fileName, out int exitCode)
@@ -96,17 +104,18 @@ public class ProcessStarter : IProcessStarter
     }
 
     /// <summary>
-    /// Waiting for exit before reading output can hang if the child fills the output pipe buffer
-    /// and blocks on writing.
+    /// Output is read to the end before waiting for exit, so a child that fills the output pipe
+    /// buffer is not left blocked on writing.
     /// </summary>
     public string? StartAndGetOutput(ProcessStartInfo processStartInfo)
     {
         var process = Process.Start(processStartInfo);
         // A null process, for example when the shell reuses an existing process, gives a null
         // result instead of throwing.
+        var output = process?.StandardOutput.ReadToEnd();
         process?.WaitForExit();
 
-        return process?.StandardOutput.ReadToEnd();
+        return output;
     }
 
     /// <summary>
