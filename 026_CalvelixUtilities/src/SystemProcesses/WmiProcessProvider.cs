@@ -22,7 +22,9 @@ namespace Calvelix.Utilities.SystemProcesses
             string query = "SELECT ProcessId, ExecutablePath, CommandLine FROM Win32_Process WHERE Name = \"" + EscapeWql(name) + "\"";
             // The Name filter matches on file name only, so several processes can match. The
             // case-insensitive full-path comparison picks the one at this path.
-            return ExecuteQuery(query).Map(x => x.First(p => string.Equals(p.Path, path, StringComparison.OrdinalIgnoreCase)));
+            return ExecuteQuery(query).Bind(x => x.FirstOrDefault(p => string.Equals(p.Path, path, StringComparison.OrdinalIgnoreCase)) is { } process
+                ? Result.Ok(process)
+                : Result.Fail<ProcessDetails>("No running process has this path."));
         }
 
         public Result<ProcessDetails> GetWindowsStoreProcessDetailsByName(string name)
