@@ -39,7 +39,7 @@ namespace Calvelix.Utilities.Windows.Analytics.AppInsights.PropertiesProviders
                     _logger.Error(e, "Failed to retrieve properties");
                 }
 
-                return properties;
+                return new Dictionary<string, string>();
             }))
             {
                 properties[pair.Key] = pair.Value;
