@@ -53,7 +53,7 @@ public class WindowsMessageClient : IWindowsMessageClient
         {
             dwData = CalvelixMessageType, 
             lpData = message, 
-            cbData = stringData.Length + 1
+            cbData = stringData.Length + 2
         };
 
         var status = WindowsMessagingNativeMethods.SendMessage(handle, 
