@@ -8,7 +8,7 @@ public class WmiProvider : IWmiProvider
 
     /// <summary>
     /// Each result object becomes a dictionary of property name to value. Errors raised while
-    /// building the query are logged with the query text and returned as a failed result.
+    /// building or reading the query are logged with the query text and returned as a failed result.
     /// </summary>
     public Result<IEnumerable<IReadOnlyDictionary<string, object>>> QueryWmi(string query)
     {
@@ -21,7 +21,8 @@ public class WmiProvider : IWmiProvider
                 .Cast<ManagementObject>()
                 .Select(o => o.Properties
                     .Cast<PropertyData>()
-                    .ToDictionary(p => p.Name, p => p.Value));
+                    .ToDictionary(p => p.Name, p => p.Value))
+                .ToList();
 
             return Result.Ok<IEnumerable<IReadOnlyDictionary<string, object>>>(collection);
         }
