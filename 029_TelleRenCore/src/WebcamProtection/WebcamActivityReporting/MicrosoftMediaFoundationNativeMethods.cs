@@ -128,7 +128,7 @@ namespace TelleRen.Core.WebcamProtection.WebcamActivityReporting
 			/// </summary>
 			[PreserveSig]
 			int GetStreamingState(
-				[MarshalAs(UnmanagedType.VariantBool)] out bool pfStreaming
+				[MarshalAs(UnmanagedType.Bool)] out bool pfStreaming
 			);
 
 			/// <summary>
@@ -161,12 +161,12 @@ namespace TelleRen.Core.WebcamProtection.WebcamActivityReporting
 		/// ppActivityMonitor does nothing until its Start is called, and a nonzero result means no
 		/// monitor was created.
 		/// </summary>
-		[DllImport(
+		[LibraryImport(
 			"mfsensorgroup.dll",
 			SetLastError = true,
-			CharSet = CharSet.Unicode
+			StringMarshalling = StringMarshalling.Utf16
 		)]
-		public static extern int MFCreateSensorActivityMonitor(
+		public static partial int MFCreateSensorActivityMonitor(
 			IMFSensorActivitiesReportCallback pCallback,
 			out IMFSensorActivityMonitor ppActivityMonitor
 	);
