@@ -9,14 +9,14 @@ public class DriverSetupControl : IDriverSetupControl
 
     public bool InstallDriver(string infPath, EDiInstallDriverFlag flags)
     {
-        var result = SetupNativeMethods.DiInstallDriverW(IntPtr.Zero, infPath, flags, false);
+        var result = SetupNativeMethods.DiInstallDriverW(IntPtr.Zero, infPath, flags, IntPtr.Zero);
         LogResult(nameof(SetupNativeMethods.DiInstallDriverW), infPath, result);
         return result;
     }
 
     public bool UninstallDriver(string infPath, EDiUninstallDriverFlag flags)
     {
-        var result = SetupNativeMethods.DiUninstallDriverW(IntPtr.Zero, infPath, flags, false);
+        var result = SetupNativeMethods.DiUninstallDriverW(IntPtr.Zero, infPath, flags, IntPtr.Zero);
         LogResult(nameof(SetupNativeMethods.DiUninstallDriverW), infPath, result);
         return result;
     }

@@ -5,7 +5,8 @@ namespace TelleRen.DeviceCommunication.Webcam.Setup;
 /// <summary>
 /// P/Invoke declarations for installing and removing a driver package from its INF file. Both
 /// return false on failure, and SetLastError lets the caller read the Win32 error code through
-/// Marshal.GetLastWin32Error.
+/// Marshal.GetLastWin32Error. NeedReboot is a PBOOL: passing IntPtr.Zero lets Windows show its own
+/// restart dialog when one is needed.
 /// </summary>
 public class SetupNativeMethods
 {
@@ -17,7 +18,7 @@ public class SetupNativeMethods
         [In, Optional] nint hwndParent,
         [In] string InfPath,
         [In] EDiInstallDriverFlag Flags,
-        [Out, Optional] bool NeedReboot
+        [Out, Optional] nint NeedReboot
     );
 
     /// <summary>
@@ -28,6 +29,6 @@ public class SetupNativeMethods
         [In, Optional] nint hwndParent,
         [In] string InfPath,
         [In] EDiUninstallDriverFlag Flags,
-        [Out, Optional] bool NeedReboot
+        [Out, Optional] nint NeedReboot
     );
 }
