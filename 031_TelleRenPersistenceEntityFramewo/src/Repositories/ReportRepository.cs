@@ -27,12 +27,14 @@ public class ReportRepository : RepositoryBase<Report>, IReportRepository
         // The report is stored as Json.NET text and must deserialize back to the same TReport
         // type.
         string reportJson = JsonConvert.SerializeObject(report);
-        await Execute(db =>
+        await Execute(async db =>
         {
-            // Each save adds a new row and never updates one, so saving a name twice makes later
-            // loads of that name throw.
-            db.Add(new Report { Name = reportName, ReportJson = reportJson});
-            return Task.CompletedTask;
+            // A save updates the row of that name if one exists, else adds a new row.
+            var existing = await db.FirstOrDefaultAsync(r => r.Name == reportName);
+            if (existing != null)
+                existing.ReportJson = reportJson;
+            else
+                db.Add(new Report { Name = reportName, ReportJson = reportJson});
         });
     }
     private static TReport DeserializeReport<TReport>(Report report)
