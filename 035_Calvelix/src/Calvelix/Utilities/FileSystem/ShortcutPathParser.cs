@@ -14,10 +14,11 @@ namespace Calvelix.Utilities.FileSystem
             {
                 stream.Seek(0x14, SeekOrigin.Begin);
 
-                if ((br.ReadUInt32() & 0x01) == 1)
-                {
-                    stream.Seek(0x4C, SeekOrigin.Begin);
+                uint linkFlags = br.ReadUInt32();
+                stream.Seek(0x4C, SeekOrigin.Begin);
 
+                if ((linkFlags & 0x01) == 1)
+                {
                     ushort idListSize = br.ReadUInt16();
 
                     stream.Seek(idListSize, SeekOrigin.Current);
