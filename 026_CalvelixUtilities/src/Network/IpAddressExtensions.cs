@@ -19,7 +19,7 @@ namespace Calvelix.Utilities.Network
 
         public static bool IsInRfc1918IpRange(this IPAddress? ipAddress)
         {
-            if (ipAddress == null)
+            if (ipAddress == null || ipAddress.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork)
             {
                 return false;
             }
