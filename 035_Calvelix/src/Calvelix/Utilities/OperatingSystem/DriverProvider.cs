@@ -48,7 +48,7 @@ namespace Calvelix.Utilities.OperatingSystem
 
             if (pathName.StartsWith("System32", StringComparison.OrdinalIgnoreCase))
             {
-                return Path.Combine(localPath, pathName.Substring("System32".Length));
+                return Path.Combine(localPath, pathName.Substring("System32".Length).TrimStart('\\'));
             }
 
             // For example, "\SystemRoot\system32\drivers\x.sys" becomes "<system
