@@ -18,7 +18,7 @@ namespace Calvelix.Utilities
             // The default token cannot cancel, so no registration is made.
             if (cancellationToken != default(CancellationToken))
             {
-                cancellationToken.Register(tcs.SetCanceled);
+                cancellationToken.Register(() => tcs.TrySetCanceled());
             }
 
             return tcs.Task;
