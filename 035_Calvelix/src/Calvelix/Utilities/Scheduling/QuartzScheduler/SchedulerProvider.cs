@@ -50,7 +50,7 @@ namespace Calvelix.Utilities.Scheduling.QuartzScheduler
         {
             var properties = new NameValueCollection
             {
-                ["quartz.jobStore.type"] = Guid.NewGuid().ToString()
+                ["quartz.scheduler.instanceName"] = Guid.NewGuid().ToString()
             };
 
             return new StdSchedulerFactory(properties);
