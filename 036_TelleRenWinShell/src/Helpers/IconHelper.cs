@@ -14,7 +14,7 @@ namespace TelleRen.WinShell.Helpers
         /// </summary>
         public static Bitmap GetApplicationIcon()
         {
-            var icon = GetExecutableIcon();
+            using var icon = GetExecutableIcon();
 
             var resizedIcon = ResizeBitmap(icon, IconSize, IconSize);
 
@@ -25,7 +25,8 @@ namespace TelleRen.WinShell.Helpers
         {
             string filePath = Assembly.GetExecutingAssembly().Location;
 
-            return Icon.ExtractAssociatedIcon(filePath)?.ToBitmap();
+            using var extractedIcon = Icon.ExtractAssociatedIcon(filePath);
+            return extractedIcon?.ToBitmap();
         }
 
         private static Bitmap ResizeBitmap(Bitmap bmp, int width, int height)
