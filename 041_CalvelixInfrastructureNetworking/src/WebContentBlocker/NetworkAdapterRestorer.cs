@@ -27,6 +27,11 @@ namespace Calvelix.Infrastructure.Networking.WebContentBlocker
         /// </summary>
         public bool TryRestoreNetworkAdapter(NetworkAdapterConfiguration networkAdapterToRestore, CancellationToken token)
         {
+            if (networkAdapterToRestore == null)
+            {
+                return false;
+            }
+
             return RestoreAdapterConfiguration(networkAdapterToRestore).IsSuccess;
         }
 
