@@ -115,9 +115,9 @@ public class SplitTunnelDriverMethods : ISplitTunnelDriverMethods
 
     private int InvokeMethodByArchitecture(Func<int> arm64Func, Func<int> x64Func)
     {
-        // OSArchitecture is the machine's, not the process's, so an x64 process on Arm64 still
-        // calls the arm64 export.
-        var architecture = RuntimeInformation.OSArchitecture;
+        // ProcessArchitecture is the process's, not the machine's, so an x64 process on Arm64
+        // calls the x64 export.
+        var architecture = RuntimeInformation.ProcessArchitecture;
         switch (architecture)
         {
             case Architecture.X64:
