@@ -146,7 +146,7 @@ namespace Calvelix.Domain.Feedback
         /// </summary>
         public async Task<FeedbackEntry> ReturnFirstOrDefaultUnansweredFeedback()
         {
-            return (await _settingsStorage.GetFeedbackEntries()).FirstOrDefault(feedbackEntry => feedbackEntry.Answer == null);
+            return (await _settingsStorage.GetFeedbackEntries()).FirstOrDefault(feedbackEntry => !feedbackEntry.Answered);
         }
 
         private async Task<Option<FeedbackEntry>> answerFeedback(
