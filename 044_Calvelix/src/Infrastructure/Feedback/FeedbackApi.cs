@@ -33,7 +33,7 @@ namespace Calvelix.Infrastructure.Feedback
         /// <summary>
         /// Rejection sends the rating, an optional reason id and the answer text.
         /// </summary>
-        async Task SendNegativeFeedback(Guid id, 
+        public async Task SendNegativeFeedback(Guid id, 
                                         string rating,
                                         int? reasonId, 
                                         string answer, 
@@ -55,7 +55,7 @@ namespace Calvelix.Infrastructure.Feedback
         /// <summary>
         /// A positive answer also sends back the survey's delay and question.
         /// </summary>
-        async Task SendPositiveFeedback(Guid id,
+        public async Task SendPositiveFeedback(Guid id,
                                         string rating,
                                         int delayInDays,
                                         string question,
@@ -76,7 +76,7 @@ namespace Calvelix.Infrastructure.Feedback
         /// <summary>
         /// Postponing needs only the survey id.
         /// </summary>
-        async Task PostponeFeedback(Guid id, CancellationToken cancellationToken)
+        public async Task PostponeFeedback(Guid id, CancellationToken cancellationToken)
         {
             try
             {
