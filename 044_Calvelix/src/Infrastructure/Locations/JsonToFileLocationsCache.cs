@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Calvelix.API.Models;
 using Calvelix.Domain.Locations;
+using Location = Calvelix.API.Models.Location;
 using System.IO;
 
 namespace Calvelix.Infrastructure.Locations
