@@ -140,14 +140,22 @@ namespace Calvelix.Infrastructure.Settings.InternetKill
         /// </summary>
         public async void OnPauseVpnStateChange(StateChanged args)
         {
-            if (args.State == PauseStates.Disabled
-                && await IsStrictKillSwitchEnabledAsync())
+            try
             {
-                await EnableInternetKillAsync();
+                if (args.State == PauseStates.Disabled
+                    && await IsStrictKillSwitchEnabledAsync())
+                {
+                    await EnableInternetKillAsync();
+                }
+                else if (args.State == PauseStates.Paused)
+                {
+                    await DisableInternetKillAsync();
+                }
             }
-            else if (args.State == PauseStates.Paused)
+            catch (Exception e)
             {
-                await DisableInternetKillAsync();
+                Logger.Error(e, "failed to toggle internet kill");
+                OnInternetKillToggleFailed?.Invoke(this, EventArgs.Empty);
             }
         }
 
