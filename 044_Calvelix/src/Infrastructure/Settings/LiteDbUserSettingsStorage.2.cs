@@ -48,7 +48,7 @@ namespace Calvelix.Infrastructure.Settings
                 {
                     var experimentName = data[nameof(Experiment.ExperimentName)].AsString;
                     var variant = data[nameof(Experiment.Variant)].AsString;
-                    var config = data[nameof(Experiment.Config)].RawValue as ExperimentConfig;
+                    var config = MapConfig(data[nameof(Experiment.Config)].AsDocument);
 
                     return new Experiment(experimentName, variant, config);
                 });
@@ -105,7 +105,7 @@ namespace Calvelix.Infrastructure.Settings
                     var serviceUsername = data[nameof(User.ServiceUsername)].AsString;
                     var servicePassword = data[nameof(User.ServicePassword)].AsString;
                     var externalId = data[nameof(User.ExternalId)].AsString;
-                    var availableFeatures = data[nameof(User.AvailableFeatures)].RawValue as string[];
+                    var availableFeatures = BsonMapper.Global.Deserialize<string[]>(data[nameof(User.AvailableFeatures)]);
 
                     return new User(id, email, serviceUsername, servicePassword, externalId, availableFeatures);
                 });
