@@ -32,9 +32,10 @@ namespace Calvelix.Infrastructure.Settings
 
         public async Task<MultiHopLocationData> FindMultiHopLocationData(OptimalLocationType entryLocationType, Guid entryLocationId, Guid exitLocationId)
         {
-            // The search arguments feed only the fallback, which runs FindRecent over an empty
-            // list, so the default is whatever FindRecent returns when it has nothing to search.
-            return await FindValue(LiteDbCollections.MultiHop, "Multi-Hop data", () => MultiHopRecentsUtil.FindRecent(new List<MultiHopLocationData>(), entryLocationType, entryLocationId, exitLocationId));
+            // The stored entries are loaded and searched with FindRecent by the given entry type
+            // and locations.
+            var storedData = await GetMultiHopLocationData();
+            return MultiHopRecentsUtil.FindRecent(storedData, entryLocationType, entryLocationId, exitLocationId);
         }
 
         public async Task Save(UserSettings settings)
