@@ -71,11 +71,11 @@ namespace Calvelix.Infrastructure.Settings
                 multiHopLocationsCollection.UpdateMany(item => new MultiHopLocationData
                 {
                     Timestamp = DateTime.UtcNow
-                }, item => item.SimpleLocationId == simpleLocationId || item.MultiHopLocationId == multiHopLocationId || item.OptimalLocationType == optimalLocationType);
+                }, item => item.SimpleLocationId == simpleLocationId && item.MultiHopLocationId == multiHopLocationId && item.OptimalLocationType == optimalLocationType);
 
                 // This uses the same predicate as the timestamp update, so the entry returned is
                 // one of those just refreshed. The result is null when nothing matches.
-                multiHopLocationData = multiHopLocationsCollection.FindOne(item => item.SimpleLocationId == simpleLocationId || item.MultiHopLocationId == multiHopLocationId || item.OptimalLocationType == optimalLocationType);
+                multiHopLocationData = multiHopLocationsCollection.FindOne(item => item.SimpleLocationId == simpleLocationId && item.MultiHopLocationId == multiHopLocationId && item.OptimalLocationType == optimalLocationType);
             });
 
             return multiHopLocationData;
@@ -199,14 +199,14 @@ namespace Calvelix.Infrastructure.Settings
         public async Task<InAppEventMetadata> GetEventMetadata(string notificationId)
         {
             InAppEventMetadata metadata = null;
-            await SafelyExecuteDbOperationAsync(() => metadata = LiteDatabase.GetCollection<InAppEventMetadata>().FindById(notificationId));
+            await SafelyExecuteDbOperationAsync(() => metadata = LiteDatabase.GetCollection<InAppEventMetadata>(nameof(BaseEventMetadata)).FindById(notificationId));
             return metadata;
         }
 
         public async Task<List<InAppEventMetadata>> GetAllEventMetadata()
         {
             List<InAppEventMetadata> metadata = null;
-            await SafelyExecuteDbOperationAsync(() => metadata = LiteDatabase.GetCollection<InAppEventMetadata>().FindAll().ToList());
+            await SafelyExecuteDbOperationAsync(() => metadata = LiteDatabase.GetCollection<InAppEventMetadata>(nameof(BaseEventMetadata)).FindAll().ToList());
             return metadata ?? new List<InAppEventMetadata>();
         }
 
