@@ -10,8 +10,8 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.InternalDistributionAcc
         private readonly SdnOptions _options;
         private readonly object _lock = new object();
 
-        private Channel _channel;
-        private IDACService.IDACServiceClient _client;
+        private volatile Channel _channel;
+        private volatile IDACService.IDACServiceClient _client;
 
         private static readonly ILogger Logger = LogManager.GetCurrentClassLogger();
 
@@ -38,8 +38,9 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.InternalDistributionAcc
                 // The old channel's shutdown is not awaited, so the new one is built at once.
                 _channel?.ShutdownAsync();
 
-                _channel = new Channel(_options.Host, ChannelCredentials.Insecure);
-                _client = new IDACService.IDACServiceClient(_channel);
+                var channel = new Channel(_options.Host, ChannelCredentials.Insecure);
+                _client = new IDACService.IDACServiceClient(channel);
+                _channel = channel;
             }
             finally
             {
