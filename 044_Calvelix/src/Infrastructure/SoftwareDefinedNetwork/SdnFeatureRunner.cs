@@ -81,6 +81,7 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork
             }
             catch (Exception e)
             {
+                if (cancellationToken.IsCancellationRequested) return false;
                 Logger.Error("Unable to start SDN features; reason: " + e.Message + "; self heal will retry");
                 // Returning true still starts the timer, whose ticks retry TurnOn.
                 return true;
