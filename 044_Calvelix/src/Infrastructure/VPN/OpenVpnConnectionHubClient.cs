@@ -188,7 +188,7 @@ namespace Calvelix.Infrastructure.VPN
         {
             // The protocol reported is the one set by the most recent Connect. Before any Connect
             // it is the enum's default value.
-            return new VpnErrorOccuredEventArgs(vpnConnection.Error.ErrorType == OpenVpnErrorType.None ? VpnError.WireguardServiceCommunicationError : VpnError.OpenVpnServiceCommunicationError, (int)vpnConnection.Error.ErrorType, vpnConnection.Error.ErrorMsg, VpnMapper.Map(vpnConnection.State), _currentProtocol, VpnMapper.Map(vpnConnection.Location));
+            return new VpnErrorOccuredEventArgs(VpnError.OpenVpnServiceCommunicationError, (int)vpnConnection.Error.ErrorType, vpnConnection.Error.ErrorMsg, VpnMapper.Map(vpnConnection.State), _currentProtocol, VpnMapper.Map(vpnConnection.Location));
         }
 
         private OpenVpnEntry CreateOpenVpnEntry(Location location, VpnProtocol protocol,
