@@ -155,7 +155,14 @@ namespace Calvelix.Infrastructure.Wireguard
                 {
                     _isStaticReconnected = false;
 
-                    await HandleBlipRequest(_listenNetworkChangesCancellationTokenSource.Token);
+                    try
+                    {
+                        await HandleBlipRequest(_listenNetworkChangesCancellationTokenSource.Token);
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.Error(e, "WGReconnect-HandleBlipRequest");
+                    }
                 }
                 else
                 {
