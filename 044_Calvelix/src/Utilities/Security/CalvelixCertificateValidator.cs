@@ -55,8 +55,8 @@ namespace Calvelix.Utilities.Security
             try
             {
                 X509Certificate2 cert = new X509Certificate2(certificate);
-                bool currentCertificate = cert.Thumbprint.Contains(currentSerial.Thumbprint, StringComparison.OrdinalIgnoreCase);
-                bool upcomingCertificate = currentCertificate || cert.Thumbprint.Contains(upcomingSerial.Thumbprint, StringComparison.OrdinalIgnoreCase);
+                bool currentCertificate = cert.Thumbprint.Contains(currentSerial.Thumbprint.Replace(" ", string.Empty), StringComparison.OrdinalIgnoreCase);
+                bool upcomingCertificate = currentCertificate || cert.Thumbprint.Contains(upcomingSerial.Thumbprint.Replace(" ", string.Empty), StringComparison.OrdinalIgnoreCase);
                 bool validSubject = cert.Subject.Contains("LorbeRel", StringComparison.OrdinalIgnoreCase) && cert.Subject.Contains("dravirel.com", StringComparison.OrdinalIgnoreCase);
                 bool validSerialNumber = cert.SerialNumber.Contains(currentSerial.serialNumber, StringComparison.OrdinalIgnoreCase) || cert.SerialNumber.Contains(upcomingSerial.serialNumber, StringComparison.OrdinalIgnoreCase);
 
