@@ -34,6 +34,7 @@ namespace Calvelix.Infrastructure.ExternalAuthentication.HttpListener
             localhostListener.Start();
             OpenBrowser(requestUri);
 
+            cts ??= new CancellationTokenSource();
             using var tokenSource = cts;
 
             cts.CancelAfter(TimeSpan.FromMinutes(2));
@@ -188,7 +189,7 @@ namespace Calvelix.Infrastructure.ExternalAuthentication.HttpListener
         {
             try
             {
-                Process.Start(requestUri);
+                Process.Start(new ProcessStartInfo(requestUri) { UseShellExecute = true });
             }
             catch (Win32Exception e)
             {
