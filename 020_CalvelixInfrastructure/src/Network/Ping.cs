@@ -6,25 +6,18 @@ using Calvelix.Domain.Network;
 namespace Calvelix.Infrastructure.Network
 {
     /// <summary>
-    /// Wraps one reusable system Ping. Calls on this single instance must not overlap, because Ping
-    /// allows only one pending request at a time.
+    /// Each call uses its own system Ping, so calls may overlap.
     /// </summary>
-    public class Ping : IPing, IDisposable
+    public class Ping : IPing
     {
-        private readonly global::System.Net.NetworkInformation.Ping _ping = new global::System.Net.NetworkInformation.Ping();
-
         public async Task<IPStatus> GetPingResultStatus(string address, int timeout)
         {
-            PingReply reply = await _ping.SendPingAsync(address, timeout);
+            using var ping = new global::System.Net.NetworkInformation.Ping();
+            PingReply reply = await ping.SendPingAsync(address, timeout);
             
             // Timeouts and unreachable hosts come back as a status here, while a bad address
             // throws from SendPingAsync.
             return reply.Status;
-        }
-
-        public void Dispose()
-        {
-            _ping?.Dispose();
         }
     }
 }
