@@ -48,10 +48,18 @@ namespace Calvelix.Infrastructure.Ports
                     
                     using (StreamReader sr = new StreamReader(networkStream, Encoding.UTF8))
                     {
-                        // ReadToEnd returns only after the server closes the stream or the 5
-                        // second read timeout fires. For port 443, a reply such as "ok 443"
-                        // passes.
-                        return sr.ReadToEnd().Contains($"{PortNumber}");
+                        // Reading stops once the port number arrives or the server closes the
+                        // stream; the 5 second read timeout before that throws. For port 443, a
+                        // reply such as "ok 443" passes.
+                        var reply = new StringBuilder();
+                        var buffer = new char[1024];
+                        int read;
+                        while (!reply.ToString().Contains($"{PortNumber}") && (read = sr.Read(buffer, 0, buffer.Length)) > 0)
+                        {
+                            reply.Append(buffer, 0, read);
+                        }
+
+                        return reply.ToString().Contains($"{PortNumber}");
                     }
                 }
             }

@@ -48,10 +48,18 @@ namespace Calvelix.Infrastructure.Networking.Ports
 
                     using (var reader = new StreamReader(netStream, Encoding.UTF8))
                     {
-                        // The port counts as open only if the checking server's reply, read until
-                        // it closes the connection or the read times out, contains the port number
-                        // as text, e.g. "443".
-                        return reader.ReadToEnd().Contains($"{PortNumber}");
+                        // The port counts as open only if the checking server's reply contains the
+                        // port number as text, e.g. "443". Reading stops once the number arrives or
+                        // the server closes the connection; a read timeout before that throws.
+                        var reply = new StringBuilder();
+                        var buffer = new char[1024];
+                        int read;
+                        while (!reply.ToString().Contains($"{PortNumber}") && (read = reader.Read(buffer, 0, buffer.Length)) > 0)
+                        {
+                            reply.Append(buffer, 0, read);
+                        }
+
+                        return reply.ToString().Contains($"{PortNumber}");
                     }
                 }
             }

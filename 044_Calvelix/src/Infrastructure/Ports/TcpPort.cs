@@ -50,11 +50,17 @@ namespace Calvelix.Infrastructure.Ports
 
                 using var streamReader = new StreamReader(networkStream, Encoding.UTF8);
 
-                // Reads until the server closes the connection; a server that stays silent longer
-                // than the 5000 ms read timeout makes this throw.
-                string response = streamReader.ReadToEnd();
+                // Reads until the reply names the port or the server closes the connection; a
+                // server that stays silent longer than the 5000 ms read timeout makes this throw.
+                var response = new StringBuilder();
+                var buffer = new char[1024];
+                int read;
+                while (!response.ToString().Contains($"port: {PortNumber}") && (read = streamReader.Read(buffer, 0, buffer.Length)) > 0)
+                {
+                    response.Append(buffer, 0, read);
+                }
 
-                return response.Contains($"port: {PortNumber}");
+                return response.ToString().Contains($"port: {PortNumber}");
             }
             finally
             {
