@@ -53,7 +53,7 @@ public class SdnFeatureRunner : ISdnFeatureRunner
 
     /// <summary>
     /// Returns whether the self-heal timer should run. An exception also returns true, so the timer
-    /// keeps retrying.
+    /// keeps retrying, unless the run was cancelled.
     /// </summary>
     private async Task<bool> TryStartSdnFeature(ISdnFeature sdnFeatureClient, Location location, CancellationToken cancellationToken)
     {
@@ -84,6 +84,11 @@ public class SdnFeatureRunner : ISdnFeatureRunner
         }
         catch (Exception e)
         {
+            if (cancellationToken.IsCancellationRequested)
+            {
+                return false;
+            }
+
             _logger.Error($"Could not start SDN feature: {e.Message}.");
             return true;
         }

@@ -14,8 +14,8 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.InternalDistributionAcc
 
         private readonly SdnOptions _options;
 
-        private Channel _channel;
-        private IDACService.IDACServiceClient _client;
+        private volatile Channel _channel;
+        private volatile IDACService.IDACServiceClient _client;
         private readonly object _lock = new();
         
         public IdacServiceClientFactory(SdnOptions options)
@@ -43,8 +43,9 @@ namespace Calvelix.Infrastructure.SoftwareDefinedNetwork.InternalDistributionAcc
 
                 // Any previous channel is shut down before being replaced.
                 _channel?.ShutdownAsync();
-                _channel = new Channel(_options.Host, ChannelCredentials.Insecure);
-                _client = new IDACService.IDACServiceClient(_channel);    
+                var channel = new Channel(_options.Host, ChannelCredentials.Insecure);
+                _client = new IDACService.IDACServiceClient(channel);
+                _channel = channel;
             }
 
             return _client;
