@@ -22,13 +22,12 @@ public static class ShortcutPathParser
         stream.Seek(0x14, SeekOrigin.Begin);
         
         var linkFlags = reader.ReadUInt32();
+        stream.Seek(0x4C, SeekOrigin.Begin);
 
         // Bit 0 means a LinkTargetIDList follows the 0x4C-byte header. Its 16-bit size is skipped
         // so the stream lands on the LinkInfo block.
         if ((linkFlags & (1 << 0)) == 1)
         {
-            stream.Seek(0x4C, SeekOrigin.Begin);
-            
             var linkTargetIdListSize = reader.ReadUInt16();
             stream.Seek(linkTargetIdListSize, SeekOrigin.Current);
         }
