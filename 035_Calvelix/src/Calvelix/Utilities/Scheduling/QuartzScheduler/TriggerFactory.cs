@@ -9,10 +9,8 @@ namespace Calvelix.Utilities.Scheduling.QuartzScheduler
     {
         public ITrigger CreateDelayedTrigger(TimeSpan delay)
         {
-            // Minutes are truncated. For example, 90 seconds becomes 1 minute and 30 seconds
-            // becomes 0, so the trigger starts at the current time.
             return TriggerBuilder.Create()
-                .StartAt(DateBuilder.FutureDate((int)delay.TotalMinutes, IntervalUnit.Minute))
+                .StartAt(DateTimeOffset.UtcNow.Add(delay))
                 .Build();
         }
 
