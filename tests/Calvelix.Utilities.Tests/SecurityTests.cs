@@ -1,3 +1,4 @@
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Calvelix.Utilities.Security;
 using Xunit;
@@ -31,6 +32,18 @@ public class SecurityTests
 
         Assert.Equal(expected, validator.ValidateFile("setup.exe"));
         Assert.Equal(expectedErrors, errors.Count);
+    }
+
+    [Theory]
+    [InlineData("CN=Dalrotia Operations GmbH & Co. KG, O=Dalrotia Operations GmbH & Co. KG", true)]
+    [InlineData("CN=Other Signer, OU=Dalrotia Operations GmbH", false)]
+    public void Dalrotia_validator_accepts_only_the_organisation_field(string subject, bool expected)
+    {
+        using var key = RSA.Create(2048);
+        using var certificate = new CertificateRequest(subject, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+            .CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1));
+
+        Assert.Equal(expected, new DalrotiaCertificateValidator(null!, null!).IsValid(certificate));
     }
 
     private sealed class FixedValidator(bool valid) : ICalvelixCertificateValidator

@@ -32,4 +32,16 @@ public class FeatureAndReportRepositoryTests
 
         Assert.Equal(report, await repository.GetReport<NetProtectionStatisticsModel>("net"));
     }
+
+    [Fact]
+    public async Task SavingAReportAgain_ReplacesIt()
+    {
+        using var db = new TempDatabase();
+        var repository = new ReportRepository(db.Options);
+
+        await repository.SaveReport("net", new NetProtectionStatisticsModel { ReportDate = DateTime.Today, TotalMaliciousWebsitesBlocked = 4 });
+        await repository.SaveReport("net", new NetProtectionStatisticsModel { ReportDate = DateTime.Today, TotalMaliciousWebsitesBlocked = 5 });
+
+        Assert.Equal(5, (await repository.GetReport<NetProtectionStatisticsModel>("net")).TotalMaliciousWebsitesBlocked);
+    }
 }
