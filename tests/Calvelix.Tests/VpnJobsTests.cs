@@ -23,5 +23,5 @@ public class VpnJobsTests
     }
 
     private static string SettingsPath([CallerFilePath] string path = "") =>
-        Path.Combine(Path.GetDirectoryName(path)!, "..", "..", "015_Calvelix", "calvelix.settings.release.json");
+        Path.Combine(Path.GetDirectoryName(path)!, "..", "..", "Calvelix", "calvelix.settings.release.json");
 }
