@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace Calvelix.AntivirusLibrary.FileSystem.Sources
 {
-    public interface IFileSource
+    public partial interface IFileSource
     {
         string Root { get; }
         

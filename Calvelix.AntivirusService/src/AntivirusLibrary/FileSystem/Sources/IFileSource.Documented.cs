@@ -5,7 +5,7 @@ namespace Calvelix.AntivirusLibrary.FileSystem.Sources
     /// <summary>
     /// A set of files and folders under one root, enumerated lazily.
     /// </summary>
-    public interface IFileSource
+    public partial interface IFileSource
     {
         string Root { get; }
 
