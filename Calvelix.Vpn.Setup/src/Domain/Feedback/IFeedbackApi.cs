@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace Calvelix.Domain.Feedback
 {
-    public interface IFeedbackApi
+    public partial interface IFeedbackApi
     {
         /// <summary>
         /// Surveys for the given language. The token is passed through to the client.

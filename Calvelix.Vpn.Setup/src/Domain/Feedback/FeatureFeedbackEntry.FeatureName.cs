@@ -5,7 +5,7 @@ namespace Calvelix.Domain.Feedback
     /// <summary>
     /// Last time users were asked for feedback on one feature, stored under its name.
     /// </summary>
-    public class FeatureFeedbackEntry
+    public partial class FeatureFeedbackEntry
     {
         public FeatureFeedbackEntry(string featureName, DateTime lastTimeNotified)
         {

@@ -5,7 +5,7 @@ namespace Calvelix.Domain.Feedback
     /// <summary>
     /// A backend survey. Question holds the question slug and DelayInDays the segment delay.
     /// </summary>
-    public class FeedbackEntry
+    public partial class FeedbackEntry
     {
         public FeedbackEntry(Guid id, string question, int delayInDays, DateTime? posponedUntil)
         {

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 
 namespace Calvelix.Domain.Feedback
 {
-    public interface IFeedbackApi
+    public partial interface IFeedbackApi
     {
         Task<List<FeedbackEntry>> GetFeedbacks(string language, CancellationToken cancellationToken);
         /// <summary>
