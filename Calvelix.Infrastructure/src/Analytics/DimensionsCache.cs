@@ -219,13 +219,13 @@ namespace Calvelix.Infrastructure.Analytics
                 { "cd69", BoolToNumString(_isDedicatedIpConnection) },
                 { "cd79", BoolToNumString(_isNetProtectionEnabled) },
                 { "cd11", _countryName },
-                { "cd70", BoolToNumString(_isDedicatedIpAnonymousDimension) },
-                { "cd75", _osName },
-                { "cd86", _timeZone },
-                { "cd89", _deviceRegion },
-                { "cd76", _deviceManufacturer },
-                { "cd77", _deviceModel },
-                { "cd90", BoolToNumString(_isWebContentBlockerOn) },
+                { CustomDimensionKey.AnonymousDedicatedIp, BoolToNumString(_isDedicatedIpAnonymousDimension) },
+                { CustomDimensionKey.OsName, _osName },
+                { CustomDimensionKey.TimeZone, _timeZone },
+                { CustomDimensionKey.DeviceRegion, _deviceRegion },
+                { CustomDimensionKey.DeviceManufacturer, _deviceManufacturer },
+                { CustomDimensionKey.DeviceModel, _deviceModel },
+                { CustomDimensionKey.WebContentBlocker, BoolToNumString(_isWebContentBlockerOn) },
             };
 
             // Null and empty values are dropped here. For example, cd10 without a user, a null
