@@ -9,7 +9,7 @@ public static class Constants
     /// Adapters whose name or description holds this word are virtual and do not count as a
     /// network connection.
     /// </summary>
-    public const string VadimAgentHeading = "Virtual";
+    public const string VirtualAdapterMarker = "Virtual";
 
     /// <summary>
     /// The description of OpenVPN's TAP adapter, which does not count as a network connection.

@@ -37,8 +37,8 @@ namespace Calvelix.Utilities
                 foreach (var netInterface in NetworkInterface.GetAllNetworkInterfaces())
                 {
                     if (netInterface.OperationalStatus != OperationalStatus.Up ||
-                        netInterface.Description.Contains(Constants.VadimAgentHeading, StringComparison.OrdinalIgnoreCase) ||
-                        netInterface.Name.Contains(Constants.VadimAgentHeading, StringComparison.OrdinalIgnoreCase))
+                        netInterface.Description.Contains(Constants.VirtualAdapterMarker, StringComparison.OrdinalIgnoreCase) ||
+                        netInterface.Name.Contains(Constants.VirtualAdapterMarker, StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
@@ -130,8 +130,8 @@ namespace Calvelix.Utilities
                         netInterface.NetworkInterfaceType != NetworkInterfaceType.Ppp &&
                         (int)netInterface.NetworkInterfaceType != 53 &&
                         netInterface.Speed >= minimumSpeed &&
-                        !netInterface.Description.Contains(Constants.VadimAgentHeading, StringComparison.OrdinalIgnoreCase) &&
-                        !netInterface.Name.Contains(Constants.VadimAgentHeading, StringComparison.OrdinalIgnoreCase))
+                        !netInterface.Description.Contains(Constants.VirtualAdapterMarker, StringComparison.OrdinalIgnoreCase) &&
+                        !netInterface.Name.Contains(Constants.VirtualAdapterMarker, StringComparison.OrdinalIgnoreCase))
                     {
                         // An adapter matching the OpenVPN TAP description is passed over and the
                         // scan continues.

@@ -11,6 +11,6 @@ public static class NetworkInterfaceExtensions
     public static bool IsVirtual(this NetworkInterface networkInterface) =>
         networkInterface.NetworkInterfaceType is NetworkInterfaceType.Tunnel or NetworkInterfaceType.Ppp
         || networkInterface.Description.Equals(Constants.OpenVpnTapAdapter, StringComparison.OrdinalIgnoreCase)
-        || networkInterface.Description.Contains(Constants.VadimAgentHeading, StringComparison.OrdinalIgnoreCase)
-        || networkInterface.Name.Contains(Constants.VadimAgentHeading, StringComparison.OrdinalIgnoreCase);
+        || networkInterface.Description.Contains(Constants.VirtualAdapterMarker, StringComparison.OrdinalIgnoreCase)
+        || networkInterface.Name.Contains(Constants.VirtualAdapterMarker, StringComparison.OrdinalIgnoreCase);
 }
