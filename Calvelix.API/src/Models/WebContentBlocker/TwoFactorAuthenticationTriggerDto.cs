@@ -13,7 +13,7 @@ public record TwoFactorAuthenticationTriggerDto
     /// </summary>
     public TwoFactorAuthenticationTriggerDto()
     {
-        State = "active";
+        State = DeviceStates.Active;
     }
     [JsonProperty("state")]
     public string State { get; }

@@ -48,7 +48,7 @@ public class IpRotatorFeature : SdnFeatureBase, IIpRotatorFeature
     /// The same unit for every location; IsEnabled compares the server's current unit against this
     /// name.
     /// </summary>
-    public override string GetSdnUnit(Location location) => "location-rotator";
+    public override string GetSdnUnit(Location location) => SdnUnits.LocationRotator;
 
     protected override Task HandleCurrentSdnStatus(SdnStatus sdnStatus, Location location, CancellationToken cancellationToken)
     {
