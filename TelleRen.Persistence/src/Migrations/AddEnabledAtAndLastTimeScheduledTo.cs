@@ -1,5 +1,4 @@
 using FluentMigrator;
-using Migrator = FluentMigrator.Migration;
 
 namespace TelleRen.Persistence.Migrations;
 
@@ -8,7 +7,7 @@ namespace TelleRen.Persistence.Migrations;
 /// added.
 /// </summary>
 [Migration(14)] // 2025_01_15_002
-public class AddEnabledAtAndLastTimeScheduledTo : Migrator
+public class AddEnabledAtAndLastTimeScheduledTo : Migration
 {
     public override void Up()
     {

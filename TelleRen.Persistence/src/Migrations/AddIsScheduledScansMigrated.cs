@@ -1,5 +1,4 @@
 using FluentMigrator;
-using Migrator = FluentMigrator.Migration;
 
 namespace TelleRen.Persistence.Migrations;
 
@@ -7,7 +6,7 @@ namespace TelleRen.Persistence.Migrations;
 /// Existing AntivirusSettings rows read false after Up, so the flag starts as not completed.
 /// </summary>
 [Migration(15)] // 2025_02_06_001
-public class AddIsScheduledScansMigrated : Migrator
+public class AddIsScheduledScansMigrated : Migration
 {
     public override void Up()
     {

@@ -1,10 +1,9 @@
 using FluentMigrator;
-using Migrator = FluentMigrator.Migration;
 
 namespace TelleRen.Persistence.Migrations;
 
 [Migration(16)] // 2025_05_15_001
-public class AddReportTable : Migrator
+public class AddReportTable : Migration
 {
     public override void Up()
     {

@@ -1,5 +1,4 @@
 using FluentMigrator;
-using Migrator = FluentMigrator.Migration;
 
 namespace TelleRen.Persistence.Migrations;
 
@@ -8,7 +7,7 @@ namespace TelleRen.Persistence.Migrations;
 /// numeric order, not by file name.
 /// </summary>
 [Migration(13)] // 2025_01_15_001
-public class AddServiceSettingsTable : Migrator
+public class AddServiceSettingsTable : Migration
 {
     public override void Up()
     {

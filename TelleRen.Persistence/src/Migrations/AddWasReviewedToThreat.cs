@@ -1,5 +1,4 @@
 using FluentMigrator;
-using Migrator = FluentMigrator.Migration;
 
 namespace TelleRen.Persistence.Migrations;
 
@@ -7,7 +6,7 @@ namespace TelleRen.Persistence.Migrations;
 /// Threat rows that already exist get false from the default.
 /// </summary>
 [Migration(17)] // 2025_05_23_001
-public class AddWasReviewedToThreat : Migrator
+public class AddWasReviewedToThreat : Migration
 {
     public override void Up()
     {
