@@ -131,7 +131,7 @@ public class WebcamProtectionAnalytics : IWebcamProtectionAnalytics, IHandle<Web
     {
       // The timer calls WebcamProtectionOn once per WebcamProtectionOnReportInterval. The final
       // argument is passed as true.
-      this._webcamProtectionOnTimer.Start(this._options.WebcamProtectionOnReportInterval, (Func<Task>) (() => this.WebcamProtectionOn()), true);
+      this._webcamProtectionOnTimer.Start(this._options.WebcamProtectionOnReportInterval, () => this.WebcamProtectionOn(), true);
     }
   }
 
@@ -141,10 +141,10 @@ public class WebcamProtectionAnalytics : IWebcamProtectionAnalytics, IHandle<Web
   /// </summary>
   private async Task WebcamProtectionOn()
   {
-    (await this._trustedAppClient.GetTrustedAppCount()).OnSuccess<long>((Action<long>) (appCount =>
+    (await this._trustedAppClient.GetTrustedAppCount()).OnSuccess<long>(appCount =>
     {
       // The count is a long and is narrowed to int. Values above int.MaxValue do not fit.
-      this._analyticsController.TriggerAppStatusEvent("WebcamProtectionOn", (string) null, new int?((int) appCount)).Forget();
-    }));
+      this._analyticsController.TriggerAppStatusEvent("WebcamProtectionOn", null, new int?((int) appCount)).Forget();
+    });
   }
 }

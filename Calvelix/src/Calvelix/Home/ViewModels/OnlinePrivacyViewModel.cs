@@ -64,7 +64,7 @@ public class OnlinePrivacyViewModel :
         // outdated address.
         CurrentIpText = ipAddressStateTracker.State.Select(
             state => state.Status == IpAddressStatus.Refreshing
-                ? (ITranslation)loadingTranslation
+                ? loadingTranslation
                 : new StaticTranslation(state.IpAddress)).ToReadOnlyReactivePropertySlim();
 
         // Falls back to the tracker's own country name when the geo resources have no entry for

@@ -92,7 +92,7 @@ namespace Calvelix.Dialogs.Diagnostics.ViewModels
             // contact-support dialog is shown instead of the reference code.
             if (string.IsNullOrWhiteSpace(diagnosticsId))
             {
-                await ((IDialogManagerBase)DialogManager).Show(DialogIconType.Warning, Texts.Diagnostics_FailedToCollect, Texts.Diagnostics_FailedToCollect_ChatWithUs, null, Texts.PaymentScreen_PaymentFailed_ButtonToTryAgain, Texts.ModalDialogManager_SeeAGuide, Texts.ContactSupport,
+                await DialogManager.Show(DialogIconType.Warning, Texts.Diagnostics_FailedToCollect, Texts.Diagnostics_FailedToCollect_ChatWithUs, null, Texts.PaymentScreen_PaymentFailed_ButtonToTryAgain, Texts.ModalDialogManager_SeeAGuide, Texts.ContactSupport,
                     async () => await CollectDiagnostics(), 
                     async () => await PublishMessageSilently(new ShowBrowserMessage(LinkType.CollectDiagnosticsFailedGuide)),
                     async() => await PublishMessageSilently(new ShowBrowserMessage(LinkType.ContactUs)),

@@ -80,7 +80,7 @@ public class VpnConductorViewModel : MainConductorViewModelBase, IHandle<VpnServ
                 // screen.
                 return;
             default:
-                await Router.StartFrom((Screen)_mainVpnViewModel);
+                await Router.StartFrom(_mainVpnViewModel);
                 return;
         }
     }
