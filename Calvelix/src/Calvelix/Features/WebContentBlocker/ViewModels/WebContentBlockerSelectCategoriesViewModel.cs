@@ -93,7 +93,7 @@ public class WebContentBlockerSelectCategoriesViewModel : AppScreen, IWithHeader
     /// CanSave is the only subscription this view model owns, so disposing it releases the tracker
     /// subscription.
     /// </summary>
-    public void Dispose() => ((IDisposable)CanSave).Dispose();
+    public void Dispose() => CanSave.Dispose();
 
     /// <summary>
     /// Each result handler first closes the loader shown by Save and resets the onboarding state,

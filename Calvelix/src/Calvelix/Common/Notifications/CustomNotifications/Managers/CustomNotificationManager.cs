@@ -86,7 +86,7 @@ namespace Calvelix.Common.Notifications.CustomNotifications.Managers
         private async Task<Result> ActivateModelAndShow(CustomNotificationViewModel model)
         {
             // Activated first; the previous pop-up stays up until activation completes.
-            await ((IActivate)model).ActivateAsync();
+            await model.ActivateAsync();
             CloseAllNotifications();
             return TryShow(model);
         }

@@ -81,7 +81,7 @@ public class AlertOnboardingService(
                 // Unknown, so callers only ever see EmailVerificationCodeError.
                 return error is HttpError httpError
                     ? new EmailVerificationCodeError(httpError.MapToVerificationErrorType())
-                    : (IError)new EmailVerificationCodeError(EmailVerificationCodeErrorType.Unknown);
+                    : new EmailVerificationCodeError(EmailVerificationCodeErrorType.Unknown);
             });
     }
 
