@@ -121,14 +121,14 @@ namespace Calvelix.Utilities
 
                 foreach (var netInterface in interfaces)
                 {
-                    // Adapters count only if they are up, not loopback, PPP or the two other type
-                    // codes, at least minimumSpeed bits per second, and free of the agent heading
+                    // Adapters count only if they are up, not loopback, tunnel, PPP or virtual, at
+                    // least minimumSpeed bits per second, and free of the virtual-adapter marker
                     // in name and description.
                     if (netInterface.OperationalStatus == OperationalStatus.Up &&
                         netInterface.NetworkInterfaceType != NetworkInterfaceType.Loopback &&
-                        (int)netInterface.NetworkInterfaceType != 131 &&
+                        netInterface.NetworkInterfaceType != NetworkInterfaceType.Tunnel &&
                         netInterface.NetworkInterfaceType != NetworkInterfaceType.Ppp &&
-                        (int)netInterface.NetworkInterfaceType != 53 &&
+                        (int)netInterface.NetworkInterfaceType != (int)Network.NativeTypes.IfType.Virtual &&
                         netInterface.Speed >= minimumSpeed &&
                         !netInterface.Description.Contains(Constants.VirtualAdapterMarker, StringComparison.OrdinalIgnoreCase) &&
                         !netInterface.Name.Contains(Constants.VirtualAdapterMarker, StringComparison.OrdinalIgnoreCase))
