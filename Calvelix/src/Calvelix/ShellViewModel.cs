@@ -461,8 +461,7 @@ namespace Calvelix
         ? WindowState.Maximized
         : WindowState.Normal;
 
-      var persistedWindowParams = GetWindowSettings(windowParams);
-      return persistedWindowParams;
+      return GetWindowSettings(windowParams);
     }
 
     public async Task SizeChanged(SizeChangedEventArgs e)

@@ -18,15 +18,13 @@ namespace Calvelix.Locations.Converters
             if(value is not OptimalLocationType type)
                 return OptimalType.Off;
 
-            var convertedType = type switch
+            return type switch
             {
                 OptimalLocationType.None => OptimalType.Off,
                 OptimalLocationType.Standard => OptimalType.Standard,
                 OptimalLocationType.Dedicated => OptimalType.Off,
                 _ => OptimalType.Off
             };
-
-            return convertedType;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();

@@ -75,13 +75,11 @@ namespace TelleRen.ProtectionHistory.ViewModels
         {
             // The footer stores the Url captured here, so Unblock always uses the address from the
             // original details.
-            var footerModel = new NavigationScreenFooterModel
+            return new NavigationScreenFooterModel
             {
                 PrimaryAction = (GetTranslation("GotIt"), _appNavigator.GoToPreviousRouter),
                 TertiaryAction = (GetTranslation("Antivirus_Common_Unblock"), async () => await Unblock(details.Url))
             };
-
-            return footerModel;
         }
 
         /// <summary>
@@ -119,12 +117,10 @@ namespace TelleRen.ProtectionHistory.ViewModels
 
         private NavigationScreenHeaderModel CreateHeaderModel(WebContentBlockedDetails details)
         {
-            var headerModel = new NavigationScreenHeaderModel
+            return new NavigationScreenHeaderModel
             {
                 HeaderText = GetTranslation("Antivirus_ProtectionHistory_WebsiteBlocked_Header", details.Time.ToLocalTime().ToFullDateShortString(Texts.Culture)),
             };
-
-            return headerModel;
         }
 
         private ITranslation GetDescriptionTranslation(WebContentCategory category)

@@ -105,8 +105,7 @@ namespace Calvelix.Anonymous.Authentication.ViewModels
         {
             // Drops the "rp=login/" marker, percent-encoded, so the external browser gets the page
             // address without it; an address without the marker comes back unchanged.
-            var result = (await GetSignUpUrlString(actionName)).Replace("rp=login%2F", "");
-            return result;
+            return (await GetSignUpUrlString(actionName)).Replace("rp=login%2F", "");
         }
 
         public async Task ShowSignUpFailureDialog()

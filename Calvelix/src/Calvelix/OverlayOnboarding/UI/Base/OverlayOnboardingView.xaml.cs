@@ -174,9 +174,7 @@ namespace Calvelix.OverlayOnboarding.UI.Base
 
         private static Point GetElementPosition(Visual element, Visual shell)
         {
-            Point elementPositionRelativeToShell = element.TransformToVisual(shell).Transform(new Point(0, 0));
-
-            return elementPositionRelativeToShell;
+            return element.TransformToVisual(shell).Transform(new Point(0, 0));
         }
 
         private static (FrameworkElement target, FrameworkElement parent) GetTargetAndItsParent(OverlayOnboardingPosition position,

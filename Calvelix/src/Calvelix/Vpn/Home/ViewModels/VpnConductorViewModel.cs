@@ -102,8 +102,7 @@ public class VpnConductorViewModel : MainConductorViewModelBase, IHandle<VpnServ
             Header = headerProvider?.HeaderModel
         };
         
-        var vm = _viewModelProvider.GetForView<NavigationScreenViewModel>(navigationScreenModel);
-        return vm;
+        return _viewModelProvider.GetForView<NavigationScreenViewModel>(navigationScreenModel);
     }
 
     private static bool ShouldWrapInNavigation(Screen screen)

@@ -17,7 +17,7 @@ public static class VpnStatisticsMapper
 	/// </summary>
 	public static VpnSessionAnalytics ToApi(this localModels.VpnSessionStatistics analytics)
 	{
-		var apiModel = new VpnSessionAnalytics
+		return new VpnSessionAnalytics
 		{
 			Id = analytics.SessionId,
 			BypassAddressCount = analytics.BypassAddressCount,
@@ -106,8 +106,6 @@ public static class VpnStatisticsMapper
 			IsQuantumProofEnabled = analytics.IsQuantumProofEnabled,
 			IsWebContentBlockerEnabled = analytics.IsWebContentBlockerEnabled
 		};
-
-		return apiModel;
 	}
 
 	/// <summary>

@@ -206,7 +206,7 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
             var settings = await _userSettingsStorage.GetUserSettings();
             var type = settings.VpnProtocolType;
 
-            var sessionStatistics = new VpnStatisticsModel<VpnSessionStatistics>
+            return new VpnStatisticsModel<VpnSessionStatistics>
             {
                 SessionId = sessionId,
                 State = VpnStatisticsState.InProgress,
@@ -220,8 +220,6 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
                     Platform = "windows",
                 }
             };
-
-            return sessionStatistics;
         }
 
         private async Task FinishSession(ConnectionChangeIntent analyticsLabel, bool isCanceled,

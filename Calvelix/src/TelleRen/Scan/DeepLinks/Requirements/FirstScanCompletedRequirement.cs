@@ -23,9 +23,7 @@ public class FirstScanCompletedRequirement : IDeepLinkRequirement
         // Either query failing counts as false. An ongoing scan counts as satisfied, so the deep
         // link is not blocked while the first scan runs.
         var isScanning = (await _scanClient.IsScanning()).GetValueOrDefault();
-        bool scanWasCompleted = isScanning || (await _scanClient.HasCompletedScan()).GetValueOrDefault();
-          
-        return scanWasCompleted;
+        return isScanning || (await _scanClient.HasCompletedScan()).GetValueOrDefault();
     }
 
     public async Task FallbackAction()
