@@ -39,8 +39,7 @@ namespace Calvelix.API
             {
                 using var response = await _httpClient.PostFromJsonEncodedContentAsync(DeviceConfigEndpointPostOrPatch, dto);
 
-                var result = await response.ToResult<DeviceConfigResponseDto>();
-                return result;
+                return await response.ToResult<DeviceConfigResponseDto>();
             }
             catch (Exception e)
             {
@@ -54,8 +53,7 @@ namespace Calvelix.API
             {
                 using var response = await _httpClient.GetAsync(WebCategoriesEndpoint);
 
-                var result = await response.ToResult<List<WebCategoryResponseDto>>();
-                return result;
+                return await response.ToResult<List<WebCategoryResponseDto>>();
             }
             catch (Exception ex)
             {
@@ -72,8 +70,7 @@ namespace Calvelix.API
                 var url = $"{DeviceConfigEndpointGet}/{encoded}/config";
 
                 using var response = await _httpClient.GetAsync(url);
-                var result = await response.ToResult<DeviceConfigResponseDto>();
-                return result;
+                return await response.ToResult<DeviceConfigResponseDto>();
             }
             catch (Exception e)
             {
@@ -99,8 +96,7 @@ namespace Calvelix.API
                     return Result.Fail("User device info not available.");
                 }
 
-                var result = await response.ToResult<UserDeviceInfoResponseDto>();
-                return result;
+                return await response.ToResult<UserDeviceInfoResponseDto>();
             }
             catch (Exception ex)
             {
@@ -169,8 +165,7 @@ namespace Calvelix.API
             try
             {
                 using var response = await _httpClient.PatchFromJsonEncodedContentAsync(endpoint, dto);
-                var result = await response.ToResult<DeviceConfigResponseDto>();
-                return result;
+                return await response.ToResult<DeviceConfigResponseDto>();
             }
             catch (Exception ex)
             {

@@ -28,8 +28,7 @@ namespace Calvelix.Infrastructure.Resiliency
 
         public async Task<string> ResolveHostIp()
         {
-            var unrestrictedDns = await _hostnameResolver.ResolveHostname(_originalTestUrl.Host);
-            return unrestrictedDns;
+            return await _hostnameResolver.ResolveHostname(_originalTestUrl.Host);
         }
 
         /// <summary>

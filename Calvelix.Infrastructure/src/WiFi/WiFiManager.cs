@@ -48,8 +48,7 @@ public class WiFiManager : IWiFiManager
 
         // Exact match using the default string equality, so the stored name must match the SSID's
         // case.
-        var result = trustedNetworks.Contains(currentSsid);
-        return result;
+        return trustedNetworks.Contains(currentSsid);
     }
 
     public bool IsCurrentWifiValid()

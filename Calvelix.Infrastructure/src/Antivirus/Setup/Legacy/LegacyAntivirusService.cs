@@ -19,7 +19,6 @@ public class LegacyAntivirusService : ILegacyAntivirusService
     /// </summary>
     public async Task<bool> WasUsingAntivirusBefore()
     {
-        var usedAVBeforeSetting = (await _storage.GetUserSettings()).IsFirstScanDone;
-        return usedAVBeforeSetting;
+        return (await _storage.GetUserSettings()).IsFirstScanDone;
     }
 }

@@ -27,9 +27,7 @@ namespace Calvelix.Update.Internals
             var channels = await _feedDownloader.DownloadAsync();
 
             var userOsVersion = Environment.OSVersion.Version;
-            var update = UpdateFinder.Find(channels, updateChannel, userUpdateLevel, userVersion, userOsVersion, isArm64);
-
-            return update; 
+            return UpdateFinder.Find(channels, updateChannel, userUpdateLevel, userVersion, userOsVersion, isArm64);
         }
 
         public async Task<Option<string>> GetSetupFile(string updateChannel, Version userVersion, Update update, bool isArm64)
