@@ -13,8 +13,7 @@ internal class ComparisonConverter : IValueConverter
 	{
 		// A null value gives null instead of false. Equals uses the value's type, so the parameter
 		// must be of the same type to match.
-		bool? isEqual = value?.Equals(parameter);
-		return isEqual;
+		return value?.Equals(parameter);
 	}
 
 	public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

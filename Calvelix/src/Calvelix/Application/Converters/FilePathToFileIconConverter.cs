@@ -37,9 +37,7 @@ public class FilePathToFileIconConverter : IValueConverter
         // Fallback when GetImage returns null: the icon for the path is converted to a bitmap
         // source.
         var icon = IconProvider.GetIcon(filePath);
-        var bitmapSource = IconProvider.GetBitmapSource(icon);
-        
-        return bitmapSource;
+        return IconProvider.GetBitmapSource(icon);
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo? culture)

@@ -121,7 +121,7 @@ public class BackgroundServiceAnalytics :
         }
 
         // Every value is a string; a missing service gives "False" and an empty status.
-        var details = new Dictionary<string, string>
+        return new Dictionary<string, string>
         {
             {"VPN service exists", $"{vpnService != null}"},
             {"VPN service status", $"{vpnService?.Status}"},
@@ -132,8 +132,6 @@ public class BackgroundServiceAnalytics :
             {"Failed to recover connection", eventArgs.FailedToRecoverConnection.ToString()},
             {"CompositeStatus", $"{vpnService?.Status}-{eventArgs.ServiceConnectionState.ToString()}-{shortMessage}{(eventArgs.FailedToRecoverConnection ? "-Failed to recover connection" : "")}"}
         };
-
-        return details;
     }
 
     [System.ComponentModel.Localizable(false)]

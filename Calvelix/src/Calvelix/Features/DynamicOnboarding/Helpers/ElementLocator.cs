@@ -52,9 +52,7 @@ public static class ElementLocator
         }
 
         var markedElementPosition = GetElementPosition(markedElement, parentElement);
-        var result = new UiElementMetadata { Element = markedElement, Position = markedElementPosition };
-
-        return result;
+        return new UiElementMetadata { Element = markedElement, Position = markedElementPosition };
     }
 
     private static FrameworkElement GetMarkedElementRelativeToParent(MarkedElement identifier, DependencyObject parentElement)
@@ -80,7 +78,6 @@ public static class ElementLocator
 
         // Gives the element's top-left corner in parent coordinates. For example, an element 20 px
         // right of and 40 px below the parent's origin gives (20, 40).
-        var relativeLocation = element.TransformToVisual(parentElement).Transform(new Point(0, 0));
-        return relativeLocation;
+        return element.TransformToVisual(parentElement).Transform(new Point(0, 0));
     }
 }

@@ -219,8 +219,7 @@ public class DynamicOnboardingService : IDynamicOnboardingService
         // Names are matched case-insensitively, so a product named differently only in case by the
         // API still passes the subscription filter. A product whose name no service reports as
         // available is dropped here.
-        var products = onboardingProduct.Where(a => productNamesWithSubscription.Contains(a.Name, StringComparer.InvariantCultureIgnoreCase)).ToList();
-        return products;
+        return onboardingProduct.Where(a => productNamesWithSubscription.Contains(a.Name, StringComparer.InvariantCultureIgnoreCase)).ToList();
     }
 
     private static List<OnboardingProduct> ConvertDtoToEntities(List<OnboardingProductDto> onboardingDto)
@@ -250,8 +249,7 @@ public class DynamicOnboardingService : IDynamicOnboardingService
     {
         var deviceId = await _deviceInfoProvider.GetDeviceId();
         var onboardingGroup = await GetOnboardingGroup();
-        var result = await _onboardingApiClient.GetOnboardingProducts(deviceId, onboardingGroup);
-        return result;
+        return await _onboardingApiClient.GetOnboardingProducts(deviceId, onboardingGroup);
     }
 
     private async Task<string> GetOnboardingGroup()

@@ -89,12 +89,10 @@ public class BetaTestingManagementService : IBetaTestingManagementService
     {
         _logger.Info("Saving beta testing program status as rejected");
         
-        var updateResult = await UpdateBetaTestingStatus(a => a with
+        return await UpdateBetaTestingStatus(a => a with
         {
             IsRejected = true
         });
-
-        return updateResult;
     }
 
     private async Task<Result> RegisterToBetaTesting()

@@ -568,15 +568,13 @@ public class WebContentBlockerSettingsViewModel : AppScreen,
                                                            .Select(a => a.Id)
                                                            .ToList();
 
-        var settings = new WebContentBlockerSettings
+        return new WebContentBlockerSettings
         {
             DeviceName = DeviceName.Value,
             IsEnabled = IsWebContentBlockerEnabled.Value,
             BlockedWebCategoryIds = appliedCategories,
             IsProtected = IsLockedWith2Fa.Value
         };
-
-        return settings;
     }
 
     private async Task Toggle2Fa()

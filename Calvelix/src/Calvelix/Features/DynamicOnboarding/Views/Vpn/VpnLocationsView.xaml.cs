@@ -244,15 +244,13 @@ public partial class VpnLocationsView
                 // If the tip is wider than the view, the offset clamps to 0 so the tip starts at
                 // the left edge.
                 double? horizontalOffset = ActualWidth - Tip.ActualWidth;
-                var halfOffset = EnsurePositiveValue(horizontalOffset) / 2;
-                return halfOffset;
+                return EnsurePositiveValue(horizontalOffset) / 2;
             }
 
             double GetTipTopMargin()
             {
                 double? verticalOffset = ActualHeight - Tip.ActualHeight;
-                var halfOffset = EnsurePositiveValue(verticalOffset) / 2;
-                return halfOffset;
+                return EnsurePositiveValue(verticalOffset) / 2;
             }
         }
 

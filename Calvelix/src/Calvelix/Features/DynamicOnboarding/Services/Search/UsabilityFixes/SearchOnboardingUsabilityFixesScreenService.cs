@@ -73,8 +73,7 @@ namespace Calvelix.Features.DynamicOnboarding.Services.Search.UsabilityFixes
 
         private static OnboardingScreen CreateCompleteScreen(Guid productId)
         {
-            var screen = new OnboardingScreen(typeof(SearchCompleteUsabilityFixesViewModel), productId);
-            return screen;
+            return new OnboardingScreen(typeof(SearchCompleteUsabilityFixesViewModel), productId);
         }
     }
 }
