@@ -75,9 +75,7 @@ internal class Program
     private static string[] ParseCommands(string[] args)
     {
         var commandLineArgumentsParser = _serviceProvider.GetService<ICommandLineArgumentsParser>()!;
-        var commands = commandLineArgumentsParser.ParseSetupProgramCommandArguments(args);
-
-        return commands;
+        return commandLineArgumentsParser.ParseSetupProgramCommandArguments(args);
     }
 
     private static async Task<int> ExecuteCommands(string[] commands)

@@ -14,8 +14,7 @@ namespace Calvelix.Utilities.Security
         {
             var textValueBytes = Encoding.UTF8.GetBytes(textValue);
             var hash = SHA512.HashData(textValueBytes);
-            var quizResultHash = Convert.ToBase64String(hash);
-            return quizResultHash;
+            return Convert.ToBase64String(hash);
         }
     }
 }
