@@ -33,7 +33,7 @@ public static class Program
         // Built once here and shared by the service instance and the host options below.
         IConfiguration configuration = AppConfigurationBuilder.BuildByConfigurationFiles(environmentNameProvider);
 
-        LoggingConfig.ConfigureLogging((IEnvironmentNameProvider)environmentNameProvider);
+        LoggingConfig.ConfigureLogging(environmentNameProvider);
 
         var exitCode = HostFactory.Run(hostConfig =>
         {

@@ -9,6 +9,6 @@ namespace Calvelix.Utilities
         /// while 42 gives 42.
         /// </summary>
         public static int? ToNullablePositiveInt(this long source) =>
-            source >= 0 && source <= int.MaxValue ? Convert.ToInt32(source) : (int?) null;
+            source >= 0 && source <= int.MaxValue ? Convert.ToInt32(source) : null;
     }
 }
