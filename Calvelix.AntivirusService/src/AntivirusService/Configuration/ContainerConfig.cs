@@ -1000,7 +1000,7 @@ public static class ContainerConfig
         _logger.Info($"Service directory path: {serviceDirectory}");
         _logger.Info($"Service resources directory path: {serviceResourceDirectory}");
 
-        var serviceOptions = configuration.CreateOptions<ServiceOptions>(nameof(ServiceOptions)) with
+        return configuration.CreateOptions<ServiceOptions>(nameof(ServiceOptions)) with
         {
             DbExistedOnStartUp = dbExisted,
             PathToDb = dbPath,
@@ -1010,8 +1010,6 @@ public static class ContainerConfig
             ServiceResourceDirectory = serviceResourceDirectory,
             WebcamProtectionDriverDirectory = webcamProtectionDriverDirectory
         };
-
-        return serviceOptions;
     }
 
     private static AntivirusContextMenuRegistryOptions CreateAntivirusContextMenuRegistryOptions(
@@ -1109,10 +1107,9 @@ public static class ContainerConfig
         // Debug builds run from the build output folder. Installed builds use "<special
         // folder>\Calvelix". Every service, resource, driver and installer path below is built
         // from this value.
-        var serviceDirectory = environmentNameProvider.IsDebug
+        return environmentNameProvider.IsDebug
             ? AppDomain.CurrentDomain.BaseDirectory
             : Path.Combine(Environment.GetFolderPath(EnvironmentWrapper.GetApplicationSpecialFolder), "Calvelix");
-        return serviceDirectory;
     }
 
     private static string GetUiAppPath(ServiceOptions serviceOptions, EnvironmentNameProvider environmentProvider)

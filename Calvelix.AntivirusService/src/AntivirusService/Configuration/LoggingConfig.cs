@@ -69,7 +69,7 @@ public static class LoggingConfig
     {
         // Each file rolls over at 4 MiB (4 * 1024 * 1024 = 4,194,304 bytes) and keeps at most 10
         // archives, so one log takes about 44 MiB at most, live file included.
-        var fileTarget = new FileTarget
+        return new FileTarget
         {
             FileName = Path.Combine(Environment.GetFolderPath(SpecialFolder.CommonApplicationData), "Calvelix", fileName),
             Layout = "${longdate}|${uppercase:${level}}|${logger}|${message}|${exception:format=tostring}",
@@ -77,15 +77,13 @@ public static class LoggingConfig
             ArchiveNumbering = ArchiveNumberingMode.DateAndSequence,
             MaxArchiveFiles = 10,
         };
-
-        return fileTarget;
     }
 
     private static WhenRepeatedFilter CreateRepeatedFilter()
     {
         // Repeats are matched on logger plus message. The first one is dropped too (IncludeFirst =
         // false), and up to 1000 distinct messages are tracked for 30 seconds.
-        var repeatedFilter = new WhenRepeatedFilter
+        return new WhenRepeatedFilter
         {
             Layout = "${logger}|${message}",
             IncludeFirst = false,
@@ -94,7 +92,5 @@ public static class LoggingConfig
             MaxFilterCacheSize = 1000,
             TimeoutSeconds = 30,
         };
-
-        return repeatedFilter;
     }
 }

@@ -103,9 +103,7 @@ public class AuthenticationFilter : IHubFilter
         var methodDescriptor = GetCallingMethod(context);
         // The token is checked first; the method's permissions are evaluated only for a valid
         // token.
-        var isAuth = authorizationContext.ValidateToken(token) && authorizationContext.IsAuthorized(methodDescriptor);
-
-        return isAuth;
+        return authorizationContext.ValidateToken(token) && authorizationContext.IsAuthorized(methodDescriptor);
     }
 
     private static string GetHeaderValueOrDefault(HttpContext context, string key)

@@ -154,8 +154,7 @@ public partial class AntivirusEngineSizeDiagnosticsCollector : IHandle<Antivirus
 
     private async Task<bool> IsDiagnosticsCollectionDisabled()
     {
-        var isDisabled = await _featureAvailabilityService.IsFeatureDisabled("feature_antivirus_engine_analytics");
-        return isDisabled;
+        return await _featureAvailabilityService.IsFeatureDisabled("feature_antivirus_engine_analytics");
     }
 
     private void CopySomeFilesToDirectory(IEnumerable<FileDetails> tempFileInfo, string directory)
@@ -214,7 +213,7 @@ public partial class AntivirusEngineSizeDiagnosticsCollector : IHandle<Antivirus
 
     private async Task<string> GetServiceInfo()
     {
-        var sb = $"Realtime status: {_realtimeProtectionScanner.Status} " +
+        return $"Realtime status: {_realtimeProtectionScanner.Status} " +
                  Environment.NewLine +
                  $"Is scan in progress: {_manualScanner.IsScanning()}" +
                  Environment.NewLine +
@@ -224,7 +223,5 @@ public partial class AntivirusEngineSizeDiagnosticsCollector : IHandle<Antivirus
                  Environment.NewLine +
                  $"VDF version: {await _productInformationProvider.GetVdfVersion()}" +
                  Environment.NewLine;
-
-        return sb;
     }
 }

@@ -64,15 +64,13 @@ public class UnsuccessfulConnectionAnalyticsManager : IHandle<AntivirusEngineCon
         RealtimeProtectionStatus protectionStatus = _realtimeProtectionScanner.Status;
         bool disconnectAfterUpdate = IsDisconnectAfterUpdate();
 
-        var properties = new PropertyDictionary
+        return new PropertyDictionary
         {
             { "IsScanInProgress", isScanning.ToString() },
             { "ConnectionToAVIsAvailable", shouldBeAbleToConnectToEngine.ToString() },
             { "RealtimeProtectionStatus", protectionStatus.ToString() },
             { "AfterUpdate", disconnectAfterUpdate.ToString() },
         };
-
-        return properties;
     }
 
     private bool IsDisconnectAfterUpdate()

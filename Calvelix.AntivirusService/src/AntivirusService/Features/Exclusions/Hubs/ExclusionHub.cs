@@ -27,13 +27,11 @@ namespace Calvelix.AntivirusService.Features.Exclusions.Hubs {
     }
 
     public async Task<List<ScanExclusion>> GetScanExclusions() {
-      var exclusions = await _requestSender.Send(new ScanExclusionsQuery());
-      return exclusions;
+      return await _requestSender.Send(new ScanExclusionsQuery());
     }
 
     public async Task<bool> IsWebExclusionAdded(string address, WebExclusionType webExclusionType) {
-      var isExclusionAdded = await _requestSender.Send(new IsWebExclusionAddedQuery { ExclusionType = webExclusionType, Address = address });
-      return isExclusionAdded;
+      return await _requestSender.Send(new IsWebExclusionAddedQuery { ExclusionType = webExclusionType, Address = address });
     }
 
     /// <summary>
@@ -55,13 +53,11 @@ namespace Calvelix.AntivirusService.Features.Exclusions.Hubs {
     /// Returns whatever ExclusionCountQuery counts, covering the exclusions that query includes.
     /// </summary>
     public async Task<int> GetAllExclusionsCount() {
-      var result = await _requestSender.Send(new ExclusionCountQuery());
-      return result;
+      return await _requestSender.Send(new ExclusionCountQuery());
     }
 
     public async Task<List<WebExclusion>> GetWebExclusions() {
-      var exclusions = await _requestSender.Send(new WebExclusionsQuery());
-      return exclusions;
+      return await _requestSender.Send(new WebExclusionsQuery());
     }
   }
 }

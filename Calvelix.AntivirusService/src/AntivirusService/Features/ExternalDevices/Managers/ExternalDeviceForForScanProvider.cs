@@ -50,9 +50,7 @@ public class ExternalDeviceForForScanProvider : IExternalDeviceForScanProvider
         IncludeExternalDeviceToScanStatus shouldIncludeCommandStatus =
             await _mediator.Send(new IncludeExternalDeviceToScanStatusQuery());
         // Calls the private overload, which either returns the paths or excludes them.
-        string[] paths = await GetOrExcludePathsForScan(drives, shouldIncludeCommandStatus.ShouldInclude);
-
-        return paths;
+        return await GetOrExcludePathsForScan(drives, shouldIncludeCommandStatus.ShouldInclude);
     }
 
     private IEnumerable<DriveDetails> GetExternalDevices()
@@ -63,10 +61,9 @@ public class ExternalDeviceForForScanProvider : IExternalDeviceForScanProvider
 
         // A drive is kept only if its own result succeeded and its type is Removable; failed
         // entries count as not removable. If the whole lookup failed, the list is empty.
-        IEnumerable<DriveDetails> drives = drivesResult
+        return drivesResult
             .Map(drives => drives.Where(d => d.Map(v => v.Type == DriveType.Removable).GetValueOrDefault(false)).Select(d => d.Value))
             .GetValueOrDefault(new List<DriveDetails>());
-        return drives;
     }
 
     private void SendAnalytics(Result<IEnumerable<Result<DriveDetails>>> drivesResult)

@@ -21,7 +21,6 @@ public class InternetAvailabilityChecker : IInternetAvailabilityChecker
     /// </summary>
     public async Task<bool> IsInternetAvailable()
     {
-        bool pingStatus = await _ping.TrySendPing(_options.HostToCheckNoNet, _options.PingTimeout);
-        return pingStatus;
+        return await _ping.TrySendPing(_options.HostToCheckNoNet, _options.PingTimeout);
     }
 }

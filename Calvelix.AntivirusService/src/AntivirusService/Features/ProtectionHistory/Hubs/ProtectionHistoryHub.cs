@@ -62,9 +62,7 @@ public class ProtectionHistoryHub : IProtectionHistoryHubServer
 
     public async Task<int> GetProtectionHistoryItemsCount()
     {
-        var response = await _mediator.Send(new GetProtectionHistoryItemsCountQuery());
-
-        return response;
+        return await _mediator.Send(new GetProtectionHistoryItemsCountQuery());
     }
 
     /// <summary>

@@ -27,7 +27,6 @@ public class ProtectionStatisticsHub : IProtectionStatisticsHubServer
 
     public async Task<ProtectionStatisticsResponse> GetCurrentStatistics()
     {
-        var statistics  = await _mediator.Send(new ProtectionStatisticsQuery());
-        return statistics;
+        return await _mediator.Send(new ProtectionStatisticsQuery());
     }
 }

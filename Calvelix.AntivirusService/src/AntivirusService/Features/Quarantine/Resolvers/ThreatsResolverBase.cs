@@ -178,8 +178,7 @@ public abstract class ThreatsResolverBase(
     {
         try
         {
-            var result = await strategy.ResolveThreat(threat);
-            return result;
+            return await strategy.ResolveThreat(threat);
         }
         catch (Exception e)
         {

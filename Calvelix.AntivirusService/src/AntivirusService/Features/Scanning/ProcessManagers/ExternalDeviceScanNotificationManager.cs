@@ -56,10 +56,8 @@ public class
         // A device seen for the first time is always notified.
         if (scanNotification == null) return true;
 
-        var hasPassed = Time.IsIntervalPassed(_timeProvider, scanNotification.LastNotificationTime,
+        return Time.IsIntervalPassed(_timeProvider, scanNotification.LastNotificationTime,
             _options.NotificationInterval);
-
-        return hasPassed;
     }
 
     private async Task NotifyExternalDeviceCanBeScanned(string deviceName, string devicePath)

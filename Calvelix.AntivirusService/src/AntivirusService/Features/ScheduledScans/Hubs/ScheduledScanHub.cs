@@ -21,9 +21,7 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
     public async Task<bool> AreAllScheduledScansDisabled()
     {
         var request = new ScheduledScanResp.AreAllScheduledScansDisabledQuery();
-        var response = await _mediator.Send(request);
-
-        return response;
+        return await _mediator.Send(request);
     }
 
     /// <summary>
@@ -39,25 +37,19 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
             Minute = request.Minute,
             Days = request.Days
         };
-        var response = await _mediator.Send(query);
-
-        return response;
+        return await _mediator.Send(query);
     }
 
     public async Task<ScheduledScanModel> GetScheduledScan(int scheduledScanId)
     {
         var request = new ScheduledScanResp.GetScheduledScanQuery() { Id = scheduledScanId };
-        var response = await _mediator.Send(request);
-
-        return response;
+        return await _mediator.Send(request);
     }
 
     public async Task<GetScheduledScansResponse> GetScheduledScans()
     {
         var request = new ScheduledScanResp.GetScheduledScansQuery();
-        var response = await _mediator.Send(request);
-
-        return response;
+        return await _mediator.Send(request);
     }
 
     public async Task CreateScheduledScan(CreateScheduledScanRequest request)
@@ -127,8 +119,6 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
     public async Task<DateTimeOffset?> GetNextScheduleTime(int scheduledScanId)
     {
         var request = new ScheduledScanResp.NextScheduleTimeQuery() { ScheduledScanId = scheduledScanId };
-        var response = await _mediator.Send(request);
-
-        return response;
+        return await _mediator.Send(request);
     }
 }

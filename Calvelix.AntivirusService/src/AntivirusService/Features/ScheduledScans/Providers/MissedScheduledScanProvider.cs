@@ -34,16 +34,12 @@ public class MissedScheduledScanProvider : IMissedScheduledScanProvider
 
     public async Task<List<ScheduledScanModel>> GetMissedScheduledScans(DateTime untilDate)
     {
-        var missedScheduledScans = await GetMissed(untilDate);
-
-        return missedScheduledScans;
+        return await GetMissed(untilDate);
     }
 
     public async Task<List<ScheduledScanModel>> GetMissedScheduledScans()
     {
-        var missedScheduledScans = await GetMissed(_timeProvider.NowUtc());
-
-        return missedScheduledScans;
+        return await GetMissed(_timeProvider.NowUtc());
     }
 
     private async Task<List<ScheduledScanModel>> GetMissed(DateTime untilDate)
@@ -104,9 +100,7 @@ public class MissedScheduledScanProvider : IMissedScheduledScanProvider
     {
         var schedule = new CronSchedule(scheduledScan.Hour, scheduledScan.Minute, ScheduledScanModelMapper.ParseDaysOfWeek(scheduledScan.Days));
 
-        var isMissed = _triggerFactory.AnyTriggerFireTimesMissedInInterval(schedule, sinceDate, untilDate);
-
-        return isMissed;
+        return _triggerFactory.AnyTriggerFireTimesMissedInInterval(schedule, sinceDate, untilDate);
     }
 
     private static void LogIsScheduleMissed(ScanSchedule scheduledScan, bool isMissed)

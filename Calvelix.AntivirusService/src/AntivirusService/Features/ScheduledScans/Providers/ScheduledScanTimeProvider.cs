@@ -29,9 +29,7 @@ public class ScheduledScanTimeProvider : IScheduledScanTimeProvider
 
         // Searches strictly after the current UTC instant; a null result means the trigger has no
         // later fire time.
-        var nextTime = trigger
+        return trigger
             .GetFireTimeAfter(_timeProvider.NowUtc());
-
-        return nextTime;
     }
 }

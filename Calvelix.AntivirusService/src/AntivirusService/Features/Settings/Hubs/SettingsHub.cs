@@ -31,14 +31,12 @@ public class SettingsHub : ISettingsHubServer
     public async Task<bool> IsNewAntivirusService()
     {
         // This reads whatever ServiceSettingsManager stored when the service started.
-        var isNewService = await _requestSender.Send(new IsNewAntivirusServiceQuery());
-        return isNewService;
+        return await _requestSender.Send(new IsNewAntivirusServiceQuery());
     }
 
     public async Task<DateTime?> GetCurrentVersionFirstStartDate()
     {
-        var time = await _requestSender.Send(new CurrentVersionFirstStartTimeQuery());
-        return time;
+        return await _requestSender.Send(new CurrentVersionFirstStartTimeQuery());
     }
 
     /// <summary>

@@ -35,8 +35,7 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Hubs
 
 		public Task<long> GetTrustedAppCount()
 		{
-			var count = _trustedAppRepository.GetTrustedAppCount();
-			return count;
+			return _trustedAppRepository.GetTrustedAppCount();
 		}
 
 		public async Task AddTrustedApps(TrustedApp[] trustedApps)

@@ -54,7 +54,6 @@ public class FeatureStatusQueriesHandler : IRequestHandler<FeatureStatusInfoQuer
 
     private async Task<bool> GetIsScanInProgress()
     {
-        var result = await _mediator.Send(new IsScanInProgressQuery());
-        return result;
+        return await _mediator.Send(new IsScanInProgressQuery());
     }
 }

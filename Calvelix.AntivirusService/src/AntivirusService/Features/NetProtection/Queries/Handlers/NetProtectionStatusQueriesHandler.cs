@@ -26,8 +26,7 @@ public class NetProtectionStatusQueriesHandler :
     /// </summary>
     public async Task<bool> Handle(IsNetProtectionInitializedQuery request, CancellationToken cancellationToken)
     {
-        var isInitialized = await _netProtectionScanner.IsInitialized();
-        return isInitialized;
+        return await _netProtectionScanner.IsInitialized();
     }
 
     /// <summary>

@@ -34,8 +34,7 @@ public class ProtectionHistoryQueriesHandler :
 
     public async Task<int> Handle(GetProtectionHistoryItemsCountQuery request, CancellationToken cancellationToken)
     {
-        var items = await _protectionHistoryRepository.GetProtectionHistoryItemsCount();
-        return items;
+        return await _protectionHistoryRepository.GetProtectionHistoryItemsCount();
     }
 
     /// <summary>

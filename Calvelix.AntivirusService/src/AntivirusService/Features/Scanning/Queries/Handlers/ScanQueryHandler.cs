@@ -35,14 +35,12 @@ public class ScanQueryHandler : IRequestHandler<LastCompletedScanQuery, Scan?>,
         int? activeScanId = _manualScanner.GetActiveScanId();
         if (activeScanId == null) return null;
         // The cast is safe here because the null case returned above.
-        Scan? activeScan = await GetScanFromRepository((int)activeScanId);
-        return activeScan;
+        return await GetScanFromRepository((int)activeScanId);
     }
 
     public async Task<bool> Handle(HasAnyScanCompletedQuery request, CancellationToken cancellationToken)
     {
-        bool hasAnyScanCompletedAsync = await _scanRepository.HasCompletedScan();
-        return hasAnyScanCompletedAsync;
+        return await _scanRepository.HasCompletedScan();
     }
 
     public async Task<Scan?> Handle(LastCompletedScanQuery request, CancellationToken cancellationToken)
@@ -55,8 +53,7 @@ public class ScanQueryHandler : IRequestHandler<LastCompletedScanQuery, Scan?>,
 
     public async Task<Scan?> Handle(ScanQuery request, CancellationToken cancellationToken)
     {
-        Scan? scan = await GetScanFromRepository(request.Id);
-        return scan;
+        return await GetScanFromRepository(request.Id);
     }
 
     /// <summary>
@@ -67,14 +64,12 @@ public class ScanQueryHandler : IRequestHandler<LastCompletedScanQuery, Scan?>,
     {
         ScanStatistics scanStatistics = await _scanRepository.GetScanStatistics(request.Id);
 
-        ScanStatisticsResponse response = new()
+        return new ScanStatisticsResponse
         {
             ScanId = scanStatistics.ScanId,
             TotalThreatsByType = scanStatistics.TotalThreatsByType,
             TotalThreatsFound = scanStatistics.TotalThreatsFound
         };
-
-        return response;
     }
 
     /// <summary>

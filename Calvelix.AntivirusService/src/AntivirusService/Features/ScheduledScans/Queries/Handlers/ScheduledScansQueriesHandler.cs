@@ -86,8 +86,6 @@ public class ScheduledScansQueriesHandler :
         var scanSchedule = await _scheduledScanRepository.GetScheduledScan(request.ScheduledScanId);
 
         // A null schedule from an unknown id is passed on unchecked to the time provider.
-        var nextTime = _scheduledScanTimeProvider.GetNextScheduleTime(scanSchedule);
-        
-        return nextTime;
+        return _scheduledScanTimeProvider.GetNextScheduleTime(scanSchedule);
     }
 }
