@@ -7,17 +7,17 @@ namespace Calvelix.Update.Internals
 {
     public class SetupFileValidator : ISetupFileValidator
     {
-        private readonly IFileCertificateValidator _iIFileCertificateValidator;
+        private readonly IFileCertificateValidator _fileCertificateValidator;
 
-        public SetupFileValidator(IFileCertificateValidator iIFileCertificateValidator)
+        public SetupFileValidator(IFileCertificateValidator fileCertificateValidator)
         {
-            _iIFileCertificateValidator = iIFileCertificateValidator;
+            _fileCertificateValidator = fileCertificateValidator;
         }
 
         public bool IsValid(string setupFile, int expectedLength, string expectedHash) =>
             IsSetupLengthValid(setupFile, expectedLength) &&
             IsSetupHashValid(setupFile, expectedHash) &&
-            _iIFileCertificateValidator.IsFileSignedWithValidCertificate(setupFile);
+            _fileCertificateValidator.IsFileSignedWithValidCertificate(setupFile);
 
         private static bool IsSetupLengthValid(string setupFilePath, int expectedLength)
         {
