@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using Calvelix.AntivirusService.Contracts.Common;
 using Calvelix.AntivirusService.HostingEnvironment.Options;
 
 namespace Calvelix.AntivirusService.HostingEnvironment.Notifiers;
@@ -18,8 +19,8 @@ public class EventLogNotifier : IEventLogNotifier
     /// </summary>
     public void NotifyServiceStarted()
     {
-        using var eventLog = new EventLog("Application");
+        using var eventLog = new EventLog(AntivirusServiceStartEventDetails.EventPath);
         eventLog.Source = _serviceOptions.ServiceName;
-        eventLog.WriteEntry(_serviceOptions.ServiceName + " started", EventLogEntryType.Information, 48231);
+        eventLog.WriteEntry(_serviceOptions.ServiceName + " started", EventLogEntryType.Information, AntivirusServiceStartEventDetails.EventId);
     }
 }
