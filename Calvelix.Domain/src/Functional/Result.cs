@@ -5,7 +5,7 @@ namespace Calvelix.Domain.Functional
     /// <summary>
     /// A success or failure outcome. Error is only meaningful on failure.
     /// </summary>
-    public class Result
+    public partial class Result
     {
         private readonly bool _Success;
         private readonly string _Error;

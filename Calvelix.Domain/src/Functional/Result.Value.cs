@@ -2,7 +2,7 @@ using Calvelix.Utilities;
 
 namespace Calvelix.Domain.Functional
 {
-    public class Result<T> : Result
+    public partial class Result<T> : Result
     {
         private T _value;
 
