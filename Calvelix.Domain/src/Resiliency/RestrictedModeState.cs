@@ -386,19 +386,19 @@ public class RestrictedModeState : IRestrictedModeState,
             // Ports not listed here are ignored. A port appearing twice takes its last status.
             switch (portStatus.Port)
             {
-                case 51820:
+                case PortConstants.WireGuard:
                     IsWireGuardPortBlocked = !portStatus.IsOpen;
                     break;
-                case 1194:
+                case PortConstants.OpenVpnUdp:
                     IsOpenVpnUdpPortBlocked = !portStatus.IsOpen;
                     break;
-                case 1443:
+                case PortConstants.OpenVpnTcp:
                     IsOpenVpnTcpPortBlocked = !portStatus.IsOpen;
                     break;
-                case 443:
+                case PortConstants.OpenVpnTcpAlternative1:
                     IsOpenVpnTcpAlternativePort1Blocked = !portStatus.IsOpen;
                     break;
-                case 80:
+                case PortConstants.OpenVpnTcpAlternative2:
                     IsOpenVpnTcpAlternativePort2Blocked = !portStatus.IsOpen;
                     break;
             }
@@ -418,11 +418,11 @@ public class RestrictedModeState : IRestrictedModeState,
     private bool HavePortStatusesChanged(IReadOnlyList<PortStatus> portStatuses)
         => portStatuses.Any(portStatus => portStatus.Port switch
         {
-            51820 => CheckIfPortUpdated(IsWireGuardPortBlocked, !portStatus.IsOpen),
-            1194 => CheckIfPortUpdated(IsOpenVpnUdpPortBlocked, !portStatus.IsOpen),
-            1443 => CheckIfPortUpdated(IsOpenVpnTcpPortBlocked, !portStatus.IsOpen),
-            443 => CheckIfPortUpdated(IsOpenVpnTcpAlternativePort1Blocked, !portStatus.IsOpen),
-            80 => CheckIfPortUpdated(IsOpenVpnTcpAlternativePort2Blocked, !portStatus.IsOpen),
+            PortConstants.WireGuard => CheckIfPortUpdated(IsWireGuardPortBlocked, !portStatus.IsOpen),
+            PortConstants.OpenVpnUdp => CheckIfPortUpdated(IsOpenVpnUdpPortBlocked, !portStatus.IsOpen),
+            PortConstants.OpenVpnTcp => CheckIfPortUpdated(IsOpenVpnTcpPortBlocked, !portStatus.IsOpen),
+            PortConstants.OpenVpnTcpAlternative1 => CheckIfPortUpdated(IsOpenVpnTcpAlternativePort1Blocked, !portStatus.IsOpen),
+            PortConstants.OpenVpnTcpAlternative2 => CheckIfPortUpdated(IsOpenVpnTcpAlternativePort2Blocked, !portStatus.IsOpen),
             _ => false,
         });
 
