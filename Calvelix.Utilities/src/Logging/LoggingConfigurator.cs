@@ -1,6 +1,7 @@
 using NLog;
 using NLog.Config;
 using NLog.Targets;
+using Calvelix.Utilities.Storage;
 
 namespace Calvelix.Utilities.Logging;
 
@@ -18,7 +19,7 @@ public static class LoggingConfigurator
         {
             FileName = logFilePath,
             Layout = "${longdate}|${uppercase:${level}}|${logger}|${message}|${exception:format=tostring}",
-            ArchiveAboveSize = 1024 * 1024,
+            ArchiveAboveSize = StorageSizes.BytesPerMegabyte,
             ArchiveNumbering = ArchiveNumberingMode.DateAndSequence,
             MaxArchiveFiles = maxArchiveFiles,
         };

@@ -1,6 +1,7 @@
 using System.IO;
 using NLog.Config;
 using NLog.Targets;
+using Calvelix.Utilities.Storage;
 
 namespace Calvelix.Vpn.Setup
 {
@@ -18,7 +19,7 @@ namespace Calvelix.Vpn.Setup
             {
                 FileName = tempFileName,
                 Layout = "${time} [${logger}] ${level:uppercase=true:truncate=100000}: ${message}",
-                ArchiveAboveSize = 1024 * 1024,
+                ArchiveAboveSize = StorageSizes.BytesPerMegabyte,
                 ArchiveNumbering = ArchiveNumberingMode.DateAndSequence,
                 MaxArchiveFiles = 100,
             };
