@@ -5,8 +5,8 @@ using Calvelix.AntivirusService.Contracts.ScheduledScans.Hubs;
 using Calvelix.AntivirusService.Contracts.ScheduledScans.Models;
 using Calvelix.AntivirusService.Contracts.ScheduledScans.Requests;
 using Calvelix.AntivirusService.Contracts.ScheduledScans.Responses;
-using ScheduledScanReq = Calvelix.AntivirusService.Features.ScheduledScans.Commands;
-using ScheduledScanResp = Calvelix.AntivirusService.Features.ScheduledScans.Queries;
+using ScheduledScanCommands = Calvelix.AntivirusService.Features.ScheduledScans.Commands;
+using ScheduledScanQueries = Calvelix.AntivirusService.Features.ScheduledScans.Queries;
 
 namespace Calvelix.AntivirusService.Features.ScheduledScans.Hubs;
 
@@ -20,7 +20,7 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
 
     public async Task<bool> AreAllScheduledScansDisabled()
     {
-        var request = new ScheduledScanResp.AreAllScheduledScansDisabledQuery();
+        var request = new ScheduledScanQueries.AreAllScheduledScansDisabledQuery();
         return await _mediator.Send(request);
     }
 
@@ -30,7 +30,7 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
     /// </summary>
     public async Task<bool> HasOtherScheduledScansAtTime(HasOtherScheduledScansAtTimeRequest request)
     {
-        var query = new ScheduledScanResp.HasOtherScheduledScanAtTimeQuery
+        var query = new ScheduledScanQueries.HasOtherScheduledScanAtTimeQuery
         {
             ScheduledScanId = request.ScheduledScanId,
             Hour = request.Hour,
@@ -42,19 +42,19 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
 
     public async Task<ScheduledScanModel> GetScheduledScan(int scheduledScanId)
     {
-        var request = new ScheduledScanResp.GetScheduledScanQuery() { Id = scheduledScanId };
+        var request = new ScheduledScanQueries.GetScheduledScanQuery() { Id = scheduledScanId };
         return await _mediator.Send(request);
     }
 
     public async Task<GetScheduledScansResponse> GetScheduledScans()
     {
-        var request = new ScheduledScanResp.GetScheduledScansQuery();
+        var request = new ScheduledScanQueries.GetScheduledScansQuery();
         return await _mediator.Send(request);
     }
 
     public async Task CreateScheduledScan(CreateScheduledScanRequest request)
     {
-        var command = new ScheduledScanReq.CreateScheduledScanCommand
+        var command = new ScheduledScanCommands.CreateScheduledScanCommand
         {
             Type = request.Type,
             Days = request.Days,
@@ -66,7 +66,7 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
 
     public async Task UpdateScheduledScan(UpdateScheduledScanRequest request)
     {
-        var command = new ScheduledScanReq.UpdateScheduledScanCommand
+        var command = new ScheduledScanCommands.UpdateScheduledScanCommand
         {
             Id = request.ScheduledScanId,
             Type = request.Type,
@@ -79,13 +79,13 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
 
     public async Task EnableScheduledScan(int scheduleId)
     {
-        var command = new ScheduledScanReq.TurnOnScheduledScanCommand() { Id = scheduleId };
+        var command = new ScheduledScanCommands.TurnOnScheduledScanCommand() { Id = scheduleId };
         await _mediator.Send(command);
     }
 
     public async Task DisableScheduledScan(int scheduleId)
     {
-        var command = new ScheduledScanReq.TurnOffScheduledScanCommand() { Id = scheduleId };
+        var command = new ScheduledScanCommands.TurnOffScheduledScanCommand() { Id = scheduleId };
         await _mediator.Send(command);
     }
 
@@ -95,7 +95,7 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
     /// </summary>
     public Task ConfigureStartup(bool shouldStartOnStartup)
     {
-        var command = new ScheduledScanReq.ConfigureScheduledScansStartupCommand()
+        var command = new ScheduledScanCommands.ConfigureScheduledScansStartupCommand()
         {
             ShouldStartScheduledScansOnStartup = shouldStartOnStartup
         };
@@ -109,7 +109,7 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
     /// </summary>
     public async Task DelayScheduledScan(int scheduleId, TimeSpan delay)
     {
-        var command = new ScheduledScanReq.DelayScheduledScanCommand() { Id = scheduleId, Delay = delay };
+        var command = new ScheduledScanCommands.DelayScheduledScanCommand() { Id = scheduleId, Delay = delay };
         await _mediator.Send(command);
     }
 
@@ -118,7 +118,7 @@ public class ScheduledScanHub(IMediator mediator) : IScheduledScanHubServer
     /// </summary>
     public async Task<DateTimeOffset?> GetNextScheduleTime(int scheduledScanId)
     {
-        var request = new ScheduledScanResp.NextScheduleTimeQuery() { ScheduledScanId = scheduledScanId };
+        var request = new ScheduledScanQueries.NextScheduleTimeQuery() { ScheduledScanId = scheduledScanId };
         return await _mediator.Send(request);
     }
 }
