@@ -111,14 +111,14 @@ namespace Calvelix.Infrastructure
         /// Gives "?" only on the first call and flips the flag, so every later call gives an empty
         /// string.
         /// </summary>
-        private static string TryAddSeparator(ref bool a)
+        private static string TryAddSeparator(ref bool parameterAdded)
         {
-            if (a)
+            if (parameterAdded)
             {
                 return string.Empty;
             }
 
-            a = true;
+            parameterAdded = true;
             return "?";
         }
     }

@@ -76,25 +76,25 @@ namespace Calvelix.Infrastructure.VPN
         /// Own adapters are recognised by the WireGuard adapter name or the DCO description. Both
         /// checks are ordinal and case-sensitive.
         /// </summary>
-        private static bool IsCalvelixConnection(NetworkInterface a)
+        private static bool IsCalvelixConnection(NetworkInterface networkInterface)
         {
-            return a.Name.Contains(WireguardAdapterName) ||
-                   a.Description.Contains(DcoAdapterDescription);
+            return networkInterface.Name.Contains(WireguardAdapterName) ||
+                   networkInterface.Description.Contains(DcoAdapterDescription);
         }
 
-        private static bool IsNotCalvelixConnection(NetworkInterface a)
+        private static bool IsNotCalvelixConnection(NetworkInterface networkInterface)
         {
-            return !IsCalvelixConnection(a);
+            return !IsCalvelixConnection(networkInterface);
         }
 
-        private static void LogOtherVpnDetected(global::System.Collections.Generic.IEnumerable<NetworkInterface> a, bool b)
+        private static void LogOtherVpnDetected(global::System.Collections.Generic.IEnumerable<NetworkInterface> otherVpnNetworkInterfaces, bool isOtherVpnDetected)
         {
-            if (!b)
+            if (!isOtherVpnDetected)
             {
                 return;
             }
 
-            _logger.Warn("Other VPN is detected: " + string.Join(",", a.Select(p => p.Name + ":" + p.Description)));
+            _logger.Warn("Other VPN is detected: " + string.Join(",", otherVpnNetworkInterfaces.Select(p => p.Name + ":" + p.Description)));
         }
     }
 }

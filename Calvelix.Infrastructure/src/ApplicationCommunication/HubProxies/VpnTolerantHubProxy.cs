@@ -162,9 +162,9 @@ public class VpnTolerantHubProxy : IHubProxy, IBackgroundService, IDisposable
         return await _availabilityEvent.WaitAsync(75000);
     }
 
-    private void OnVpnServiceAvailabilityChanged(ConnectionChangedArgs a)
+    private void OnVpnServiceAvailabilityChanged(ConnectionChangedArgs connectionChanged)
     {
-        if (a.IsConnected)
+        if (connectionChanged.IsConnected)
         {
             _availabilityEvent.Set();
         }

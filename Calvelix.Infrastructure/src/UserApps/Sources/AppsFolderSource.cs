@@ -65,11 +65,11 @@ namespace Calvelix.Infrastructure.UserApps.Sources
         /// A classic shortcut target is tried first, then a Store package. Errors give null, which
         /// GetApps filters out.
         /// </summary>
-        private UserApp CreateApp(ShellObject a)
+        private UserApp CreateApp(ShellObject shellObject)
         {
             try
             {
-                return CreateLinkApp(a) ?? CreateMicrosoftStoreApp(a);
+                return CreateLinkApp(shellObject) ?? CreateMicrosoftStoreApp(shellObject);
             }
             catch (Exception e)
             {
@@ -78,17 +78,17 @@ namespace Calvelix.Infrastructure.UserApps.Sources
             }
         }
 
-        private static UserApp CreateLinkApp(ShellObject a)
+        private static UserApp CreateLinkApp(ShellObject shellObject)
         {
-            var appPath = a.Properties.GetProperty<string>("System.Link.TargetParsingPath").Value;
+            var appPath = shellObject.Properties.GetProperty<string>("System.Link.TargetParsingPath").Value;
 
             // Desktop apps use the executable as their icon source too.
-            return string.IsNullOrEmpty(appPath) ? null : new UserApp(a.Name, appPath, appPath);
+            return string.IsNullOrEmpty(appPath) ? null : new UserApp(shellObject.Name, appPath, appPath);
         }
 
-        private UserApp CreateMicrosoftStoreApp(ShellObject a)
+        private UserApp CreateMicrosoftStoreApp(ShellObject shellObject)
         {
-            var appPath = a.Properties.GetProperty<string>("System.AppUserModel.PackageInstallPath").Value;
+            var appPath = shellObject.Properties.GetProperty<string>("System.AppUserModel.PackageInstallPath").Value;
             if (string.IsNullOrEmpty(appPath))
             {
                 return null;
@@ -100,7 +100,7 @@ namespace Calvelix.Infrastructure.UserApps.Sources
 
             return metadata == null
                 ? null
-                : new UserApp(a.Name, metadata.ExecutableFullPath, logoExists ? metadata.LogoFullPath : metadata.ExecutableFullPath);
+                : new UserApp(shellObject.Name, metadata.ExecutableFullPath, logoExists ? metadata.LogoFullPath : metadata.ExecutableFullPath);
         }
     }
 }
