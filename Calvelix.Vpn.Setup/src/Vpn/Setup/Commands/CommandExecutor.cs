@@ -111,7 +111,7 @@ namespace Calvelix.Vpn.Setup.Commands
             // specific code; any other exception keeps only its message.
             return exception switch
             {
-                CommandFailureException commandFailureExpression => new CommandFailureError(commandFailureExpression.ResultCode),
+                CommandFailureException commandFailureException => new CommandFailureError(commandFailureException.ResultCode),
                 _ => new Error(exception.Message),
             };
         }
