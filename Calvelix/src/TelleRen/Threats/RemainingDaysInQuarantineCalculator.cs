@@ -20,21 +20,21 @@ public class RemainingDaysInQuarantineCalculator : IRemainingDaysInQuarantineCal
 
 	public string? GetRemainingDays(DateTime foundDate)
 	{
-		if (AutoDeleteStartedAt is not DateTime value || ThreatRetentionPeriod is not TimeSpan timeSpan)
+		if (AutoDeleteStartedAt is not DateTime autoDeleteStartedAt || ThreatRetentionPeriod is not TimeSpan threatRetentionPeriod)
 		{
 			return null;
 		}
-		double remainingDaysInQuarantine = GetRemainingDaysInQuarantine(foundDate, value, timeSpan);
+		double remainingDaysInQuarantine = GetRemainingDaysInQuarantine(foundDate, autoDeleteStartedAt, threatRetentionPeriod);
 		// Two or more days shows a whole count, rounded down, e.g. 3.7 days gives 3.
 		if (remainingDaysInQuarantine >= 2.0)
 		{
-			int num = (int)Math.Floor(remainingDaysInQuarantine);
-			return string.Format(CultureInfo.InvariantCulture, Texts.Antivirus_Quarantine_ThreatDetailsAutoDeleteInMultipleDays, num);
+			int wholeDays = (int)Math.Floor(remainingDaysInQuarantine);
+			return string.Format(CultureInfo.InvariantCulture, Texts.Antivirus_Quarantine_ThreatDetailsAutoDeleteInMultipleDays, wholeDays);
 		}
 		// The deadline is counted from the found date at midnight, so a threat due later on the
 		// current UTC day reads as today rather than one day.
-		DateTime value2 = foundDate.Date.Add(timeSpan);
-		if (remainingDaysInQuarantine == 0.0 || value2.Date == _timeProvider.NowUtc().Date)
+		DateTime deadline = foundDate.Date.Add(threatRetentionPeriod);
+		if (remainingDaysInQuarantine == 0.0 || deadline.Date == _timeProvider.NowUtc().Date)
 		{
 			return Texts.Antivirus_Quarantine_ThreatDetailsAutoDeleteInToday;
 		}
@@ -45,10 +45,10 @@ public class RemainingDaysInQuarantineCalculator : IRemainingDaysInQuarantineCal
 	{
 		// Threats found before auto-delete started are counted from that start, not from when they
 		// were found.
-		DateTime dateTime = ((foundDate < autoDeleteStartedAt) ? autoDeleteStartedAt : foundDate);
-		TimeSpan timeSpan = _timeProvider.NowUtc() - dateTime;
+		DateTime countedFrom = ((foundDate < autoDeleteStartedAt) ? autoDeleteStartedAt : foundDate);
+		TimeSpan elapsed = _timeProvider.NowUtc() - countedFrom;
 		// Clamped at zero, so overdue threats read as today, never as negative. E.g. a 30-day
 		// period with 31 days gone gives 0.
-		return Math.Max((threatRetentionPeriod - timeSpan).TotalDays, 0.0);
+		return Math.Max((threatRetentionPeriod - elapsed).TotalDays, 0.0);
 	}
 }
