@@ -17,7 +17,7 @@ namespace Calvelix.Dialogs.Antivirus;
 public class RealtimeOffConfirmViewModel : DialogScreen
 {
     private readonly SettingsStorage _settings;
-    private readonly IRealtimeProtectionClient _accessController;
+    private readonly IRealtimeProtectionClient _realtimeProtectionClient;
     private readonly IAdminRights _adminRights;
     private readonly IAntivirusAnalytics _antivirusAnalytics;
     /// <summary>
@@ -26,14 +26,14 @@ public class RealtimeOffConfirmViewModel : DialogScreen
     private readonly bool _isCalledFromTray;
 
     public RealtimeOffConfirmViewModel(IEventAggregator eventAggregator, IAnalyticsController analyticsController,
-        ILegacyDialogManager dialogManager, IRealtimeProtectionClient accessController, SettingsStorage settings, IAdminRights adminRights,
+        ILegacyDialogManager dialogManager, IRealtimeProtectionClient realtimeProtectionClient, SettingsStorage settings, IAdminRights adminRights,
         IAntivirusAnalytics antivirusAnalytics, ICultureController cultureController, bool isCalledFromTray)
         : base(eventAggregator, analyticsController, dialogManager, cultureController)
     {
         _settings = settings;
         _adminRights = adminRights;
         _antivirusAnalytics = antivirusAnalytics;
-        _accessController = accessController;
+        _realtimeProtectionClient = realtimeProtectionClient;
         _isCalledFromTray = isCalledFromTray;
     }
 
@@ -47,7 +47,7 @@ public class RealtimeOffConfirmViewModel : DialogScreen
         // If elevation is refused, scanning continues and no off event is sent.
         if (!await _adminRights.Grant()) return;
 
-        await _accessController.StopScanning();
+        await _realtimeProtectionClient.StopScanning();
 
         _antivirusAnalytics.TriggerOffEvent(_isCalledFromTray);
     }
