@@ -162,9 +162,9 @@ public class Router : IRouter
     /// <summary>
     /// Compares only against the top screen's type, not the whole stack.
     /// </summary>
-    private bool IsAlreadyOpened(Type a)
+    private bool IsAlreadyOpened(Type screenType)
     {
-        return a == Opened?.GetType();
+        return screenType == Opened?.GetType();
     }
 
     private async Task GoBackTo(Func<Caliburn.Micro.Screen, bool> shouldStopAt)

@@ -73,8 +73,8 @@ public class ThreatDetailsAnalytics : IDisposable
         }).ToArray();
     }
 
-    private static ThreatDetails MapThreatDetails(ThreatAdded a)
+    private static ThreatDetails MapThreatDetails(ThreatAdded threatAdded)
     {
-        return new ThreatDetails(a.Name, a.Type);
+        return new ThreatDetails(threatAdded.Name, threatAdded.Type);
     }
 }

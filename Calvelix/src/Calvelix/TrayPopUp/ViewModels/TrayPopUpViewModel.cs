@@ -137,7 +137,7 @@ namespace Calvelix.TrayPopUp.ViewModels
         /// The flag is only ever set to true here, so once an update is announced the notice stays
         /// until this instance is recreated.
         /// </summary>
-        public Task HandleAsync(ApplicationUpdateNeeded q, CancellationToken cancellationToken)
+        public Task HandleAsync(ApplicationUpdateNeeded message, CancellationToken cancellationToken)
         {
             UpdateIsAvailable = true;
             return Task.CompletedTask;

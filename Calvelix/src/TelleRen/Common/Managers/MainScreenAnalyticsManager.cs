@@ -135,7 +135,7 @@ public class MainScreenAnalyticsManager :
         }
     }
 
-    private Task StartTimer(ScreenOpened a)
+    private Task StartTimer(ScreenOpened _)
     {
         return StartTimer();
     }

@@ -67,9 +67,9 @@ namespace TelleRen.Quarantine.ViewModels
                 });
         }
 
-        private void SetStatusTranslation(bool a)
+        private void SetStatusTranslation(bool isAutoDeleteOn)
         {
-            StatusTranslation = a ? _onTranslation : _offTranslation;
+            StatusTranslation = isAutoDeleteOn ? _onTranslation : _offTranslation;
         }
     }
     

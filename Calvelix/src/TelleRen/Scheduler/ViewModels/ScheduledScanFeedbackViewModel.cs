@@ -57,7 +57,7 @@ public class ScheduledScanFeedbackViewModel : FeatureFeedbackViewModel
         return _dialogManager.LegacyShowFeatureFeedbackDialog(GetFeedbackDialogModel());
     }
 
-    protected override void OnViewLoaded(object q)
+    protected override void OnViewLoaded(object view)
     {
         // Records that the prompt was displayed, once the view has loaded, and not when the view
         // model is constructed.

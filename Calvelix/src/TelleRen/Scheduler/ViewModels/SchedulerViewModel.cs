@@ -141,12 +141,12 @@ public class SchedulerViewModel : AppScreen, IWithHeader, IWithFooter
     /// async void because it is an event handler; exceptions from Validate are not observed by any
     /// caller.
     /// </summary>
-    private async void OnScheduledScanPropertyChanged(object a, System.ComponentModel.PropertyChangedEventArgs b)
+    private async void OnScheduledScanPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
         await Validate();
     }
 
-    private async void SelectedDaysChanged(object a, System.Collections.Specialized.NotifyCollectionChangedEventArgs b)
+    private async void SelectedDaysChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
     {
         await Validate();
     }

@@ -67,10 +67,10 @@ public class TrustedAppsViewModel : AppScreen, IHandle<TrustedAppsChanged>, IWit
 		(await _trustedAppClient.GetTrustedApps()).OnSuccess(a => SetTrustedApps(a.Select(MapToUiModel)));
 	}
 
-	private void SetTrustedApps(IEnumerable<TrustedAppModel> a)
+	private void SetTrustedApps(IEnumerable<TrustedAppModel> trustedApps)
 	{
 		TrustedApps.Clear();
-		a.ForEach(TrustedApps.Add);
+		trustedApps.ForEach(TrustedApps.Add);
 		// NoTrustedApps is computed from the collection, so bindings are told by hand after every
 		// change.
 		NotifyOfPropertyChange(nameof(NoTrustedApps));
@@ -84,16 +84,15 @@ public class TrustedAppsViewModel : AppScreen, IHandle<TrustedAppsChanged>, IWit
 		return Task.CompletedTask;
 	}
 
-	private void AddTrustedApps(IEnumerable<TrustedAppModel> a)
+	private void AddTrustedApps(IEnumerable<TrustedAppModel> trustedApps)
 	{
 		// Ids are not checked, so an app reported as added twice appears twice.
-		a.ForEach(TrustedApps.Add);
+		trustedApps.ForEach(TrustedApps.Add);
 		NotifyOfPropertyChange(nameof(NoTrustedApps));
 	}
 
-	private void RemoveTrustedApps(int[] a)
+	private void RemoveTrustedApps(int[] trustedAppIds)
 	{
-		int[] trustedAppIds = a;
 		// Matches are copied to an array first because the collection cannot be changed while it
 		// is being enumerated.
 		TrustedAppModel[] array = TrustedApps.Where((TrustedAppModel a) => trustedAppIds.Contains(a.Id)).ToArray();
@@ -116,8 +115,8 @@ public class TrustedAppsViewModel : AppScreen, IHandle<TrustedAppsChanged>, IWit
 		return _dialogManager.Show<TrustedAppsManageDialogViewModel>();
 	}
 
-	private static TrustedAppModel MapToUiModel(Calvelix.AntivirusService.Contracts.TrustedApps.Models.TrustedApp a)
+	private static TrustedAppModel MapToUiModel(Calvelix.AntivirusService.Contracts.TrustedApps.Models.TrustedApp trustedApp)
 	{
-		return new TrustedAppModel(a.Id, a.Name, a.AppPath, a.IconPath);
+		return new TrustedAppModel(trustedApp.Id, trustedApp.Name, trustedApp.AppPath, trustedApp.IconPath);
 	}
 }

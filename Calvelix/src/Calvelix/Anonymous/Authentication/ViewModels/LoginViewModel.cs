@@ -195,7 +195,7 @@ public class LoginViewModel : ValidationScreen, IHandle<DarkModeChanged>, IHandl
         return Task.CompletedTask;
     }
 
-    public Task HandleAsync(UserLoggedOut q, CancellationToken cancellationToken)
+    public Task HandleAsync(UserLoggedOut message, CancellationToken cancellationToken)
     {
         // Validation errors from the previous session are cleared so they do not show on the login
         // form after logout.

@@ -57,13 +57,13 @@ namespace Calvelix.VPN.Bypasser.Mappers
         /// <summary>
         /// The application path is used as the Id and the display name as Name.
         /// </summary>
-        private static BypasserItemDto ToDto(this UserApplication a) =>
-            new() { Name = a.ApplicationName, Id = a.ApplicationPath };
+        private static BypasserItemDto ToDto(this UserApplication application) =>
+            new() { Name = application.ApplicationName, Id = application.ApplicationPath };
 
         /// <summary>
         /// Website entries have only an Id, and Name is left unset.
         /// </summary>
-        private static BypasserItemDto ToDto(this string a) =>
-            new() { Id = a };
+        private static BypasserItemDto ToDto(this string website) =>
+            new() { Id = website };
     }
 }

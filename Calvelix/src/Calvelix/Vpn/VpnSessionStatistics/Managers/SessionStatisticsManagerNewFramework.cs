@@ -92,9 +92,9 @@ public class SessionStatisticsManagerNewFramework : IDisposable, IHandle<VpnConn
     /// Only explicit disconnect intents are counted; other causes of reaching Disconnected leave
     /// the total unchanged.
     /// </summary>
-    private async Task IncreaseDisconnectedCount(VpnConnectionStateChanged a)
+    private async Task IncreaseDisconnectedCount(VpnConnectionStateChanged stateChanged)
     {
-        if (a.ConnectionChangeIntent is ConnectionChangeIntent.Home or ConnectionChangeIntent.TrayPopup)
+        if (stateChanged.ConnectionChangeIntent is ConnectionChangeIntent.Home or ConnectionChangeIntent.TrayPopup)
         {
             await _settingsStorage.IncreaseTotalDisconnectCount();
         }

@@ -130,50 +130,50 @@ public static class VpnStatisticsMapper
 	/// Longer spans are capped at int.MaxValue milliseconds, about 24.8 days, before conversion, so
 	/// Convert.ToInt32 cannot overflow. Example: 1.5 seconds gives 1500.
 	/// </summary>
-	private static int? ToApiNonetTotalDuration(this TimeSpan a)
+	private static int? ToApiNonetTotalDuration(this TimeSpan duration)
 	{
-		return a <= TimeSpan.Zero ? null : Convert.ToInt32(Math.Min(int.MaxValue, a.TotalMilliseconds));
+		return duration <= TimeSpan.Zero ? null : Convert.ToInt32(Math.Min(int.MaxValue, duration.TotalMilliseconds));
 	}
 
 	/// <summary>
 	/// Maps one stored connection attempt to its upload shape field by field.
 	/// </summary>
-	private static API.Analytics.Models.ConnectionAttempt ToApi(this localModels.ConnectionAttempt a)
+	private static API.Analytics.Models.ConnectionAttempt ToApi(this localModels.ConnectionAttempt attempt)
 	{
 		return new API.Analytics.Models.ConnectionAttempt
 		{
-			Protocol = a.Protocol,
-			AttemptUnix = a.AttemptUnix,
-			VpnErrorCode = a.VpnErrorCode,
-			VpnServerIp = a.VpnServerIp
+			Protocol = attempt.Protocol,
+			AttemptUnix = attempt.AttemptUnix,
+			VpnErrorCode = attempt.VpnErrorCode,
+			VpnServerIp = attempt.VpnServerIp
 		};
 	}
 
 	/// <summary>
 	/// Maps one stored OS event to its upload shape field by field.
 	/// </summary>
-	private static OsEvent ToApi(this localModels.OsEvent a)
+	private static OsEvent ToApi(this localModels.OsEvent osEvent)
 	{
 		return new OsEvent
 		{
-			EventUnix = a.EventUnix,
-			EventName = a.EventName
+			EventUnix = osEvent.EventUnix,
+			EventName = osEvent.EventName
 		};
 	}
 
 	/// <summary>
 	/// Maps which ports and domains were seen blocked, for the session start or end snapshot.
 	/// </summary>
-	private static RestrictedStateAnalytics ToApi(this localModels.RestrictedStateAnalytics a)
+	private static RestrictedStateAnalytics ToApi(this localModels.RestrictedStateAnalytics restrictedState)
 	{
 		return new RestrictedStateAnalytics
 		{
-			IsDefaultDomainBlocked = a.IsDefaultDomainBlocked,
-			IsWireGuardPortBlocked = a.IsWireGuardPortBlocked,
-			IsOpenVpnTcpPortBlocked = a.IsOpenVpnTcpPortBlocked,
-			IsOpenVpnUdpPortBlocked = a.IsOpenVpnUdpPortBlocked,
-			Is443PortBlocked = a.Is443PortBlocked,
-			Is80PortBlocked = a.Is80PortBlocked
+			IsDefaultDomainBlocked = restrictedState.IsDefaultDomainBlocked,
+			IsWireGuardPortBlocked = restrictedState.IsWireGuardPortBlocked,
+			IsOpenVpnTcpPortBlocked = restrictedState.IsOpenVpnTcpPortBlocked,
+			IsOpenVpnUdpPortBlocked = restrictedState.IsOpenVpnUdpPortBlocked,
+			Is443PortBlocked = restrictedState.Is443PortBlocked,
+			Is80PortBlocked = restrictedState.Is80PortBlocked
 		};
 	}
 
@@ -181,15 +181,15 @@ public static class VpnStatisticsMapper
 	/// Always returns a DebugData object, even when both stored debug sections are null; missing
 	/// numbers become 0 and missing strings stay null.
 	/// </summary>
-	private static DebugData BuildDebugDataApi(this localModels.VpnSessionStatistics a)
+	private static DebugData BuildDebugDataApi(this localModels.VpnSessionStatistics analytics)
 	{
 		return new DebugData
 		{
-			HoursSinceLastUpdate = a.DebugData?.HoursSinceLastUpdate ?? 0,
-			DeviceCpu = a.DeviceDebugData?.DeviceCpu,
-			DeviceNetworkAdapters = a.DeviceDebugData?.DeviceNetworkAdapters,
-			DeviceRamMegabytes = a.DeviceDebugData?.DeviceRamMegabytes ?? 0L,
-			DeviceSystemDriveModel = a.DeviceDebugData?.DeviceSystemDriveModel
+			HoursSinceLastUpdate = analytics.DebugData?.HoursSinceLastUpdate ?? 0,
+			DeviceCpu = analytics.DeviceDebugData?.DeviceCpu,
+			DeviceNetworkAdapters = analytics.DeviceDebugData?.DeviceNetworkAdapters,
+			DeviceRamMegabytes = analytics.DeviceDebugData?.DeviceRamMegabytes ?? 0L,
+			DeviceSystemDriveModel = analytics.DeviceDebugData?.DeviceSystemDriveModel
 		};
 	}
 
@@ -198,12 +198,12 @@ public static class VpnStatisticsMapper
 	/// int.MaxValue seconds keeps Convert.ToInt32 from overflowing. Convert.ToInt32 rounds half to
 	/// even, so 2.5 seconds gives 2.
 	/// </summary>
-	private static API.Analytics.Models.NonetEvent ToApi(this localModels.NonetEvent a)
+	private static API.Analytics.Models.NonetEvent ToApi(this localModels.NonetEvent nonetEvent)
 	{
 		return new API.Analytics.Models.NonetEvent
 		{
-			NonetUnix = a.StartedAt.ToUnixTimeMilliseconds(),
-			NonetDurationInSeconds = Convert.ToInt32(Math.Min(int.MaxValue, a.Duration.TotalSeconds))
+			NonetUnix = nonetEvent.StartedAt.ToUnixTimeMilliseconds(),
+			NonetDurationInSeconds = Convert.ToInt32(Math.Min(int.MaxValue, nonetEvent.Duration.TotalSeconds))
 		};
 	}
 }

@@ -55,10 +55,10 @@ public class DnsErrorAnalyticsTracker : AnalyticsTracker, IHandle<DnsResolutionA
     /// Joins the mapped error code and the raw message with a hyphen; the message is not escaped,
     /// so it may itself contain hyphens.
     /// </summary>
-    private static string CreateDnsErrorCode(DnsResolutionFailure a)
+    private static string CreateDnsErrorCode(DnsResolutionFailure failure)
     {
-        var code = DnsMapper.ToVpnStatsString(a.Error);
-        var message = a.ErrorMessage;
+        var code = DnsMapper.ToVpnStatsString(failure.Error);
+        var message = failure.ErrorMessage;
 
         return $"{code}-{message}";
     }

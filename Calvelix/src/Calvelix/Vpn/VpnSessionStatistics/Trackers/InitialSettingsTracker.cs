@@ -58,9 +58,9 @@ public class InitialSettingsTracker : AnalyticsTracker
     /// Lists are counted only when their feature is on; a populated list with the feature off
     /// counts as 0.
     /// </summary>
-    private static int GetBypassedAppsCount(UserSettings a) => a.SplitTunneling ? a.Applications.Count : 0;
+    private static int GetBypassedAppsCount(UserSettings settings) => settings.SplitTunneling ? settings.Applications.Count : 0;
 
-    private static int GetRoutedAppsCount(UserSettings a) => a.ReverseAppSplitTunnelingEnabled ? a.ReverseApplications.Count : 0;
+    private static int GetRoutedAppsCount(UserSettings settings) => settings.ReverseAppSplitTunnelingEnabled ? settings.ReverseApplications.Count : 0;
 
-    private static int GetBypassedAddressesCount(UserSettings a) => a.IpSplitTunneling ? a.Websites.Count : 0;
+    private static int GetBypassedAddressesCount(UserSettings settings) => settings.IpSplitTunneling ? settings.Websites.Count : 0;
 }

@@ -69,53 +69,53 @@ public class NoNetAnalyticsTracker : AnalyticsTracker, IDisposable
     /// Does nothing when no period is open; a negative duration, such as from a clock change,
     /// counts as zero.
     /// </summary>
-    private static void EndNoNetEvent(Calvelix.Persistence.Contracts.VpnSessionAnalytics.VpnSessionStatistics a, DateTimeOffset b)
+    private static void EndNoNetEvent(Calvelix.Persistence.Contracts.VpnSessionAnalytics.VpnSessionStatistics statistics, DateTimeOffset finishedAt)
     {
-        if (a.CurrentNonetStartedAt is null)
+        if (statistics.CurrentNonetStartedAt is null)
         {
             return;
         }
 
-        TimeSpan duration = b - a.CurrentNonetStartedAt.Value;
+        TimeSpan duration = finishedAt - statistics.CurrentNonetStartedAt.Value;
         TimeSpan normalizedDuration = duration > TimeSpan.Zero ? duration : TimeSpan.Zero;
 
-        a.NonetTotalDuration += normalizedDuration;
-        a.CurrentNonetStartedAt = null;
+        statistics.NonetTotalDuration += normalizedDuration;
+        statistics.CurrentNonetStartedAt = null;
 
         // The open period is assumed to be the last list entry, because starting a period appends
         // one.
-        if (a.NonetEvents.Any())
+        if (statistics.NonetEvents.Any())
         {
-            var lastIndex = a.NonetEvents.Count - 1;
-            a.NonetEvents[lastIndex] = a.NonetEvents[lastIndex] with { Duration = normalizedDuration };
+            var lastIndex = statistics.NonetEvents.Count - 1;
+            statistics.NonetEvents[lastIndex] = statistics.NonetEvents[lastIndex] with { Duration = normalizedDuration };
         }
     }
 
     /// <summary>
     /// A second "unavailable" while a period is open is ignored, so each period is counted once.
     /// </summary>
-    private void StartNoNetEvent(Calvelix.Persistence.Contracts.VpnSessionAnalytics.VpnSessionStatistics a, DateTimeOffset b)
+    private void StartNoNetEvent(Calvelix.Persistence.Contracts.VpnSessionAnalytics.VpnSessionStatistics statistics, DateTimeOffset startedAt)
     {
-        if (a.CurrentNonetStartedAt != null)
+        if (statistics.CurrentNonetStartedAt != null)
         {
             return;
         }
 
-        a.NonetEventCount++;
-        a.CurrentNonetStartedAt = b;
-        a.LastNonetStartedAt = b;
+        statistics.NonetEventCount++;
+        statistics.CurrentNonetStartedAt = startedAt;
+        statistics.LastNonetStartedAt = startedAt;
 
-        a.NonetEvents.Add(new NonetEvent
+        statistics.NonetEvents.Add(new NonetEvent
         {
-            StartedAt = b,
+            StartedAt = startedAt,
             Duration = TimeSpan.Zero
         });
 
         // Drops the oldest entry past the limit; with a limit of 3 and a 4th period, entry 0 is
         // removed, while NonetEventCount keeps counting all of them.
-        if (a.NonetEvents.Count > _options.NonetEventsPerSessionLimit)
+        if (statistics.NonetEvents.Count > _options.NonetEventsPerSessionLimit)
         {
-            a.NonetEvents.RemoveAt(0);
+            statistics.NonetEvents.RemoveAt(0);
         }
     }
 }

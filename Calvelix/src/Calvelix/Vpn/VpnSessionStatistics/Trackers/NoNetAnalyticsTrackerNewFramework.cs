@@ -54,15 +54,15 @@ namespace Calvelix.Vpn.VpnSessionStatistics.Trackers
                 .SubscribeSafeAsync(OnVpnConnectionNetworkChecked);
         }
 
-        private async Task OnVpnConnectionNetworkChecked(VpnConnectionNetworkChecked a)
+        private async Task OnVpnConnectionNetworkChecked(VpnConnectionNetworkChecked message)
         {
-            if (a.IsAvailable)
+            if (message.IsAvailable)
             {
-                await UpdateSessionAnalytics(stats => EndNoNetEvent(stats, a.FinishedAt));
+                await UpdateSessionAnalytics(stats => EndNoNetEvent(stats, message.FinishedAt));
             }
             else
             {
-                await UpdateSessionAnalytics(stats => StartNoNetEvent(stats, a.FinishedAt));
+                await UpdateSessionAnalytics(stats => StartNoNetEvent(stats, message.FinishedAt));
             }
         }
 

@@ -50,30 +50,30 @@ public class VpnEntryAnalyticsTracker : AnalyticsTracker, IHandle<VpnStateChange
         }
     }
         
-    [return: NotNullIfNotNull(nameof(a))]
-    private static string? GetTransitLocationCode(Location a)
+    [return: NotNullIfNotNull(nameof(location))]
+    private static string? GetTransitLocationCode(Location location)
     {
-        if(a.TransitLocation.HasValue is false)
+        if(location.TransitLocation.HasValue is false)
             return string.Empty;
             
-        return a.TransitLocation.Value.Code;
+        return location.TransitLocation.Value.Code;
     }
 
-    [return: NotNullIfNotNull(nameof(a))]
-    private static string? GetTransitLocationName(Location a)
+    [return: NotNullIfNotNull(nameof(location))]
+    private static string? GetTransitLocationName(Location location)
     {
-        if(a.TransitLocation.HasValue is false)
+        if(location.TransitLocation.HasValue is false)
             return string.Empty;
             
-        return a.TransitLocation.Value.Name;
+        return location.TransitLocation.Value.Name;
     }
 
-    [return: NotNullIfNotNull(nameof(a))]
-    private static string? GetTransitLocationHostname(Location a)
+    [return: NotNullIfNotNull(nameof(location))]
+    private static string? GetTransitLocationHostname(Location location)
     {
-        if(a.TransitLocation.HasValue  is false)
+        if(location.TransitLocation.HasValue  is false)
             return string.Empty;
             
-        return a.TransitLocation.Value.ConnectionName;
+        return location.TransitLocation.Value.ConnectionName;
     }
 }
