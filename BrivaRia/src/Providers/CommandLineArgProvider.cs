@@ -48,11 +48,9 @@ public class CommandLineArgProvider : ICommandLineArgProvider
     private string GetUserDetailProviderFromCmdArguments(string argumentName)
     {
         string[] args = _environment.GetCommandLineArgs();
-        string? result = args
+        return args
             .Where(a => a.StartsWith(argumentName + "=", System.StringComparison.OrdinalIgnoreCase))
             .Select(a => a.TrimStart(argumentName + "=", System.StringComparison.OrdinalIgnoreCase))
             .FirstOrDefault();
-
-        return result;
     }
 }

@@ -134,14 +134,12 @@ namespace TelleRen.Core.Registration
 
         private static EppConnectionOptions CreateEppConnectionOptions(IConfiguration configuration)
         {
-            var eppConnectionOptions = configuration.GetSection("EppConnection").Get<EppConnectionOptions>();
-            return eppConnectionOptions;
+            return configuration.GetSection("EppConnection").Get<EppConnectionOptions>();
         }
 
         private static EppConnectorOptions CreateEppConnectorOptions(IConfiguration configuration)
         {
-            var eppConnectorOptions = configuration.GetSection("EppConnector").Get<EppConnectorOptions>();
-            return eppConnectorOptions;
+            return configuration.GetSection("EppConnector").Get<EppConnectorOptions>();
         }
 
         /// <summary>

@@ -16,9 +16,7 @@ namespace TelleRen.WinShell.Helpers
         {
             using var icon = GetExecutableIcon();
 
-            var resizedIcon = ResizeBitmap(icon, IconSize, IconSize);
-
-            return resizedIcon;
+            return ResizeBitmap(icon, IconSize, IconSize);
         }
 
         private static Bitmap GetExecutableIcon()

@@ -20,9 +20,7 @@ namespace TelleRen.WinShell.Notifications
 
         private string GetNotificationText()
         {
-            string text = Texts.ResourceManager.GetString(nameof(Texts.Notification_ScanInProgress), _settings.GetCulture());
-
-            return text;
+            return Texts.ResourceManager.GetString(nameof(Texts.Notification_ScanInProgress), _settings.GetCulture());
         }
     }
 }

@@ -51,7 +51,7 @@ public class DiagnosticsCustomFilesService : IDiagnosticsCustomFilesService
         }
 
         // The whole decrypted payload becomes a single file under a fixed name.
-        var customFiles = new List<FileData>(1)
+        return new List<FileData>(1)
         {
             new()
             {
@@ -59,7 +59,5 @@ public class DiagnosticsCustomFilesService : IDiagnosticsCustomFilesService
                 FileContent = fileContent
             }
         };
-
-        return customFiles;
     }
 }

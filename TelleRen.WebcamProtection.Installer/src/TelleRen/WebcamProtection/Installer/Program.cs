@@ -53,8 +53,7 @@ namespace TelleRen.WebcamProtection.Installer
 
                 var success = handler.Execute(driverInfFilePath);
 
-                var returnCode = success ? 0 : -1;
-                return returnCode;
+                return success ? 0 : -1;
             }
             catch (Exception e)
             {
