@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Controls;
 using System.Windows.Data;
+using Calvelix.Application.Constants;
 using Calvelix.Utilities.Resources;
 using System.Globalization;
 
@@ -36,9 +37,9 @@ public class FileSizeConverter : IValueConverter
 
         int index = 0;
         double len = value;
-        while (len >= 1024 && index < SizeSuffixes.Length - 1 || index < 1)
+        while (len >= Bytes.InKilobyte && index < SizeSuffixes.Length - 1 || index < 1)
         {
-            len /= 1024;
+            len /= Bytes.InKilobyte;
             index++;
         }
 

@@ -4,6 +4,7 @@ using NLog.Filters;
 using NLog.Layouts;
 using NLog.Targets;
 using NLog.Targets.Wrappers;
+using Calvelix.Application.Constants;
 using Calvelix.Utilities.Environments;
 using Calvelix.Utilities.Logging;
 
@@ -45,7 +46,7 @@ public static class LoggingConfig
         {
             FileName = fileName,
             Layout = "${longdate}|${uppercase:${level}}|${logger}|${message}|${exception:format=tostring}",
-            ArchiveAboveSize = 1048576,
+            ArchiveAboveSize = Bytes.InMegabyte,
             ArchiveNumbering = ArchiveNumberingMode.DateAndSequence,
             MaxArchiveFiles = 3
         };
