@@ -12,7 +12,7 @@ namespace Calvelix.Utilities.SystemProcesses
         private static readonly ILogger Logger = LogManager.GetCurrentClassLogger();
 
         [DllImport("kernel32.dll", EntryPoint = "QueryFullProcessImageName", SetLastError = true)]
-        private static extern bool ProcessImageFileNameW([In] IntPtr hprocess, [In] uint dwFlags, [Out] StringBuilder lpExeName, [In, Out] ref uint lpdwSize);
+        private static extern bool QueryFullProcessImageName([In] IntPtr hprocess, [In] uint dwFlags, [Out] StringBuilder lpExeName, [In, Out] ref uint lpdwSize);
 
         public string GetProcessPath(int processId)
         {
@@ -32,7 +32,7 @@ namespace Calvelix.Utilities.SystemProcesses
         {
             StringBuilder builder = new StringBuilder(1024);
 
-            for (uint size = (uint)builder.Capacity + 1; !ProcessImageFileNameW(process.Handle, 0, builder, ref size); ) {
+            for (uint size = (uint)builder.Capacity + 1; !QueryFullProcessImageName(process.Handle, 0, builder, ref size); ) {
                 Win32Exception ex = new Win32Exception(Marshal.GetLastWin32Error());
                 Logger.Error(ex, $"Error occured while getting the running process path for pid: {process.Id}");
                 return null;
