@@ -77,12 +77,12 @@ namespace Calvelix.Controls.Other
 
         public object Condition
         {
-            get { return (object)GetValue(ConditionProperty); }
+            get { return GetValue(ConditionProperty); }
             set { SetValue(ConditionProperty, value); }
         }
         public object ExpectedValue
         {
-            get { return (object)GetValue(ExpectedValueProperty); }
+            get { return GetValue(ExpectedValueProperty); }
             set { SetValue(ExpectedValueProperty, value); }
         }
         public bool UseComparison

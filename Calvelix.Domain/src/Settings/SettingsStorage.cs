@@ -162,7 +162,7 @@ namespace Calvelix.Domain.Settings
                 await SaveAutoConnectLocation(optimalLocation);                 
                 // SaveAutoConnectLocation already raised this event, so subscribers receive it
                 // twice for this case.
-                AutoConnectLocationChanged?.Invoke(this, (OptimalLocation)optimalLocation);
+                AutoConnectLocationChanged?.Invoke(this, optimalLocation);
             }
             
             var preferredLocation = await GetPreferredLocation();
