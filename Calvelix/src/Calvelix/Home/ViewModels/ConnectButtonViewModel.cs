@@ -71,7 +71,7 @@ public class ConnectButtonViewModel : AppScreen,
         _pauseVpnAnalytics = pauseVpnAnalytics;
         _vpnService = vpnService;
         _dialogManager = dialogManager;
-        // Disconnecting is the default intent and is mapped to Connecting on quick connect, so a
+        // Home is the default intent and is mapped to QuickConnect on quick connect, so a
         // caller may pass any other intent for connect analytics.
         _analyticsLabel = analyticsLabel;
         _pauseVpnSettingsStorage = pauseVpnSettingsStorage;
