@@ -8,10 +8,10 @@ public static class Common
     /// <summary>
     /// The Run key under which the start entry is written.
     /// </summary>
-    public const string CalvelixTrayTaskName = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
+    public const string AutoStartRunKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
 
     /// <summary>
     /// The value name of the app's entry in that key.
     /// </summary>
-    public const string CalvelixTrayTaskAuthor = "Calvelix";
+    public const string AutoStartValueName = "Calvelix";
 }

@@ -347,7 +347,7 @@ namespace Calvelix.Application.Modules
             builder.RegisterType<UserMostPopularApplications>().As<IUserMostPopularApplications>().SingleInstance();
             // Environment.ProcessPath can be null when the process path cannot be determined, and
             // the controller then receives null.
-            builder.Register(_ => new WinAutoStartController(Constants.Common.CalvelixTrayTaskName, Constants.Common.CalvelixTrayTaskAuthor, Environment.ProcessPath))
+            builder.Register(_ => new WinAutoStartController(Constants.Common.AutoStartRunKey, Constants.Common.AutoStartValueName, Environment.ProcessPath))
                 .As<IOsAutoStartController>()
                 .SingleInstance();
             builder.RegisterType<ProcessHelper>().As<IProcessHelper>().SingleInstance();
