@@ -14,8 +14,8 @@ namespace Calvelix.Utilities
         /// </summary>
         public static T TakeRandom<T>(this IList<T> itemList)
         {
-            var seed = new Random();
-            var index = seed.Next(itemList.Count);
+            var random = new Random();
+            var index = random.Next(itemList.Count);
 
             return itemList[index];
         }

@@ -44,8 +44,8 @@ public static class SafeFileOperator
     /// </summary>
     public static bool IsPathSddlValid(string path, string expectedSddl)
     {
-        var pathExists = new FileInfo(path);
-        var sddl = pathExists.GetAccessControl().GetSecurityDescriptorSddlForm(AccessControlSections.All);
+        var fileInfo = new FileInfo(path);
+        var sddl = fileInfo.GetAccessControl().GetSecurityDescriptorSddlForm(AccessControlSections.All);
         return sddl.Equals(expectedSddl);
     }
 }
