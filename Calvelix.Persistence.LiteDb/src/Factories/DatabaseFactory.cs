@@ -71,7 +71,7 @@ public class DatabaseFactory(IFileSystemService fileSystemService) : IDatabaseFa
 
             return db;
         }
-        catch (LiteException ex) when (ex.ErrorCode == 216)
+        catch (LiteException ex) when (ex.ErrorCode == LiteException.NOT_ENCRYPTED)
         {
             // On this error code the file is treated as unencrypted: it is encrypted in place,
             // then reopened with the password. A failure here goes to the retry policy.
