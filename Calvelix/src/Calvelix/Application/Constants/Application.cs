@@ -11,7 +11,7 @@ public static class Application
     /// The address of the service's application hub (Calvelix.Service maps it at
     /// /calvelixapplication on this machine's port 34616).
     /// </summary>
-    public const string ApplicationApiVersion = "http://localhost:34616/calvelixapplication";
+    public const string ApplicationHubUrl = "http://localhost:34616/calvelixapplication";
 
     /// <summary>
     /// The pipe on which the VPN service authenticates the app's connection.

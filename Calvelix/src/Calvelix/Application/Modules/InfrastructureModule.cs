@@ -613,7 +613,7 @@ namespace Calvelix.Application.Modules
         /// The connection carries the application API version. Changing that constant changes which
         /// service contract version the client announces.
         /// </summary>
-        private static Calvelix.Communication.Internal.Client.SignalR.Options.ConnectionOptions CreateApplicationConnectionOptions() => new(Constants.Application.ApplicationApiVersion);
+        private static Calvelix.Communication.Internal.Client.SignalR.Options.ConnectionOptions CreateApplicationConnectionOptions() => new(Constants.Application.ApplicationHubUrl);
 
         /// <summary>
         /// The "with" expression always replaces PipeName with the built-in constant, so a PipeName
