@@ -13,6 +13,6 @@ public static class CameraCapabilityAccessManagerRegistry
         /// <summary>
         /// Programs that are not store apps are listed under this subkey, one key per path.
         /// </summary>
-        public const string ConstantSubRegistryName = "NonPackaged";
+        public const string NonPackagedSubRegistryName = "NonPackaged";
     }
 }

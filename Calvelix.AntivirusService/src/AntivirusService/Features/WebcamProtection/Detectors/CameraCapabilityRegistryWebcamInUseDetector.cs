@@ -78,12 +78,12 @@ public class CameraCapabilityRegistryWebcamInUseDetector : IWebcamInUseDetector
     private IEnumerable<WebcamUsage> GetWebcamUsages(IRegistryWrapper userRegistry)
     {
         using (IRegistryWrapper cameraCapabilityAccessManagerRegistry = userRegistry.OpenSubRegistry(CameraCapabilityAccessManagerRegistry.Constants.CameraCapabilityAccessManagerRegistryName, false))
-        using (IRegistryWrapper globalCapabilityRegistry = cameraCapabilityAccessManagerRegistry.OpenSubRegistry(CameraCapabilityAccessManagerRegistry.Constants.ConstantSubRegistryName, false))
+        using (IRegistryWrapper globalCapabilityRegistry = cameraCapabilityAccessManagerRegistry.OpenSubRegistry(CameraCapabilityAccessManagerRegistry.Constants.NonPackagedSubRegistryName, false))
         {
-            // Direct subkeys other than the constant subkey are treated as store app entries.
-            // Entries under the constant subkey are ordinary programs identified by path.
+            // Direct subkeys other than the NonPackaged subkey are treated as store app entries.
+            // Entries under the NonPackaged subkey are ordinary programs identified by path.
             IEnumerable<WebcamUsage> webExperiences = cameraCapabilityAccessManagerRegistry.GetSubRegistryNames()
-                .Where(sr => sr != CameraCapabilityAccessManagerRegistry.Constants.ConstantSubRegistryName)
+                .Where(sr => sr != CameraCapabilityAccessManagerRegistry.Constants.NonPackagedSubRegistryName)
                 .Select(registryNamePart => GetWebcamUsage(cameraCapabilityAccessManagerRegistry, registryNamePart, true))
                 .ToArray();
 
