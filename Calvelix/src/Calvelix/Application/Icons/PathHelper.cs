@@ -21,7 +21,7 @@ public static class PathHelper
     /// Returns the file name minus its last three characters, then those characters plus the
     /// extension; the directory is dropped. "C:\docs\report.pdf" gives ("rep", "ort.pdf").
     /// </summary>
-    public static (string pathName, string fileName) SplitFileName(string fullPath)
+    public static (string firstPart, string secondPart) SplitFileName(string fullPath)
     {
         if (string.IsNullOrWhiteSpace(fullPath)) return (string.Empty, string.Empty);
         
@@ -31,9 +31,9 @@ public static class PathHelper
         // Clamped at zero so names shorter than three characters go wholly into the second part.
         var splittPos = Math.Max(fileName.Length - 3, 0);
         
-        var lastChars = fileName[..splittPos];
+        var firstPart = fileName[..splittPos];
         var significantPart = fileName[splittPos..];
 
-        return (lastChars, significantPart + extension);
+        return (firstPart, significantPart + extension);
     }
 }
