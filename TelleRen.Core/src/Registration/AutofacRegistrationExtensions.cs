@@ -117,7 +117,7 @@ namespace TelleRen.Core.Registration
         {
             // The bound object is changed in place, so the values set below override anything in
             // the EppInstaller section for these properties.
-            var eppInstallerOptions = configuration.GetSection("EppInstaller").Get<EppInstallerOptions>();
+            var eppInstallerOptions = configuration.GetSection(EppInstallerOptions.ConfigurationSection).Get<EppInstallerOptions>();
             eppInstallerOptions.InstallationDirectoryPath = installationDirectory;
             eppInstallerOptions.AppDataDirectoryPath = appDataDirectory;
             eppInstallerOptions.UiAppPath = uiAppPath;
@@ -134,12 +134,12 @@ namespace TelleRen.Core.Registration
 
         private static EppConnectionOptions CreateEppConnectionOptions(IConfiguration configuration)
         {
-            return configuration.GetSection("EppConnection").Get<EppConnectionOptions>();
+            return configuration.GetSection(EppConnectionOptions.ConfigurationSection).Get<EppConnectionOptions>();
         }
 
         private static EppConnectorOptions CreateEppConnectorOptions(IConfiguration configuration)
         {
-            return configuration.GetSection("EppConnector").Get<EppConnectorOptions>();
+            return configuration.GetSection(EppConnectorOptions.ConfigurationSection).Get<EppConnectorOptions>();
         }
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace TelleRen.Core.Registration
         {
             // Binds the ManualScanner section for injection. It is the only group that reads
             // configuration inside its registration method.
-            builder.RegisterOptions<ManualScannerOptions>(configuration, "ManualScanner");
+            builder.RegisterOptions<ManualScannerOptions>(configuration, ManualScannerOptions.ConfigurationSection);
             builder.RegisterType<ScannerEppClient>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<ManualScanner>().AsImplementedInterfaces().SingleInstance();
             builder.RegisterType<ScanProgressCalculatorFactory>().AsImplementedInterfaces().SingleInstance();

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using NLog;
+using TelleRen.WinShell.Constants;
 using TelleRen.WinShell.Options;
 using TelleRen.WinShell.Repositories;
 using TelleRen.WinShell.Resources.Translations;
@@ -68,7 +69,7 @@ namespace TelleRen.WinShell.Configuration
 
         private static AntivirusConnection CreateAntivirusClient()
         {
-            var connectionOptions = new ConnectionOptions("http://localhost:34615/telleren");
+            var connectionOptions = new ConnectionOptions(Urls.AntivirusServiceUrl);
             var authenticationOptions = new NamedPipeAuthenticationOptions("av-calvelix-authentication-pipe", 3000);
             return new AntivirusConnection(connectionOptions, authenticationOptions, new ClientConnectionAuthenticator());
         }

@@ -34,13 +34,13 @@ public class ResetWarningModalViewModel(
                 BrivaRiaConfig.AppExeLocation,
                 new List<string>
                 {
-                    "Calvelix Service",
-                    "Calvelix Antivirus",
+                    BrivaRiaConfig.ServiceExeName,
+                    BrivaRiaConfig.AntivirusServiceName,
                 },
                 new List<string>
                 {
-                    "openvpn",
-                    "Calvelix WireGuard",
+                    BrivaRiaConfig.OpenVpnServiceName,
+                    BrivaRiaConfig.WireguardServiceName,
                 });
 
             // Runs only when the settings reset did not throw.
