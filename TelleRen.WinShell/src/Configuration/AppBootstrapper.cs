@@ -77,7 +77,7 @@ namespace TelleRen.WinShell.Configuration
         private static IAntivirusService CreateAntivirusService(EnvironmentNameProvider environmentNameProvider)
         {
             // In debug the Windows service status check is skipped.
-            return environmentNameProvider.IsDebug ? new AntivirusDebugService() : (IAntivirusService)new AntivirusWindowsService("Calvelix Antivirus");
+            return environmentNameProvider.IsDebug ? new AntivirusDebugService() : new AntivirusWindowsService("Calvelix Antivirus");
         }
 
         private static AppLauncherOptions CreateAppLauncherOptions(EnvironmentNameProvider environmentNameProvider)
