@@ -201,9 +201,9 @@ namespace Calvelix.Features.ManualConnect.ViewModels
 
                     // Built from the live form fields, not CurrentLocation, e.g.
                     // "example.host:1194 (OpenVPN UDP)".
-                    var message1 = new ShowManualConnectedMessage($"{Host.Value}:{CurrentPort.Value} ({SelectedProtocol.Value.ProtocolName})");
+                    var connectedMessage = new ShowManualConnectedMessage($"{Host.Value}:{CurrentPort.Value} ({SelectedProtocol.Value.ProtocolName})");
 
-                    await PublishMessageSilently(message1);
+                    await PublishMessageSilently(connectedMessage);
 
                     break;
             }

@@ -47,12 +47,12 @@ public class RelevantTabUserMessageRule : IUserNotifierRule
 		// While a modal router is active, the router underneath it decides which tab counts as
 		// open.
 		RouterType routerType = (_globalRouter.IsRouterActive(RouterType.Modal) ? _globalRouter.GetPreviousRouterType() : _globalRouter.GetActiveRouterType());
-		ProductType? productType2 = ProductTypeMapper.GetProductType(routerType);
+		ProductType? routerProductType = ProductTypeMapper.GetProductType(routerType);
 		// A General router gives no product, so the active screen type decides instead.
-		if (productType2 == ProductType.General)
+		if (routerProductType == ProductType.General)
 		{
 			return ProductTypeMapper.GetProductType(_globalRouter.GetActiveScreenType()) == productType;
 		}
-		return productType2 == productType;
+		return routerProductType == productType;
 	}
 }
