@@ -140,9 +140,7 @@ namespace Calvelix.Domain.Authentication
         /// </summary>
         public async Task<string> GetUserId()
         {
-            var userId = _user?.Id ?? (await _settingsStorage.GetUser()).Map(user => user.Id).GetValueOrDefault(null);
-
-            return userId;
+            return _user?.Id ?? (await _settingsStorage.GetUser()).Map(user => user.Id).GetValueOrDefault(null);
         }
 
 

@@ -228,8 +228,7 @@ namespace Calvelix.Domain.Settings
         public async Task<Experiment?> GetExperiment(string experimentName)
         {
             var experiments = await this.GetExperiments();
-            var experiment = experiments.FirstOrDefault(x => x.ExperimentName == experimentName);
-            return experiment;
+            return experiments.FirstOrDefault(x => x.ExperimentName == experimentName);
         }
 
         public async Task UpdateMaliciousNetworkDetectionSettings(bool isLocalNetworkEnabled, bool isInvisibleToLanToggleVisible, bool isMaliciousLocalNetworkDetectionEnabled)

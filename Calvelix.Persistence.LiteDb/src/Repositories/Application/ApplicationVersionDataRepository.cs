@@ -48,10 +48,6 @@ public class ApplicationVersionDataRepository : RepositoryBase<ApplicationVersio
     /// </summary>
     public async Task<bool?> GetIsInitialApplicationVersion()
     {
-        return (await Query(collection =>
-        {
-            var data =  collection.FindOne(x => x.Id == ConstantRowId);
-            return data ;
-        }))?.IsInitialApplicationVersion;
+        return (await Query(collection => collection.FindOne(x => x.Id == ConstantRowId)))?.IsInitialApplicationVersion;
     }
 }

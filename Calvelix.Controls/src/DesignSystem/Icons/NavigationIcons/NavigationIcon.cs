@@ -75,14 +75,12 @@ public class NavigationIcon : UserControl
     private static SolidColorBrush MapFillColor(ColorRole colorRole)
     {
         // Any role other than Primary or Secondary falls back to the primary fill.
-        var brush = colorRole switch
+        return colorRole switch
         {
             ColorRole.Primary => GetBrushResource("Fill-Primary"),
             ColorRole.Secondary => GetBrushResource("Fill-Secondary"),
             _ => GetBrushResource("Fill-Primary"),
         };
-
-        return brush;
     }
 
     private static SolidColorBrush GetBrushResource(string resourceName)
