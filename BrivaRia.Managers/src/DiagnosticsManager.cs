@@ -66,9 +66,9 @@ public class DiagnosticsManager : IDiagnosticsManager
             _serviceManager.ServiceShutdown(vpnServiceName);
         }
 
-        foreach (var applicationPath in serviceExeNames)
+        foreach (var serviceName in serviceExeNames)
         {
-            _serviceManager.ServiceShutdown(applicationPath);
+            _serviceManager.ServiceShutdown(serviceName);
         }
 
         // Deletion failures are logged inside and never thrown, so the services and app restart
@@ -76,9 +76,9 @@ public class DiagnosticsManager : IDiagnosticsManager
         _fileRemoveManager.DeleteFiles("Calvelix");
 
         // Only the service executables are restarted; VPN services are left stopped.
-        foreach (var applicationPath in serviceExeNames)
+        foreach (var serviceName in serviceExeNames)
         {
-            _serviceManager.StartService(applicationPath);
+            _serviceManager.StartService(serviceName);
         }
 
         _appManager.AppStart(appExePath);

@@ -20,7 +20,7 @@ namespace BrivaRia.Managers.Diagnostics
         private readonly string _resourcesFolder;
         private readonly string _elamFolder;
         
-        private readonly string _civilianPath;
+        private readonly string _firefoxPath;
 
         private readonly DirectoryLogsProvider _directoryLogsProvider;
 
@@ -49,10 +49,10 @@ namespace BrivaRia.Managers.Diagnostics
             Logger.Info(@"Temp folder path: {0}", _tempPath);
             // Path.Combine keeps the forward slash unchanged; Windows file APIs accept either
             // separator.
-            _civilianPath = Path.Combine(
+            _firefoxPath = Path.Combine(
                 System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData),
                 @"Mozilla/Firefox");
-            Logger.Info(@"Firefox folder path: {0}", _civilianPath);
+            Logger.Info(@"Firefox folder path: {0}", _firefoxPath);
             _savapiFolder = savapiFolder;
             Logger.Info(@"SAVAPI folder path: {0}", _savapiFolder);
             _resourcesFolder = resourcesFolder;
@@ -95,18 +95,18 @@ namespace BrivaRia.Managers.Diagnostics
             directories.AddRange(_directoryLogsProvider.GetLogs(_appDataPath, 5, "Calvelix.UI.Win*.json"));
             directories.AddRange(_directoryLogsProvider.GetLogs(_appDataPath, 5, "Calvelix.UI.Win*.log"));
             directories.AddRange(_directoryLogsProvider.GetLogs(_appDataPath, 1, "nlog.log"));
-            directories.AddRange(_directoryLogsProvider.GetLogs(_civilianPath, 5, "crash_report*.log"));
-            directories.AddRange(_directoryLogsProvider.GetLogs(_civilianPath, 5, "crash_report*.error"));
-            directories.AddRange(_directoryLogsProvider.GetLogs(_civilianPath, 1, "crash_report*.json"));
-            directories.AddRange(_directoryLogsProvider.GetLogs(_civilianPath, 4, "installer.log"));
-            directories.AddRange(_directoryLogsProvider.GetLogs(_civilianPath, 4, "uninstaller.log"));
+            directories.AddRange(_directoryLogsProvider.GetLogs(_firefoxPath, 5, "crash_report*.log"));
+            directories.AddRange(_directoryLogsProvider.GetLogs(_firefoxPath, 5, "crash_report*.error"));
+            directories.AddRange(_directoryLogsProvider.GetLogs(_firefoxPath, 1, "crash_report*.json"));
+            directories.AddRange(_directoryLogsProvider.GetLogs(_firefoxPath, 4, "installer.log"));
+            directories.AddRange(_directoryLogsProvider.GetLogs(_firefoxPath, 4, "uninstaller.log"));
             // This pattern also matches the names that the "Calvelix.Elam.exe*.log" pattern below
             // picks up in the same folder.
             directories.AddRange(_directoryLogsProvider.GetLogs(_tempPath, 6, "Calvelix.Elam*.log"));
             directories.AddRange(_directoryLogsProvider.GetLogs(_tempPath, 1, "Calvelix.Elam.exe*.log"));
             directories.AddRange(_directoryLogsProvider.GetLogs(_resourcesFolder, 1, "*.estimatedfileinfo"));
             directories.AddRange(_directoryLogsProvider.GetLogs(_elamFolder, 1, "elamsetup.etl"));
-            directories.AddRange(_directoryLogsProvider.GetLogs(_civilianPath, 4, "installer*.txt"));
+            directories.AddRange(_directoryLogsProvider.GetLogs(_firefoxPath, 4, "installer*.txt"));
             directories.AddRange(_directoryLogsProvider.GetLogs(_tempPath, 1, "Calvelix.Service*.log"));
 
             return directories;

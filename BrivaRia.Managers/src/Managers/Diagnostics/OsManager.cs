@@ -132,17 +132,17 @@ namespace BrivaRia.Managers.Diagnostics
             // This reports OS bitness, not process bitness.
             returnValue.Append(" " + (Environment.Is64BitOperatingSystem ? "x64" : "x86"));
             returnValue.Append("\r\n");
-            var releaseId = GetWindowsDisplayVersion();
+            var displayVersion = GetWindowsDisplayVersion();
             // The value always contains at least a space, so this line is always appended.
-            if (!string.IsNullOrEmpty(releaseId))
+            if (!string.IsNullOrEmpty(displayVersion))
             {
-                returnValue.Append(releaseId);
+                returnValue.Append(displayVersion);
             }
 
-            var error = GetRegistryKeyValue(key, @"UBR");
-            if (!string.IsNullOrEmpty(error))
+            var updateBuildRevision = GetRegistryKeyValue(key, @"UBR");
+            if (!string.IsNullOrEmpty(updateBuildRevision))
             {
-                returnValue.Append($"\r\nHotfix: {error}");
+                returnValue.Append($"\r\nHotfix: {updateBuildRevision}");
             }
 
             returnValue.Append("\r\n");
@@ -175,7 +175,7 @@ namespace BrivaRia.Managers.Diagnostics
             var releaseId = GetRegistryIntegerKeyValue("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion", "ReleaseId");
             if (releaseId != null)
             {
-                return GetLinuxReleaseCode(releaseId.Value);
+                return GetReleaseCode(releaseId.Value);
             }
 
             return "";
@@ -193,7 +193,7 @@ namespace BrivaRia.Managers.Diagnostics
         /// Thresholds are checked from highest to lowest, so the first match wins. A new threshold
         /// must keep that order; values below the lowest return "".
         /// </summary>
-        private static string GetLinuxReleaseCode(int releaseId)
+        private static string GetReleaseCode(int releaseId)
         {
             if (releaseId >= 394802)
             {
