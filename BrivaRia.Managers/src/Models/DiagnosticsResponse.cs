@@ -16,5 +16,5 @@ public class DiagnosticsResponse
 
     [JsonProperty("createdAt")] public DateTime CreatedAt { get; set; }
 
-    [JsonProperty("updatedAt")] public DateTime UpdatedAd { get; set; }
+    [JsonProperty("updatedAt")] public DateTime UpdatedAt { get; set; }
 }
