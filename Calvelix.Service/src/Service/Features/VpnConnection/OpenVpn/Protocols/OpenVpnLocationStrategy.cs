@@ -1,6 +1,7 @@
 using Calvelix.Service.Features.VpnConnection.Common;
 using Calvelix.Service.Features.VpnConnection.Contexts;
 using Calvelix.Service.Features.VpnConnection.Models;
+using Calvelix.Service.Features.VpnConnection.OpenVpn.Constants;
 using Calvelix.Service.Features.VpnConnection.OpenVpn.Managers;
 using Calvelix.Service.Features.VpnConnection.OpenVpn.Providers;
 using Calvelix.Service.VPN.OpenVPN;
@@ -60,12 +61,12 @@ public class OpenVpnLocationStrategy : OpenVpnProtocolStrategyBase
         var attemptCount = _context.ProtocolAttemptCounts.GetValueOrDefault(Protocol, 1);
         return _request.Location.Type switch
         {
-            LocationType.Obfuscated when attemptCount == 1 && !enabled => 443,
-            LocationType.Obfuscated when attemptCount == 2 && !enabled => 80,
+            LocationType.Obfuscated when attemptCount == 1 && !enabled => OpenVpnPortConstants.OpenVpnTcpAlternative1,
+            LocationType.Obfuscated when attemptCount == 2 && !enabled => OpenVpnPortConstants.OpenVpnTcpAlternative2,
             _ => GetTlsType() switch
             {
-                TlsType.Crypt => 7443,
-                _ => 1443,
+                TlsType.Crypt => OpenVpnPortConstants.OpenVpnTcpCrypt,
+                _ => OpenVpnPortConstants.OpenVpnTcp,
             },
         };
     }
@@ -74,8 +75,8 @@ public class OpenVpnLocationStrategy : OpenVpnProtocolStrategyBase
     {
         return GetTlsType() switch
         {
-            TlsType.Crypt => 2433,
-            _ => 1194,
+            TlsType.Crypt => OpenVpnPortConstants.OpenVpnUdpCrypt,
+            _ => OpenVpnPortConstants.OpenVpnUdp,
         };
     }
 
