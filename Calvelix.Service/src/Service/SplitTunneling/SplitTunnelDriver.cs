@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Threading.Tasks;
 using NLog;
 using Calvelix.Service.Application.Options;
+using Calvelix.Service.Features.Bypasser.SystemErrors;
 using Calvelix.Utilities.OperatingSystem;
 using Calvelix.Utilities.SystemProcesses;
 
@@ -36,7 +37,7 @@ namespace Calvelix.Service.SplitTunneling
                 (a, b) => _logger.Error(a, b),
                 ProcessWindowStyle.Hidden);
 
-            return exitCode == 1056 ? 0 : exitCode;
+            return exitCode == (int)SystemErrorCode.ServiceAlreadyRunning ? 0 : exitCode;
         }
     }
 }

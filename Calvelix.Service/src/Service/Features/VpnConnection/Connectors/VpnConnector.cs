@@ -4,6 +4,7 @@ using Calvelix.Service.Features.VpnConnection.Events;
 using Calvelix.Service.Features.VpnConnection.Factories;
 using Calvelix.Service.Features.VpnConnection.Logging;
 using Calvelix.Service.Features.VpnConnection.Models;
+using Calvelix.ServiceContracts.VPN.Errors;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.VpnConnection.Models;
 using Calvelix.Utilities;
@@ -217,7 +218,7 @@ public class VpnConnector : IVpnConnector
         => await _eventAggregator.PublishAsync(new VpnConnectionErrorOccured
         {
             ConnectionId = connectionId,
-            ErrorCode = 1000,
+            ErrorCode = VpnErrors.General.Unknown,
             ErrorMessage = exception.Message,
             Location = location,
             Protocol = protocol,

@@ -7,6 +7,7 @@ using Calvelix.Infrastructure.Networking.NetworkCommands;
 using Calvelix.Messaging;
 using Calvelix.Service.Features.VpnConnection.Events;
 using Calvelix.Service.Features.VpnConnection.Options;
+using Calvelix.ServiceContracts.VPN.Errors;
 
 namespace Calvelix.Service.Features.VpnConnection.Managers;
 
@@ -31,7 +32,7 @@ public class VpnWfpLoggingManager : IHandle<VpnConnectionAttemptFailed>
 
     public async Task HandleAsync(VpnConnectionAttemptFailed message, CancellationToken cancellationToken)
     {
-        if (message.ErrorCode != 3004)
+        if (message.ErrorCode != VpnErrors.Wireguard.PingAfterConnectionFailed)
         {
             return;
         }

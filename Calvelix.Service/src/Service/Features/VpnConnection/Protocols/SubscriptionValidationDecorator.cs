@@ -6,6 +6,7 @@ using Calvelix.Messaging;
 using Calvelix.Service.Features.VpnConnection.Contexts;
 using Calvelix.Service.Features.VpnConnection.Events;
 using Calvelix.Service.Features.VpnConnection.Exceptions;
+using Calvelix.ServiceContracts.VPN.Errors;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.VpnConnection.Models;
 
@@ -104,7 +105,7 @@ public class SubscriptionValidationDecorator : IVpnProtocolStrategy
             if (!subStateChangedMessage.IsValid)
             {
                 _logger.Warn("Invalid subscription.");
-                throw new VpnConnectionException(1001, "Invalid subscription");
+                throw new VpnConnectionException(VpnErrors.General.Authorization, "Invalid subscription");
             }
         }
         else

@@ -3,6 +3,7 @@ using Calvelix.Messaging;
 using Calvelix.Service.Features.FeaturesAvailability.Models;
 using Calvelix.Service.Features.FeaturesAvailability.Queries;
 using Calvelix.Service.Features.VpnConnection.Events;
+using Calvelix.ServiceContracts.VPN.Errors;
 using Calvelix.ServiceContracts.VPN.Wireguard.Models;
 using Calvelix.Service.VPN.Wireguard.Formatters;
 using Calvelix.Service.VPN.Wireguard.Options;
@@ -56,7 +57,7 @@ namespace Calvelix.Service.VPN.Wireguard.Managers
         {
             // Only code 3000 triggers collection; every other error code is ignored and the
             // handler completes immediately.
-            if (message.ErrorCode == 3000)
+            if (message.ErrorCode == VpnErrors.Wireguard.NetworkAdapterNotFound)
             {
                 StartLoggingRecentEventLogs();
             }
@@ -68,7 +69,7 @@ namespace Calvelix.Service.VPN.Wireguard.Managers
             WireguardErrorOccurredArgs message,
             CancellationToken cancellationToken)
         {
-            if (message.Error.ErrorCode == 3000)
+            if (message.Error.ErrorCode == VpnErrors.Wireguard.NetworkAdapterNotFound)
             {
                 StartLoggingRecentEventLogs();
             }

@@ -10,6 +10,7 @@ using Calvelix.Communication.Internal.Contracts.Models;
 using Calvelix.Service.VPN.Wireguard.Options;
 using Calvelix.Service.VPN.Wireguard.Service.Exceptions;
 using Calvelix.Service.VPN.Wireguard.Service.Native;
+using Calvelix.ServiceContracts.VPN.Errors;
 using Calvelix.Utilities.Environments;
 using Calvelix.Utilities.FileSystem;
 using Calvelix.Utilities.OperatingSystem;
@@ -98,7 +99,7 @@ namespace Calvelix.Service.VPN.Wireguard.Service
             // service is an error here.
             if (service == null)
             {
-                throw new WireGuardServiceException(3206, "Wireguard service is missing");
+                throw new WireGuardServiceException(VpnErrors.Wireguard.ServiceCreationFailed, "Wireguard service is missing");
             }
 
             try
@@ -108,7 +109,7 @@ namespace Calvelix.Service.VPN.Wireguard.Service
 
                 if (!service.IsRunning)
                 {
-                    throw new WireGuardServiceException(3204, "Wireguard service is stopped");
+                    throw new WireGuardServiceException(VpnErrors.Wireguard.ServiceStartFailed, "Wireguard service is stopped");
                 }
             }
             catch (Exception ex) when (ex is not OperationCanceledException)
@@ -212,19 +213,19 @@ namespace Calvelix.Service.VPN.Wireguard.Service
         {
             if (!_fileSystemService.FileExists(configFile))
             {
-                throw new WireGuardServiceException(3200, "Service add failed. Config file is missing");
+                throw new WireGuardServiceException(VpnErrors.Wireguard.ServiceConfigurationMissing, "Service add failed. Config file is missing");
             }
 
             if (!_fileSystemService.FileExists(_servicePath))
             {
-                throw new WireGuardServiceException(3201, "Service add failed. Service path is missing");
+                throw new WireGuardServiceException(VpnErrors.Wireguard.ServicePathMissing, "Service add failed. Service path is missing");
             }
 
             // The helper executable must pass certificate validation before it is registered to
             // run as a service.
             if (!_certificateValidator.ValidateFile(_servicePath))
             {
-                throw new WireGuardServiceException(3202, "Service add failed. Invalid service exe cert.");
+                throw new WireGuardServiceException(VpnErrors.Wireguard.ServiceInvalidCertificate, "Service add failed. Invalid service exe cert.");
             }
         }
 
@@ -233,7 +234,7 @@ namespace Calvelix.Service.VPN.Wireguard.Service
             // Null machine and database names open the service control manager of the local
             // machine. Full access is needed to create and delete services.
             var handle = _serviceControl.OpenServiceManager(null, null, ServiceNativeMethods.ScmAccessRights.AllAccess);
-            EnsureNonZeroPointer(handle, 3207, "Error on opening a SC manager.");
+            EnsureNonZeroPointer(handle, VpnErrors.Wireguard.ServiceManagerOpenFailed, "Error on opening a SC manager.");
 
             return CreateServiceHandle(handle);
         }
@@ -263,7 +264,7 @@ namespace Calvelix.Service.VPN.Wireguard.Service
             // Runs before EnsureNonZeroPointer, so the CreateService error is read and reported
             // before the exception is thrown.
             SendAnalyticsOnFailure(serviceHandle, isReconnecting);
-            EnsureNonZeroPointer(serviceHandle, 3206, "Error on creating Wireguard windows service.");
+            EnsureNonZeroPointer(serviceHandle, VpnErrors.Wireguard.ServiceCreationFailed, "Error on creating Wireguard windows service.");
 
             return CreateServiceHandle(serviceHandle);
         }
@@ -289,7 +290,7 @@ namespace Calvelix.Service.VPN.Wireguard.Service
             StopService(wireguardServiceHandle);
 
             var isDeletionSuccessful = DeleteService(wireguardServiceHandle);
-            EnsureSuccess(isDeletionSuccessful, 3205, "Error on deleting wireguard service.");
+            EnsureSuccess(isDeletionSuccessful, VpnErrors.Wireguard.ServiceDeleteFailed, "Error on deleting wireguard service.");
 
             // Deletion completes only once the service manager releases the service, so this delay
             // gives it time before the process is killed and a new service is created.
@@ -305,7 +306,7 @@ namespace Calvelix.Service.VPN.Wireguard.Service
 
             // An unrestricted SID type gives the service its own SID added to its token.
             var success = _serviceControl.ChangeServiceConfig(serviceHandle.Pointer, ServiceNativeMethods.ServiceConfigType.SidInfo, ref unrestrictedSidType);
-            EnsureSuccess(success, 3203, "Error on changing service config, can't set unrestricted sid type.");
+            EnsureSuccess(success, VpnErrors.Wireguard.ServiceUpdateFailed, "Error on changing service config, can't set unrestricted sid type.");
         }
 
         private void UpdateServiceDescription(ServiceHandle serviceHandle)
@@ -316,13 +317,13 @@ namespace Calvelix.Service.VPN.Wireguard.Service
             };
 
             bool success = _serviceControl.ChangeServiceConfig(serviceHandle.Pointer, ServiceNativeMethods.ServiceConfigType.Description, ref serviceDescription);
-            EnsureSuccess(success, 3203, "Error on changing service config, can't set description.");
+            EnsureSuccess(success, VpnErrors.Wireguard.ServiceUpdateFailed, "Error on changing service config, can't set description.");
         }
 
         private void StartService(ServiceHandle serviceHandle)
         {
             bool success = _serviceControl.StartService(serviceHandle.Pointer, 0, null);
-            EnsureSuccess(success, 3204, "Error on starting Wireguard windows service.");
+            EnsureSuccess(success, VpnErrors.Wireguard.ServiceStartFailed, "Error on starting Wireguard windows service.");
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Calvelix.Service.Features.VpnConnection.Models;
 using Calvelix.Vpn;
 
 namespace Calvelix.Service.Features.VpnConnection.OpenVpn.Mappers;
@@ -14,7 +15,7 @@ public static class OpenVpnErrorMapper
         {
             OpenVpnErrorType.Abort => 2000,
             OpenVpnErrorType.NoResponseFromServer => 1001,
-            OpenVpnErrorType.AuthFailed => 2001,
+            OpenVpnErrorType.AuthFailed => VpnConnectionErrorCode.RejectedServiceCredentials,
             OpenVpnErrorType.TlsHandshakeFailed => 2002,
             OpenVpnErrorType.TlsHandshakeTimeout => 2003,
             OpenVpnErrorType.SessionKeysMatchingFailed => 2004,

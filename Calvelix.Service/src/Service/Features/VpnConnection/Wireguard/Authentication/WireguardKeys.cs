@@ -8,6 +8,7 @@ using Calvelix.Service.Features.DedicatedIp.Mappers;
 using Calvelix.Service.Features.VpnConnection.Exceptions;
 using Calvelix.Service.Features.VpnConnection.Wireguard.Authentication.Mappers;
 using Calvelix.Service.Features.VpnConnection.Wireguard.Events;
+using Calvelix.ServiceContracts.VPN.Errors;
 using Calvelix.ServiceContracts.VPN.Wireguard;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Timing;
@@ -164,7 +165,7 @@ namespace Calvelix.Service.Features.VpnConnection.Wireguard.Authentication
                 // keeps it from being posted.
                 if (keypair.IsValid() == false)
                 {
-                    throw new VpnConnectionException(3400, "Failed to generate keys");
+                    throw new VpnConnectionException(VpnErrors.Wireguard.KeysGenerationFailed, "Failed to generate keys");
                 }
 
                 var response = await _wireguardClient.PostPublicKey(keypair.Public,

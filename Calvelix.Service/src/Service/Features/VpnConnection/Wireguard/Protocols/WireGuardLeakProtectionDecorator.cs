@@ -138,7 +138,7 @@ public class WireGuardLeakProtectionDecorator : IVpnProtocolStrategy
         {
             // Every other failure becomes connection error 1004 with the original message; the
             // original exception is not kept as inner exception.
-            throw new VpnConnectionException(1004, e.Message);
+            throw new VpnConnectionException(VpnErrorCode.FailedToActivateLeakProtection, e.Message);
         }
     }
 

@@ -11,6 +11,7 @@ using Calvelix.Service.VPN.Wireguard;
 using Calvelix.Service.VPN.Wireguard.Configuration;
 using Calvelix.Service.VPN.Wireguard.Options;
 using Calvelix.Service.VPN.Wireguard.Service;
+using Calvelix.ServiceContracts.VPN.Errors;
 using Calvelix.ServiceContracts.VPN.Models;
 using Calvelix.ServiceContracts.VPN.Wireguard;
 using Calvelix.Utilities;
@@ -207,7 +208,7 @@ public class WireGuardProtocolStrategy : ProtocolStrategyBase, IVpnProtocolStrat
 
             // Only reached when both ping and HTTP checks fail; carries the first error message
             // and exception from the HTTP result.
-            throw new VpnConnectionException(3004, message, exception);
+            throw new VpnConnectionException(VpnErrors.Wireguard.PingAfterConnectionFailed, message, exception);
         }
     }
 
@@ -219,7 +220,7 @@ public class WireGuardProtocolStrategy : ProtocolStrategyBase, IVpnProtocolStrat
         if (networkAdapterResult.IsFailed)
         {
             // Failure here means the adapter did not appear while waiting; error code 3000.
-            throw new VpnConnectionException(3000, "Missing wireguard adapter");
+            throw new VpnConnectionException(VpnErrors.Wireguard.NetworkAdapterNotFound, "Missing wireguard adapter");
         }
     }
 
