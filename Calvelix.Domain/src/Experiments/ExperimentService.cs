@@ -64,6 +64,6 @@ public static class Extensions
 
     public static Experiment? GetLocalNetExperiment(this IEnumerable<Experiment> experiments)
     {
-        return GetExperiment(experiments, "feature_local_net_windows");
+        return GetExperiment(experiments, ExperimentNames.FeatureLocalNet);
     }
 }

@@ -135,11 +135,11 @@ public class RestrictedModeState : IRestrictedModeState,
     {
         // The B variant of this experiment forces the all-ports-blocked state and makes SetPorts
         // ignore real scan results.
-        ArePortsBlockedByExperiment = message.Experiments.HasBVariantOf("feature_force_obfuscated");
+        ArePortsBlockedByExperiment = message.Experiments.HasBVariantOf(ExperimentNames.FeatureForceObfuscated);
         _logger.Info($"Restricted mode state changed. Details: {nameof(ArePortsBlockedByExperiment)} updated to {ArePortsBlockedByExperiment}");
         // Inverted: the B variant of this experiment turns the mode off, so its absence enables
         // it.
-        IsNoBordersEnabledByExperiment = !message.Experiments.HasBVariantOf("feature_disable_no_borders_windows");
+        IsNoBordersEnabledByExperiment = !message.Experiments.HasBVariantOf(ExperimentNames.FeatureDisableNoBorders);
         _logger.Info($"Restricted mode state changed. Details: {nameof(IsNoBordersEnabledByExperiment)} updated to {IsNoBordersEnabledByExperiment}");
 
         return Task.CompletedTask;
@@ -313,7 +313,7 @@ public class RestrictedModeState : IRestrictedModeState,
     {
         _isNoBordersEnabled = await _restrictedModeSettings.GetIsRestrictionModeCheckEnabled();
         // Written to the field directly so start-up raises no change event, unlike the setters.
-        _isNoBordersEnabledByExperiment = await _experimentService.IsExperimentDisabled("feature_disable_no_borders_windows");
+        _isNoBordersEnabledByExperiment = await _experimentService.IsExperimentDisabled(ExperimentNames.FeatureDisableNoBorders);
         _logger.Info($"Restricted mode state initializated. NoBordersEnabled is {_isNoBordersEnabled}; NoBordersEnabledByExperiment is {_isNoBordersEnabledByExperiment}");
     }
 

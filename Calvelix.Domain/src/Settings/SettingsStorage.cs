@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using NLog;
 using Calvelix.Domain.Antivirus.AntivirusReminder;
 using Calvelix.Domain.Authentication;
+using Calvelix.Domain.Experiments;
 using Calvelix.Domain.Experiments.Models;
 using Calvelix.Domain.Features.SplitTunneling;
 using Calvelix.Domain.Feedback;
@@ -182,7 +183,7 @@ namespace Calvelix.Domain.Settings
             var settings = await _settingsStorage.GetUserSettings();
             // Ordinal, case-sensitive match on the experiment name. GetExperiment below uses ==
             // instead, which is also ordinal.
-            var experiment = settings.ExperimentsList.Find(x => x.ExperimentName.Equals("feature_sync_dedicated_ip", StringComparison.Ordinal));
+            var experiment = settings.ExperimentsList.Find(x => x.ExperimentName.Equals(ExperimentNames.FeatureSyncDedicatedIp, StringComparison.Ordinal));
             // Sync is required only when the experiment is present and the user is not in its B
             // variant; when the experiment is absent, no sync is done.
             return experiment != null && !experiment.IsBVariant();

@@ -179,7 +179,7 @@ public class VpnConnectionManager : IVpnConnectionManager, IActiveVpnConnectionP
 		try
 		{
 			// With this experiment enabled the state is not pulled from the server at login.
-			if (await _experimentService.IsExperimentEnabled("feature_vpn_connection_logged_in_ignore_windows"))
+			if (await _experimentService.IsExperimentEnabled(ExperimentNames.FeatureVpnConnectionLoggedInIgnore))
 			{
 				return;
 			}

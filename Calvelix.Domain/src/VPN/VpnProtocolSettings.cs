@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using Calvelix.Domain.Analytics.EventsParameters;
+using Calvelix.Domain.Experiments;
 using Calvelix.Domain.Resiliency.Events;
 using Calvelix.Domain.Settings;
 using Calvelix.Domain.Settings.Events;
@@ -45,7 +46,7 @@ public class VpnProtocolSettings :
         using (await _lock.LockAsync())
         {
             // In the B variant of this experiment, blocked ports never force a protocol change.
-            if ((await _experimentStorage.GetExperiment("feature_default_protocol_windows"))?.IsBVariant() ?? false)
+            if ((await _experimentStorage.GetExperiment(ExperimentNames.FeatureDefaultProtocol))?.IsBVariant() ?? false)
             {
                 return;
             }
