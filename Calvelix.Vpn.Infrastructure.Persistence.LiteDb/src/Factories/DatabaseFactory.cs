@@ -69,7 +69,7 @@ public class DatabaseFactory : IDatabaseFactory
             using var db = new LiteDatabase(CreateConnectionString(options, isShared: false));
             _logger.Info($"Database connection to {options.DbFilePath} established");
         }
-        catch (LiteException ex) when (ex.ErrorCode == 216) // 216 - not encrypted error
+        catch (LiteException ex) when (ex.ErrorCode == LiteException.NOT_ENCRYPTED)
         {
             _logger.Warn(ex, $"Failed to connect to database {options.DbFilePath}, encrypting database.");
             EncryptExistingDatabase(options);
