@@ -455,7 +455,7 @@ public class CompositeProtocolStrategy : IVpnProtocolStrategy
     private static bool ShouldContinueOnVpnError(int? errorCode)
     {
         // Abort if the user has cancelled the connection
-        if (errorCode is (int) VpnConnectionErrorCode.VpnConnectionCancelled)
+        if (errorCode is VpnConnectionErrorCode.VpnConnectionCancelled)
         {
             return false;
         }
