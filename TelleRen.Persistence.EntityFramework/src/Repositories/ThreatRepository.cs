@@ -116,8 +116,8 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
     {
         // Reloads the threats as entities by the ids from the details query, because the projected
         // models cannot be updated. With no unresolved threats, an empty array is saved.
-        var scan = await GetAllUnresolvedThreatsWithDetails();
-        var items = await GetThreats(scan.Select(t => t.ThreatId).ToList());
+        var unresolvedThreats = await GetAllUnresolvedThreatsWithDetails();
+        var items = await GetThreats(unresolvedThreats.Select(t => t.ThreatId).ToList());
         foreach (var item in items)
         {
             item.IsMarkedForDeletion = value;
