@@ -10,12 +10,12 @@ namespace TelleRen.DeviceCommunication.Webcam.Logging.Models
     {
         private readonly LogLevel _level;
         private readonly DateTime _timeStamp;
-        private readonly string _formatterMassage;
+        private readonly string _formattedMessage;
 
-        public LogMessage(LogLevel level, DateTime timeStamp, string formatterMassage)
+        public LogMessage(LogLevel level, DateTime timeStamp, string formattedMessage)
         {
             _timeStamp = timeStamp;
-            _formatterMassage = formatterMassage;
+            _formattedMessage = formattedMessage;
             _level = level;
         }
 
@@ -23,6 +23,6 @@ namespace TelleRen.DeviceCommunication.Webcam.Logging.Models
 
         public DateTime TimeStamp => _timeStamp;
 
-        public string FormatterMassage => _formatterMassage;
+        public string FormatterMassage => _formattedMessage;
     }
 }
