@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using Calvelix.Domain.Analytics.PauseVpn;
 using Calvelix.Domain.Analytics.EventsParameters.VpnEvents;
 using Calvelix.Domain.VPN;
 using Calvelix.Utilities;
@@ -31,8 +32,8 @@ namespace Calvelix.Domain.Analytics
         /// </summary>
         public void TriggerVpnConnectIntentEvent(ConnectionChangeIntent analyticsLabel)
         {
-            _analyticsController.TriggerVpnStateEvent("VpnConnectIntent", analyticsLabel).Forget();
-            _analyticsController.TriggerVpnStateEvent("VpnConnectIntentLocation", analyticsLabel, isWithAddressInformation: true, isWithUserInfo: false).Forget();
+            _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectIntent, analyticsLabel).Forget();
+            _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectIntentLocation, analyticsLabel, isWithAddressInformation: true, isWithUserInfo: false).Forget();
             _vpnConnectionChangeEventLabel = analyticsLabel;
         }
 
@@ -50,12 +51,12 @@ namespace Calvelix.Domain.Analytics
                     // Connected state after any other state sends nothing.
                     if (_lastState == VpnState.Connecting)
                     {
-                        _analyticsController.TriggerVpnStateEvent("VpnConnected", _vpnConnectionChangeEventLabel, 
+                        _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnected, _vpnConnectionChangeEventLabel, 
                                 _stopwatch.Elapsed.TotalSeconds.RoundDuration())
                             .Forget();
                         // Elapsed is read again for the second event while the watch is still
                         // running, so this figure can be a little higher than the first one.
-                        _analyticsController.TriggerVpnStateEvent("VpnConnectedLocation", _vpnConnectionChangeEventLabel,
+                        _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectedLocation, _vpnConnectionChangeEventLabel,
                                 _stopwatch.Elapsed.TotalSeconds.RoundDuration(),
                                 isWithAddressInformation: true, isWithUserInfo: false)
                             .Forget();
@@ -70,10 +71,10 @@ namespace Calvelix.Domain.Analytics
                     // Disconnected after Connected sends nothing.
                     if (_lastState == VpnState.Connecting)
                     {
-                        _analyticsController.TriggerVpnStateEvent("VpnConnectCancel", _vpnConnectionChangeEventLabel,
+                        _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectCancel, _vpnConnectionChangeEventLabel,
                                 _stopwatch.Elapsed.TotalSeconds.RoundDuration())
                             .Forget();
-                        _analyticsController.TriggerVpnStateEvent("VpnConnectCancelLocation", _vpnConnectionChangeEventLabel,
+                        _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectCancelLocation, _vpnConnectionChangeEventLabel,
                                 _stopwatch.Elapsed.TotalSeconds.RoundDuration(),
                                 isWithAddressInformation: true, isWithUserInfo: false)
                             .Forget();

@@ -6,6 +6,7 @@ using Caliburn.Micro;
 using FluentResults;
 using NLog;
 using Calvelix.Domain.Analytics;
+using Calvelix.Domain.Analytics.EventsParameters;
 using Calvelix.Domain.Authentication.Events;
 using Calvelix.Domain.Errors;
 using Calvelix.Domain.Experiments;
@@ -55,7 +56,7 @@ namespace Calvelix.Domain.Authentication
         /// </summary>
         public async Task HandleAsync(AuthTokenRenewalFailed message, CancellationToken cancellationToken)
         {
-            _analyticsController.TriggerEvent("Logout", "TokenRefreshFail").Forget();
+            _analyticsController.TriggerEvent(AnalyticCategories.Logout, LogoutEvents.Actions.TokenRefreshFail).Forget();
             await Logout();
         }
 

@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using NLog;
 using Calvelix.Domain.Analytics;
+using Calvelix.Domain.Analytics.PauseVpn;
 using Calvelix.Domain.Analytics.Sessions.Events;
 using Calvelix.Domain.Application.Events;
 using Calvelix.Domain.Authentication;
@@ -339,10 +340,10 @@ public class VpnConnectionManager : IVpnConnectionManager, IActiveVpnConnectionP
 			// unexpected and reconnected; ChangeVpnState clears it on Disconnected.
 			_isEnablingPauseVpn = true;
 			await _pauseVpnClient.EnablePauseAsync(duration);
-			_analyticsController.TriggerVpnStateEvent("VpnPaused", eventLabel, (int)duration.TotalMinutes, isWithAddressInformation: false, isWithUserInfo: true).Forget();
-			_analyticsController.TriggerVpnStateEvent("VpnPausedLocation", eventLabel, (int)duration.TotalMinutes, isWithAddressInformation: true, isWithUserInfo: false).Forget();
-			_analyticsController.TriggerVpnStateEvent("VpnDisconnectIntent", ConnectionChangeIntent.Pause, null, isWithAddressInformation: false, isWithUserInfo: true).Forget();
-			_analyticsController.TriggerVpnStateEvent("VpnDisconnectIntentLocation", ConnectionChangeIntent.Pause, null, isWithAddressInformation: true, isWithUserInfo: false).Forget();
+			_analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnPaused, eventLabel, (int)duration.TotalMinutes, isWithAddressInformation: false, isWithUserInfo: true).Forget();
+			_analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnPausedLocation, eventLabel, (int)duration.TotalMinutes, isWithAddressInformation: true, isWithUserInfo: false).Forget();
+			_analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnDisconnectIntent, ConnectionChangeIntent.Pause, null, isWithAddressInformation: false, isWithUserInfo: true).Forget();
+			_analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnDisconnectIntentLocation, ConnectionChangeIntent.Pause, null, isWithAddressInformation: true, isWithUserInfo: false).Forget();
 		}
 		catch (Exception exception)
 		{
@@ -401,8 +402,8 @@ public class VpnConnectionManager : IVpnConnectionManager, IActiveVpnConnectionP
 		_isInteractivelyConnected = false;
 		_isEnablingPauseVpn = false;
 		_connectionReason = connectionReason;
-		_analyticsController.TriggerVpnStateEvent("VpnDisconnectIntent", disconnectIntent, null, isWithAddressInformation: false, isWithUserInfo: true).Forget();
-		_analyticsController.TriggerVpnStateEvent("VpnDisconnectIntentLocation", disconnectIntent, null, isWithAddressInformation: true, isWithUserInfo: false).Forget();
+		_analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnDisconnectIntent, disconnectIntent, null, isWithAddressInformation: false, isWithUserInfo: true).Forget();
+		_analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnDisconnectIntentLocation, disconnectIntent, null, isWithAddressInformation: true, isWithUserInfo: false).Forget();
 		_reentrancyCancellationTokenSource?.Cancel();
 		try
 		{

@@ -2,6 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 using Caliburn.Micro;
 using Calvelix.Domain.Analytics;
 using Calvelix.Domain.Analytics.EventsParameters;
+using Calvelix.Domain.Analytics.PauseVpn;
 using Calvelix.Domain.Concurrency;
 using Calvelix.Domain.VPN.Events;
 
@@ -46,8 +47,8 @@ public class VpnOnAnalytics : IHandle<VpnStateChanged>
     /// </summary>
     private Task SendEvent()
     {
-        _analyticsController.TriggerVpnStateEvent("VpnOn", VpnEvents.ConnectionChangeIntent.Unknown, null, false, true);
-        _analyticsController.TriggerEvent("ActiveUser", "VpnOn", "vpn", null, false, true, true);
-        return _analyticsController.TriggerVpnStateEvent("VpnOnLocation", VpnEvents.ConnectionChangeIntent.Unknown, null, true, false);
+        _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnOn, VpnEvents.ConnectionChangeIntent.Unknown, null, false, true);
+        _analyticsController.TriggerEvent(AnalyticCategories.ActiveUser, VpnStateEvents.Actions.VpnOn, VpnStateEvents.Labels.Vpn, null, false, true, true);
+        return _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnOnLocation, VpnEvents.ConnectionChangeIntent.Unknown, null, true, false);
     }
 }

@@ -30,8 +30,8 @@ public class PauseVpnConnectionDurationAnalytics : IHandle<PauseVpnState>, IHand
         {
             _stopWatch.Stop();
             var duration = Time.RoundDuration(_stopWatch.Elapsed.TotalSeconds);
-            _analyticsController.TriggerVpnStateEvent("VpnDisconnected", EventsParameters.VpnEvents.ConnectionChangeIntent.Pause, duration).Forget();
-            _analyticsController.TriggerVpnStateEvent("VpnDisconnectedLocation", EventsParameters.VpnEvents.ConnectionChangeIntent.Pause, duration, true, false).Forget();
+            _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnDisconnected, EventsParameters.VpnEvents.ConnectionChangeIntent.Pause, duration).Forget();
+            _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnDisconnectedLocation, EventsParameters.VpnEvents.ConnectionChangeIntent.Pause, duration, true, false).Forget();
         }
         return Task.CompletedTask;
     }

@@ -51,8 +51,8 @@ public class PauseVpnPauseDurationAnalytics : IHandle<PauseVpnState>, IHandle<Vp
         {
             _stopWatch.Stop();
             var duration = Time.RoundDuration(_stopWatch.Elapsed.TotalSeconds);
-            _analyticsController.TriggerVpnStateEvent("VpnResumed", EventsParameters.VpnEvents.ConnectionChangeIntent.Home, duration).Forget();
-            _analyticsController.TriggerVpnStateEvent("VpnResumedLocation", EventsParameters.VpnEvents.ConnectionChangeIntent.Home, duration, true, false).Forget();
+            _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnResumed, EventsParameters.VpnEvents.ConnectionChangeIntent.Home, duration).Forget();
+            _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnResumedLocation, EventsParameters.VpnEvents.ConnectionChangeIntent.Home, duration, true, false).Forget();
         }
         return Task.CompletedTask;
     }
@@ -70,7 +70,7 @@ public class PauseVpnPauseDurationAnalytics : IHandle<PauseVpnState>, IHandle<Vp
 
         _stopWatch.Stop();
         var duration = Time.RoundDuration(_stopWatch.Elapsed.TotalSeconds);
-        _analyticsController.TriggerVpnStateEvent("VpnPauseStopped", EventsParameters.VpnEvents.ConnectionChangeIntent.Home, duration).Forget();
-        _analyticsController.TriggerVpnStateEvent("VpnPauseStoppedLocation", EventsParameters.VpnEvents.ConnectionChangeIntent.Home, duration, true, false).Forget();
+        _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnPauseStopped, EventsParameters.VpnEvents.ConnectionChangeIntent.Home, duration).Forget();
+        _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnPauseStoppedLocation, EventsParameters.VpnEvents.ConnectionChangeIntent.Home, duration, true, false).Forget();
     }
 }

@@ -55,11 +55,11 @@ public class PauseVpnResumingDurationAnalytics : IHandle<PauseVpnState>, IHandle
                     // The duration is sent only with the Location event. The plain VpnConnected
                     // call has no duration, and its task is not passed to Forget.
                     var duration = Time.RoundDuration(_stopWatch.Elapsed.TotalSeconds);
-                    _analyticsController.TriggerVpnStateEvent("VpnConnected", _eventLabel);
-                    _analyticsController.TriggerVpnStateEvent("VpnConnectedLocation", _eventLabel, duration, true, false).Forget();
+                    _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnected, _eventLabel);
+                    _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectedLocation, _eventLabel, duration, true, false).Forget();
 
-                    _analyticsController.TriggerVpnStateEvent("VpnConnectIntent", _eventLabel).Forget();
-                    _analyticsController.TriggerVpnStateEvent("VpnConnectIntentLocation", _eventLabel, isWithAddressInformation: true, isWithUserInfo: false).Forget();
+                    _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectIntent, _eventLabel).Forget();
+                    _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectIntentLocation, _eventLabel, isWithAddressInformation: true, isWithUserInfo: false).Forget();
                     _stopWatch.Stop();
                     // Resetting the label after stopping keeps a stale intent from attaching to a
                     // later event if the timer is started without a label.
@@ -72,8 +72,8 @@ public class PauseVpnResumingDurationAnalytics : IHandle<PauseVpnState>, IHandle
                     var duration = Time.RoundDuration(_stopWatch.Elapsed.TotalSeconds);
                     // Disconnecting before Connected counts as a cancelled resume. It uses the
                     // same elapsed time measured since the attempt began.
-                    _analyticsController.TriggerVpnStateEvent("VpnConnectCancel", _eventLabel, duration).Forget();
-                    _analyticsController.TriggerVpnStateEvent("VpnConnectCancelLocation", _eventLabel, duration, true, false).Forget();
+                    _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectCancel, _eventLabel, duration).Forget();
+                    _analyticsController.TriggerVpnStateEvent(VpnStateEvents.Actions.VpnConnectCancelLocation, _eventLabel, duration, true, false).Forget();
                     _stopWatch.Stop();
                     _eventLabel = ConnectionChangeIntent.Unknown;
                 }
