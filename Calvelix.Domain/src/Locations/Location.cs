@@ -1,4 +1,5 @@
 using Calvelix.Domain.Common;
+using Calvelix.Domain.Locations.Labels;
 using Calvelix.Domain.Settings;
 using Calvelix.Utilities;
 using Calvelix.Utilities.Functional;
@@ -175,7 +176,7 @@ namespace Calvelix.Domain.Locations
 
 		public bool IsMeasurable => Type != LocationType.DedicatedIp && Type != LocationType.MultiHop;
 
-		public bool IsManual => Code.Equals("Manual", System.StringComparison.OrdinalIgnoreCase);
+		public bool IsManual => Code.Equals(LocationLabels.Manual, System.StringComparison.OrdinalIgnoreCase);
 
 		public string ConnectionNameForIpResolver
 		{
