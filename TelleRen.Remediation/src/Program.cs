@@ -45,8 +45,8 @@ sealed class Program
             string arguments = $"Arguments: {String.Join(", ", args)}";
             Logger.Info(arguments);
 
-            WscCommand arg = Program.GetCommand(args);
-            await SendCommandAsync(arg);
+            WscCommand command = Program.GetCommand(args);
+            await SendCommandAsync(command);
         }
         catch (Exception ex)
         {
@@ -103,12 +103,12 @@ sealed class Program
     /// <summary>
     /// Only Renew and Launch reach this from SendCommandAsync.
     /// </summary>
-    internal static string ToCommandName(WscCommand sw)
+    internal static string ToCommandName(WscCommand command)
     {
-        if (sw == WscCommand.Renew)
+        if (command == WscCommand.Renew)
             return "-renew";
 
-        if (sw == WscCommand.Launch)
+        if (command == WscCommand.Launch)
             return "-launch";
 
         return "";
