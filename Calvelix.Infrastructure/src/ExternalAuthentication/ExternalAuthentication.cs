@@ -158,12 +158,12 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
             catch (DomainException e) when (e.DomainType == DomainExceptionTypes.UserAlreadyHasDefaultRegion)
             {
                 throw new DomainException(DomainExceptionTypes.UserAlreadyHasDefaultRegion,
-                    ((object[]) e.AdditionalArgs)[0], ((object[]) e.AdditionalArgs)[1]);
+                    e.AdditionalArgs[0], e.AdditionalArgs[1]);
             }
             catch (DomainException e) when (e.DomainType == DomainExceptionTypes.UserAlreadyLogged)
             {
                 throw new DomainException(DomainExceptionTypes.UserAlreadyLogged,
-                    ((object[]) e.AdditionalArgs)[0], ((object[]) e.AdditionalArgs)[1]);
+                    e.AdditionalArgs[0], e.AdditionalArgs[1]);
             }
             catch (DomainException e) when (e.DomainType == DomainExceptionTypes.UserNotFound)
             {

@@ -619,7 +619,7 @@ namespace Calvelix.Infrastructure.Features.DedicatedIp
 
         private void SetStatus(DedicatedIpStatuses status)
         {
-            SetStatus(status, new DedicatedIpStatusChangedEventArgs(status, (string?)null, null));
+            SetStatus(status, new DedicatedIpStatusChangedEventArgs(status, null, null));
         }
 
         private void SetStatus(DedicatedIpStatuses status, Exception ex)
