@@ -65,7 +65,7 @@ public class DatabaseFactory(IFileSystemService fileSystemService) : IDatabaseFa
         try
         {
             var db = new LiteDatabase(ConnectionStringFactory.CreateConnectionString(options.DbFileName, isShared, options.DbPassword));
-            db.Pragma("UTC_DATE", options.UseUtcDates);
+            db.Pragma(Pragmas.UTC_DATE, options.UseUtcDates);
 
             _logger.Info($"Database connection to {options.DbFileName} established");
 
@@ -80,7 +80,7 @@ public class DatabaseFactory(IFileSystemService fileSystemService) : IDatabaseFa
             _logger.Info($"Database file {options.DbFileName} encrypted.");
 
             var db = new LiteDatabase(ConnectionStringFactory.CreateConnectionString(options.DbFileName, isShared, options.DbPassword));
-            db.Pragma("UTC_DATE", options.UseUtcDates);
+            db.Pragma(Pragmas.UTC_DATE, options.UseUtcDates);
 
             _logger.Info($"Database connection to {options.DbFileName} established");
 
