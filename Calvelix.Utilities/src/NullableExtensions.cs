@@ -8,6 +8,6 @@ public static class NullableExtensions
     /// Applies map only when a value is present; null passes through unchanged.
     /// </summary>
     public static TNew? Map<T, TNew>(this T? nullable, Func<T, TNew> map) where T : struct where TNew : struct {
-        return nullable.HasValue ? map(nullable.Value) : (TNew?) null;
+        return nullable.HasValue ? map(nullable.Value) : null;
     }
 }

@@ -55,11 +55,11 @@ internal sealed class AdapterIpAddressPair : IEquatable<AdapterIpAddressPair>
         RuntimeHelpers.EnsureSufficientExecutionStack();
         builder.Append("Main");
         builder.Append(" = ");
-        builder.Append((object)this.Main);
+        builder.Append(this.Main);
         builder.Append(", ");
         builder.Append("Vpn");
         builder.Append(" = ");
-        builder.Append((object)this.Vpn);
+        builder.Append(this.Vpn);
         return true;
     }
 

@@ -59,11 +59,11 @@ internal sealed class ApplicationListPair : IEquatable<ApplicationListPair>
         builder.Append("SplitApps");
         builder.Append(" = ");
         // Prints whatever the sequence's own ToString returns, not the application paths.
-        builder.Append((object)this.SplitApps);
+        builder.Append(this.SplitApps);
         builder.Append(", ");
         builder.Append("WhitelistedApps");
         builder.Append(" = ");
-        builder.Append((object)this.WhitelistedApps);
+        builder.Append(this.WhitelistedApps);
         return true;
     }
 

@@ -68,11 +68,11 @@ internal sealed class TunnelRequest : IEquatable<TunnelRequest>
         RuntimeHelpers.EnsureSufficientExecutionStack();
         builder.Append("Addresses");
         builder.Append(" = ");
-        builder.Append((object)this.Addresses);
+        builder.Append(this.Addresses);
         builder.Append(", ");
         builder.Append("Applications");
         builder.Append(" = ");
-        builder.Append((object)this.Applications);
+        builder.Append(this.Applications);
         builder.Append(", ");
         builder.Append("IsReverse");
         builder.Append(" = ");

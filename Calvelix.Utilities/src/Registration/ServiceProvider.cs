@@ -26,7 +26,7 @@ namespace Calvelix.Utilities.Registration
         /// </summary>
         public TAs ResolveAs<TService, TAs>(params Parameter[] parameters) where TService : TAs
         {
-            return (TAs) _lifetimeScope.Resolve<TService>(parameters);
+            return _lifetimeScope.Resolve<TService>(parameters);
         }
     }
 }
