@@ -6,8 +6,9 @@ using Calvelix.Utilities.Storage;
 namespace Calvelix.Utilities.Logging;
 
 /// <summary>
-/// The setup programs' default logging (011, 006, 044): every logger, Trace and above, goes to one
-/// file, archived past 1 MiB with at most maxArchiveFiles archives kept.
+/// The setup programs' default logging (Calvelix.Setup, TelleRen.Setup, Calvelix.Vpn.Setup):
+/// every logger, Trace and above, goes to one file, archived past 1 MiB with at most
+/// maxArchiveFiles archives kept.
 /// </summary>
 public static class LoggingConfigurator
 {
