@@ -70,8 +70,7 @@ namespace Calvelix.Infrastructure.Communication.SignalR.HubProxies
             {
                 if (await WaitUntilAvailable())
                 {
-                    var result = await _innerProxy.Invoke<T>(method, args);
-                    return result;
+                    return await _innerProxy.Invoke<T>(method, args);
                 }
                 else
                 {
@@ -113,8 +112,7 @@ namespace Calvelix.Infrastructure.Communication.SignalR.HubProxies
             {
                 if (await WaitUntilAvailable())
                 {
-                    var result = await _innerProxy.Invoke<TResult, TProgress>(method, onProgress, args);
-                    return result;
+                    return await _innerProxy.Invoke<TResult, TProgress>(method, onProgress, args);
                 }
                 else
                 {

@@ -92,8 +92,7 @@ public class TolerantHubProxy : IHubProxy, IDisposable
     {
         // The event wait is bounded at 5000 ms, so a call waits at most about 5 seconds before
         // being logged as timed out.
-        var result = _isAvailable || await _availabilityEvent.WaitAsync(5000);
-        return result;
+        return _isAvailable || await _availabilityEvent.WaitAsync(5000);
     }
 
     /// <summary>

@@ -83,9 +83,8 @@ namespace Calvelix.Communication.Internal.Server.NamedPipes.Authentication
                 new PipeAccessRule(writeAllowedIdentity, PipeAccessRights.ReadWrite, AccessControlType.Allow));
             // At most one server instance exists at a time, so clients are handled one after
             // another, each on a freshly created pipe.
-            var pipe = NamedPipeServerStreamAcl.Create(_options.PipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte,
+            return NamedPipeServerStreamAcl.Create(_options.PipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Byte,
                 PipeOptions.Asynchronous, 1024, 1024, pipeSecurity);
-            return pipe;
         }
 
         private async Task<bool> AuthenticateWithPipe(CancellationToken token)
@@ -185,8 +184,7 @@ namespace Calvelix.Communication.Internal.Server.NamedPipes.Authentication
 
             // The outer policy wraps the inner one, so any exception is logged and retried after 3
             // seconds, and the inner loop then resumes serving clients.
-            var resultHandlePolicy = exceptionRetryPolicy.WrapAsync(resultRetryPolicy);
-            return resultHandlePolicy;
+            return exceptionRetryPolicy.WrapAsync(resultRetryPolicy);
         }
     }
 }

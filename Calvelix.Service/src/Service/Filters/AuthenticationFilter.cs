@@ -105,8 +105,7 @@ namespace Calvelix.Service.Filters
             var callingMethod = GetCallingMethod(context);
             // Short-circuits: the method check only runs after the token is valid, and both must
             // pass.
-            var authenticated =  authContext.ValidateToken(connectionToken) && authContext.IsAuthorized(callingMethod);
-            return authenticated;
+            return authContext.ValidateToken(connectionToken) && authContext.IsAuthorized(callingMethod);
         }
 
         private static string GetHeaderValueOrDefault(HttpContext context, string headerName)

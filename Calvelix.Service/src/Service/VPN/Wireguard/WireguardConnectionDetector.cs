@@ -34,8 +34,7 @@ namespace Calvelix.Service.VPN.Wireguard
             // The first check runs before any retry fires, so its timeout has to be seeded into
             // the context here; later attempts get theirs from the retry callback.
             var contextForPolicy = CreateContextForRetryPolicy(timeouts.First());
-            var result = await ExecuteAndFormResult(detectionPolicy, contextForPolicy, cancellationToken);
-            return result;
+            return await ExecuteAndFormResult(detectionPolicy, contextForPolicy, cancellationToken);
         }
 
         private async Task<Result> ExecuteAndFormResult(IAsyncPolicy<NetworkAdapterState> detectionPolicy, Context contextForPolicy, CancellationToken cancellationToken)

@@ -351,8 +351,7 @@ namespace Calvelix.Service.Common.Api.Registration
         {
             var constrainedUrlProvider = context.Resolve<IConstrainedUrlProvider>();
             var apiOptions = context.Resolve<ApiOptions>();
-            var resiliencyHandler = new ResiliencyHandler(constrainedUrlProvider, apiOptions);
-            return resiliencyHandler;
+            return new ResiliencyHandler(constrainedUrlProvider, apiOptions);
         }
 
         /// <summary>

@@ -18,8 +18,7 @@ public class VpnSetupExecutor(IProcessStarter processStarter, VpnSetupOptions op
 
     public async Task<Result> Execute(string command)
     {
-        var result = await Execute(command, _emptyAnalyticProperties);
-        return result;
+        return await Execute(command, _emptyAnalyticProperties);
     }
 
     public async Task<Result> Execute(string command, IReadOnlyDictionary<string, string> analyticProperties)

@@ -102,8 +102,7 @@ public class TokenRenewalService : ITokenRenewalService, ITokenRefresher
 
     private async Task<Result<TokenPair>> RenewTokenWithRetries(string renewToken)
     {
-        var result = await _renewPolicy.ExecuteAsync(async () => await _tokenClient.GetRenewedAccessToken(renewToken));
-        return result;
+        return await _renewPolicy.ExecuteAsync(async () => await _tokenClient.GetRenewedAccessToken(renewToken));
     }
 
     private async Task UpdateLoginTokens(TokenPair tokenPair)

@@ -17,8 +17,7 @@ public class BypasserSetupHub : IBypasserSetupHub
 
     public async Task<bool> IsBypasserInstalled()
     {
-        var isInstalled = await _mediator.Send(new IsBypasserInstalledQuery());
-        return isInstalled;
+        return await _mediator.Send(new IsBypasserInstalledQuery());
     }
 
     /// <summary>

@@ -20,7 +20,6 @@ public class CleanWebSettingsHub(IMediator mediator) : ICleanWebSettingsHub
     
     public async Task<bool> GetIsCleanWebIsEnabled()
     {
-        var isEnabled = await _mediator.Send(new CleanWebEnabledQuery());
-        return isEnabled;
+        return await _mediator.Send(new CleanWebEnabledQuery());
     }
 }

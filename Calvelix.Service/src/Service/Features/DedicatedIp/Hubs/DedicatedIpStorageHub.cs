@@ -23,14 +23,12 @@ public class DedicatedIpStorageHub : IDedicatedIpStorageHub
 
   public async Task<DedicatedIpSensitiveData?> GetDedicatedDataByUserId(string userId)
   {
-    var result = await _mediator.Send(new DedicatedDataByUserIdQuery { UserId = userId });
-    return result;
+    return await _mediator.Send(new DedicatedDataByUserIdQuery { UserId = userId });
   }
 
   public async Task<DedicatedIpSensitiveData?> GetDedicatedDataById(int id)
   {
-    var storageData = await _mediator.Send(new DedicatedDataByIdQuery { Id = id });
-    return storageData;
+    return await _mediator.Send(new DedicatedDataByIdQuery { Id = id });
   }
 
   /// <summary>
@@ -38,8 +36,7 @@ public class DedicatedIpStorageHub : IDedicatedIpStorageHub
   /// </summary>
   public async Task<int> InsertDedicatedIpData(string userId, string token, bool isAnonymous, DateTime expirationDate)
   {
-    var id = await _mediator.Send(new InsertDedicatedIpDataCommand{ UserId = userId, Token = token, IsAnonymous = isAnonymous, ExpirationDate = expirationDate });
-    return id;
+    return await _mediator.Send(new InsertDedicatedIpDataCommand{ UserId = userId, Token = token, IsAnonymous = isAnonymous, ExpirationDate = expirationDate });
   }
 
   /// <summary>
@@ -78,7 +75,6 @@ public class DedicatedIpStorageHub : IDedicatedIpStorageHub
     /// </summary>
     public async Task<bool> MigrateOldDipData(List<DedicatedIpSensitiveData> oldDipData)
     {
-        var result = await _mediator.Send(new MigrateOldDipDataCommand { OldDipData = oldDipData });
-        return result;
+        return await _mediator.Send(new MigrateOldDipDataCommand { OldDipData = oldDipData });
     }
 }

@@ -100,8 +100,7 @@ public class NetworkChecker : INetworkChecker
             FeatureName = "feature_connection_network_checker_windows"
         };
 
-        var response = await _mediator.Send(query);
-        return response;
+        return await _mediator.Send(query);
     }
 
     private async Task NotifyConnectionNetworkCheckFinished(Guid connectionId, NetworkCheckStage stage, bool isSuccess)

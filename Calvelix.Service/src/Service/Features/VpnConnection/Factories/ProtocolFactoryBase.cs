@@ -52,8 +52,7 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
                                   })
                                   .ToArray();
 
-            var result = await Task.WhenAll(tasks);
-            return result;
+            return await Task.WhenAll(tasks);
         }
 
         protected IVpnProtocolStrategy CreateCompositeProtocol(IVpnProtocolStrategy[] strategies)

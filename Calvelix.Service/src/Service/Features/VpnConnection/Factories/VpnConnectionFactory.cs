@@ -85,8 +85,7 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
             // strategy creation fails.
             using var _ = context.ConnectionTransaction.StartChild("creation-stage");
             var protocolStrategy = await CreateProtocolStrategy(context, request);
-            var result = createVpnConnectionInternal(context, protocolStrategy, request.Location);
-            return result;
+            return createVpnConnectionInternal(context, protocolStrategy, request.Location);
         }
 
         private static void SetupConnectionTransaction(ILifetimeScope scope, IVpnConnectionContext context, VpnProtocol protocol, ConnectionChangeIntent intent, ConnectionReason reason)
@@ -111,8 +110,7 @@ namespace Calvelix.Service.Features.VpnConnection.Factories
                 // The network checker is initialized before any strategy is built, so everything
                 // created in this scope sees an initialized checker.
                 await PrepareServices(scope);
-                var result = await createVpnConnection(scope);
-                return result;
+                return await createVpnConnection(scope);
             }
             catch (Exception)
             {

@@ -35,14 +35,12 @@ public class WebContentBlockerHub : IWebContentBlockerHub
 
     public async Task<WebContentBlockerSettings> GetWebContentBlockerSettings()
     {
-        WebContentBlockerSettings settings = await _mediator.Send(new GetWebContentBlockerSettingsQuery());
-        return settings;
+        return await _mediator.Send(new GetWebContentBlockerSettingsQuery());
     }
 
     public async Task<WebContentBlockerState> GetWebContentBlockerState()
     {
-        WebContentBlockerState state = await _mediator.Send(new WebContentBlockerStateQuery());
-        return state;
+        return await _mediator.Send(new WebContentBlockerStateQuery());
     }
 
     public Task RestartWebContentBlocker()

@@ -28,8 +28,7 @@ public class WebContentBlockerMessageBehavior<TRequest, TResponse> : IPipelineBe
 
         if (isFeatureEnabled)
         {
-            var response = await next();
-            return response;
+            return await next();
         }
 
         _logger.Warn($"Not handling request of type {typeof(TRequest).Name}. Web content blocker is disabled");

@@ -230,7 +230,7 @@ public static class RegistrationExtension
         }
 
         // The port is kept beside the URL in UrlEndpoint rather than inside the URL string.
-        var result = new DnsFilterOptions
+        return new DnsFilterOptions
         {
             DohServerEndpoint = new UrlEndpoint { UrlAddress = url, Port = port },
             DohServerName = name,
@@ -239,6 +239,5 @@ public static class RegistrationExtension
             DohRequestTimeout = dohTimeout,
             DnsRequestTimeout = dnsTimeout
         };
-        return result;
     }
 }

@@ -17,10 +17,9 @@ namespace Calvelix.Service.VPN.Wireguard.Formatters
         /// </summary>
         public string FormatEventLogs(IEnumerable<EventLogEntry> eventLogs)
         {
-            var joinedEntries = eventLogs
+            return eventLogs
                 .Select(CreateEntryString)
                 .Aggregate(new StringBuilder(Environment.NewLine), (a, b) => a.AppendLine(b).AppendLine(EntrySeparator)).ToString();
-            return joinedEntries;
         }
 
         /// <summary>
@@ -29,12 +28,11 @@ namespace Calvelix.Service.VPN.Wireguard.Formatters
         /// </summary>
         private static string CreateEntryString(EventLogEntry eventLogEntry)
         {
-            var entryString = eventLogEntry.GetValues()
+            return eventLogEntry.GetValues()
                 .Aggregate(
                     new StringBuilder(),
                     (sb, kvp) => sb.AppendLine(CultureInfo.InvariantCulture, $"{kvp.Key}: {kvp.Value ?? "NULL"}"))
                 .ToString();
-            return entryString;
         }
     }
 }

@@ -14,8 +14,7 @@ namespace Calvelix.Service.Features.Authentication.Queries.Handlers
         {
             // The cancellation token is not passed on, so cancelling the request does not stop
             // this read.
-            var result = await _authDataRepository.GetAuthToken();
-            return result;
+            return await _authDataRepository.GetAuthToken();
         }
     }
 }

@@ -20,7 +20,6 @@ public class DnsServerQueryHandler : IRequestHandler<ActiveDnsServerQuery, IPAdd
     /// </summary>
     public async Task<IPAddress[]> Handle(ActiveDnsServerQuery request, CancellationToken cancellationToken)
     {
-        var response = await _dnsServerProvider.GetActiveDnsServers();
-        return response;
+        return await _dnsServerProvider.GetActiveDnsServers();
     }
 }

@@ -21,7 +21,6 @@ public class ServiceCredentialsQueryHandler : IRequestHandler<ServiceCredentials
     /// </summary>
     public async Task<ServiceCredentials> Handle(ServiceCredentialsQuery request, CancellationToken cancellationToken)
     {
-        var response = await _serviceCredentialsProvider.GetServiceCredentials();
-        return response;
+        return await _serviceCredentialsProvider.GetServiceCredentials();
     }
 }

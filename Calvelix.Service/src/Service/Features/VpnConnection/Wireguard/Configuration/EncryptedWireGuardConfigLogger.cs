@@ -56,8 +56,7 @@ public class EncryptedWireGuardConfigLogger : IWireGuardConfigLogger
         byte[] encryptedBytes = ms.ToArray();
 
         // Convert encrypted data to Base64 string
-        string base64Encrypted = Convert.ToBase64String(encryptedBytes);
-        return base64Encrypted;
+        return Convert.ToBase64String(encryptedBytes);
     }
 
     private static async Task<string> GetConfigWithHiddenPrivateKey(string configPath, CancellationToken token)
@@ -68,7 +67,6 @@ public class EncryptedWireGuardConfigLogger : IWireGuardConfigLogger
         const string privateKeyPrefix = "PrivateKey =";
         // Lines starting with the prefix, ignoring case, are cut down to the prefix alone:
         // "PrivateKey = abc" becomes "PrivateKey =".
-        string cfgData = string.Join(Environment.NewLine, fileData.Split(Environment.NewLine).Select(a => a.StartsWith(privateKeyPrefix, StringComparison.OrdinalIgnoreCase) ? a.Substring(0, privateKeyPrefix.Length) : a).ToArray());
-        return cfgData;
+        return string.Join(Environment.NewLine, fileData.Split(Environment.NewLine).Select(a => a.StartsWith(privateKeyPrefix, StringComparison.OrdinalIgnoreCase) ? a.Substring(0, privateKeyPrefix.Length) : a).ToArray());
     }
 }

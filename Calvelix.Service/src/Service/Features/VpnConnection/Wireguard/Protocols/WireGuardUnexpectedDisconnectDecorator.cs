@@ -130,8 +130,7 @@ public class WireGuardUnexpectedDisconnectDecorator : IVpnProtocolStrategy,
             FeatureName = "feature_selfheal_on_networkaddresschanged_windows"
         };
 
-        bool isEnabled = await _mediator.Send(query, CancellationToken.None);
-        return isEnabled;
+        return await _mediator.Send(query, CancellationToken.None);
     }
 
     private async Task SendUnexpectedDisconnectIfNeeded(NetworkAvailability networkAvailability)

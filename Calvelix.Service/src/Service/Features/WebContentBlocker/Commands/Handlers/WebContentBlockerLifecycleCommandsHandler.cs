@@ -85,8 +85,7 @@ public class WebContentBlockerLifecycleCommandsHandler :
     {
         // This stop skips the coordinator and calls the stop logic directly, unlike the other
         // handlers.
-        var result = await StopWebContentBlocker(cancellationToken);
-        return result;
+        return await StopWebContentBlocker(cancellationToken);
     }
 
     private async Task InitializeWebContentBlocker(InitializeWebContentBlockerCommand request, CancellationToken cancellationToken)

@@ -122,11 +122,10 @@ public class UpdateNetworkAdapterProfilesStep(INetworkAdapterConfigurationReposi
         {
             nameServers.Add(newConfiguration.AlternativeDnsIpAddressIpv4);
         }
-        NetworkAdapterProfileConfiguration? modifiedProfile = newProfile with
+        return newProfile with
         {
             NameServers = nameServers
         };
-        return modifiedProfile;
     }
 
     /// <summary>
