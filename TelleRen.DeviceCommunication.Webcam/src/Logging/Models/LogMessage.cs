@@ -23,6 +23,6 @@ namespace TelleRen.DeviceCommunication.Webcam.Logging.Models
 
         public DateTime TimeStamp => _timeStamp;
 
-        public string FormatterMassage => _formattedMessage;
+        public string FormattedMessage => _formattedMessage;
     }
 }

@@ -46,6 +46,6 @@ namespace Calvelix.AntivirusService.Features.WebcamProtection.Logging
 		}
 
 		private static void OnMessageReceived(LogMessage message) =>
-			_logger.Log(message.Level, $"{message.TimeStamp:O} {message.FormatterMassage}");
+			_logger.Log(message.Level, $"{message.TimeStamp:O} {message.FormattedMessage}");
 	}
 }
