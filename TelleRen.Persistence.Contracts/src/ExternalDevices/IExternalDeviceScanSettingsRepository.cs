@@ -13,5 +13,5 @@ public interface IExternalDeviceScanSettingsRepository
 
   Task SaveShouldIncludeExternalDevicesToScan(bool shouldInclude);
 
-  Task<bool> ShouldShouldIncludeExternalDevicesToScan();
+  Task<bool> ShouldIncludeExternalDevicesToScan();
 }

@@ -58,7 +58,7 @@ public class ExternalDeviceScanSettingsRepository(PersistenceOptions persistence
     /// <summary>
     /// Reads the value written by SaveShouldIncludeExternalDevicesToScan.
     /// </summary>
-    public async Task<bool> ShouldShouldIncludeExternalDevicesToScan()
+    public async Task<bool> ShouldIncludeExternalDevicesToScan()
     {
         return (await GetSettings()).ShouldIncludeExternalDevicesToScan;
     }

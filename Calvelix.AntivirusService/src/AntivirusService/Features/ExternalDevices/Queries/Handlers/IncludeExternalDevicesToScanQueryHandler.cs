@@ -24,7 +24,7 @@ public class IncludeExternalDevicesToScanQueryHandler :
     public async Task<IncludeExternalDeviceToScanStatus> Handle(IncludeExternalDeviceToScanStatusQuery request,
         CancellationToken cancellationToken)
     {
-        bool shouldIncludeExternalDevicesToScan = await _settingsRepository.ShouldShouldIncludeExternalDevicesToScan();
+        bool shouldIncludeExternalDevicesToScan = await _settingsRepository.ShouldIncludeExternalDevicesToScan();
         return new IncludeExternalDeviceToScanStatus
         {
             ShouldInclude = shouldIncludeExternalDevicesToScan
