@@ -21,6 +21,6 @@ namespace BrivaRia.Models
         public DateTime CreatedAt { get; set; }
 
         [JsonProperty("updatedAt")]
-        public DateTime UpdatedAd { get; set; }
+        public DateTime UpdatedAt { get; set; }
     }
 }
