@@ -168,7 +168,7 @@ namespace Calvelix.AntivirusLibrary
             {
                 // One STOP marker per agent, so each agent can take its own. Add blocks while the
                 // queue is full.
-                _jobs.Add("STOP");
+                _jobs.Add(ScannerAgent.StopTag);
             }
 
             _scanners.ForEach(p => p.Dispose());

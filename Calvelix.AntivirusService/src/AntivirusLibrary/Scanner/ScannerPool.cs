@@ -158,7 +158,7 @@ namespace Calvelix.AntivirusLibrary.Scanner {
             // One end signal per agent so each worker takes exactly one and stops; the agents are
             // disposed after that.
             for (var i = 0; i < this.scannerAgents.Count; i++)
-                this.queue.Add(ScannerAgent.EndOfQueueSignal);
+                this.queue.Add(ScannerAgent.StopTag);
 
             this.scannerAgents.ForEach(scanner => scanner.Dispose());
         }
