@@ -62,16 +62,17 @@ public class DohResolver : IDohResolver
 
         try
         {
-            if (connectionCloseHeader)
-            {
-                // This header goes on the shared client's default headers, so it stays on every
-                // later request, and each call with the flag adds it again.
-                _client.DefaultRequestHeaders.Connection.Add("close");
-            }
-
             // The hostname is appended straight onto the base address, which must therefore end in
             // a query prefix the "&type=" parameter can follow.
-            var response = await _client.GetAsync($"{hostname}&type={requestType}", HttpCompletionOption.ResponseContentRead, cancellationToken);
+            using var request = new HttpRequestMessage(HttpMethod.Get, $"{hostname}&type={requestType}");
+            if (connectionCloseHeader)
+            {
+                // Set on this request only, so the shared client's later requests keep reusing
+                // connections.
+                request.Headers.ConnectionClose = true;
+            }
+
+            var response = await _client.SendAsync(request, HttpCompletionOption.ResponseContentRead, cancellationToken);
             response.EnsureSuccessStatusCode();
 
             var result = await response.Content.ReadAsStringAsync(cancellationToken);
