@@ -18,8 +18,8 @@ namespace Calvelix.Domain.Locations
         /// Default unresolved fastest placeholder with no IPs and a load of -1.
         /// </summary>
         public OptimalLocation() : this(Guid.Empty,
-                                        "OptimalConnectionOptimalName",
                                         "Name",
+                                        "OptimalConnectionOptimalName",
                                         new List<string>(),
                                         FastestType, 
                                         "Optimal location",
