@@ -1,5 +1,6 @@
 namespace Calvelix.Communication.Internal.Client.Common;
 
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using Calvelix.Utilities.OperatingSystem;
 
@@ -30,25 +31,27 @@ public abstract class CachedServiceAvailabilityCheckerBase : IServiceAvailabilit
     private readonly object _lock = new();
 
     /// <summary>
-    /// One flag serves all names: after any name is found, every name reports true.
+    /// The names found so far; each name is cached on its own, so finding one says nothing of another.
     /// </summary>
-    private bool _wasServiceFound;
+    private readonly ConcurrentDictionary<string, bool> _foundServices = new();
 
     public bool IsServiceAvailable(string serviceName)
     {
-        if (_wasServiceFound)
+        if (_foundServices.ContainsKey(serviceName))
             return true;
 
         // The second check inside the lock stops a thread from querying again after another thread
         // has found the service.
         lock (_lock)
         {
-            if (_wasServiceFound)
+            if (_foundServices.ContainsKey(serviceName))
                 return true;
 
-            _wasServiceFound = IsProcessAvailable(serviceName);
+            var wasServiceFound = IsProcessAvailable(serviceName);
+            if (wasServiceFound)
+                _foundServices[serviceName] = true;
 
-            return _wasServiceFound;
+            return wasServiceFound;
         }
     }
 
