@@ -88,10 +88,9 @@ public class NetworkEvents : EventBase
                 }
                 catch (ObjectDisposedException exception)
                 {
-                    // Logged with the restriction state, then rethrown so the failure is not
-                    // hidden from the async handler.
+                    // Logged with the restriction state and not rethrown: nothing observes this
+                    // async handler, so a rethrow would end the process.
                     _analyticsLogger.Error(exception, GetAdditionalData(nameof(NetworkAddressChanged)));
-                    throw;
                 }
             }
         };
@@ -113,7 +112,6 @@ public class NetworkEvents : EventBase
                 catch (ObjectDisposedException exception)
                 {
                     _analyticsLogger.Error(exception, GetAdditionalData(nameof(NetworkAvailabilityChanged)));
-                    throw;
                 }
             }
         };
