@@ -902,7 +902,7 @@ namespace Calvelix.Application.Resources
         }
 
         /// <summary>
-        ///    Looks up a localized string similar to Antivirus Protection: High.
+        ///    Looks up a localized string similar to Antivirus protection status safety state title all protections off.
         /// </summary>
         public static string Antivirus_ProtectionStatus_SafetyStateTitleAllProtectionsOff
         {
