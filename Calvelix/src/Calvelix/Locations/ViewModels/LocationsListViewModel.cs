@@ -203,7 +203,6 @@ namespace Calvelix.Locations.ViewModels
                     IsOptimalVisible = false;
                     break;
                 // Custom sets no header and leaves IsOptimalVisible at its initial true.
-                // RefreshHeaderNames has no Custom case, so a language change on a Custom list throws.
                 case LocationType.Custom:
                     // display nothing
                     break;
@@ -235,6 +234,9 @@ namespace Calvelix.Locations.ViewModels
                 case LocationType.DedicatedIp:
                     HeaderName = Texts.LocationType_DedicatedIp;
                     HeaderAutomationId = "dedicated_ip_header";
+                    break;
+                case LocationType.Custom:
+                    // display nothing
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(ListType), ListType, null);
