@@ -75,7 +75,16 @@ namespace Calvelix.OverlayOnboarding.Orchestrators
                 return;
             }
 
-            await _onboardingRepository.IsWebcamProtectionOnboardingCompleted();
+            if (await _onboardingRepository.IsWebcamProtectionOnboardingCompleted())
+            {
+                return;
+            }
+
+            // Marked complete before the tip is shown, so it appears at most once.
+            IsOnboardingInProgress = true;
+            await Task.Delay(_options.InitialDelay, cancellationToken);
+            await _onboardingRepository.SetIsWebcamProtectionOnboardingCompleted(true);
+            await Steps.RunFirstIncompleteStep();
         }
     }
 }
