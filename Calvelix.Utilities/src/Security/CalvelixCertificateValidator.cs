@@ -2,6 +2,7 @@ using System;
 using System.Security.Cryptography.X509Certificates;
 using NLog;
 using Calvelix.Utilities.Security.Exceptions;
+using Calvelix.Utilities.Security.WinTrust.Enums;
 
 namespace Calvelix.Utilities.Security
 {
@@ -46,6 +47,11 @@ namespace Calvelix.Utilities.Security
             try
             {
                 certificate = X509Certificate.CreateFromSignedFile(filePath);
+
+                // The embedded certificate says nothing about the content: Windows checks the
+                // signature over the file and its chain.
+                if (new ExtendedValidationCertificateValidator().GetSignatureVerificationStatus(filePath) != SignatureVerificationResult.Success)
+                    return false;
             }
             catch (Exception e)
             {
