@@ -3,6 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using NLog;
 using Calvelix.LanguageExtensions;
 using Calvelix.Utilities.Security.Exceptions;
+using Calvelix.Utilities.Security.WinTrust.Enums;
 
 namespace Calvelix.Utilities.Security
 {
@@ -32,6 +33,13 @@ namespace Calvelix.Utilities.Security
             try
             {
                 certificate = X509Certificate.CreateFromSignedFile(filePath);
+
+                // The embedded certificate says nothing about the content: Windows checks the
+                // signature over the file and its chain.
+                if (new ExtendedValidationCertificateValidator().GetSignatureVerificationStatus(filePath) != SignatureVerificationResult.Success)
+                {
+                    return false;
+                }
             }
             catch (Exception ex)
             {
