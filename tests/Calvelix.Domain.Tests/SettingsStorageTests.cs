@@ -61,4 +61,14 @@ public class SettingsStorageTests
         Assert.True(await storage.GetIsLocalNetworkEnabled());
         Assert.False((await storage.GetMaliciousNetworkDetectionSettings()).IsMaliciousLocalNetworkDetectionEnabled);
     }
+
+    [Fact]
+    public async Task Kill_switch_notifications_read_back_as_saved()
+    {
+        var storage = TestSettings.Over(new UserSettings());
+
+        await storage.SaveKillSwitchNotificationsEnabled(false);
+
+        Assert.False(await storage.GetIsKillSwitchNotificationsEnabled());
+    }
 }

@@ -423,9 +423,7 @@ namespace Calvelix.Domain.Settings
 
         public async Task SaveKillSwitchNotificationsEnabled(bool killSwitchNotificationsEnabled)
         {
-            // The stored flag is the negation of the argument; GetIsKillSwitchNotificationsEnabled
-            // returns the stored value, so callers must account for the inversion.
-            await Save(s => s.IsKillSwitchNotificationsEnabled = !killSwitchNotificationsEnabled);
+            await Save(s => s.IsKillSwitchNotificationsEnabled = killSwitchNotificationsEnabled);
         }
 
         public async Task SaveIsWindowMaximized(bool isWindowMaximized)

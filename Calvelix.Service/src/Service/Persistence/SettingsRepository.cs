@@ -125,8 +125,7 @@ public class SettingsRepository : ISettingsRepository
 
     public void SaveKillSwitchNotificationsEnabled(bool killSwitchNotificationsEnabled)
     {
-        // The stored flag is the inverse of the argument, so passing true saves false.
-        Save(settings => settings.IsKillSwitchNotificationsEnabled = !killSwitchNotificationsEnabled);
+        Save(settings => settings.IsKillSwitchNotificationsEnabled = killSwitchNotificationsEnabled);
     }
 
     public LocationSettings GetLocationSettings()

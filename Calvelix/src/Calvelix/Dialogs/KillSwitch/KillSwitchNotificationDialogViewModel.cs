@@ -24,8 +24,7 @@ public class KillSwitchNotificationDialogViewModel : DialogScreen
 
     public async Task DoNotShowAgain()
     {
-        // The storage keeps the negation of its argument, so true stores the notification as off.
-        await _settingsStorage.SaveKillSwitchNotificationsEnabled(true);
+        await _settingsStorage.SaveKillSwitchNotificationsEnabled(false);
         await TryCloseAsync();
     }
 }
