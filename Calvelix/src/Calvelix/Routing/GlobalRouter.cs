@@ -235,6 +235,12 @@ public class GlobalRouter : IGlobalRouter
             // GoBackToPreviousRouter and CloseAllPreviousRouterScreens both read it afterwards.
             _previousRouterType = _activeRouterType;
             _activeRouterType = routerType;
+            // Raised before the new area is activated or opens a screen, but after it is set, so
+            // the shell's handler finds the new area's conductor through GetActiveConductorViewModel.
+            await _eventAggregator.PublishOnCurrentThreadAsync(new ActiveRouterChanging
+            {
+                RouterType = routerType,
+            });
             if (!isModalToGlobalNavigation)
             {
                 await ActivateCurrentRouter();
@@ -242,10 +248,6 @@ public class GlobalRouter : IGlobalRouter
             // The action runs against the new active area, because TryGetRouter resolves through
             // _activeRouterType, which was just reassigned.
             await ExecuteWithCurrentRouter(openInCurrentRouter);
-            await _eventAggregator.PublishOnCurrentThreadAsync(new ActiveRouterChanging
-            {
-                RouterType = routerType,
-            });
             // Previous-area screens are left open when switching to Modal, so the underlying area
             // keeps its stack for the return trip. Any other switch closes them.
             if (_activeRouterType != RouterType.Modal)
