@@ -31,6 +31,11 @@ namespace Calvelix.VPN.VpnSessionStatistics.Trackers
         /// Starts at the enum default until the first pause message arrives.
         /// </summary>
         private PauseStates _pauseState;
+        /// <summary>
+        /// True while the last message reported post-quantum on; only then is the interval since the
+        /// last-established time still open and added to the total once.
+        /// </summary>
+        private bool _isPostQuantumEstablished;
 
         public QuantumStatusAnalyticsTracker(IVpnSessionAnalyticsRepository vpnStatisticsRepository,
             ISessionAnalyticsTracker sessionAnalyticsTracker,
@@ -61,6 +66,8 @@ namespace Calvelix.VPN.VpnSessionStatistics.Trackers
             // One timestamp is shared by every field below so first, last and duration stay
             // consistent.
             var currentTime = _timeProvider.NowUtcWithOffset();
+            var wasPostQuantumEstablished = _isPostQuantumEstablished;
+            _isPostQuantumEstablished = message.IsPostQuantumSecureEnabled;
             await UpdateSessionAnalytics(analytics =>
             {
                 analytics.FirstQuantumEncryptionEstablishedOffset = GetPostQuantumEstablishedFirstOffset(
@@ -70,7 +77,7 @@ namespace Calvelix.VPN.VpnSessionStatistics.Trackers
 
                 // The last-established time is overwritten before the duration is computed, so
                 // when enabled it becomes now; when disabled it is unchanged and the duration adds
-                // now minus that time.
+                // now minus that time, only if the previous message had it on.
                 analytics.LastQuantumEncryptionEstablishedOffset = GetPostQuantumEstablishedLastTimeOffset(
                     message.IsPostQuantumSecureEnabled,
                     currentTime,
@@ -87,7 +94,7 @@ namespace Calvelix.VPN.VpnSessionStatistics.Trackers
                     analytics.QuantumEncryptionDisabledEventCount);
 
                 var increaseTotalQuantumTime = IncreaseTotalQuantumTime(
-                    message.IsPostQuantumSecureEnabled,
+                    message.IsPostQuantumSecureEnabled || !wasPostQuantumEstablished,
                     analytics.LastQuantumEncryptionEstablishedOffset,
                     currentTime,
                     analytics.QuantumEncryptionEstablishedTotalDuration);
@@ -131,11 +138,11 @@ namespace Calvelix.VPN.VpnSessionStatistics.Trackers
                     return;
                 }
 
-                // Passing false forces the pending interval from the last-established time to the
-                // finish time into the total. Example: established at 10:00, finished at 10:30,
-                // total 5 minutes becomes 35 minutes.
+                // While post-quantum is still on, the pending interval from the last-established
+                // time to the finish time goes into the total. Example: established at 10:00,
+                // finished at 10:30, total 5 minutes becomes 35 minutes.
                 var increaseTotalQuantumTime = IncreaseTotalQuantumTime(
-                    false,
+                    !_isPostQuantumEstablished,
                     analytics.LastQuantumEncryptionEstablishedOffset,
                     message.FinishedAt,
                     analytics.QuantumEncryptionEstablishedTotalDuration);
@@ -219,10 +226,12 @@ namespace Calvelix.VPN.VpnSessionStatistics.Trackers
 
         private async Task UpdateTotalsOnFinish(DateTimeOffset disabledPostQuantumAt)
         {
+            var wasPostQuantumEstablished = _isPostQuantumEstablished;
+            _isPostQuantumEstablished = false;
             await UpdateSessionAnalytics(analytics =>
             {
                 var increaseTotalQuantumTime = IncreaseTotalQuantumTime(
-                    false,
+                    !wasPostQuantumEstablished,
                     analytics.LastQuantumEncryptionEstablishedOffset,
                     disabledPostQuantumAt,
                     analytics.QuantumEncryptionEstablishedTotalDuration);
