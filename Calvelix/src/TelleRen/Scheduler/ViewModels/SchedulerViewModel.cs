@@ -38,7 +38,7 @@ public class SchedulerViewModel : AppScreen, IWithHeader, IWithFooter
         _appNavigator = appNavigator;
         FooterModel = new()
         {
-            PrimaryAction = (GetTranslation("ChangePasswordScreen_ButtonText_ChangePassword"), async () => await Save()),
+            PrimaryAction = (GetTranslation("Save"), async () => await Save()),
             SecondaryAction = (GetTranslation("Cancel"), async () => await Cancel()),
         };
         HeaderModel = new NavigationScreenHeaderModel
