@@ -415,8 +415,8 @@ namespace Calvelix.Domain.Settings
         {
             using (await asyncLock.LockAsync())
             {
-                var setting = await dataStorage.GetUserSettings();
                 await dataStorage.Save(x => x.IsAlertMaliciousNetworkDetection = isAlert);
+                var setting = await dataStorage.GetUserSettings();
                 MaliciousNetworkDetectionSettingChanged?.Invoke(this, setting.MaliciousNetworkDetectionSettings);
             }
         }
@@ -425,8 +425,8 @@ namespace Calvelix.Domain.Settings
         {
             using (await asyncLock.LockAsync())
             {
-                var setting = await dataStorage.GetUserSettings();
                 await dataStorage.Save(x => x.IsBlockMaliciousNetworkDetection = isBlock);
+                var setting = await dataStorage.GetUserSettings();
                 MaliciousNetworkDetectionSettingChanged?.Invoke(this, setting.MaliciousNetworkDetectionSettings);
             }
         }
