@@ -46,8 +46,8 @@ namespace Calvelix.Domain.Features.SplitTunneling
 
         private void Validate()
         {
-            // Without this subscription the wait in UpdateAppSplitTunneling would never be
-            // released.
+            // Without this subscription the wait in UpdateAppSplitTunneling would only end at its
+            // timeout.
             _splitTunnelingController.SplitTunnelingChanged += HandleSplitTunnelingChanged;
         }
 
@@ -162,9 +162,9 @@ namespace Calvelix.Domain.Features.SplitTunneling
 
                 var appPaths = appsWithValidPath.Select(x => x.ApplicationPath).ToArray();
                 await _splitTunnelingController.EnableAppSplitTunneling(appPaths, isReverse);
-                // Waits with no timeout until the client raises SplitTunnelingChanged, so settings
-                // are saved only after the driver has reported back.
-                _waitHandler.WaitOne();
+                // Waits until the client raises SplitTunnelingChanged, so settings are saved after
+                // the driver has reported back; a report that never comes holds it up 30 seconds.
+                _waitHandler.WaitOne(TimeSpan.FromSeconds(30));
 
                 if (isReverse)
                 {
