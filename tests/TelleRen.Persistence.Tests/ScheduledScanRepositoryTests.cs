@@ -35,4 +35,19 @@ public class ScheduledScanRepositoryTests
         Assert.Equal(id, (await repository.DeleteScheduledScan(id)).Id);
         Assert.Equal(0, await repository.GetScheduledScansCount());
     }
+
+    [Fact]
+    public async Task EditingADelayedSchedule_KeepsTheShownTimeAndStoresTheNewOriginal()
+    {
+        using var db = new TempDatabase();
+        var repository = new ScheduledScanRepository(db.Options);
+        await repository.AddScheduledScan(new ScanSchedule
+            { Type = ScanType.Quick, Days = "Mon", Hour = 11, Minute = 0, DelayHours = 2, OriginalHour = 9, OriginalMinute = 0 });
+        var id = Assert.Single(await repository.GetScheduledScans()).Id;
+
+        await repository.UpdateScheduleDetails(id, ScanType.Quick, "Mon", 14, 30);
+
+        var schedule = await repository.GetScheduledScan(id);
+        Assert.Equal((11, 0, 14, 30), (schedule!.Hour, schedule.Minute, schedule.OriginalHour, schedule.OriginalMinute));
+    }
 }

@@ -78,12 +78,9 @@ public class ScheduledScanRepository(PersistenceOptions persistenceOptions) : Re
 
             // A delayed schedule keeps the user's time in OriginalHour/OriginalMinute. For
             // example, with Original 9:00, current 11:00 and a new time of 14:30, the stored
-            // values become Hour/Minute 9:00 and Original 14:30.
+            // values become Hour/Minute 11:00 and Original 14:30.
             if (scanSchedule.DelayHours != null)
             {
-                scanSchedule.Hour = scanSchedule.OriginalHour ?? scanSchedule.Hour;
-                scanSchedule.Minute = scanSchedule.OriginalMinute ?? scanSchedule.Minute;
-                
                 scanSchedule.OriginalHour = hour;
                 scanSchedule.OriginalMinute = minute;
             }
