@@ -68,6 +68,21 @@ public sealed class DedicatedIpStorageTests : IDisposable
     }
 
     [Fact]
+    public async Task UpdatesWithoutKeyPairOrCredentials_ClearThem()
+    {
+        var id = await _hub.InsertDedicatedIpData("user-1", "dip-token-1", true, Expiry);
+        await _hub.UpdateWireGuardKeyPair(id, new Keypair { Public = "wg-public", Private = "wg-private" });
+        await _hub.UpdateOpenVpnCredentials(id, new ServiceCredentials { Username = "ovpn-user", Password = "ovpn-pass" });
+
+        await _hub.UpdateWireGuardKeyPair(id);
+        await _hub.UpdateOpenVpnCredentials(id);
+
+        var stored = await _hub.GetDedicatedDataById(id);
+        Assert.Null(stored!.WireGuardKeyPair);
+        Assert.Null(stored.OpenVpnCredentials);
+    }
+
+    [Fact]
     public async Task Migration_StopsAtTheFirstRecordThatCannotBeInserted()
     {
         var existing = await _hub.InsertDedicatedIpData("user-0", "dip-token-0", false, Expiry);

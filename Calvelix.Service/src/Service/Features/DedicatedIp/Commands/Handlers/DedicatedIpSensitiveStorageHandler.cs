@@ -69,15 +69,17 @@ public class DedicatedIpSensitiveStorageHandler(IDedicatedIpSensitiveDataReposit
 
     public async Task Handle(UpdateOpenVpnCredentialsCommand request, CancellationToken cancellationToken)
     {
-        // The repository takes its own model, so the contract credentials are converted first.
+        // The repository takes its own model, so the contract credentials are converted first;
+        // null credentials stay null and clear the stored ones.
         await _dedicatedIpSensitiveDataRepository.UpdateOpenVpnCredentials(request.Id,
-            DedicatedIpSensitiveDataMapper.MapOpenVpnCredentials(request.ServiceCredentials));
+            request.ServiceCredentials?.MapOpenVpnCredentials());
     }
 
     public async Task Handle(UpdateWireGuardKeyPairCommand request, CancellationToken cancellationToken)
     {
-        // The key pair is converted to the repository's model before it is saved.
+        // The key pair is converted to the repository's model before it is saved; a null key pair
+        // stays null and clears the stored one.
         await _dedicatedIpSensitiveDataRepository.UpdateWireGuardKeyPair(request.Id,
-            DedicatedIpSensitiveDataMapper.MapWireguardKeyPair(request.KeyPair));
+            request.KeyPair?.MapWireguardKeyPair());
     }
 }
