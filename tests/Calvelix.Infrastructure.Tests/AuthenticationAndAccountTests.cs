@@ -52,6 +52,19 @@ public class AuthenticationAndAccountTests
     }
 
     [Fact]
+    public async Task ExternalAccountCreationThatTheApiRefusesFails()
+    {
+        var authorizationClient = Substitute.For<IAuthorizationClient>();
+        authorizationClient.CreateAccount("registration-token", Arg.Any<CancellationToken>())
+            .Returns(Result.Fail<API.Http.Handlers.AuthenticationTokenPair>("refused"));
+
+        var error = await Assert.ThrowsAsync<DomainException>(
+            () => new GoogleAuthenticationStrategy(authorizationClient, null!).CreateAccount("registration-token"));
+
+        Assert.Equal(DomainExceptionTypes.ExternalCreateAccountFailed, error.DomainType);
+    }
+
+    [Fact]
     public async Task LoginWithCodeReportsTheServicesRefusalsThatTheCodeScreenShows()
     {
         var authorizationClient = Substitute.For<IAuthorizationClient>();

@@ -120,11 +120,14 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
             {
                 var result = await _authorizationClient.CreateAccount(registrationToken);
 
-                // An unsuccessful result without an exception is dropped silently; no tokens are
-                // saved and nothing is thrown.
+                // An unsuccessful result saves no tokens and is thrown as a failed account creation.
                 if (result.IsSuccess)
                 {
                     await SaveTokens(Map(result.Value));
+                }
+                else
+                {
+                    throw new DomainException(DomainExceptionTypes.ExternalCreateAccountFailed);
                 }
             }
             catch (DomainException e) when (e.DomainType == DomainExceptionTypes.UserNotFound)
