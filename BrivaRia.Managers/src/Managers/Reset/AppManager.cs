@@ -21,8 +21,6 @@ public class AppManager
 
         var processes = Process.GetProcessesByName(appName);
 
-        // Only the first matching process is killed because of the break below; any others keep
-        // running.
         foreach (var app in processes)
         {
             try
@@ -39,8 +37,6 @@ public class AppManager
                 Logger.Error(e, $"Could not shut down application {appName}, that is already being closed");
                 throw new DiagnosticsException("Something went wrong while trying to shut down application", e);
             }
-            
-            break;
         }
     }
 
