@@ -177,9 +177,8 @@ public class OpenVpnLeakProtectionDecorator : IVpnProtocolStrategy
             using (_context.ConnectionTransaction.StartChild("enable-leak-protect-stage"))
             {
                 LogStartedEnablingLeakProtection("connect");
-                // The location IP is passed twice, and the protocol is always Tcp here whatever
-                // protocol the connection uses.
-                await _leakProtector.EnableCalvelixLeakProtection(VpnProtocol.OpenVpnTcp, _location.IpAddress, _location.IpAddress, LeakProtectorCallbacks(), _context.ConnectionToken);
+                // The location IP is passed twice, with the protocol the connection uses.
+                await _leakProtector.EnableCalvelixLeakProtection(Protocol, _location.IpAddress, _location.IpAddress, LeakProtectorCallbacks(), _context.ConnectionToken);
                 LogFinishedEnablingLeakProtection("connect");
                 return Result.Ok();
             }
