@@ -65,6 +65,16 @@ public class AuthenticationAndAccountTests
     }
 
     [Fact]
+    public async Task ExternalSignInThatTheApiRefusesFails()
+    {
+        var authorizationClient = Substitute.For<IAuthorizationClient>();
+        authorizationClient.Login(Arg.Any<API.Models.ExternalAuthenticationParameters>(), Arg.Any<CancellationToken>())
+            .Returns(Result.Fail<API.Http.Handlers.AuthenticationTokenPair>("refused"));
+
+        await Assert.ThrowsAsync<DomainException>(() => new GoogleAuthenticationStrategy(authorizationClient, null!).LoginExternal());
+    }
+
+    [Fact]
     public async Task LoginWithCodeReportsTheServicesRefusalsThatTheCodeScreenShows()
     {
         var authorizationClient = Substitute.For<IAuthorizationClient>();

@@ -157,6 +157,10 @@ namespace Calvelix.Infrastructure.ExternalAuthentication
                 {
                     await SaveTokens(Map(result.Value));
                 }
+                else
+                {
+                    throw new DomainException(DomainExceptionTypes.ExternalLoginUnknown);
+                }
             }
             catch (DomainException e) when (e.DomainType == DomainExceptionTypes.UserAlreadyHasDefaultRegion)
             {
