@@ -38,8 +38,6 @@ namespace BrivaRia.Managers.Reset
 									". Confirm that the operating system specified by the the OperatingSystem property of the StartInfo is Windows NT or later.");
 					throw new DiagnosticsException("Exception while closing app", e);
 				}
-				// Only the first matching process is killed because the loop stops after it.
-				break;
 			}
 		}
 
