@@ -2,12 +2,15 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using Calvelix.Domain.Application;
+using Calvelix.Products.Vpn.VpnDashboard.ConnectionMetrics.ViewModels;
+using Calvelix.ServiceContracts.VpnConnection.Events;
 
 namespace Calvelix.Tests;
 
 /// <summary>
 /// The VPN dashboard's pause countdown reads its format from the app's settings, as the app's
-/// infrastructure module builds TimeFormatOptions from them.
+/// infrastructure module builds TimeFormatOptions from them; its protocol label takes a
+/// post-quantum change that comes before it has read the protocol.
 /// </summary>
 public class VpnJobsTests
 {
@@ -20,6 +23,16 @@ public class VpnJobsTests
 
         Assert.Equal("01:02:05", TimeSpan.FromSeconds(3725).ToString(options.HourMinutesSecondsTimeFormat, CultureInfo.InvariantCulture));
         Assert.Equal("03/05/2024", new DateTime(2024, 3, 5).ToString(options.MonthDayYearDateFormat, CultureInfo.InvariantCulture));
+    }
+
+    [Fact]
+    public async Task A_post_quantum_change_before_the_protocol_is_read_leaves_the_protocol_unset()
+    {
+        var protocol = new SelectedProtocolViewModel(null!, null!, null!, null!, null!);
+
+        await protocol.HandleAsync(new PostQuantumStateChanged { IsPostQuantumSecureEnabled = true }, default);
+
+        Assert.Null(protocol.SelectedProtocol);
     }
 
     private static string SettingsPath([CallerFilePath] string path = "") =>

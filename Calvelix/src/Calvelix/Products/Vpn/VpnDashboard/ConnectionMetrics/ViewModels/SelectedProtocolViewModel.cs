@@ -90,7 +90,7 @@ namespace Calvelix.Products.Vpn.VpnDashboard.ConnectionMetrics.ViewModels
             _isPostQuantumSecureEnabled = message.IsPostQuantumSecureEnabled;
             // For Auto the suffix comes from LocalizeSelectedProtocol, which reads the flag just
             // stored; replacing the model would lose the Auto selection.
-            if (SelectedProtocol.Protocol == VpnProtocol.Automatic)
+            if (SelectedProtocol?.Protocol == VpnProtocol.Automatic)
             {
                 LocalizeSelectedProtocol();
                 return Task.CompletedTask;
