@@ -378,7 +378,8 @@ namespace Calvelix.Locations.ViewModels
 
         /// <summary>
         /// When the sender is not an ICollectionView, list is null and neither branch runs. A reset
-        /// to an empty view rebuilds only the section items, leaving no locations.
+        /// to a non-empty view drops the locations it no longer holds and updates the rest in
+        /// place. A reset to an empty view rebuilds only the section items, leaving no locations.
         /// </summary>
         private void ResetOrSetLocationList(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs args)
         {
@@ -386,6 +387,7 @@ namespace Calvelix.Locations.ViewModels
 
             if (args.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset && list?.Count > 0)
             {
+                LocationListCollection.OfType<Location>().Where(a => !list.Contains(a)).ToList().ForEach(LocationListCollection.Remove);
                 list.ForEach(InsertOrUpdateLocation);
             }
 
