@@ -27,11 +27,11 @@ namespace Calvelix.SplitTunnel.Native.Structs
     }
 
     /// <summary>
-    /// sin6_addr must hold exactly 16 bytes when marshalled, because ByValArray with SizeConst
-    /// copies a fixed 16 bytes inline.
+    /// sin6_addr is a fixed 16-byte buffer held inline, so the struct holds no object field and
+    /// can share offset 0 with the IPv4 form in SocketAddressInet.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
-    public struct SocketAddressInV6
+    public unsafe struct SocketAddressInV6
     {
         /**
          * IPv6 Family Code.
@@ -51,8 +51,7 @@ namespace Calvelix.SplitTunnel.Native.Structs
         /**
          * IPv6 Address.
          */
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
-        public byte[] sin6_addr;
+        public fixed byte sin6_addr[16];
 
         /**
          * IPv6 SCOPE Identifier List.
@@ -62,10 +61,10 @@ namespace Calvelix.SplitTunnel.Native.Structs
     }
 
     /// <summary>
-    /// Both address forms are laid out side by side rather than overlapped, so si_family tells the
-    /// native side which one to read, and the unused one still takes up space.
+    /// A union, as the native SOCKADDR_INET: both address forms overlap at offset 0, and si_family
+    /// is the family field of whichever one is held.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
+    [StructLayout(LayoutKind.Explicit)]
     public struct SocketAddressInet
     {
         /**
@@ -73,6 +72,7 @@ namespace Calvelix.SplitTunnel.Native.Structs
          *
          * Used to differentiate between different address structure types.
          */
+        [FieldOffset(0)]
         public short si_family;
 
         /**
@@ -80,6 +80,7 @@ namespace Calvelix.SplitTunnel.Native.Structs
          *
          * Used when accessing IPv4 network addresses.
          */
+        [FieldOffset(0)]
         public SocketAddressIn Ipv4;
 
         /**
@@ -87,6 +88,7 @@ namespace Calvelix.SplitTunnel.Native.Structs
          *
          * Used when accessing IPv6 network addresses.
          */
+        [FieldOffset(0)]
         public SocketAddressInV6 Ipv6;
     }
 }
