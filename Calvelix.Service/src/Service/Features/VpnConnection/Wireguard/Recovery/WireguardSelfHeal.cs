@@ -165,16 +165,16 @@ public class WireguardSelfHeal : IWireguardSelfHeal, IHandle<VpnConnectionStateC
 
 	private async Task RecoverConnection(Func<Task> recoverFunc, Guid connectionId, CancellationToken cancellationToken)
 	{
+		// UpdateIfDifferent only succeeds for the caller that flips the flag from false to
+		// true, so a second recovery started while one is running returns here without doing
+		// anything, and without the finally below, which belongs to the running one.
+		if (!_isRecovering.UpdateIfDifferent(true))
+		{
+			return;
+		}
+
 		try
 		{
-			// UpdateIfDifferent only succeeds for the caller that flips the flag from false to
-			// true, so a second recovery started while one is running returns here without doing
-			// anything.
-			if (!_isRecovering.UpdateIfDifferent(true))
-			{
-				return;
-			}
-
 			// The previous source is replaced before it is disposed, so CancelRecovery and Dispose
 			// always reach the newest token; the new source is linked so that caller cancellation
 			// also stops the recovery.
@@ -215,8 +215,8 @@ public class WireguardSelfHeal : IWireguardSelfHeal, IHandle<VpnConnectionStateC
 		}
 		finally
 		{
-			// The finished event is published on every exit, including the early return,
-			// cancellation and errors, and the flag is cleared after it.
+			// The finished event is published on every exit of a recovery that set the flag,
+			// including cancellation and errors, and the flag is cleared after it.
 			await _eventAggregator.PublishAsync(new WireguardSelfHealFinished() { ConnectionId = connectionId });
 			_isRecovering.UpdateIfDifferent(false);
 		}
