@@ -8,7 +8,7 @@ using Calvelix.Vpn.Infrastructure.Persistence.Contracts.WebContentBlocker;
 namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWorkflows
 {
     /// <summary>
-    /// Turns the blocker off while an OpenVPN protocol is selected but the VPN is disconnected.
+    /// Turns the blocker off while the VPN is connected over an OpenVPN protocol.
     /// </summary>
     public class DisableWhenOpenVpnEnabledFlow
         : ApplySettingsDisableFlowBase, IApplySettingsWorkflow
@@ -27,7 +27,7 @@ namespace Calvelix.Service.Features.WebContentBlocker.Workflows.ApplySettingsWor
         {
             // Matches only a change from enabled to disabled; saving an already disabled setting
             // does not match.
-            var canContinue = current.IsEnabled && !updated.IsEnabled && vpnState == VpnState.Disconnected;
+            var canContinue = current.IsEnabled && !updated.IsEnabled && vpnState == VpnState.Connected;
             if (canContinue)
             {
                 // Same precedence as elsewhere: both OpenVPN variants match and a null protocol
