@@ -31,7 +31,7 @@ typedef struct { int16_t sin_family; uint16_t sin_port; uint32_t sin_addr; } Soc
 typedef struct {
     int16_t sin6_family; uint16_t sin6_port; uint32_t sin6_flowinfo; uint8_t sin6_addr[16]; uint32_t sin6_scope_id;
 } SocketAddressInV6;
-typedef struct { int16_t si_family; SocketAddressIn ipv4; SocketAddressInV6 ipv6; } SocketAddressInet;
+typedef union { int16_t si_family; SocketAddressIn ipv4; SocketAddressInV6 ipv6; } SocketAddressInet;
 
 typedef struct { uint16_t *path, *cmd; } App;
 typedef struct {
