@@ -16,8 +16,8 @@ using Calvelix.Service.Features.Bypasser.Validators;
 namespace Calvelix.Service.Firewall.Features.SharkDivert.Commands.Handler;
 
 /// <summary>
-/// A single handler for the four split-tunnel and rebind commands. Every path that gets past
-/// argument validation publishes exactly one status event.
+/// A single handler for the four split-tunnel and rebind commands. Every path publishes exactly
+/// one status event.
 /// </summary>
 public class SharkDivertCommandsHandler :
     IRequestHandler<EnableAppSplitTunnelCommand>,
@@ -79,10 +79,11 @@ public class SharkDivertCommandsHandler :
                 isReverse), BypasserExceptionHandler);
 
 
-        // Invalid arguments end the request here without publishing a status event; only the
-        // validator's exception message is logged.
+        // Invalid arguments end the request here. The earlier split tunnel is already cleared, so
+        // it is reported off with status -1, as for any failure without a driver code.
         if (enableSplitTunnelArguments.IsFailed)
         {
+            await PublishBypasserStatusChanged(false, -1, apps, isReverse);
             return;
         }
 
@@ -111,10 +112,11 @@ public class SharkDivertCommandsHandler :
             () => SharkDivertParametersValidator.ValidateEnableVpnAdapterRebindArguments(vpnAdapterIp, whitelistedApps, whitelistedIps),
             BypasserExceptionHandler);
 
-        // A failed validation returns with no status event, so listeners keep the last state they
-        // saw.
+        // A failed validation ends the request here; the earlier rebind is already cleared, so it
+        // is reported off with status -1.
         if (enableVpnAdapterRebindArguments.IsFailed)
         {
+            await PublishRebindStatusChanged(false, -1);
             return;
         }
 
