@@ -33,6 +33,8 @@ public class AntivirusNotifiersTests
     private readonly RecordingNotifier _notifier = new();
     private readonly IStatusNotificationsObserver _statusNotifications = Substitute.For<IStatusNotificationsObserver>();
     private readonly IThreatsStore _threatsStore = Substitute.For<IThreatsStore>();
+    // The event aggregator holds its handlers weakly; the app's container keeps them alive, here this list does.
+    private readonly List<object> _handlers = new();
 
     public AntivirusNotifiersTests()
     {
@@ -114,6 +116,7 @@ public class AntivirusNotifiersTests
     {
         foreach (var handler in handlers)
         {
+            _handlers.Add(handler);
             _eventAggregator.SubscribeOnPublishedThread(handler);
         }
     }
