@@ -12,7 +12,7 @@ namespace Calvelix.Network
     {
         /// <summary>
         /// Enables the IPv6 binding paths of the given adapters and applies the change. An adapter
-        /// matches when its Id occurs in an uppercased path token, so Ids need to be uppercase. An
+        /// matches when its Id occurs in a path token, both uppercased, so case does not matter. An
         /// empty list changes nothing but still takes the lock and applies.
         /// </summary>
         public static void EnableIPv6(List<NetworkAdapter> adapters)
@@ -64,9 +64,8 @@ namespace Calvelix.Network
                         continue;
                     }
 
-                    // The token is uppercased but connectionId is not, so the match is
-                    // case-sensitive against an uppercase token.
-                    var deviceOrig = bindings.FirstOrDefault(x => x.ToUpper().Contains(connectionId));
+                    // Both the token and connectionId are uppercased, so the match ignores case.
+                    var deviceOrig = bindings.FirstOrDefault(x => x.ToUpper().Contains(connectionId.ToUpper()));
                     if (deviceOrig == null)
                     {
                         continue;
@@ -105,7 +104,7 @@ namespace Calvelix.Network
             {
                 binding.GetPathToken(out string token);
 
-                if (adapters.FirstOrDefault(x => token.ToUpper().Contains(x.Id)) == null)
+                if (adapters.FirstOrDefault(x => token.ToUpper().Contains(x.Id.ToUpper())) == null)
                 {
                     return;
                 }
