@@ -265,15 +265,14 @@ namespace Calvelix.AntivirusLibrary
         {
             var preScanEventArgs = e;
 
-            // The started event fires only for files outside archives. Entries inside an archive
-            // instead reset malwareFound.
+            // The started event fires only for files outside archives, and each such file resets
+            // malwareFound. Entries inside an archive keep the findings of the archive so far.
             if (!e.PreScanData.FileDetails.Type.HasFlag(FileType.InArchive))
             {
+                ((Scanner)sender).userData.malwareFound = false;
                 OnFileScanStarted(preScanEventArgs);
                 return;
             }
-
-            ((Scanner)sender).userData.malwareFound = false;
         }
 
         private static void CallbackReportFileStatus(object sender, FileStatusEventArgs e)
