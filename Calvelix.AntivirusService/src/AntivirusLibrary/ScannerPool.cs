@@ -105,6 +105,8 @@ namespace Calvelix.AntivirusLibrary
             // One Set per agent, after every agent has been told to continue, since each Set
             // releases only one waiting agent.
             _scanners.ForEach(p => _continueEvent.Set());
+
+            _fileEnumerator.ContinueEnumeration();
         }
 
         public Status ScanFile(string filePath)

@@ -19,7 +19,7 @@ namespace Calvelix.AntivirusLibrary.FileSystem
         private bool _isAborted;
         private string[] _exclusions = System.Array.Empty<string>();
         private Action<string> _enumeratorAction;
-        private System.Threading.AutoResetEvent _pauseHandle;
+        private System.Threading.AutoResetEvent _pauseHandle = new System.Threading.AutoResetEvent(false);
         private bool _isPaused = false;
 
         public bool IsPaused
