@@ -36,6 +36,7 @@ namespace Calvelix.AntivirusLibrary.FileSystem
         public void AbortEnumerating()
         {
             _isAborted = true;
+            _pauseHandle.Set();
         }
 
         public void PauseEnumeration()
