@@ -63,11 +63,12 @@ namespace Calvelix.Locations.ViewModels
                 NotifyOfPropertyChange(()=> IsFavoritesEmpty);
             };
 
-            // A change in the dedicated IP list rebuilds the head of the composite list, so the
-            // dedicated IP entry is re-added or dropped to match.
+            // A change in the dedicated IP list rebuilds the head of the composite list, then puts
+            // the locations back, as the compose clears them.
             DedicatedIpLocation.LocationsGroupFilter.FilteredList.CollectionChanged += (_, __) =>
             {
                 ComposeLocationListCollection();
+                AddInitialLocationList();
             };
 
             // When collection changes, update the backing list instead of replacing the whole list.
