@@ -50,4 +50,16 @@ public class ThreatRepositoryTests
         Assert.Equal(ThreatResolveAction.Delete, (await threats.GetThreat(toResolve[0].Id)).ResolveAction);
         Assert.Equal(new[] { "q1" }, await threats.GetThreatQuarantineIds());
     }
+
+    [Fact]
+    public async Task GetThreatByPath_ReturnsTheLatestUnresolvedThreatOrNull()
+    {
+        using var db = new TempDatabase();
+        var threats = new ThreatRepository(db.Options, new ScanRepository(new FixedTimeProvider(Now), db.Options));
+        await threats.AddThreat(new Threat { FoundDate = Now, Name = "Old", Path = "/tmp/a.exe", Type = "Virus" });
+        await threats.AddThreat(new Threat { FoundDate = Now, Name = "New", Path = "/tmp/a.exe", Type = "Virus" });
+
+        Assert.Equal("New", (await threats.GetThreat("/tmp/a.exe")).Name);
+        Assert.Null(await threats.GetThreat("/tmp/b.exe"));
+    }
 }

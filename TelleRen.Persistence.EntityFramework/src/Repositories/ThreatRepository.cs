@@ -23,7 +23,7 @@ public class ThreatRepository : RepositoryBase<Threat>, IThreatRepository
     public async Task<Threat> GetThreat(string path)
     {
         // Ignores removed threats. Returns null when the path has no other threat.
-        return await QueryAsync(s => s.LastOrDefaultAsync(x => x.Path == path && x.Status != ThreatStatus.Resolved));
+        return await QueryAsync(s => s.OrderBy(t => t.Id).LastOrDefaultAsync(x => x.Path == path && x.Status != ThreatStatus.Resolved));
     }
 
     public async Task<List<Threat>> GetThreats(IEnumerable<int> threatIds)
