@@ -57,4 +57,12 @@ public class UpdateFinderTests
         feed[0].Releases = [bothSetups, Release("1.3")];
         Assert.Equal(new Version("1.1"), Find(feed, "1.0").Value.Version);
     }
+
+    [Fact]
+    public void Reports_a_required_release_as_a_required_update()
+    {
+        var feed = Feed();
+        feed[0].Releases[1].IsRequired = true;
+        Assert.Equal(UpdateType.Required, Find(feed, "1.0").Value.Type);
+    }
 }

@@ -43,7 +43,7 @@ namespace Calvelix.Update.Internals
 
             if (CanBeReleased(earliestRequiredRelease, userUpdateLevel, userOsVersion))
             {
-                return new Update(UpdateType.Normal, earliestRequiredRelease);
+                return new Update(UpdateType.Required, earliestRequiredRelease);
             }
 
             var releases = earliestRequiredRelease == null
