@@ -88,7 +88,7 @@ public class DohResolver : IDohResolver
                 _cachedDomains.AddRange(ipList.Select(ip => new CachedDomain(hostname, ip)));
             }
 
-            return ipList;
+            return ipList ?? new List<string>();
         }
         catch (HttpRequestException ex)
         {
