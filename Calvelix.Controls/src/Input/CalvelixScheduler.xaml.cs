@@ -111,11 +111,11 @@ public partial class CalvelixScheduler : System.Windows.Controls.UserControl
     {
         base.OnRender(drawingContext);
 
-        // Checkboxes are synced from SelectedDays on every render; a null SelectedDays throws
-        // here.
+        // Checkboxes are synced from SelectedDays on every render; a null SelectedDays leaves them
+        // all unchecked.
         _weekdaysPanel.Children.OfType<CheckBox>().ForEach(chk =>
         {
-            chk.IsChecked = SelectedDays.Any(c => c == (DayOfWeek)chk.Tag);
+            chk.IsChecked = SelectedDays?.Any(c => c == (DayOfWeek)chk.Tag) == true;
         });
 
         if (!UseTime)
