@@ -171,8 +171,7 @@ public partial class CalvelixScheduler : System.Windows.Controls.UserControl
 
     private void OnTimeTextChanged(object sender, TextChangedEventArgs e)
     {
-        // Hour must parse and be at most 23, minute at most 59; negatives parse and pass this
-        // check.
+        // Hour must parse and be 0 to 23, minute 0 to 59.
         _isHourValid = ValidateTime(_hourTextBox.Text, 23, out var hour);
         _isMinuteValid = ValidateTime(_minuteTextBox.Text, 59, out var minute);
 
@@ -194,7 +193,7 @@ public partial class CalvelixScheduler : System.Windows.Controls.UserControl
                 return false;
             }
 
-            return time <= max;
+            return time >= 0 && time <= max;
         }
     }
 
