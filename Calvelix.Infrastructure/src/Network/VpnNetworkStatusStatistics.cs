@@ -1,10 +1,12 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Calvelix.Domain.Analytics;
+using Calvelix.Domain.Analytics.EventsParameters.VpnEvents;
 using Caliburn.Micro;
 using Calvelix.Domain.Network;
 using Calvelix.Domain.VPN;
 using Calvelix.Domain.VPN.Events;
+using Calvelix.Infrastructure.Network.Events;
 using System;
 using NLog;
 using Calvelix.Utilities;
@@ -17,7 +19,7 @@ namespace Calvelix.Infrastructure.Network
     /// </summary>
     public class VpnNetworkStatusStatistics : IHandle<VpnStateChanged>
     {
-        private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
+        private static readonly Logger _logger = NLog.LogManager.GetCurrentClassLogger();
 
         private readonly IAnalyticsController _analyticsController;
         private readonly IVpnConnectionDuration _vpnConnectionDuration;
@@ -36,11 +38,11 @@ namespace Calvelix.Infrastructure.Network
             networkAvailabilityObserver.OnNetworkCheck += OnNetworkCheckComplete;
         }
 
-        private void OnNetworkCheckComplete(object sender, bool success)
+        private void OnNetworkCheckComplete(object sender, NetworkChecked networkChecked)
         {
             _totalCheckCount++;
 
-            if (!success)
+            if (!networkChecked.IsAvailable)
             {
                 _failCount++;
             }
@@ -61,8 +63,8 @@ namespace Calvelix.Infrastructure.Network
                     // -1 means no checks ran, and in that case nothing is sent.
                     if (noNetRate >= 0)
                     {
-                        _analyticsController.TriggerVpnStateEvent("NoNetRate", "", noNetRate, notifyFacebook: false, notifyFirebase: true).Forget();
-                        _analyticsController.TriggerVpnStateEvent("NoNetRateLocation", "", noNetRate, notifyFacebook: true, notifyFirebase: false).Forget();
+                        _analyticsController.TriggerVpnStateEvent("NoNetRate", ConnectionChangeIntent.Unknown, noNetRate, isWithAddressInformation: false, isWithUserInfo: true).Forget();
+                        _analyticsController.TriggerVpnStateEvent("NoNetRateLocation", ConnectionChangeIntent.Unknown, noNetRate, isWithAddressInformation: true, isWithUserInfo: false).Forget();
                     }
 
                     // Disconnects that start a pause do not report a duration; the failure rate is
@@ -72,8 +74,8 @@ namespace Calvelix.Infrastructure.Network
                         // Seconds are rounded to the nearest whole number, for example 12.6 s
                         // becomes 13. This relies on IVpnConnectionDuration having already
                         // recorded the disconnect.
-                        _analyticsController.TriggerVpnStateEvent("VpnDisconnected", message.AnalyticsLabel ?? string.Empty, Convert.ToInt32(Math.Round(GetConnectionDuration())), notifyFacebook: false, notifyFirebase: true).Forget();
-                        _analyticsController.TriggerVpnStateEvent("VpnDisconnectedLocation", message.AnalyticsLabel ?? string.Empty, Convert.ToInt32(Math.Round(GetConnectionDuration())), notifyFacebook: true, notifyFirebase: false).Forget();
+                        _analyticsController.TriggerVpnStateEvent("VpnDisconnected", message.AnalyticsLabel, Convert.ToInt32(Math.Round(GetConnectionDuration())), isWithAddressInformation: false, isWithUserInfo: true).Forget();
+                        _analyticsController.TriggerVpnStateEvent("VpnDisconnectedLocation", message.AnalyticsLabel, Convert.ToInt32(Math.Round(GetConnectionDuration())), isWithAddressInformation: true, isWithUserInfo: false).Forget();
                     }
                     break;
             }
